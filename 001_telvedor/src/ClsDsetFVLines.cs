@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+
+namespace telvedor
+{
+    /// <summary>
+    /// Holds all value lines of a dataset. It reads from and writes to a "FeatVals" node with "LL"
+    /// children.
+    /// </summary>
+    public class ClsDsetFVLines
+    {
+        public List<ClsDsetFVLine> Lines { get; } = new List<ClsDsetFVLine>();
+
+        public ClsDsetFVLines()
+        {
+        }
+
+        public ClsDsetFVLines(XmlNode node)
+        {
+            if (node == null)
+            {
+                throw new ArgumentNullException(nameof(node));
+            }
+            if (node.Name != "FeatVals")
+            {
+                throw new Core5Exception("wrong node name");
+            }
+            foreach (XmlNode node2 in node.ChildNodes)
+            {
+                ClsDsetFVLine dsetFVLine = new ClsDsetFVLine();
+                foreach (XmlNode node3 in node2.ChildNodes)
+                {
+                    string text = node3.Attributes["FV"].Value;
+                    // A value of the form "a gen. b" becomes two values. Any other number of parts
+                    // adds nothing, and the later positions shift.
+                    if (text.Contains("gen."))
+                    {
+                        string[] array = text.Split(new string[1] { " gen. " }, StringSplitOptions.RemoveEmptyEntries);
+                        if (array.Length == 2)
+                        {
+                            dsetFVLine.Add(new ClsDsetFV(array[0], string.Empty));
+                            dsetFVLine.Add(new ClsDsetFV(array[1], string.Empty));
+                        }
+                        continue;
+                    }
+                    dsetFVLine.Add(new ClsDsetFV(node3));
+                }
+                Lines.Add(dsetFVLine);
+            }
+        }
+
+        /// <summary>
+        /// True as soon as any pair of lines matches, so two sets with equal counts that share one
+        /// line count as equal.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            if (obj == null || !GetType().Equals(obj.GetType()))
+            {
+                return false;
+            }
+            ClsDsetFVLines dsetFVLines = (ClsDsetFVLines)obj;
+            if (Lines.Count != dsetFVLines.Lines.Count)
+            {
+                return false;
+            }
+            if (Lines.Count == 0)
+            {
+                return true;
+            }
+            foreach (var line in Lines)
+            {
+                foreach (var dsetFVLine in dsetFVLines.Lines)
+                {
+                    if (line.IsSame(dsetFVLine))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Uses the reference hashes of the lines, so it does not agree with Equals. For example,
+        /// two separately read but equal sets usually hash differently.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            int num = 17;
+            foreach (ClsDsetFVLine line in Lines)
+            {
+                num = num * 23 + line.GetHashCode();
+            }
+            return num;
+        }
+
+        public XmlNode ToXml(XmlDocument doc)
+        {
+            if (doc == null)
+            {
+                throw new ArgumentNullException(nameof(doc));
+            }
+            XmlNode xmlNode = doc.CreateElement("FeatVals");
+            foreach (ClsDsetFVLine line in Lines)
+            {
+                xmlNode.AppendChild(line.ToXml(doc));
+            }
+            return xmlNode;
+        }
+    }
+}

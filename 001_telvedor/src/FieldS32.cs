@@ -1,0 +1,75 @@
+using System;
+using System.Text;
+using System.Windows.Forms;
+using telvedor.Ixnera;
+using System.Globalization;
+
+namespace telvedor
+{
+    /// <summary>
+    /// Signed 32-bit field, range -2147483648..2147483647, stored as four bytes.
+    /// </summary>
+    public sealed class FieldS32 : aClsField, IField
+    {
+        #region fields
+        private Int32 m_value;
+        /// <summary>
+        /// Value Changed event handler
+        /// </summary>
+        public override event EventHandler ValueChanged;
+        #endregion
+
+        #region IField
+        /// <summary>
+        /// Get or set the field value
+        /// </summary>
+        public override object Value
+        {
+            get { return m_value; }
+            set 
+            {
+                // A comma is turned into a dot and the text is parsed with invariant culture.
+                // Decimals or thousands separators such as "1,000" still fail as integers, and
+                // nothing is raised then.
+                m_value = Convert.ToInt32(value.ToString().Replace(',', '.'), CultureInfo.InvariantCulture);
+                if (this.ValueChanged != null)
+                    this.ValueChanged(this, new EventArgs());
+            }
+        }
+
+        /// <summary>
+        /// Get or set the bytes value of the field
+        /// </summary>
+        public override byte[] BytesValue
+        {
+            get { return BitConverter.GetBytes(m_value); }
+            // Loading raw bytes raises no ValueChanged. Needs at least four bytes.
+            set { m_value = BitConverter.ToInt32(value, 0); }
+        }
+        
+        public override long Int64Value
+        {
+            get { return m_value; }
+        }
+
+        public override int Width
+        {
+            get { return 32; }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Determine whether the value of the field is valid (it's always correct)
+        /// </summary>
+        public override bool IsValid
+        {
+            get { return true; }
+        }
+
+        public override string ToString()
+        {
+            return Convert.ToString(this.Value);
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+
+namespace telvedor;
+
+[ExcludeFromCodeCoverage]
+internal class VisCaGroup : List<VisCaItem>
+{
+	public string GroupName;
+
+	/// <summary>
+	/// True only when every item is set, and also true for an empty group. Setting it writes the
+	/// value to all items.
+	/// </summary>
+	public bool Checked
+	{
+		get
+		{
+			var flag = true;
+			foreach (VisCaItem item in this)
+			{
+				flag = flag && item.Value;
+			}
+			return flag;
+		}
+		set
+		{
+			foreach (VisCaItem item in this)
+			{
+				item.Value = value;
+			}
+		}
+	}
+
+	public VisCaGroup(string _GroupName)
+	{
+		GroupName = _GroupName;
+	}
+}

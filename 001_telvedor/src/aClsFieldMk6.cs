@@ -1,0 +1,11 @@
+namespace telvedor
+{
+    /// <summary>
+    /// Base type for Mk6 fields. It adds nothing to aClsField.
+    /// </summary>
+    public abstract class aClsFieldMk6 : aClsField
+    {
+
+    }
+
+}

@@ -1,0 +1,45 @@
+using System;
+using System.Windows.Forms;
+using Mk5LibCom;
+using System.Runtime.InteropServices;
+using telvedor;
+
+
+namespace Modi5
+{
+    static class Program
+    {
+        [DllImport("user32.dll")]
+        private static extern bool SetProcessDPIAware();
+
+        [STAThread]
+        static void Main()
+        {
+            // SetProcessDPIAware exists only from Windows Vista (major version 6) onward, so older
+            // systems skip the call.
+            if (Environment.OSVersion.Version.Major >= 6) SetProcessDPIAware();
+
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+
+            try
+            {
+                // The form is disposed once Run returns.
+                using (var frmModi = new FrmModi5())
+                {
+                    Application.Run(frmModi);
+                }
+            }
+            catch (Core5Exception ex)
+            {
+                // This catch must stay ahead of the general Exception catch, or it would never be
+                // reached.
+                MessageBox.Show(ex.Message, "Telvedor Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            catch (Exception exXXX)
+            {
+                MessageBox.Show("Something went wrong!\r\n" + exXXX.Message, "Exception Found", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+            }
+        }
+    }
+}
