@@ -95,8 +95,8 @@ namespace ServiceFileUploader.Client.Internal
 				
 				// Any missing path, empty version or unparsable value falls through to a fresh
 				// install instead of skipping.
-				if (msiInfo?.InstallPath != null &&
-				    File.Exists(msiInfo.Value.InstallPath) &&
+				if (msiInfo?.ServiceFileUploaderPath != null &&
+				    File.Exists(msiInfo.Value.ServiceFileUploaderPath) &&
 				    !string.IsNullOrEmpty(msiInfo.Value.Version) &&
 				    TryParseVersion(msiInfo.Value.Version, out var msiVersionObj) &&
 				    TryParseVersion(currentClientVersion, out var clientVersionObj) &&
