@@ -39,6 +39,13 @@ namespace telvedor
         StepperOut = 46,
         Velocity = 49,
         Flow_0_0001_m3h = 50,
+        // Same codes as Listings.AnalogInputType under the names the calculated inputs and the
+        // stepper motor use.
+        Current_0_1_A = 7,
+        RatioC = 17,
+        CPower = 20,
+        CNoUnit = 33,
+        PercentOut = 46,
         DigitalInput = 100,
         STCValve = 101,
     }

@@ -1,7 +1,5 @@
 using System;
 using telvedor.sql;
-using telvedor.ui;
-using telvedor.sim;
 using System.Xml;
 using ServiceFileUploader.Client;
 

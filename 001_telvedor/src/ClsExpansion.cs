@@ -1,8 +1,6 @@
 using System.Linq;
 using System.Xml;
 
-using telvedor.PF.CSIs;
-using telvedor.PF.Datafields;
 using telvedor.PF.Functions;
 using telvedor.PF.Mk5_Source;
 using telvedor.PF.Modules;

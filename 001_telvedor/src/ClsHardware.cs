@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using telvedor.Ixnera;
 using telvedor.PF.Mk5_Source;
 using telvedor.sql;
-using telvedor.FunctionObject;
 
 namespace telvedor
 {

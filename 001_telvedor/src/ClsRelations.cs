@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using FlexCell;
-using IFieldSl = telvedor.IFields.IFieldSl;
-using IFieldBc = telvedor.IFields.IFieldBc;
 
 namespace telvedor
 {

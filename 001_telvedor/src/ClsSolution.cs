@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using telvedor.sql;
-using telvedor.sim;
 using telvedor.PF.Mk5_Source;
 
 namespace telvedor

@@ -1,6 +1,4 @@
 using telvedor.Ixnera;
-using telvedor.Ixnera.FieldsDisp;
-using Telvedor.CheckArea.Common;
 using System;
 using System.Collections;
 using System.Globalization;

@@ -31,6 +31,8 @@ namespace telvedor
     /// </summary>
     public enum eDs5Format
     {
+        F04_Winter2007 = 4,
+        F05_Winter2008 = 5,
         F06_Summer2009 = 6,
         F07_Autumn2009 = 7,
         F08_Winter2010 = 8,

@@ -1,21 +1,11 @@
 using System;
 using System.Xml;
 using telvedor.Ixnera;
-using telvedor.Old.PF;
 using telvedor.PF;
 using telvedor.sql;
 
 namespace telvedor
 {
-    public interface IField
-    {
-        string Name { get; }
-        object Value { get; set; }
-        ClsVisPar Visual { get; set; }
-        bool HasBeenReset { set; get; }
-        bool Visible { set; get; }
-    }
-
     /// <summary>
     /// Base of all SDO parameter fields. It orders by Int64Value and marks unassigned link values
     /// with the NOT_ASSIGNED text.
@@ -89,12 +79,6 @@ namespace telvedor
         public string SpecialUnit = "";
 
         public bool Visible { get; set; } = true;
-    }
-
-    public interface IFieldSl : IField
-    {
-        ClsListing Listing { get; }
-        ClsListingItem GetSelectedListingItem();
     }
 
     /// <summary>
@@ -249,15 +233,6 @@ namespace telvedor
         {
             return Value == 0 ? FalseValue : TrueValue;
         }
-    }
-
-    public interface IFieldValue_XXX_Link : IField
-    {
-        bool IsAssigned { get; }
-        UInt16 UInt16Value { get; }
-        System.Collections.Generic.List<object> PossibleValues(ClsTexts<ClsText> Source);
-        System.Collections.Generic.List<String> PossibleValuesTexts(ClsTexts<ClsText> Source);
-
     }
 
     /// <summary>

@@ -22,6 +22,10 @@ namespace telvedor
 
         bool IsValid { get; }
         object Value { get; set; }
+        string Name { get; }
+        ClsVisPar Visual { get; set; }
+        bool HasBeenReset { set; get; }
+        bool Visible { set; get; }
     }
 
     /// <summary>
@@ -58,5 +62,27 @@ namespace telvedor
 
         List<object> PossibleValues(ClsTexts<ClsText> Source);
         List<string> PossibleValuesTexts(ClsTexts<ClsText> Source);
+    }
+
+    /// <summary>
+    /// A bit-coded multi-select field: its value is the array of its bits.
+    /// </summary>
+    public interface IFieldBc : IField
+    {
+        XmlNode ToXml(XmlDocument document);
+    }
+
+    /// <summary>
+    /// A field whose value is fixed: reading a dataset from bytes leaves it as it is.
+    /// </summary>
+    public interface IFieldFixed : IField
+    {
+    }
+
+    /// <summary>
+    /// A check-area field, edited as a set of flags.
+    /// </summary>
+    public interface ICheckArea : IField
+    {
     }
 }

@@ -5,7 +5,6 @@ namespace telvedor
 	using telvedor.Ixnera;
 	using telvedor.PF.Mk5_Source;
 	using telvedor.PF.Mk5_Source.Upgrade_SDO;
-	using telvedor.ResFiles;
 	using telvedor.sql;
 
 	using PFM_5.Helpers;

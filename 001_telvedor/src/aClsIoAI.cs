@@ -1,7 +1,7 @@
 using telvedor.PF.Mk5_Source;
 using telvedor.sql;
 using System.Collections.Generic;
-using Base_Functions = telvedor.PF.Base_Functions;
+using Base_Functions = telvedor;
 
 namespace telvedor
 {

@@ -9,19 +9,9 @@ using telvedor.Helpers;
 using telvedor.PF.Functions;
 
 using System.Linq;
-using telvedor.Formats.Device.Protocol.Zmodem.util;
-using telvedor.DataCore.Units;
-using telvedor.db.Json;
-using telvedor.DataCore.Bases;
-using telvedor.Formats;
-using telvedor.NotSerialized.DataModel;
 using System.Data;
-using telvedor.DC5;
 using telvedor.sql;
-using telvedor.json;
 using telvedor.Ixnera;
-using telvedor.DataCore;
-using telvedor.Ixnera.DataModel.DataCore;
 
 namespace telvedor
 {

@@ -2,7 +2,6 @@ using telvedor.Ixnera;
 using telvedor.Helpers;
 using telvedor.PF;
 using telvedor.PF.Functions;
-using telvedor.PF.IOs;
 using telvedor.PF.Mk5_Source;
 using telvedor.PF.Modules;
 using telvedor.sql;

@@ -2,13 +2,11 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 
-using PXC_App = telvedor.PF.Mk5_Source.aClsMk5Source;
+using PXC_App = telvedor.aClsMk5Source;
 
 
 using telvedor.PF.Mk5_Source;
-using telvedor.PF.Mk5_Source.Functiongroupspace;
 using telvedor.Ixnera;
-using telvedor.StringOps;
 
 namespace telvedor
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using telvedor.Common;
 using System.Windows.Forms;
 using telvedor.PF;
-using telvedor.Common.PF;
 using System.Xml;
 using telvedor.sql;
 using telvedor.Ixnera;

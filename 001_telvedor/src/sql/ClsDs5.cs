@@ -261,7 +261,7 @@ namespace telvedor.sql
             // Formats before F07 have no ModelSources table, so the model list is rebuilt from the
             // MODEL feature of the ProductConnect XML instead. Reading ProdConn without that XML
             // shows a dialog and can save and exit the process.
-            if (ds5.Info.Format >= eDs5Format.F07_Spring2009)
+            if (ds5.Info.Format >= eDs5Format.F07_Autumn2009)
             {
                 ds5.ModelSources = new ClsModelSources(ds5.Sql, SqlTableAction.Read, ds5);
             }
@@ -301,7 +301,7 @@ namespace telvedor.sql
                 {
                     MessageBox.Show("Old database format! Conversion with PFM 1.7 required!");
                 }
-                if (ds5.Info.Format < eDs5Format.F07_Spring2009)
+                if (ds5.Info.Format < eDs5Format.F07_Autumn2009)
                 {
                     FrmDatabaseUpdater.UpdateDatabase(ds5, showUpdateInfo);
                 }
@@ -616,7 +616,7 @@ namespace telvedor.sql
             Families.SaveAllLoaded();
             ModelLinkings.SaveAllLoaded();
             FreeCSIs.SaveAllLoaded();
-            if (Info.Format >= eDs5Format.F07_Spring2009)
+            if (Info.Format >= eDs5Format.F07_Autumn2009)
             {
                 ModelSources.SaveAllLoaded();
             }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using telvedor.sql;
 using telvedor.Ixnera;
-using telvedor.Ixnera.Base;
 
 namespace telvedor.sql
 {

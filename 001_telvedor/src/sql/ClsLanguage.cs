@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using telvedor.PF;
+using Mk5_Source = telvedor.PF.Mk5_Source;
 
 namespace telvedor.sql
 {
@@ -231,7 +231,7 @@ namespace telvedor.sql
                     j1 = (byte)_ResMemStream.ReadByte();
                     switch (TRF)
                     {
-                        case Mk5_Source.eTextResFormat.Mk4_methode:
+                        case Mk5_Source.eTextResFormat.TRF_00:
                             if (j1 == 0) return ResultText.ToString();
                             // Mk4 form: a following byte of 1 to 3 is taken as a high part added
                             // as 256 to that power; otherwise the byte is pushed back.
@@ -241,10 +241,10 @@ namespace telvedor.sql
                             else
                                 _ResMemStream.Position -= 1;
                             break;
-                        case Mk5_Source.eTextResFormat.Mk5_methode:
-                        case Mk5_Source.eTextResFormat.TmcObsolete2:
-                        case Mk5_Source.eTextResFormat.Tm5_Methode:
-                        case Mk5_Source.eTextResFormat.Tm5_Tmc3:
+                        case Mk5_Source.eTextResFormat.TRF_01:
+                        case Mk5_Source.eTextResFormat.TRF_02:
+                        case Mk5_Source.eTextResFormat.TRF_03:
+                        case Mk5_Source.eTextResFormat.TRF_04:
                             if (j1 == 0) return ResultText.ToString();
                             // Other formats: a first byte of 1 to 3 is a high byte combined with
                             // the next byte; 4 and up is a single-byte index.
@@ -278,15 +278,15 @@ namespace telvedor.sql
                 if (CharIndex > 255) //>8 bit
                     switch (TRF)
                     {
-                        case Mk5_Source.eTextResFormat.Mk4_methode:
+                        case Mk5_Source.eTextResFormat.TRF_00:
                             // Mk4 writes the two bytes as BitConverter gives them, low byte first
                             // on little-endian Windows.
                             Stream.Write(BitConverter.GetBytes(CharIndex), 0, 2);
                             break;
-                        case Mk5_Source.eTextResFormat.Mk5_methode:
-                        case Mk5_Source.eTextResFormat.TmcObsolete2:
-                        case Mk5_Source.eTextResFormat.Tm5_Methode:
-                        case Mk5_Source.eTextResFormat.Tm5_Tmc3:
+                        case Mk5_Source.eTextResFormat.TRF_01:
+                        case Mk5_Source.eTextResFormat.TRF_02:
+                        case Mk5_Source.eTextResFormat.TRF_03:
+                        case Mk5_Source.eTextResFormat.TRF_04:
                             var bytes = BitConverter.GetBytes(CharIndex);
                             // The other formats write high byte first, e.g. index 0x0123 becomes
                             // 01 23.
@@ -305,11 +305,11 @@ namespace telvedor.sql
             {
                 switch (TRF)
                 {
-                    case Mk5_Source.eTextResFormat.Mk4_methode:
-                    case Mk5_Source.eTextResFormat.Mk5_methode:
-                    case Mk5_Source.eTextResFormat.TmcObsolete2:
-                    case Mk5_Source.eTextResFormat.Tm5_Methode:
-                    case Mk5_Source.eTextResFormat.Tm5_Tmc3:
+                    case Mk5_Source.eTextResFormat.TRF_00:
+                    case Mk5_Source.eTextResFormat.TRF_01:
+                    case Mk5_Source.eTextResFormat.TRF_02:
+                    case Mk5_Source.eTextResFormat.TRF_03:
+                    case Mk5_Source.eTextResFormat.TRF_04:
                         // With an extended charset every format writes a fixed two-byte index in
                         // BitConverter order.
                         Stream.Write(BitConverter.GetBytes(CharIndex), 0, 2);

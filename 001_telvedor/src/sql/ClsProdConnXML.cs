@@ -1,5 +1,4 @@
 using System.Xml;
-using telvedor.FlexCell;
 
 namespace telvedor.sql
 {

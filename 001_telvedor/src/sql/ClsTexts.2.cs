@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using telvedor.Ixnera;
-using telvedor.Tc5.Files.Mdb;
 using System.Windows.Forms;
 
 namespace telvedor.sql

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using telvedor.Helpers;
 using telvedor.Ixnera;
 using telvedor.Tc5;
-using telvedor.Tc5.Files.Mdb;
 using telvedor.Tc5.Models.DestText;
 using telvedor.Tc5.Models.SourceText;
 using Application = System.Windows.Forms.Application;

@@ -5,9 +5,7 @@ using System.Data;
 using telvedor.Ixnera;
 using System.Windows.Forms;
 using System.Data.SQLite;
-using telvedor.Ixnera.Base;
 using telvedor.sql;
-using telvedor.Ixnera.Query;
 
 namespace telvedor.sql
 {

@@ -1,21 +1,4 @@
-using FlexCell;
-using telvedor.drawing;
-using telvedor.Exceptions;
-using telvedor.Ixnera;
-using telvedor.indices;
-using telvedor.newsql;
-using telvedor.strings;
-using telvedor.utils;
-using telvedor.windows;
-using ServiceFileUploader.Client;
-using System.Collections.Concurrent;
-using System.Data.SQLite;
-using System.IO.Compression;
-using System.Runtime.CompilerServices;
-using System.Security.Cryptography;
-using System.Text.Json;
 using System.Threading;
-using System.Windows.Forms;
 
 namespace telvedor.sql
 {

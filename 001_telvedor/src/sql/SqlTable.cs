@@ -335,12 +335,12 @@ namespace telvedor.sql
             return t;
         }
 
-        public IEnumerator GetEnumerator()
+        IEnumerator IEnumerable.GetEnumerator()
         {
             return new SqlTableItemIterator<T>(this);
         }
 
-        IEnumerator<T> IEnumerable<T>.GetEnumerator()
+        public IEnumerator<T> GetEnumerator()
         {
             return new SqlTableItemIterator<T>(this);
         }

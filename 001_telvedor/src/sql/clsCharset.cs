@@ -129,7 +129,7 @@ namespace telvedor.sql
             // Alphanumeric sets hold at most 1024 codes. Index 0 of each block of 256 is filled
             // with a zero placeholder, and the first four entries are padded with zeros, so the
             // first real code lands at index 4.
-            if (this.FontType == FontType.stAlphaNum)
+            if (this.FontType == FontType.Basic)
             {
                 if (Unicodes.Count == 1024)
                 {
