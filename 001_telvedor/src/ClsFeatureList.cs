@@ -18,7 +18,7 @@ namespace telvedor
                     {
                         return item;
                     }
-                    if (e == eSearchF.Code && item.F == s)
+                    if (e == eSearchF.Val && item.F == s)
                     {
                         return item;
                     }

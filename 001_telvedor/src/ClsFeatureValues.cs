@@ -18,7 +18,7 @@ namespace telvedor
                     {
                         return item;
                     }
-                    if (e == eSearchF.Code && item.FV == s)
+                    if (e == eSearchF.Val && item.FV == s)
                     {
                         return item;
                     }

@@ -252,7 +252,7 @@ namespace telvedor
                 aClsBFCAI link3 = (aClsBFCAI)MyBaseFunction;
                 // An input type of 1 with a subtraction calculation shows the level as a
                 // temperature difference rather than the input's own unit.
-                if ((Convert.ToInt32(link3.Dataset[InputType, true].Value) == 1) && (link3.CalcType == eCalculation.Subtraction))
+                if ((Convert.ToInt32(link3.Dataset[InputType, true].Value) == 1) && (link3.CalcType == eCalculation.Difference))
                 {
                     str = "dT - 0.1 �C";
                 }
@@ -329,7 +329,7 @@ namespace telvedor
             else if (((aClsFuncPSS)ParentFunction).Parent is aClsBFCAI)
             {
                 aClsBFCAI link3 = (aClsBFCAI)((aClsFuncPSS)ParentFunction).Parent;
-                if ((Convert.ToInt32(link3.Dataset[InputType, true].Value) == 1) && (link3.CalcType == eCalculation.Subtraction))
+                if ((Convert.ToInt32(link3.Dataset[InputType, true].Value) == 1) && (link3.CalcType == eCalculation.Difference))
                 {
                     str = "dT - 0.1 �C";
                 }

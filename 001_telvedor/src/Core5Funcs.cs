@@ -157,7 +157,7 @@ namespace telvedor
             }
 
 
-            static public bool getAttValueBool(XmlNode node, string AttName)
+            static public bool getAttValueBool(this XmlNode node, string AttName)
             {
                 XmlAttribute att = node.Attributes[AttName];
                 if (att == null) return false;
@@ -464,7 +464,7 @@ namespace telvedor
             /// <returns>A sequence of individual command-line arguments.</returns>
             /// <exception cref="ArgumentNullException"><c>commandLine</c> is a null reference.</exception>
             /// <exception cref="ArgumentException">Illegal character in file path.</exception>
-            public static IEnumerable<string> SplitCommandLineIntoArguments(string commandLine)
+            public static IEnumerable<string> SplitCommandLineIntoArguments(this string commandLine)
             {
                 return SplitCommandLineIntoArguments(commandLine, true);
             }
