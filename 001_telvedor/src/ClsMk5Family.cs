@@ -330,8 +330,8 @@ namespace telvedor
                     FieldMPL closed = (FieldMPL)ibf.Dataset["DIGSN_Seq_Closed", false];
                     if (open != null) digsnOpen = open.UInt16Value;
                     if (closed != null) digsnClosed = closed.UInt16Value;
-                    ibf.Dataset["Text open", true].Value = ResourceMemory.AddText(eTextResBlock.DigSeqTexts, eTextTypes.DIGSN.ToString(), digsnOpen, 1);
-                    ibf.Dataset["Text closed", true].Value = ResourceMemory.AddText(eTextResBlock.DigSeqTexts, eTextTypes.DIGSN.ToString(), digsnClosed, 1);
+                    ibf.Dataset["Text open", true].Value = ResourceMemory.AddText(eTextResBlock.DigStateTexts, eTextTypes.DIGSN.ToString(), digsnOpen, 1);
+                    ibf.Dataset["Text closed", true].Value = ResourceMemory.AddText(eTextResBlock.DigStateTexts, eTextTypes.DIGSN.ToString(), digsnClosed, 1);
                 }
                 if (tr == null)
                     ResourceMemory.AddWebMplText(ibf.TextType.ToString(), ibf.MPLNumber, digsnOpen, digsnClosed);

@@ -237,7 +237,7 @@ namespace telvedor
                     }
 
                     // Outputs with no status are allowed to be unreferenced.
-                    if (bf.Status != enCalcStatus.NoStatus && !hasref)
+                    if (bf.Status != (byte)enCalcStatus.NoStatus && !hasref)
                     {
                         Source.ThrowSolveException(string.Format("No reference in general settings or special alarms for active digital output [{0}: {1}]", mplout, bf.Name));
                         return false;
@@ -279,7 +279,7 @@ namespace telvedor
                     {
                         // Analog and calculated inputs use analog CSI texts, and every other base
                         // function uses digital ones.
-                        eTextResBlock resBlock = eTextResBlock.CsiDigTexts; //lowvalue = 7
+                        eTextResBlock resBlock = eTextResBlock.DigCsiTexts; //lowvalue = 7
                         //analog input and calculated input have analog csis's, all other basefunctions have digital csis's.
                         if (bf is aClsBFAI || bf is aClsBFCAI)
                             resBlock = eTextResBlock.AnCsiTexts;   //highvalue = 4

@@ -315,19 +315,19 @@ namespace telvedor{
 
         private void AddSpecialAlarmsToWebMplTexts(){
             foreach (ClsAppDefSpecAlarm appDefSpecAlarm in Source.App.SpecAlarms){
-                ResourceMemory.AddWebMplText("ALARM", Convert.ToInt32(appDefSpecAlarm.SdoDef.GetParamInfo(0).Name) + appDefSpecAlarm.Offset);
+                ResourceMemory.AddWebMplText("ALARM", Convert.ToInt32(appDefSpecAlarm.SdoDef.GetParamInfo(0).Name) + appDefSpecAlarm.Offset, 0, 0);
             }
         }
 
         private void AddCountersToWebMplTexts(){
             foreach (ClsAppCounter counter in Source.App.Counters){
-                ResourceMemory.AddWebMplText("COUNT", counter.Mpl);
+                ResourceMemory.AddWebMplText("COUNT", counter.Mpl, 0, 0);
             }
         }
 
         private void AddIdatasToWebMplTexts(){
             foreach (ClsAppIData iData in Source.App.IDatas){
-                ResourceMemory.AddWebMplText("IDATA", iData.Mpl);
+                ResourceMemory.AddWebMplText("IDATA", iData.Mpl, 0, 0);
             }
         }
         #endregion
@@ -377,7 +377,7 @@ namespace telvedor{
         }
 
         private void DownloadAllBasefunctionsFunctionsDatasets(MemoryStream stream){
-            foreach (IFunctionOrBaseFunction bfOrF in Source.GetFunctions(true, true, true, true, true, true, true, true)){
+            foreach (IFunctionOrBaseFunction bfOrF in Source.GetFunctions(true, true, true, true, true, true, true, true, false)){
                 ClsSdo ds = bfOrF.GetAllDatasets().FirstOrDefault();
                 // Only the first dataset of each function or base function is written. Entries
                 // that have no dataset are skipped.

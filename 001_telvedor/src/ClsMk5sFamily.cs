@@ -387,8 +387,8 @@ namespace telvedor
                     }
                     // Both DIGSN texts are added even when the field is missing, in which case
                     // sequence 0 is registered.
-                    ResourceMemory.AddText(eTextResBlock.DigsnTexts, eTextTypes.DIGSN.ToString(), DIGSN_Seq_Open, 0);
-                    ResourceMemory.AddText(eTextResBlock.DigsnTexts, eTextTypes.DIGSN.ToString(), DIGSN_Seq_Closed, 0);
+                    ResourceMemory.AddText(eTextResBlock.DigStateTexts, eTextTypes.DIGSN.ToString(), DIGSN_Seq_Open, 0);
+                    ResourceMemory.AddText(eTextResBlock.DigStateTexts, eTextTypes.DIGSN.ToString(), DIGSN_Seq_Closed, 0);
                 }
                 ResourceMemory.AddWebMplText(baseFunc.TextType.ToString(), baseFunc.MPLNumber, DIGSN_Seq_Open, DIGSN_Seq_Closed);
 
@@ -400,7 +400,7 @@ namespace telvedor
                     ClsSdo PSSVSdo = (ClsSdo)PSSV.Nodes[0];
                     if (PSSV.CSINumber != 0)
                     {
-                        eTextResBlock targetResBl = (baseFunc is aClsBFAI || baseFunc is aClsBFCAI) ? eTextResBlock.AnCsiTexts : eTextResBlock.CsiTexts;
+                        eTextResBlock targetResBl = (baseFunc is aClsBFAI || baseFunc is aClsBFCAI) ? eTextResBlock.AnCsiTexts : eTextResBlock.DigCsiTexts;
                         string targetTextType = baseFunc is aClsBFAI || baseFunc is aClsBFCAI ? eTextTypes.CSIAN.ToString() : eTextTypes.CSIDIG.ToString();
                         // The CSI text is added only when an English definition exists for that
                         // number.
@@ -409,7 +409,7 @@ namespace telvedor
                         if (textDef != null)
                         {
                             ResourceMemory.AddText(targetResBl, targetTextType, PSSV.CSINumber, (byte)0);
-                            ResourceMemory.AddWebMplText(targetTextType, PSSV.CSINumber);
+                            ResourceMemory.AddWebMplText(targetTextType, PSSV.CSINumber, 0, 0);
                         }
                     }
                 }
@@ -430,12 +430,12 @@ namespace telvedor
                     if (DIGSN_Seq_Open_MPL != null)
                     {
                         DIGSN_Seq_Open = DIGSN_Seq_Open_MPL.UInt16Value;
-                        baseFunc.Dataset["Text open", true].Value = Math.Min(65535, ResourceMemory.GetTextOTI(eTextResBlock.DigsnTexts, eTextTypes.DIGSN.ToString(), DIGSN_Seq_Open) + OTIoffset);
+                        baseFunc.Dataset["Text open", true].Value = Math.Min(65535, ResourceMemory.GetTextOTI(eTextResBlock.DigStateTexts, eTextTypes.DIGSN.ToString(), DIGSN_Seq_Open) + OTIoffset);
                     }
                     if (DIGSN_Seq_Closed_MPL != null)
                     {
                         DIGSN_Seq_Closed = DIGSN_Seq_Closed_MPL.UInt16Value;
-                        baseFunc.Dataset["Text closed", true].Value = Math.Min(65535, ResourceMemory.GetTextOTI(eTextResBlock.DigsnTexts, eTextTypes.DIGSN.ToString(), DIGSN_Seq_Closed) + OTIoffset);
+                        baseFunc.Dataset["Text closed", true].Value = Math.Min(65535, ResourceMemory.GetTextOTI(eTextResBlock.DigStateTexts, eTextTypes.DIGSN.ToString(), DIGSN_Seq_Closed) + OTIoffset);
                     }
                 }
 
@@ -450,7 +450,7 @@ namespace telvedor
                     }
                     else
                     {
-                        eTextResBlock targetResBl = ((baseFunc is aClsBFAI || baseFunc is aClsBFCAI) ? eTextResBlock.AnCsiTexts : eTextResBlock.CsiTexts);
+                        eTextResBlock targetResBl = ((baseFunc is aClsBFAI || baseFunc is aClsBFCAI) ? eTextResBlock.AnCsiTexts : eTextResBlock.DigCsiTexts);
                         string targetTextType = (baseFunc is aClsBFAI || baseFunc is aClsBFCAI) ? eTextTypes.CSIAN.ToString() : eTextTypes.CSIDIG.ToString();
                         PSSVSdo["OTI", true].Value = Math.Min(65535, ResourceMemory.GetTextOTI(targetResBl, targetTextType, PSSV.CSINumber) + OTIoffset);
                     }

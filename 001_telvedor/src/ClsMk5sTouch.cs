@@ -247,7 +247,7 @@ namespace telvedor
                     }
                     // An unassigned digital output is allowed to have no reference. For any other
                     // status, a missing reference ends Solve and returns false.
-                    if (baFu.Status != eStatus.Unassigned && found == false)
+                    if (baFu.Status != (byte)eStatus.Unassigned && found == false)
                     {
                         base.Source.ThrowSolveException(
                             string.Format(
@@ -591,11 +591,11 @@ namespace telvedor
                             // Compatibility. Errors while setting these values are swallowed.
                             mpSdo["Display Charts", true].Value =
                                 (odsdo.DataBytes.Length < 8) ? // old version
-                                (int)aClsMk5Source.ClsApp.eDisplayChartsMobile.Classic :
+                                (int)eDisplayChartsMobile.Classic :
                                 odsdo.DataBytes[6];
                             mpSdo["Mobile App Compatibility", true].Value =
                                 (odsdo.DataBytes.Length < 8) ? // old version
-                                (int)aClsMk5Source.ClsApp.eMobileAppCompatibility.Nothing :
+                                (int)eMobileAppCompatibility.Nothing :
                                 BitConverter.ToUInt16(odsdo.DataBytes, 4);
                         }
                         catch // for any unforseen error scenario
@@ -609,7 +609,7 @@ namespace telvedor
                     {
                         ppSupport.Value =
                         (odsdo.DataBytes.Length < 12) ? // old version
-                        (int)aClsMk5Source.ClsApp.ePressurePlusSupport.No :
+                        (int)ePressurePlusSupport.No :
                         odsdo.DataBytes[8];
                     }
                 }

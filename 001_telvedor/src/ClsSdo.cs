@@ -798,7 +798,7 @@ namespace telvedor
                     if (fieldLink.IsAssigned)
                         continue;
 
-                    if (par.Field.ParamInfo.LinkRequirement == ClsParamInfo.eLinkRequirement.Must_be_assigned)
+                    if (par.Field.ParamInfo.LinkRequirement == eLinkRequirement.Required)
                         unsatisfiedRelation.Add(new ClsRelFake(par.Field.Sdo, par.Field.Name + " must be assigned", par.Field));
                 }
                 else if (par.Field is FieldCA128) // the value of CA128 must be <> 0

@@ -341,11 +341,11 @@ namespace telvedor
                         {
                             mpSdo["Display Charts", true].Value =
                                 (odsdo.DataBytes.Length < 8) ? // old version
-                                (int)aClsMk5Source.ClsApp.eDisplayChartsMobile.Classic :
+                                (int)eDisplayChartsMobile.Classic :
                                 odsdo.DataBytes[6];
                             mpSdo["Mobile App Compatibility", true].Value =
                                 (odsdo.DataBytes.Length < 8) ? // old version
-                                (int)aClsMk5Source.ClsApp.eMobileAppCompatibility.Nothing :
+                                (int)eMobileAppCompatibility.Nothing :
                                 BitConverter.ToUInt16(odsdo.DataBytes, 4);
                         }
                         catch // for any unforseen error scenario
@@ -360,7 +360,7 @@ namespace telvedor
                         {
                             mpSdo["PressurePlus Support", true].Value =
                                 (odsdo.DataBytes.Length < 12) ? // old version
-                                (int)aClsMk5Source.ClsApp.ePressurePlusSupport.No :
+                                (int)ePressurePlusSupport.No :
                                 odsdo.DataBytes[8];
                         }
                         catch // for any unforseen error scenario

@@ -71,7 +71,9 @@ namespace telvedor
     public enum eSearchF
     {
         Val = 0,
-        Description = 1
+        Description = 1,
+        // Search by feature code, as Val.
+        QDB = Val
     }
 
     /// <summary>
@@ -97,5 +99,66 @@ namespace telvedor
         SdoInfo         = 1 << 13,
         SdoParams       = 1 << 14,
         SdoFeatValues   = 1 << 15
+    }
+
+    /// <summary>
+    /// Status byte of a function or base function dataset (Listings.Status: 0 is not active).
+    /// </summary>
+    public enum eFuncModus : byte
+    {
+        Inactive = 0,
+        Active = 1
+    }
+
+    /// <summary>
+    /// Status byte of a digital output on a Mk5 Graphic; 0 (Listings.Status.NotActive) is no status.
+    /// </summary>
+    public enum enCalcStatus : byte
+    {
+        NoStatus = 0
+    }
+
+    /// <summary>
+    /// Status byte of a digital output on a Mk5s Touch; 0 (Listings.Status.NotActive) is unassigned.
+    /// </summary>
+    public enum eStatus : byte
+    {
+        Unassigned = 0
+    }
+
+    /// <summary>
+    /// XML tag names of the link fields.
+    /// </summary>
+    public enum eXmlTags5
+    {
+        MPLink,
+        CSILink
+    }
+
+    /// <summary>
+    /// Names of the tab pages of the main tab control.
+    /// </summary>
+    public enum eTCTabs
+    {
+        tabXML
+    }
+
+    /// <summary>
+    /// Values of the multipurpose dataset that an older controller does not send; each is the
+    /// value it behaves as.
+    /// </summary>
+    public enum eDisplayChartsMobile
+    {
+        Classic = 0
+    }
+
+    public enum eMobileAppCompatibility
+    {
+        Nothing = 0
+    }
+
+    public enum ePressurePlusSupport
+    {
+        No = 0
     }
 }

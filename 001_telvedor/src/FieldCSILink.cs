@@ -157,7 +157,7 @@ namespace telvedor
         {
             List<object> retValue = new List<object>();
             // all analogue
-            if (LinkType == eCSILinkType.Analog_PPS || this.LinkType == eCSILinkType.None)
+            if (LinkType == eCSILinkType.Analog_PPS || this.LinkType == eCSILinkType.Full)
             {
                 retValue.AddRange(source.SoftGetItems(eTextTypes.CSIAN.ToString(), Language, true));
                 // Free CSIs are only added when Ds5 exists. They are added as strings so the
@@ -168,7 +168,7 @@ namespace telvedor
                 }
             }
             // all digital
-            if (LinkType == eCSILinkType.Digital_PPS || this.LinkType == eCSILinkType.None)
+            if (LinkType == eCSILinkType.Digital_PPS || this.LinkType == eCSILinkType.Full)
             {
                 retValue.AddRange(source.SoftGetItems(eTextTypes.CSIDIG.ToString(), Language, true));
                 if (Sdo.Mk5Src.AppSettings.Ds5 != null)
@@ -177,7 +177,7 @@ namespace telvedor
                 }
             }
             // fixed AN CSI
-            if (LinkType == eCSILinkType.Special_Alarm || this.LinkType == eCSILinkType.None)
+            if (LinkType == eCSILinkType.Special_Alarm || this.LinkType == eCSILinkType.Full)
             {
                 // Per special alarm, only the first fixed-CSI parameter counts; the break skips
                 // the rest.
@@ -224,7 +224,7 @@ namespace telvedor
         {
             List<object> retValue = new List<object>();
             // Special alarms
-            if (LinkType == eCSILinkType.Special_Alarm || this.LinkType == eCSILinkType.None)
+            if (LinkType == eCSILinkType.Special_Alarm || this.LinkType == eCSILinkType.Full)
             {
                 foreach (ClsAppDefSpecAlarm alarm in Sdo.Mk5Src.App.SpecAlarms)
                 {
@@ -247,7 +247,7 @@ namespace telvedor
                 }
             }
             // All CSI AN
-            if (LinkType == eCSILinkType.Analog_PPS || this.LinkType == eCSILinkType.None)
+            if (LinkType == eCSILinkType.Analog_PPS || this.LinkType == eCSILinkType.Full)
             {
                 retValue.AddRange(source.GetTextsFromResLang(eTextTypes.CSIAN.ToString(), Language, false, true).ToArray());
                 List<ClsFreeCSI> temp = new List<ClsFreeCSI>();
@@ -262,7 +262,7 @@ namespace telvedor
                 retValue.AddRange(temp);
             }
             // All CSI DIG
-            if (LinkType == eCSILinkType.Digital_PPS || this.LinkType == eCSILinkType.None)
+            if (LinkType == eCSILinkType.Digital_PPS || this.LinkType == eCSILinkType.Full)
             {
                 // Add digital CSIs
                 retValue.AddRange(source.GetTextsFromResLang(eTextTypes.CSIDIG.ToString(), Language, false, true).ToArray());

@@ -4,7 +4,7 @@ using telvedor.PF.Mk5_Source;
 using telvedor.Properties;
 using telvedor.sql;
 using FlexCell;
-using FlexCell.Grid;
+using static FlexCell.Grid;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

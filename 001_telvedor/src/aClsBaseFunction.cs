@@ -57,7 +57,7 @@ namespace telvedor
 		{
 			get
 			{
-				ClsSDOItem Item = this.Dataset["Status", true];
+				aClsField Item = this.Dataset["Status", true];
 				return (byte)Item.Value;
 			}
 		}
@@ -77,7 +77,7 @@ namespace telvedor
 		{
 			get
 			{
-				ClsSDOItem Item = this.Dataset["OTI", true];
+				aClsField Item = this.Dataset["OTI", true];
 				return (UInt16)Item.Value;
 			}
 		}

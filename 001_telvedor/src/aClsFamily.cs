@@ -1802,7 +1802,7 @@ namespace telvedor
 
         private void DownloadAllModuleSettings(MemoryStream stream)
         {
-            ClsSdo[] moduleDefs = this.Source.GetModuleSettings();
+            ClsSdo[] moduleDefs = this.Source.GetModuleSettings().ToArray();
 
             foreach (ClsSdo moduleDef in moduleDefs)
             {

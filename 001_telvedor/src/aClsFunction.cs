@@ -71,7 +71,7 @@ namespace telvedor
             // The new dataset is initialised before the stored values are copied into it, so
             // LoadFromAndSaveMe fills an initialised instance.
             SdoLatest_Org.Init();
-            SdoLatest_Org.LoadFromAndSaveMe( SdoFromFile, demoModus:mk5Src.AppSettings.PFM_Modus);
+            SdoLatest_Org.LoadFromAndSaveMe( SdoFromFile, true, mk5Src.AppSettings.PFM_Modus);
 
             // Upgrade is the default, so when the upgrade form is skipped the converted dataset
             // always replaces the stored one.
@@ -182,7 +182,7 @@ namespace telvedor
                 if ((SdoVersion >= 0 && childNode.Attributes["SdoVersion"].Value != SdoVersion.ToString()) || nrOfCheckareaItems_Org != nrOfCheckareaItems_New)
                 {
                     SdoLatest.Init();
-                    SdoLatest.LoadFromAndSaveMe(SdoFromFile, demoModus: mk5Src.AppSettings.PFM_Modus);
+                    SdoLatest.LoadFromAndSaveMe(SdoFromFile, true, mk5Src.AppSettings.PFM_Modus);
 
                     var upgrade = PF.Mk5_Source.Upgrade_SDO.UpgradeResult.Upgrade;
 

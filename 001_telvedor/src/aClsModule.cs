@@ -208,7 +208,7 @@ namespace telvedor
 
 				// On Mk5 and Mk5s Touch masters, a stored "PT1000 Input 6" loads into the IO shown
 				// as Internal NTC.
-				if (Mk5Src.App.Hardware.MasterModule == eMasterModule.Mk5 || Mk5Src.App.Hardware.MasterModule == eMasterModule.Mk5s_Touch)
+				if (Mk5Src.App.Hardware.MasterModule == eMasterModule.Mk5_Standard || Mk5Src.App.Hardware.MasterModule == eMasterModule.Mk5s_Touch)
 				{
 					if (name == "PT1000 Input 6" && io.Text == "Internal NTC")
 					{

@@ -272,8 +272,8 @@ namespace telvedor
                 // Only datasets whose Status parses to Active are range-checked. A missing or
                 // unparsable Status skips the dataset. Enum.TryParse accepts either the member
                 // name or a numeric string.
-                if (Enum.TryParse(dataset["Status", false]?.Value?.ToString(), out Constants.Listings.Status state) &&
-                    state == Constants.Listings.Status.Active)
+                if (Enum.TryParse(dataset["Status", false]?.Value?.ToString(), out Common.Constants.Listings.Status state) &&
+                    state == Common.Constants.Listings.Status.Active)
                 {
                     // CheckRanges returns concatenated messages, and a null from CheckRange adds
                     // nothing. An empty result therefore means every active dataset passed.

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using DevExpress.XtraEditors;
 using telvedor.sql;
 using telvedor.Ixnera;
 
@@ -452,6 +451,19 @@ namespace telvedor
         private void hllSelectNone_Click(object sender, EventArgs e)
         {
             cbLangs.UnCheckAll();
+        }
+
+        /// <summary>
+        /// True if the language with this code is checked in cbLangs.
+        /// </summary>
+        private bool IsLangSelected(string LangCode)
+        {
+            foreach (ClsLanguage Lang in cbLangs.CheckedItems)
+            {
+                if (Lang.Code == LangCode)
+                    return true;
+            }
+            return false;
         }
 
         protected override void Dispose(bool disposing)

@@ -30,11 +30,8 @@ using ServiceCOnnecectForm;
 using Common.ServicesConnect;
 using DescriptionListClasses;
 using CDrive;
-using DevExpress.XtraEditors;
-using DevExpress.XtraTreeList.Nodes;
 using System.Runtime.InteropServices;
 using ConnectionDataserver;
-using DevExpress.Spreadsheet;
 using MessagingClasses;
 using Main.Forms;
 

@@ -13,11 +13,8 @@ using Main.Commissioning.ES;
 using Main.Commissioning.Gateway;
 using Main.Commissioning.Competitor_Interface;
 using Main.Forms;
-using DevExpress.XtraSplashScreen;
 using System.Threading;
 
-using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.Repository;
 
 using obritia.be.Mk5LibCom;
 using obritia.be.Mk5LibCom.COP;
@@ -30,7 +27,6 @@ using telvedor.Common.ServiceFileUploader;
 using telvedor.Common.ProductLicence;
 using telvedor.CS5;
 using telvedor.Network.ServiceConnect;
-using DevExpress.Utils;
 using telvedor.Helpers;
 using Resources = Main.Properties.Resources;
 

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using System.Text.Json;
-using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.Nodes;
 using obritia.be;
 using obritia.be.Mk5LibCom;
 using telvedor;

@@ -29,7 +29,6 @@ using telvedor.Ixnera.Nio;
 using telvedor.Ixnera.Rio;
 using telvedor.Logging;
 using telvedor.PF.Modules;
-using DevExpress.XtraEditors;
 using FlexCell;
 using Main.DAL.DAO;
 using Main.Entities;

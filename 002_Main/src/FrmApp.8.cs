@@ -1,11 +1,3 @@
-using DevExpress.LookAndFeel;
-using DevExpress.Utils.Menu;
-using DevExpress.XtraDataLayout;
-using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.Methods;
-using DevExpress.XtraEditors.Popup;
-using DevExpress.XtraVerticalGrid.Preview;
 using ExpertD3.Forms;
 using FlexCell;
 using Main.Classes;

@@ -1,5 +1,4 @@
 using telvedor;
-using DevExpress.XtraEditors;
 using Main.Commissioning;
 using Main.UserControls;
 using System;

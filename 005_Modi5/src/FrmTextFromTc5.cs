@@ -414,7 +414,7 @@ public class FrmTextFromTc5 : Form
 		this.chkLoadOnlyFirstThreeLanguages.UseVisualStyleBackColor = true;
 		this.chkLoadOnlyFirstThreeLanguages.CheckedChanged += new EventHandler(this.chkLoadOnlyFirstThreeLanguages_CheckedChanged);
 		this.ucSelectTextBlockAndType1.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-		this.ucSelectTextBlockAndType1.CurrentTextResourceBlock = eTextResBlock.Undefined;
+		this.ucSelectTextBlockAndType1.CurrentTextResourceBlock = eTextResBlock.AnInTexts;
 		this.ucSelectTextBlockAndType1.Location = new Point(0, 0);
 		this.ucSelectTextBlockAndType1.Margin = new System.Windows.Forms.Padding(4, 5, 4, 5);
 		this.ucSelectTextBlockAndType1.Name = "ucSelectTextBlockAndType1";

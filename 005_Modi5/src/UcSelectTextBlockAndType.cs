@@ -32,16 +32,16 @@ namespace Modi5
         {
             get
             {
-                if (rbAnIn.Checked) return eTextResBlock.CPM_RM_AnIn;
-                if (rbAnOut.Checked) return eTextResBlock.CPM_RM_AnOut;
-                if (rbCalcIn.Checked) return eTextResBlock.CPM_RM_CalcIn;
-                if (rbDigIn.Checked) return eTextResBlock.CPM_RM_DigIn;
-                if (rbDigOut.Checked) return eTextResBlock.CPM_RM_DigOut;
-                if (rbDigState.Checked) return eTextResBlock.CPM_RM_DigState;
-                if (rbAnPSS.Checked) return eTextResBlock.CPM_RM_Analog_PSS;
-                if (rbDigPSS.Checked) return eTextResBlock.CPM_RM_Digital_PSS;
-                if (rbSPM.Checked) return eTextResBlock.CPM_RM_SPM_Physical;
-                if (rbStepperMotors.Checked) return eTextResBlock.CPM_RM_StepperMotors;
+                if (rbAnIn.Checked) return eTextResBlock.AnInTexts;
+                if (rbAnOut.Checked) return eTextResBlock.AnOutTexts;
+                if (rbCalcIn.Checked) return eTextResBlock.CalcAnInTexts;
+                if (rbDigIn.Checked) return eTextResBlock.DigInTexts;
+                if (rbDigOut.Checked) return eTextResBlock.DigOutTexts;
+                if (rbDigState.Checked) return eTextResBlock.DigStateTexts;
+                if (rbAnPSS.Checked) return eTextResBlock.AnCsiTexts;
+                if (rbDigPSS.Checked) return eTextResBlock.DigCsiTexts;
+                if (rbSPM.Checked) return eTextResBlock.SpmTexts;
+                if (rbStepperMotors.Checked) return eTextResBlock.StepperMotorTexts;
                 // The designer starts with rbAnIn checked, so this only throws if every group is
                 // unchecked.
                 throw new Exception("No Text Type selected");
@@ -50,16 +50,16 @@ namespace Modi5
             {
                 switch (value)
                 {
-                    case eTextResBlock.CPM_RM_AnIn: rbAnIn.Checked = true; break;
-                    case eTextResBlock.CPM_RM_AnOut: rbAnOut.Checked = true; break;
-                    case eTextResBlock.CPM_RM_CalcIn: rbCalcIn.Checked = true; break;
-                    case eTextResBlock.CPM_RM_DigIn: rbDigIn.Checked = true; break;
-                    case eTextResBlock.CPM_RM_DigOut: rbDigOut.Checked = true; break;
-                    case eTextResBlock.CPM_RM_DigState: rbDigState.Checked = true; break;
-                    case eTextResBlock.CPM_RM_Analog_PSS: rbAnPSS.Checked = true; break;
-                    case eTextResBlock.CPM_RM_Digital_PSS: rbDigPSS.Checked = true; break;
-                    case eTextResBlock.CPM_RM_SPM_Physical: rbSPM.Checked = true; break;
-                    case eTextResBlock.CPM_RM_StepperMotors: rbStepperMotors.Checked = true; break;
+                    case eTextResBlock.AnInTexts: rbAnIn.Checked = true; break;
+                    case eTextResBlock.AnOutTexts: rbAnOut.Checked = true; break;
+                    case eTextResBlock.CalcAnInTexts: rbCalcIn.Checked = true; break;
+                    case eTextResBlock.DigInTexts: rbDigIn.Checked = true; break;
+                    case eTextResBlock.DigOutTexts: rbDigOut.Checked = true; break;
+                    case eTextResBlock.DigStateTexts: rbDigState.Checked = true; break;
+                    case eTextResBlock.AnCsiTexts: rbAnPSS.Checked = true; break;
+                    case eTextResBlock.DigCsiTexts: rbDigPSS.Checked = true; break;
+                    case eTextResBlock.SpmTexts: rbSPM.Checked = true; break;
+                    case eTextResBlock.StepperMotorTexts: rbStepperMotors.Checked = true; break;
                     default: throw new Exception("Unknown Text Type not supported");
                 }
                 // The Click-wired group buttons (digital out/state, analog/digital PSS) do not
@@ -121,8 +121,8 @@ namespace Modi5
         public void SetSPMVisibility(eTextResFormat textResourceFormat, eControllerType controllerType)
         {
             // Relies on the numeric order of eTextResFormat values.
-            rbSPM.Visible = (controllerType == eControllerType.eClassic5 && textResourceFormat >= eTextResFormat.eTextResFormat_Classic_v4)
-                         || (controllerType == eControllerType.eCompact5 && textResourceFormat > eTextResFormat.eTextResFormat_Unknown);
+            rbSPM.Visible = (controllerType == eControllerType.Mk5 && textResourceFormat >= eTextResFormat.TRF_03)
+                         || (controllerType == eControllerType.Mk5s && textResourceFormat >= eTextResFormat.TRF_00);
         }
 
         private void RadioButtonCicked(string text)

@@ -17,6 +17,7 @@ public sealed class ExcelReader: IDisposable
             throw new ArgumentNullException(nameof(file), "The File is not given correctly.");
         }
         Workbook = new XSSFWorkbook(file, false);
+        Sheet = Workbook.GetSheetAt(0);
     }
 
     public ExcelReader(string file)
@@ -26,6 +27,7 @@ public sealed class ExcelReader: IDisposable
             throw new ArgumentNullException(nameof(file), "The File is not given correctly.");
         }
         Workbook = new XSSFWorkbook(file, false);
+        Sheet = Workbook.GetSheetAt(0);
     }
 
     /// <summary>

@@ -1,4 +1,3 @@
-using telvedor;
 using telvedor.Tc5;
 using telvedor.Tc5.Models.Xml;
 using telvedor.sql;

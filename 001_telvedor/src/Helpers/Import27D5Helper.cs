@@ -1,7 +1,6 @@
 using telvedor.Common;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 

@@ -1,4 +1,3 @@
-using DevExpress.Data.Extensions;
 using System.Linq;
 
 namespace telvedor.Helpers

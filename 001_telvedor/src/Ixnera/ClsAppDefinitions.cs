@@ -353,6 +353,17 @@ namespace telvedor.Ixnera {
   /// </summary>
   public class ClsAppDefText {
 
+    /// <summary>
+    /// First text resource format of each controller type that holds the SPM input and the
+    /// stepper motor output text blocks.
+    /// </summary>
+    public static class eTextResformat {
+      public const PF.Mk5_Source.eTextResFormat Mk5_SPMInputs = PF.Mk5_Source.eTextResFormat.TRF_03;
+      public const PF.Mk5_Source.eTextResFormat Mk5_StepperMotorOutput = PF.Mk5_Source.eTextResFormat.TRF_04;
+      public const PF.Mk5_Source.eTextResFormat Mk5s_SPMInputs = PF.Mk5_Source.eTextResFormat.TRF_00;
+      public const PF.Mk5_Source.eTextResFormat Mk5s_StepperMotorOutput = PF.Mk5_Source.eTextResFormat.TRF_01;
+    }
+
     public string Type;
     public int Seq;
     public byte FontSize;

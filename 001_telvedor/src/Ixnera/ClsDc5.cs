@@ -175,10 +175,10 @@ namespace telvedor.Ixnera
         {
             // Explicitly set the current culture to InvariantCulture
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-            // Only drive letters A to G count as local here. Any other first character of the
-            // executable path, such as a UNC path, only shows a warning and does not stop the
-            // open.
-            if (!"abcdefgABCDEFG".Contains(System.Windows.Forms.Application.ExecutablePath.Substring(0, 1)))
+            // Only drive letters A to G and the root of a Unix file system count as local here.
+            // Any other first character of the executable path, such as a UNC path, only shows a
+            // warning and does not stop the open.
+            if (!"abcdefgABCDEFG/".Contains(System.Windows.Forms.Application.ExecutablePath.Substring(0, 1)))
             {
                 MessageBox.Show("This application is installed on " + System.Windows.Forms.Application.ExecutablePath.Substring(0, 2) + "\nIt is highly recommended to install it on the c-drive or another local hard-disk");
             }

@@ -78,6 +78,7 @@ namespace telvedor.Ixnera
             }
         }
         public ClsListingItem GetListingItem(long nr) => this.FirstOrDefault(item => item.Nr == nr);
+        public bool TryGetValue(long nr, out ClsListingItem item) => (item = GetListingItem(nr)) != null;
 
         public int CalcIndex(long Number)
         {

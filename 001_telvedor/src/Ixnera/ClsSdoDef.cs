@@ -5,17 +5,13 @@ using System.Xml;
 using telvedor.Ixnera;
 using System.Windows.Forms;
 using System.Globalization;
-using telvedor.PF.NumberEntries;
-using static telvedor.FrmFindAndHelp;
 using telvedor.PF.Mk5_Source;
-using telvedor.PF.AppDef;
 using telvedor.sql;
 using System.Linq;
 
 
 namespace telvedor.Ixnera
 {
-    public enum eSdoType { Normal, Special_Alarm, Realtime_Data }
     /// <summary>
     /// Definition of one SDO parameter block: an ordered list of parameters laid out back to back
     /// in memory, plus display entries and validation relations that refer to those parameters by
@@ -80,7 +76,7 @@ namespace telvedor.Ixnera
                     case eSdoType.Special_Alarm: return "SA";
                     case eSdoType.Realtime_Data: return "RTD";
                     default:
-                        throw new telvedor.PF.AppDef.Core5Exception(string.Format("Unknown SDO-Type: {0} in SDO {1}", SdoType, Disp));
+                        throw new Core5Exception(string.Format("Unknown SDO-Type: {0} in SDO {1}", SdoType, Disp));
                 }
             }
         }
@@ -257,7 +253,7 @@ namespace telvedor.Ixnera
                             relInfo = new ClsRelInfoSdoMustExist(Dc5);
                             break;
                         default:
-                            throw new telvedor.PF.AppDef.Core5Exception("Unknown kind of relation: " + relNode.Attributes["type"].Value);
+                            throw new Core5Exception("Unknown kind of relation: " + relNode.Attributes["type"].Value);
                     }
                     sdoIndexes = new List<int>();
                     relInfo.Relation = relNode.Attributes["rel"].Value;

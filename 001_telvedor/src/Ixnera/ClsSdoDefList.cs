@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using DevExpress.Utils;
 using FileHelpers;
 using FlexCell;
 using System.Text.Json.Serialization;
@@ -291,12 +290,12 @@ namespace telvedor.Ixnera
                 if (this[i].Index > this[i + 1].Index)
                 {
                     SwitchRows(i, i + 1);
-                    i = Math.Max(0, i - 2);
+                    i = Math.Max(-1, i - 2);
                 }
                 else if (this[i].Index == this[i + 1].Index && this[i].Version > this[i + 1].Version)
                 {
                     SwitchRows(i, i + 1);
-                    i = Math.Max(0, i - 2);
+                    i = Math.Max(-1, i - 2);
                 }
             }
         }

@@ -55,6 +55,14 @@ namespace telvedor.Ixnera
         }
 
         /// <summary>
+        /// Encrypts the given data with a length header, the form a file holds.
+        /// </summary>
+        public static byte[] Encrypt(byte[] data)
+        {
+            return Encrypt(data, true);
+        }
+
+        /// <summary>
         /// Decrypts the given data.
         /// </summary>
         /// <param name="data">The data to decrypt.</param>
@@ -109,6 +117,22 @@ namespace telvedor.Ixnera
         public static void DecryptFile(string sourcePath, string destinationPath, bool readLengthHeader)
         {
             File.WriteAllBytes(destinationPath, Decrypt(File.ReadAllBytes(sourcePath), readLengthHeader));
+        }
+
+        /// <summary>
+        /// Encrypts a file with a length header and deletes the plain source.
+        /// </summary>
+        public static void EncryptFile(string sourcePath, string destinationPath)
+        {
+            EncryptFile(sourcePath, destinationPath, true, true);
+        }
+
+        /// <summary>
+        /// Decrypts a file that starts with a length header.
+        /// </summary>
+        public static MemoryStream DecryptFile(string sourcePath)
+        {
+            return DecryptFile(sourcePath, true);
         }
 
         public static MemoryStream DecryptFile(string sourcePath, bool readLengthHeader)

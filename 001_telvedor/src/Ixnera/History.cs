@@ -241,7 +241,7 @@ namespace telvedor.Ixnera
         /// </summary>
         public string ToString(string filter)
         {
-            IEnumerable<string> filters = filter.SplitCommandLineIntoArguments();
+            IEnumerable<string> filters = Core5Funcs.SplitCommandLineIntoArguments(filter);
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             foreach (ClsHistoryVersion version in Versions)
             {
@@ -372,7 +372,7 @@ namespace telvedor.Ixnera
         /// </summary>
         public string ToString(string filter)
         {
-            IEnumerable<string> filters = filter.SplitCommandLineIntoArguments();
+            IEnumerable<string> filters = Core5Funcs.SplitCommandLineIntoArguments(filter);
             // With search terms, a version without any matching change produces no text at all.
             if (filters.Count() > 0)
             {

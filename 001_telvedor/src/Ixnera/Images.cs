@@ -1,4 +1,3 @@
-using Landalia.Common;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using telvedor.Ixnera.G120Param.Device.ActualState.DerivedFromActualState;
 using FlexCell;
 
 namespace telvedor.Ixnera

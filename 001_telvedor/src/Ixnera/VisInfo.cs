@@ -115,10 +115,10 @@ namespace telvedor.Ixnera {
 						AccessProperty = RunAllowed;
 						break;
 					case "really never":
-						AccessProperty = (int)eAccessPropNever.Falsch;
+						AccessProperty = (int)eAccessPropNever.Really_Never;
 						break;
 					case "accessible in pfm":
-						AccessProperty = (int)eAccessPropNever.Accessible_PFM;
+						AccessProperty = (int)eAccessPropNever.Accessible_in_PFM;
 						break;
 					default:
 						throw new Core5Exception("Unknown startparameter: " + value);

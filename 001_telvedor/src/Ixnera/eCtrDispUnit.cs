@@ -28,6 +28,8 @@ namespace telvedor.Ixnera {
 
         PerHour,
 
-        hh_mm_ss
+        hh_mm_ss,
+
+        Percent_Day
     };
 }

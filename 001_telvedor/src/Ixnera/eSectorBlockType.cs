@@ -28,6 +28,7 @@ namespace telvedor.Ixnera
         service_log=131,
         od2000_specials=132,
         eventlog=133,
-        datablock=134
+        datablock=134,
+        Unknown=-1
     }
 }

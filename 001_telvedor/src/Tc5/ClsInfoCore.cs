@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Xml.Serialization;
 using System.Xml;
-using System.Collections.Generic;
 
 namespace telvedor.Tc5
 {

@@ -1,5 +1,3 @@
-using telvedor.Ixnera;
-using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;

@@ -1,6 +1,4 @@
-using telvedor.PF;
 using System;
-using System.Windows.Forms;
 
 namespace telvedor.Xs5
 {

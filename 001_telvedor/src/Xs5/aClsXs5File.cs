@@ -1,4 +1,3 @@
-using telvedor.Ixnera;
 using System;
 using System.IO;
 using System.Xml;

@@ -1,4 +1,3 @@
-using telvedor.Xs5;
 using System.Linq;
 
 namespace telvedor.sql

@@ -712,7 +712,7 @@ namespace telvedor.sql
 
                 string appNr = family.GetAppNr();
                 cores.Dc5.LoadApplication(appNr);
-                ClsFamily cFamily = family.CreateFamily(cores.Dc5.Apps, appSettings);
+                aClsFamily cFamily = family.CreateFamily(cores.Dc5.Apps, appSettings);
                 XmlNode nodeFamilyNew = cFamily.ToXml(doc, eXmlExcludes.None);
                 nodeFamilies.AppendChild(nodeFamilyNew);
             }

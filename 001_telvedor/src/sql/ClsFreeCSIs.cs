@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using telvedor.sql;
-using telvedor.Ixnera;
 
 namespace telvedor.sql
 {

@@ -1,4 +1,3 @@
-using System;
 using telvedor.Tc5.Models.DestText;
 using telvedor.Tc5.Models.SourceText;
 

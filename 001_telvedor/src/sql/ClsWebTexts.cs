@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Data;
 using telvedor.Ixnera;
-using System.Windows.Forms;
-using System.Data.SQLite;
-using telvedor.sql;
 
 namespace telvedor.sql
 {

@@ -1,4 +1,3 @@
-using telvedor;
 using telvedor.Xs5;
 
 namespace telvedor.sql

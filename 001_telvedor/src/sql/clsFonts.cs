@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using System.IO;
-using System.Drawing;
-using System.Runtime.InteropServices;
-using System.Linq;
 
 namespace telvedor.sql
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using telvedor.Xs5;
 
 namespace telvedor.sql
 {

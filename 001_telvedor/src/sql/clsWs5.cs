@@ -1,5 +1,3 @@
-using telvedor;
-using telvedor.Xs5;
 
 namespace telvedor.sql
 {

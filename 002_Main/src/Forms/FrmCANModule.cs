@@ -4,7 +4,6 @@ using telvedor.Common.CANModule;
 using telvedor.PF.Functions;
 using DevExpress.Data;
 using DevExpress.Utils;
-using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraGrid.Views.Grid;
 using System;

@@ -1,5 +1,5 @@
 using obritia.be.Mk5LibCom;
-using telvedor.dbaccess;
+using telvedor;
 using telvedor.Ixnera;
 using telvedor.sql;
 using DevExpress.XtraEditors;
@@ -151,24 +151,24 @@ namespace Mk5LibCom
                 {
                     switch (sectorBlock.Blocktype)
                     {
-                        case eSectorBlockType.Sector0_:
+                        case eSectorBlockType.page_0:
                             if (!skipSector0)
                             {
                                 sectorBlocksToUpload.Add(sectorBlock);
                             }
                             break;
 
-                        case eSectorBlockType.Settings:
-                        case eSectorBlockType.Passport:
-                        case eSectorBlockType.BackupSettings:
-                        case eSectorBlockType.License:
-                        case eSectorBlockType.SpecialSettings:
+                        case eSectorBlockType.od2000:
+                        case eSectorBlockType.passport:
+                        case eSectorBlockType.od2000_backup:
+                        case eSectorBlockType.licenses:
+                        case eSectorBlockType.od2000_specials:
 
                             sectorBlocksToUpload.Add(sectorBlock);
 
                             break;
 
-                        case eSectorBlockType.OperatingSystemData:
+                        case eSectorBlockType.os:
 
                             if (!skipOs)
                             {
@@ -177,8 +177,8 @@ namespace Mk5LibCom
 
                             break;
 
-                        case eSectorBlockType.ApplicationData:
-                        case eSectorBlockType.ApplicationChecksum:
+                        case eSectorBlockType.iec_app:
+                        case eSectorBlockType.iec_crc:
 
                             if (!skipApp)
                             {
@@ -187,7 +187,7 @@ namespace Mk5LibCom
 
                             break;
 
-                        case eSectorBlockType.WebAppData:
+                        case eSectorBlockType.http_source:
 
                             if (!skipHttp)
                             {
@@ -196,7 +196,7 @@ namespace Mk5LibCom
 
                             break;
 
-                        case eSectorBlockType.Resources:
+                        case eSectorBlockType.resources:
 
                             if (!skipResources)
                             {
@@ -450,25 +450,25 @@ namespace Mk5LibCom
         {
             switch (SectorBlock.Blocktype)
             {
-                case eSectorBlockType.License:
+                case eSectorBlockType.licenses:
                     return Passport.LicenceDataLength;
-                case eSectorBlockType.OperatingSystemData:
+                case eSectorBlockType.os:
                     return Passport.osdatalength;
-                case eSectorBlockType.ApplicationData:
+                case eSectorBlockType.iec_app:
                     return Passport.AppDataLength;
-                case eSectorBlockType.ApplicationChecksum:
+                case eSectorBlockType.iec_crc:
                     return Mk5FtpSender.GetCRCLength(this.memoryMap);
-                case eSectorBlockType.WebAppData:
+                case eSectorBlockType.http_source:
                     return Passport.WebAppDataLength;
-                case eSectorBlockType.SpecialSettings:
+                case eSectorBlockType.od2000_specials:
                     return Passport.OD2000SpecialsLenght;
-                case eSectorBlockType.Resources:
-                    if (Passport.ControllerType == eControllerType.Cvi3)
+                case eSectorBlockType.resources:
+                    if (Passport.ControllerType == eControllerType.Mk5s)
                     {
                         // This reads from the controller. The method runs once from the
                         // constructor for the total and again per block during the upload, so this
                         // header is fetched twice.
-                        System.IO.MemoryStream resourcesMemoryMap = Mk5FtpSender.GetStreamFromSectorBlock(this.memoryMap, eSectorBlockType.Resources, 12);
+                        System.IO.MemoryStream resourcesMemoryMap = Mk5FtpSender.GetStreamFromSectorBlock(this.memoryMap, eSectorBlockType.resources, 12);
 
                         bool isEmpty = true;
                         for (int i = 0; i < 12; i++)
@@ -506,41 +506,41 @@ namespace Mk5LibCom
         {
             switch (SectorBlock.Blocktype)
             {
-                case eSectorBlockType.Sector0_:
+                case eSectorBlockType.page_0:
                     return "Sector 0";
-                case eSectorBlockType.Settings:
+                case eSectorBlockType.od2000:
                     return "Settings";
-                case eSectorBlockType.ApplicationChecksum:
+                case eSectorBlockType.iec_crc:
                     return "Application Checksum";
-                case eSectorBlockType.ApplicationData:
+                case eSectorBlockType.iec_app:
                     return "Application";
-                case eSectorBlockType.WebAppData:
+                case eSectorBlockType.http_source:
                     return "Web Files";
-                case eSectorBlockType.OperatingSystemData:
+                case eSectorBlockType.os:
                     return "Operating System";
-                case eSectorBlockType.Resources:
+                case eSectorBlockType.resources:
                     return "Resources";
-                case eSectorBlockType.SavedData:
+                case eSectorBlockType.saved_data:
                     return "Saved Data";
-                case eSectorBlockType.Retain:
+                case eSectorBlockType.retain:
                     return "Retain";
-                case eSectorBlockType.Passport:
+                case eSectorBlockType.passport:
                     return "Passport";
-                case eSectorBlockType.Bootloader:
+                case eSectorBlockType.Uboot:
                     return "UBoot";
-                case eSectorBlockType.BackupSettings:
+                case eSectorBlockType.od2000_backup:
                     return "Backup Settings";
-                case eSectorBlockType.License:
+                case eSectorBlockType.licenses:
                     return "License";
-                case eSectorBlockType.SPMData:
+                case eSectorBlockType.spm_data:
                     return "SPM Data";
-                case eSectorBlockType.Spare:
+                case eSectorBlockType.spare:
                     return "Spare";
-                case eSectorBlockType.ServiceLog:
+                case eSectorBlockType.service_log:
                     return "Service Log";
-                case eSectorBlockType.SpecialSettings:
+                case eSectorBlockType.od2000_specials:
                     return "Special Settings";
-                case eSectorBlockType.EventLog:
+                case eSectorBlockType.eventlog:
                     return "Event Log";
                 default:
                     return "Unknown Sector Block Type";

@@ -1,4 +1,3 @@
-using telvedor.Ixnera;
 
 namespace telvedor.Common.CANModule
 {

@@ -277,7 +277,7 @@ namespace telvedor.PF.Mk5_Source
 		{
 			foreach (KeyValuePair<eTextResBlock, aClsTextResBlock> BlockPair in this.Texts)
 			{
-				if (BlockPair.Key != eTextResBlock.Fix_Md5_Definitions)
+				if (BlockPair.Key != eTextResBlock.AppDefTexts)
 				{
 					// The first null entry ends the scan of a block; entries after it are never
 					// checked.

@@ -1,4 +1,3 @@
-using telvedor.PF.ClsMenu;
 using System.Collections.Generic;
 
 namespace telvedor.PF.Modules

@@ -1,4 +1,3 @@
-using telvedor.Tc5;
 using System;
 
 namespace telvedor.Tc5.Models

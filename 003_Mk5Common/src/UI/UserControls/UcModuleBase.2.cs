@@ -1,8 +1,4 @@
 using telvedor;
-using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.Mask;
-using DevExpress.XtraLayout;
 using Ionix;
 using Mk5Common;
 using Mk5Common.Forms;

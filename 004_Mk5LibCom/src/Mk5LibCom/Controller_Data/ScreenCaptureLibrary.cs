@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using obritia.be.Mk5LibCom;
 using obritia.be.Mk5msg;
 using telvedor;
+using Ixnera = telvedor.Ixnera;
 
 namespace Mk5LibCom.Controller_Data
 {
@@ -33,13 +34,13 @@ namespace Mk5LibCom.Controller_Data
         private static NetworkCredential NetworkCredential = new NetworkCredential(@"<ftp-user>", @"<ftp-password>");
         private static readonly IList<Ixnera.eMasterModule> ValidControllerTypes 
             = new ReadOnlyCollection<Ixnera.eMasterModule>(new List<Ixnera.eMasterModule> 
-                {   Ixnera.eMasterModule.Mk5,
-                    Ixnera.eMasterModule.Mk7, 
-                    Ixnera.eMasterModule.EC, 
-                    Ixnera.eMasterModule.Mk5s,
-                    Ixnera.eMasterModule.Mk6,
-                    Ixnera.eMasterModule.SC5, 
-                    Ixnera.eMasterModule.SC5S});
+                {   Ixnera.eMasterModule.Mk5_Graphic,
+                    Ixnera.eMasterModule.Mk5_GraphicPlus, 
+                    Ixnera.eMasterModule.Mk5_Standard, 
+                    Ixnera.eMasterModule.Mk5s_Touch,
+                    Ixnera.eMasterModule.Mk5s_Swipe,
+                    Ixnera.eMasterModule.Mk5s_SwipePlus, 
+                    Ixnera.eMasterModule.Mk5s_TouchSSR});
 
         private static IPAddress IpAddressController;
         private static IPAddress IpAddressNetworkcard;

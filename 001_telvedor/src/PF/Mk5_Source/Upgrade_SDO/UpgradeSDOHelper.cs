@@ -33,7 +33,7 @@ namespace telvedor.PF.Mk5_Source.Upgrade_SDO
         /// <summary>
         /// Returns UpgradeSkip when checkCondition is false. It returns UpgradeIgnore when the flag
         /// is set and the index is on the ignore list. Otherwise it asks the user: OK gives
-        /// UpgradeCreated, and anything else gives UpgradeCanceled.
+        /// Upgrade, and anything else gives UpgradeSkip.
         /// </summary>
         public UpgradeResult CheckSDOUpgrade(bool checkCondition, UInt16 index, string description)
         {
@@ -49,7 +49,7 @@ namespace telvedor.PF.Mk5_Source.Upgrade_SDO
                         // The dialog can add this index to the ignore list, so later checks return
                         // UpgradeIgnore when the flag is set.
                         frmUpdate.UpdateIgnoreSDO += AddIgnoreSDO;
-                        result = frmUpdate.ShowDialog() == System.Windows.Forms.DialogResult.OK ? UpgradeResult.UpgradeCreated : UpgradeResult.UpgradeCanceled;
+                        result = frmUpdate.ShowDialog() == System.Windows.Forms.DialogResult.OK ? UpgradeResult.Upgrade : UpgradeResult.UpgradeSkip;
                     }
                 }
                 else

@@ -1,6 +1,5 @@
 using System;
 using telvedor.sql;
-using telvedor.Tc5.Models.DestText;
 using telvedor.Tc5.Models.SourceText;
 
 namespace telvedor.Tc5.Models.DestText

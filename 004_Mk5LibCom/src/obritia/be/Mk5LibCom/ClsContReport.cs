@@ -147,7 +147,7 @@ namespace obritia.be.Mk5LibCom
         /// </summary>
         private bool HasSoftwareLogSector()
         {
-            eMasterModule[] softwareLogModules = { eMasterModule.MK5iPE, eMasterModule.MK5iPG, eMasterModule.MK5iPH };
+            eMasterModule[] softwareLogModules = { eMasterModule.Mk5s_Touch, eMasterModule.Mk5s_TouchSSR, eMasterModule.Mk5s_TouchNoIO };
             return softwareLogModules.Contains(Cont.Source.App.Hardware.MasterModule);
         }
 
@@ -213,7 +213,7 @@ namespace obritia.be.Mk5LibCom
 
             // Uploads passport, source and log blocks. A null result means the upload failed,
             // which is turned into an exception below.
-            DlBlocks = FrmUpload.GetDownloadblocksFromMemoryMapLayout(appSett.Cores, passportinfo: true, source: true, sdodefines: false, asc2def: false, logmsg: true);
+            DlBlocks = FrmUpload.GetDownloadblocksFromMemoryMapLayout(appSett.Cores, true, true, false, false, true);
 
             if (DlBlocks == null)
             {
@@ -431,7 +431,7 @@ namespace obritia.be.Mk5LibCom
 
             //Read Servicelog
             ClsMemoryMap memoryMap = appSett.Cores.Dc5.MemoryMaps[DlBlocks.passport.Memorymapcode];
-            ServiceLogSector serviceLogSector = new ServiceLogSector(Mk5FtpSender.GetStreamFromSectorBlock(memoryMap, eSectorBlockType.rtd_svcp_reg_samp_history));
+            ServiceLogSector serviceLogSector = new ServiceLogSector(Mk5FtpSender.GetStreamFromSectorBlock(memoryMap, eSectorBlockType.service_log));
 
             // Only samples whose flag is 0xAA are kept. An empty result makes
             // AddReportServiceHistory skip its sheet.
@@ -588,7 +588,7 @@ namespace obritia.be.Mk5LibCom
                 return null;
             }
 
-            if (ControllerType == eControllerType.MK5_Std)
+            if (ControllerType == eControllerType.Mk5)
             {
                 // Std or Graphic
                 return
@@ -598,7 +598,7 @@ namespace obritia.be.Mk5LibCom
                     : (aClsController)new ClsMk5Graphic(thisApp, appSett, passport.FreeCSIs, name, OD, Resources, passport.MplOtiTextTypeMap,
                                                             passport.IoLocker, askLanguageAlways, false, null);
             }
-            else if (ControllerType == eControllerType.MK5S_Touch)
+            else if (ControllerType == eControllerType.Mk5s)
             {
                 // No Std sTouch
                 return
@@ -904,7 +904,7 @@ namespace obritia.be.Mk5LibCom
                 else
                 {
                     workSheet.GetRow(currentRow).GetCell(2).SetCellValue(string.Format("{0}", Ctr.GetDispValue(CtrValues[nCounter].Value)));
-                    if (Ctr.DisplayUnit != eCtrDispUnit.No_Unit)
+                    if (Ctr.DisplayUnit != eCtrDispUnit.Count)
                         workSheet.GetRow(currentRow).GetCell(3).SetCellValue(Ctr.DisplayUnit.ToString().Replace('_', ' '));
                 }
 
@@ -1238,7 +1238,7 @@ namespace obritia.be.Mk5LibCom
                         else
                         {
                             workSheet.GetRow(currentRow).GetCell(2).SetCellValue(Ctr.GetDispValue(EventHistoryCounters[nEH][nCounter].Value).ToString());
-                            if (Ctr.DisplayUnit != eCtrDispUnit.No_Unit)
+                            if (Ctr.DisplayUnit != eCtrDispUnit.Count)
                                 workSheet.GetRow(currentRow).GetCell(3).SetCellValue(Ctr.DisplayUnit.ToString().Replace('_', ' '));
                         }
                         ClsText text;
@@ -1574,7 +1574,7 @@ namespace obritia.be.Mk5LibCom
             {
                 PopulateRow(workSheet, ++currentRow, new string[] {sample.ServiceRecordType.ToString() , sample.Time.ToString("dd / MM / yyyy HH: mm:ss") }, 1, 4);
 
-                if (sample.ServiceRecordType == eServiceRecordTypes.Reset)
+                if (sample.ServiceRecordType == eServiceRecordType.Service)
                 {
                     // Lists the letters of all non-zero reset levels. For example, levels
                     // {0,1,0,2} give "B-D".

@@ -376,7 +376,7 @@ namespace obritia.be.Mk5LibCom
                                 genSetting.GenSettDef.SdoIndexWithOffset == Convert.ToString(9857 + searchOffset, 16).ToUpperInvariant())
                             {
                                 ClsSdo converterSetup = (ClsSdo)genSetting.Nodes[0];
-                                ConvertSetupData csd = new ConvertSetupSdoHandler().GetConverterSetupData(converterSetup);
+                                telvedor.PF.Handlers.Classes.Sdo.IConverterSetupSdoData csd = new ConvertSetupSdoHandler().GetConverterSetupData(converterSetup);
                                 rtdIsActive = csd.Status?.Int64Value == 1;
                                 // The RTD takes the display name of its converter setup.
                                 add.Sdo.Text = genSetting.GenSettDef.DispName;
@@ -590,7 +590,7 @@ namespace obritia.be.Mk5LibCom
                         input.Samples.Add(new ClsSample
                         {
                             Value = dwordAnswer.GetShort(1),
-                            State = dwordAnswer.GetUshort()
+                            State = dwordAnswer.GetUshort(0)
                         });
                     }
                 }
@@ -1076,8 +1076,8 @@ namespace obritia.be.Mk5LibCom
                             var sdoClosedText = logInput.BaseFunction.Dataset["DIGSN_Seq_Closed", false];
 
                             if (sdoOito != null) loggedIO.DispValue = sdoOito.Value.ToString();
-                            if (sdoOpenText != null) loggedIO.DigOpenText = sdoOpenText.Value.ToString().ToCoreFD();
-                            if (sdoClosedText != null) loggedIO.DigClosedText = sdoClosedText.Value.ToString().ToCoreFD();
+                            if (sdoOpenText != null) loggedIO.DigOpenText = Convert2.ToCoreFD(sdoOpenText.Value.ToString());
+                            if (sdoClosedText != null) loggedIO.DigClosedText = Convert2.ToCoreFD(sdoClosedText.Value.ToString());
                             if (logInput.BaseFunction is ClsBFDigOut)
                             {
                                 // Get the output are inverted

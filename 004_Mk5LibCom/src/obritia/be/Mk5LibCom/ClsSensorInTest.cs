@@ -1,6 +1,7 @@
 using System;
-using obritia.be.telvedor;
-using obritia.be.telvedor.PF;
+using telvedor;
+using telvedor.PF;
+using Mk5_Source = telvedor.PF.Mk5_Source;
 
 namespace obritia.be.Mk5LibCom
 {
@@ -37,19 +38,19 @@ namespace obritia.be.Mk5LibCom
                 switch (TestInput.Type)
                 {
                     case eTestInputType.Analog:
-                        if(TestInput.TextType == Mk5_Source.eTextTypes.ANALOGUELOW.ToString())
+                        if(TestInput.TextType == Mk5_Source.eTextTypes.PRES.ToString())
                             Info += "P "; 
-                        if (TestInput.TextType == Mk5_Source.eTextTypes.ANALOGUEUP.ToString())
+                        if (TestInput.TextType == Mk5_Source.eTextTypes.TEMP.ToString())
                             Info +="T ";                        
                         Info += $"{TestInput.Name} ({SensorValueString})";
                         break;
                     case eTestInputType.Digital:
                         Info += $"D {TestInput.Name} ({SensorValueString})";
                         break;
-                    case eTestInputType.SafetyDigital:
+                    case eTestInputType.Spm:
                         Info += $"S {TestInput.Name} ({SensorValueString})";
                         break;
-                    case eTestInputType.FITPower:
+                    case eTestInputType.Fit:
                         Info += $"F {TestInput.Name} ({SensorValueString})";
                         break;
                 }
@@ -75,7 +76,7 @@ namespace obritia.be.Mk5LibCom
                             return $"Open";
                         else
                              return $"Closed";
-                    case eTestInputType.SafetyDigital:
+                    case eTestInputType.Spm:
                         if (!ValueOk)
                         {
                             if ((Status & (UInt16)clsPF.eBrakeStatus.BrakeActive)!=0)
@@ -84,7 +85,7 @@ namespace obritia.be.Mk5LibCom
                                 return "Sensor not yet updated";
                         }
                         return "Valid";
-                    case eTestInputType.FITPower:
+                    case eTestInputType.Fit:
                         if (!ValueOk)
                         {
                             return GetFitStatusInfoText();
@@ -109,17 +110,17 @@ namespace obritia.be.Mk5LibCom
                         return (!SensorError && (SensorValue>=TestInput.TestMinimum && SensorValue<= TestInput.TestMaximum));
                     case eTestInputType.Digital:
                         //when the measurement does not have to be taken into account return true!
-                        if (TestInput.TestState == eTestState.DoOnError)
+                        if (TestInput.TestState == eTestState.Always_Valid)
                             return true;
                         // The expected state is compared by its numeric value, so its enum values
                         // must match the raw sensor values. DoOnError is handled first because it
                         // never matches a reading.
                         return (((UInt16)TestInput.TestState) == SensorValue);
-                    case eTestInputType.SafetyDigital:
+                    case eTestInputType.Spm:
                         // A safety input is only valid once the brake reports as active. Until
                         // then it shows "Sensor not yet updated" rather than an error.
                         return (!SensorError && (Status & (UInt16)clsPF.eBrakeStatus.BrakeActive)!=0);
-                    case eTestInputType.FITPower:
+                    case eTestInputType.Fit:
                         return !SensorError;
                     default:
                         throw new NotImplementedException($"{TestInput.Type} is not supported in the sensortest!!!");
@@ -133,9 +134,9 @@ namespace obritia.be.Mk5LibCom
                 switch (TestInput.Type)
                 {
                     case eTestInputType.Analog:
-                    case eTestInputType.SafetyDigital:
+                    case eTestInputType.Spm:
                         return (Status & (UInt16)clsPF.eBrakeStatus.SensorError) == (UInt16)clsPF.eBrakeStatus.SensorError;
-                    case eTestInputType.FITPower:
+                    case eTestInputType.Fit:
                         // For power-line sensors, only a moving short circuit counts as a sensor
                         // error. Other fault bits only change the text from GetFitStatusInfoText.
                         return (Status & (UInt16)clsPF.eFITDigiStatus.MovingShortCircuit) == (UInt16)clsPF.eFITDigiStatus.MovingShortCircuit;

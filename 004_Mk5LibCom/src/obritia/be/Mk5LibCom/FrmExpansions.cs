@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using telvedor;
+using Ixnera = telvedor.Ixnera;
 
 namespace obritia.be.Mk5LibCom
 {
@@ -56,42 +57,42 @@ namespace obritia.be.Mk5LibCom
                 {
                     case Ixnera.eMasterModule.None:
                         break;
-                    case Ixnera.eMasterModule.Standard:
+                    case Ixnera.eMasterModule.Mk5_Standard:
                         strName = "Standard";
                         iImage = 0;
                         break;
-                    case Ixnera.eMasterModule.Standard_PlusPlus:
+                    case Ixnera.eMasterModule.Mk5_StandardPlus:
                         strName = "StandardPlus";
                         iImage = 0;
                         break;
-                    case Ixnera.eMasterModule.Graphic:
-                        strName = Ixnera.eMasterModule.Graphic.ToString();
+                    case Ixnera.eMasterModule.Mk5_Graphic:
+                        strName = Ixnera.eMasterModule.Mk5_Graphic.ToString();
                         iImage = 0;
                         break;
-                    case Ixnera.eMasterModule.Graphic_PlusPlus:
+                    case Ixnera.eMasterModule.Mk5_GraphicPlus:
                         strName = "Graphic+";
                         iImage = 0;
                         break;
-                    case Ixnera.eMasterModule.DIN:
-                        strName = Ixnera.eMasterModule.DIN.ToString();
+                    case Ixnera.eMasterModule.Mk5_DIN:
+                        strName = Ixnera.eMasterModule.Mk5_DIN.ToString();
                         iImage = 3;
                         break;
-                    case Ixnera.eMasterModule.IXXAT_CAN_Bridge:
+                    case Ixnera.eMasterModule.Mk5_Gateway:
                         strName = "Gateway";
                         iImage = 3;
                         break;
-                    case Ixnera.eMasterModule.Touch:
+                    case Ixnera.eMasterModule.Mk5s_Touch:
                     // These variants are all labelled as Touch.
-                    case Ixnera.eMasterModule.None_Auto:
-                    case Ixnera.eMasterModule.Touch_No_Leds:
-                        strName = Ixnera.eMasterModule.Touch.ToString();
+                    case Ixnera.eMasterModule.Mk5s_TouchNoIO:
+                    case Ixnera.eMasterModule.Mk5s_TouchSSR:
+                        strName = Ixnera.eMasterModule.Mk5s_Touch.ToString();
                         iImage = 0;
                         break;
-                    case Ixnera.eMasterModule.Swiping:
-                        strName = Ixnera.eMasterModule.Swiping.ToString();
+                    case Ixnera.eMasterModule.Mk5s_Swipe:
+                        strName = Ixnera.eMasterModule.Mk5s_Swipe.ToString();
                         iImage = 0;
                         break;
-                    case Ixnera.eMasterModule.Swiping_PlusPlus:
+                    case Ixnera.eMasterModule.Mk5s_SwipePlus:
                         strName = "SwipePlus";
                         iImage = 0;
                         break;
@@ -102,36 +103,41 @@ namespace obritia.be.Mk5LibCom
                 Ixnera.eExpansions eMaster = (Ixnera.eExpansions)controllerCode;
                 switch (eMaster)
                 {
-                    case Ixnera.eExpansions.None:
-                        break;
-                    case Ixnera.eExpansions.MS01:
-                    case Ixnera.eExpansions.MS02:
-                    case Ixnera.eExpansions.MS02_External:
+                    case Ixnera.eExpansions.IO2:
+                    case Ixnera.eExpansions.IO2SSR:
+                    case Ixnera.eExpansions.IO2Plus:
                         strName = eMaster.ToString();
                         iImage = 1;
                         break;
-                    case Ixnera.eExpansions.SS01:
-                        break;
-                    case Ixnera.eExpansions.TS01:
-                    case Ixnera.eExpansions.Tap100:
-                    case Ixnera.eExpansions.Tap100_V2:
-                    case Ixnera.eExpansions.Tap120_M5:
-                    case Ixnera.eExpansions.Tap200:
+                    case Ixnera.eExpansions.IO34:
+                    case Ixnera.eExpansions.IO5:
+                    case Ixnera.eExpansions.IODIN:
+                    case Ixnera.eExpansions.IOYaskawa:
+                    case Ixnera.eExpansions.IONeos:
+                    case Ixnera.eExpansions.IONeos2:
+                    case Ixnera.eExpansions.IOMDND:
+                    case Ixnera.eExpansions.IOMAM:
+                    case Ixnera.eExpansions.IODrive:
                         strName = eMaster.ToString();
                         iImage = 1;
                         break;
-                    case Ixnera.eExpansions.FindMark_M5:
+                    case Ixnera.eExpansions.FITBearing:
+                    case Ixnera.eExpansions.CANIO:
+                    case Ixnera.eExpansions.CANDrain:
+                    case Ixnera.eExpansions.CANICS:
+                    case Ixnera.eExpansions.STCValve:
+                    case Ixnera.eExpansions.CANDevice:
                         strName = eMaster.ToString();
                         iImage = 1;
                         break;
-                    case Ixnera.eExpansions.Bump125:
+                    case Ixnera.eExpansions.SPM:
                         strName = "SPM";
                         iImage = 2;
                         break;
 
                 }
             }
-            // Codes that match no case (None, SS01 or values outside both enums) still add a node,
+            // Codes that match no case (values outside both enums) still add a node,
             // with an empty name and the master icon.
             TreeNode newNode = new TreeNode(strName, iImage, iImage);
             treeView.Nodes.Add(newNode);

@@ -28,17 +28,17 @@ namespace obritia.be.Mk5LibCom
                 {
                     // External analog inputs are left out of the test. Any type not listed throws,
                     // so the form cannot be built.
-                    case eTestInputType.ExternalAnalog: break;
-                    case eTestInputType.InternalAnalog:
+                    case eTestInputType.StepperMotor: break;
+                    case eTestInputType.Analog:
                         analogSensors.Add(new ClsSensorInTest(testIo));
                         break;
-                    case eTestInputType.InternalDigital:
+                    case eTestInputType.Digital:
                         digitalSensors.Add(new ClsSensorInTest(testIo));
                         break;
-                    case eTestInputType.FitIn:
+                    case eTestInputType.Fit:
                         fitSensors.Add(new ClsSensorInTest(testIo));
                         break;
-                    case eTestInputType.SPMAnalog:
+                    case eTestInputType.Spm:
                         spmSensors.Add(new ClsSensorInTest(testIo));
                         break;
                     default: throw new NotImplementedException();
@@ -147,7 +147,7 @@ namespace obritia.be.Mk5LibCom
             pnlChangingSensor.Visible = true;
             pnlChangingSensor.Left = GetControlLeft(InList);
             lblChangingSensor.Text = Sensor.TestInput.Name;
-            if (Sensor.TestInput.Type == eTestInputType.InternalAnalog)
+            if (Sensor.TestInput.Type == eTestInputType.Analog)
             {
                 graphSensor.Visible = true;
                 graphSensor.Value = Sensor.SensorValue;
@@ -158,7 +158,7 @@ namespace obritia.be.Mk5LibCom
                 graphSensor.ScaleMax = 32767;
                 lblChangingRange.Text = string.Format("Range [ {0} ; {1} ]", Sensor.TestInput.TestMinimum, Sensor.TestInput.TestMaximum);
             }
-            else if (Sensor.TestInput.Type == eTestInputType.SPMAnalog || Sensor.TestInput.Type == eTestInputType.FitIn)
+            else if (Sensor.TestInput.Type == eTestInputType.Spm || Sensor.TestInput.Type == eTestInputType.Fit)
             {
                 graphSensor.Visible = false;
                 lblChangingRange.Text = string.Empty;

@@ -1,6 +1,4 @@
-using DevExpress.Utils;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Controls;
 using System;
 using System.ComponentModel;
 using System.Net.NetworkInformation;

@@ -521,7 +521,7 @@ namespace obritia.be.Mk5LibCom
                 ClsSectorBlock Block = GetSectorBlock(MemoryMap, Type);
                 // The Configuration block keeps its configured access only when the admin
                 // credentials are set. With any other login it is treated as read-only.
-                if (Block.Blocktype == eSectorBlockType.Configuration)
+                if (Block.Blocktype == eSectorBlockType.page_0)
                 {
                     if ((FtpLogin == AdminUserName) && (FtpPwd == AdminPassword))
                     {
@@ -529,7 +529,7 @@ namespace obritia.be.Mk5LibCom
                     }
                     else
                     {
-                        return ClsSectorBlock.eReadWriteAccess.ReadOnly;
+                        return ClsSectorBlock.eReadWriteAccess.Read;
                     }
                 }
                 else
@@ -621,7 +621,7 @@ namespace obritia.be.Mk5LibCom
                     throw new Exception("Sector " + sector.ToString() + " does not exist in memory map " + MemoryMap.CodeAndName);
                 }
             }
-            if (GetSectorAccess(MemoryMap, Block.Blocktype) == ClsSectorBlock.eReadWriteAccess.ReadOnly)
+            if (GetSectorAccess(MemoryMap, Block.Blocktype) == ClsSectorBlock.eReadWriteAccess.Read)
             {
                 throw new Exception("Failed to erase sector block " + Block.Blocktype.ToString() + ". Access is set to read only or no permission granted.");
             }
@@ -743,7 +743,7 @@ namespace obritia.be.Mk5LibCom
 
         public static bool IsCRCSectorValid(ClsMemoryMap memoryMap)
         {
-            var stream = GetStreamFromSectorBlock(memoryMap, eSectorBlockType.CRC);
+            var stream = GetStreamFromSectorBlock(memoryMap, eSectorBlockType.iec_crc);
             var start = new Byte[] { 0xB1, 0x1A, 0x90, 0x00, 0x00, 0x00, 0x00, 0x00, 0x41, 0x70, 0x70, 0x6C, 0x69, 0x63, 0x61, 0x74, 0x69, 0x6F, 0x6E, 0x00 };
 
             var readBuffer = new byte[20];
@@ -768,7 +768,7 @@ namespace obritia.be.Mk5LibCom
                     throw new Exception("Sector " + sector.ToString() + " does not exist in memory map " + MemoryMap.CodeAndName);
                 }
             }
-            if (GetSectorAccess(MemoryMap, Block.Blocktype) == ClsSectorBlock.eReadWriteAccess.ReadOnly)
+            if (GetSectorAccess(MemoryMap, Block.Blocktype) == ClsSectorBlock.eReadWriteAccess.Read)
             {
                 throw new Exception("Failed to write sector block " + Block.Blocktype.ToString() + ". Access is set to read only or no permission granted.");
             }
@@ -796,7 +796,7 @@ namespace obritia.be.Mk5LibCom
                     throw new Exception("Sector " + sector.ToString() + " does not exist in memory map " + MemoryMap.CodeAndName);
                 }
             }
-            if (GetSectorAccess(MemoryMap, Block.Blocktype) == ClsSectorBlock.eReadWriteAccess.ReadOnly)
+            if (GetSectorAccess(MemoryMap, Block.Blocktype) == ClsSectorBlock.eReadWriteAccess.Read)
             {
                 throw new Exception("Failed to write sector block " + Block.Blocktype.ToString() + ". Access is set to read only or no permission granted.");
             }
@@ -820,7 +820,7 @@ namespace obritia.be.Mk5LibCom
                     throw new Exception("Sector " + sector.ToString() + " does not exist in memory map " + MemoryMap.CodeAndName);
                 }
             }
-            if (GetSectorAccess(MemoryMap, Block.Blocktype) == ClsSectorBlock.eReadWriteAccess.ReadOnly)
+            if (GetSectorAccess(MemoryMap, Block.Blocktype) == ClsSectorBlock.eReadWriteAccess.Read)
             {
                 throw new Exception("Failed to write sector block " + Block.Blocktype.ToString() + ". Access is set to read only or no permission granted.");
             }
@@ -980,7 +980,7 @@ namespace obritia.be.Mk5LibCom
                     {
                         eSectorBlockType blockType = GetSectorBlockType(memoryMap, sector + i);
                         long byteCount = 0;
-                        if ((blockType == eSectorBlockType.CRC_Backup) || (blockType == eSectorBlockType.CRC))
+                        if (blockType == eSectorBlockType.iec_crc)
                         {
                             // for CRC or CRC_Backup we need to calculate the total length
                             for (int j = i; j < paths.Count; j++)
@@ -1457,14 +1457,11 @@ namespace obritia.be.Mk5LibCom
         {
             switch (type)
             {
-                case eSectorBlockType.OD2000:
+                case eSectorBlockType.od2000:
                     return new byte[] { 0xFF, 0xAA, 0xFF, 0xAA, 0x12, 0x34, 0x56, 0x78 };
-                case eSectorBlockType.Custom:
-                    return new byte[] { 0x40, 0x00, 0x80, 0xFF, 0x04, 0x00, 0x00, 0x00, 0x12, 0x00, 0xDE, 0xAD, 0xBE, 0xEF };
-                case eSectorBlockType.CRC:
-                case eSectorBlockType.CRC_Backup:
+                case eSectorBlockType.iec_crc:
                     return new byte[] { 0x00, 0x00, 0x00, 0x00, 0x10, 0x00, 0x00, 0x00, 0xFF, 0xFF, 0xFF, 0xFF, 0x55, 0x55, 0xAA, 0xAA };
-                case eSectorBlockType.Tc5:
+                case eSectorBlockType.resources:
                     return new byte[] { 0x11, 0x22, 0x33, 0x44, 0x55, 0x66, 0x77, 0x88 };
                 default:
                     return new byte[] { };
@@ -1480,18 +1477,15 @@ namespace obritia.be.Mk5LibCom
         {
             switch (type)
             {
-                case eSectorBlockType.OD2000:
+                case eSectorBlockType.od2000:
                     return new byte[] { 0xFF, 0xBB, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
-                case eSectorBlockType.Custom:
-                    return new byte[] { 0x40, 0x00, 0x80, 0xFF, 0x04, 0x00, 0x00, 0x00, 0x12, 0x00, 0xFF, 0xFF, 0xFF, 0xFF };
-                case eSectorBlockType.CRC:
-                case eSectorBlockType.CRC_Backup:
+                case eSectorBlockType.iec_crc:
                     return new byte[] {
                         0xFF, 0xFF, 0xFF, 0xFF,
                         0xFF, 0xFF, 0xFF, 0xFF,
                         0xFF, 0xFF, 0xFF, 0xFF,
                         0xFF, 0xFF, 0xFF, 0xFF };
-                case eSectorBlockType.Tc5:
+                case eSectorBlockType.resources:
                     return new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
                 default:
                     return new byte[] { };
@@ -1509,7 +1503,7 @@ namespace obritia.be.Mk5LibCom
                     // The header is the post-write form, the way the controller stores it, so the
                     // uploaded sector matches what a later read returns.
                     allbytes.InsertRange(0, GetHeaderAfterWrite(type));
-                    if ((type == eSectorBlockType.CRC_Backup) || (type == eSectorBlockType.CRC))
+                    if (type == eSectorBlockType.iec_crc)
                     {
                         // for CRC or CRC_Backup files, we need to set the length of the stream in header
                         byte[] bytes = BitConverter.GetBytes(Convert.ToInt32(length));
@@ -1624,7 +1618,7 @@ namespace obritia.be.Mk5LibCom
                 allbytes.AddRange(Stream.ToArray());
                 allbytes.InsertRange(0, GetHeaderAfterWrite(type));
                 // for CRC or CRC_Backup files, we need to set the length of the stream in header
-                if ((type == eSectorBlockType.CRC_Backup) || (type == eSectorBlockType.CRC))
+                if (type == eSectorBlockType.iec_crc)
                 {
                     // Same length patch as the file-based AddHeader. The offsets must stay the
                     // same in both, and the same as in GetCRCLength.
@@ -1841,8 +1835,8 @@ namespace obritia.be.Mk5LibCom
             List<string> DatFiles = new List<string>();
             List<string> SecFiles = new List<string>();
             string mergedDatFile = "";
-            ClsSectorBlock OD = GetSectorBlock(MemoryMap, eSectorBlockType.OD2000);
-            int cnt = CreateAndMergeFilesFromSectorBlock(Cte.TempPath, MemoryMap, eSectorBlockType.OD2000, false, out DatFiles, out SecFiles, out mergedDatFile);
+            ClsSectorBlock OD = GetSectorBlock(MemoryMap, eSectorBlockType.od2000);
+            int cnt = CreateAndMergeFilesFromSectorBlock(Cte.TempPath, MemoryMap, eSectorBlockType.od2000, false, out DatFiles, out SecFiles, out mergedDatFile);
             if (cnt == OD.Sectors)
             {
                 SectorStruct result = null;
@@ -1869,8 +1863,8 @@ namespace obritia.be.Mk5LibCom
             List<string> DatFiles = new List<string>();
             List<string> SecFiles = new List<string>();
             string mergedDatFile = "";
-            ClsSectorBlock OD = GetSectorBlock(MemoryMap, eSectorBlockType.OD2000_Backup);
-            int cnt = CreateAndMergeFilesFromSectorBlock(Cte.TempPath, MemoryMap, eSectorBlockType.OD2000_Backup, false, out DatFiles, out SecFiles, out mergedDatFile);
+            ClsSectorBlock OD = GetSectorBlock(MemoryMap, eSectorBlockType.od2000_backup);
+            int cnt = CreateAndMergeFilesFromSectorBlock(Cte.TempPath, MemoryMap, eSectorBlockType.od2000_backup, false, out DatFiles, out SecFiles, out mergedDatFile);
             if (cnt == OD.Sectors)
             {
                 SectorStruct result = GetOdFromfile(cSECT + OD.StartPos.ToString("000#") + cDatExtension, false, null);
@@ -1888,8 +1882,8 @@ namespace obritia.be.Mk5LibCom
             List<string> DatFiles = new List<string>();
             List<string> SecFiles = new List<string>();
             string mergedDatFile = "";
-            ClsSectorBlock OD = GetSectorBlock(MemoryMap, eSectorBlockType.OD2000_Specials);
-            int cnt = CreateAndMergeFilesFromSectorBlock(Cte.TempPath, MemoryMap, eSectorBlockType.OD2000_Specials, false, out DatFiles, out SecFiles, out mergedDatFile);
+            ClsSectorBlock OD = GetSectorBlock(MemoryMap, eSectorBlockType.od2000_specials);
+            int cnt = CreateAndMergeFilesFromSectorBlock(Cte.TempPath, MemoryMap, eSectorBlockType.od2000_specials, false, out DatFiles, out SecFiles, out mergedDatFile);
             if (cnt == OD.Sectors)
             {
                 SectorStruct result = GetOdFromfile(cSECT + OD.StartPos.ToString("000#") + cDatExtension, false, null);
@@ -2013,7 +2007,7 @@ namespace obritia.be.Mk5LibCom
         {
             try
             {
-                if (WriteStreamToSectorBlock(OD.GetStream(), MemoryMap, eSectorBlockType.OD2000) > 0)
+                if (WriteStreamToSectorBlock(OD.GetStream(), MemoryMap, eSectorBlockType.od2000) > 0)
                 {
                     return true;
                 }
@@ -2030,7 +2024,7 @@ namespace obritia.be.Mk5LibCom
         {
             try
             {
-                if (WriteStreamToSectorBlock(OD.GetStream(), MemoryMap, eSectorBlockType.OD2000_Backup) > 0)
+                if (WriteStreamToSectorBlock(OD.GetStream(), MemoryMap, eSectorBlockType.od2000_backup) > 0)
                 {
                     return true;
                 }
@@ -2047,7 +2041,7 @@ namespace obritia.be.Mk5LibCom
         {
             try
             {
-                if (WriteStreamToSectorBlock(OD.GetStream(), MemoryMap, eSectorBlockType.OD2000_Specials) > 0)
+                if (WriteStreamToSectorBlock(OD.GetStream(), MemoryMap, eSectorBlockType.od2000_specials) > 0)
                 {
                     return true;
                 }
@@ -2064,7 +2058,7 @@ namespace obritia.be.Mk5LibCom
         {
             List<string> DatFiles = new List<string>();
             List<string> SecFiles = new List<string>();
-            if (CreateFilesFromSectorBlock(Cte.TempPath, MemoryMap, eSectorBlockType.CRC, false, out DatFiles, out SecFiles) > 0)
+            if (CreateFilesFromSectorBlock(Cte.TempPath, MemoryMap, eSectorBlockType.iec_crc, false, out DatFiles, out SecFiles) > 0)
             {
                 var bytes = File.ReadAllBytes(DatFiles[0]);
                 if (bytes.Length >= 12)

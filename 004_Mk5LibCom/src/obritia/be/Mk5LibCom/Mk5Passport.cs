@@ -7,7 +7,7 @@ using System.Text;
 using telvedor;
 using telvedor.Ixnera;
 using telvedor.sql;
-using telvedor.aClsMk5Source.ClsResMem;
+using static telvedor.aClsMk5Source.ClsResMem;
 using System.Windows.Forms;
 
 namespace obritia.be.Mk5LibCom
@@ -221,7 +221,7 @@ namespace obritia.be.Mk5LibCom
                 // through this property.
                 if (controllerType == eControllerType.Unknown)
                 {
-                    controllerType = eControllerType.MK5; // always previous passports of Mk5
+                    controllerType = eControllerType.Mk5; // always previous passports of Mk5
                 }
                 return controllerType;
             }
@@ -229,7 +229,7 @@ namespace obritia.be.Mk5LibCom
         }
 
         public bool IsMk5 { 
-            get { return ControllerType == eControllerType.MK5 || ControllerType == eControllerType.Unknown; } 
+            get { return ControllerType == eControllerType.Mk5 || ControllerType == eControllerType.Unknown; } 
         }
 
         
@@ -374,7 +374,7 @@ namespace obritia.be.Mk5LibCom
         /// All info about controller in a string
         /// </summary>
         /// <returns>all info about controller inb a multiline string</returns>
-        public string ToString(Ixnera.ClsDc5 datacore, ClsTc5 textcore)
+        public string ToString(ClsDc5 datacore, ClsTc5 textcore)
         {
             StringBuilder builder = new StringBuilder();
             builder.AppendLine(ToString(datacore, textcore, 1));
@@ -390,7 +390,7 @@ namespace obritia.be.Mk5LibCom
         /// </summary>
         /// <param name="i">1: base info, 2: langs, 3: ffvs </param>
         /// <returns></returns>
-        public string ToString(Ixnera.ClsDc5 datacore, ClsTc5 textcore, int i)
+        public string ToString(ClsDc5 datacore, ClsTc5 textcore, int i)
         {
             StringBuilder builder = new StringBuilder();
             if (i == 1)		//base info
@@ -669,7 +669,7 @@ namespace obritia.be.Mk5LibCom
                     }
                     else
                     {
-                        ControllerType = eControllerType.MK5;
+                        ControllerType = eControllerType.Mk5;
                     }
                     // Test IO names are display text looked up in the text core. They are not
                     // stored in the file. When no text core is given or the type is unknown, every
@@ -689,7 +689,7 @@ namespace obritia.be.Mk5LibCom
                             // Tries sub-indexes 0 to 3 and takes the first non-empty English text.
                             for (int k = 0; k < 4; k++)
                             {
-                                s = textcore.Texts(ControllerType == eControllerType.MK5 ? eTextType.Default : eTextType.Mk5s).SoftGetText(io.TextType, io.MPL, "EN", (byte)k);
+                                s = textcore.Texts(ControllerType == eControllerType.Mk5 ? eTextType.Mk5 : eTextType.Mk5s).SoftGetText(io.TextType, io.MPL, "EN", (byte)k);
                                 if (!string.IsNullOrEmpty(s))
                                 {
                                     break;
@@ -862,7 +862,7 @@ namespace obritia.be.Mk5LibCom
                     // are read.
                     if (ControllerType == eControllerType.Unknown)
                     {
-                        ControllerType = eControllerType.MK5;
+                        ControllerType = eControllerType.Mk5;
                     }
                     writer.Write(ControllerType.ToString());
                     writer.Write(ResourcesDataLength);
@@ -1143,7 +1143,7 @@ namespace obritia.be.Mk5LibCom
         /// <param name="controllertype">type of controller to create</param>
         /// <param name="brand">brand name</param>
         /// <returns></returns>
-        public aClsController CreateController(Ixnera.ClsDc5 datacore, ClsAppSettings appsettings, eCheckLocation checklocation,
+        public aClsController CreateController(ClsDc5 datacore, ClsAppSettings appsettings, eCheckLocation checklocation,
             string name, Stream OD, Stream resourcesOrWebApp, eControllerType controllertype, string brand)
         {
             //check dc5 version
@@ -1185,7 +1185,7 @@ namespace obritia.be.Mk5LibCom
 
             // The type to build comes from the parameter, not from this passport's ControllerType.
             // The memory map decides between the standard and graphic MK5 variants.
-            if (controllertype == eControllerType.MK5)
+            if (controllertype == eControllerType.Mk5)
             {
                 if (memorymap.IsStandardController)
                 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using obritia.be.Mk5LibCom.CanOpen;
 using static obritia.be.Mk5LibCom.CanOpen.CanOpenDev;
 using Mk5LibCom.Driver;
-using Mk5LibCom.Protocols.CAN.CANPort;
 
 namespace Mk5LibCom.Protocols.CAN.CANDevices
 {

@@ -102,7 +102,7 @@ namespace Mk5LibCom.Protocols.CAN.CANDevices
             {
                 case AnalogInputTypeSimulator.Pressure: index = (ushort)(SdoPressure + offset); break;
                 case AnalogInputTypeSimulator.Temperature: index = (ushort)(SdoTemperature + offset); break;
-                case AnalogInputTypeSimulator.CurrentIn: index = (ushort)(SdoCurrentIn + offset); break;
+                case AnalogInputTypeSimulator.CurrentLoop: index = (ushort)(SdoCurrentIn + offset); break;
             }
             if(index > 0)
             {

@@ -22,7 +22,7 @@ namespace Mk5LibCom.Protocols.CAN.CANDevices
         {
             {AnalogInputTypeSimulator.Pressure, SdoPressure},
             {AnalogInputTypeSimulator.Temperature, SdoTemperature},
-            {AnalogInputTypeSimulator.CurrentIn, SdoCurrentIn}
+            {AnalogInputTypeSimulator.CurrentLoop, SdoCurrentIn}
         };
 
         public CANModule(ICanDriver canDriver, byte slaveAddress, string typeName) : base(canDriver, slaveAddress, typeName + ".eds")

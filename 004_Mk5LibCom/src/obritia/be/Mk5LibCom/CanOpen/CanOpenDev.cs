@@ -2604,9 +2604,9 @@ namespace obritia.be.Mk5LibCom.CanOpen
 
             if (SendCanDataToDriver(canMsg))
             {
-                return 1;
+                return 0;
             }
-            return 0;
+            return 0xFF;
         }
 
         /// <summary>

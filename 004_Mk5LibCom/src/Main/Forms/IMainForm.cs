@@ -1,0 +1,9 @@
+namespace Main.Forms
+{
+    /// <summary>
+    /// The main form of the Main program (FrmApp).
+    /// </summary>
+    public interface IMainForm
+    {
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using System.Threading;
+using telvedor;
+using telvedor.Ixnera;
+using telvedor.sql;
+using Xunit;
+
+namespace Telvedor.Tests.Storage
+{
+    /// <summary>
+    /// The cores are found under LocalApplicationData, which Mono takes from XDG_DATA_HOME: these
+    /// tests change it for the whole process, so they run alone.
+    /// </summary>
+    [CollectionDefinition("Cores", DisableParallelization = true)]
+    public class CoresCollection { }
+
+    [Collection("Cores")]
+    public class CoresTests
+    {
+        [Fact]
+        public void Cores_DataCoreAndTextCore_AreLoadedInTheBackground()
+        {
+            string savedDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            using (var temp = new TempFolder())
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", temp.Path);
+                try
+                {
+                    Directory.CreateDirectory(Paths.DefaultObriTiaPath);
+                    new ClsDc5(new UcListings(), "tester", true).Save(Cte.Dc5PathObriTia, "tester", false, Cte.Dc5Format, 7);
+                    File.Copy(temp.CreateTc5("seed.tc5"), Cte.Tc5PathObriTia);
+
+                    ClsCores cores = ClsCores.LoadCoresInBackground();
+                    DateTime until = DateTime.Now.AddMinutes(1);
+                    while (!(cores.IsDc5LoadingFinished && cores.IsTc5LoadingFinished) && DateTime.Now < until) Thread.Sleep(50);
+
+                    Assert.NotNull(cores.Tc5);
+                    Assert.Equal(Cte.Tc5PathObriTia, cores.Tc5.OrigFileName);
+                    Assert.NotNull(cores.Dc5);
+                    Assert.Equal(7, cores.Dc5Build);
+                    cores.Tc5.Close();
+                }
+                finally { Environment.SetEnvironmentVariable("XDG_DATA_HOME", savedDataHome); }
+            }
+        }
+    }
+}
