@@ -1,19 +1,10 @@
-using obritia.be.DataAccess.MsSql;
 using obritia.be.Elektronikon;
 using obritia.be.Mk5LibCom;
 using obritia.be.Mk5LibCom.DHCP;
-using obritia.be.MkIIILibCom;
 using telvedor;
 using telvedor.Common.ServiceFileUploader;
-using telvedor.ESDownload;
-using telvedor.GWDownload.CompetitorInterface;
-using telvedor.GWDownload.Gateways;
-using telvedor.GWDownload.ScroolCompressors;
-using telvedor.GWDownload.TurboCompressors;
 using telvedor.sql;
-using telvedor.Tools;
 using VelvaZo.Com.Network.Servers;
-using VelvaZo.Utils.Forms;
 using FlexCell;
 using Main.Classes;
 using Main.Commissioning;
@@ -36,19 +27,11 @@ using System.Security.Cryptography;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
-using voyager.com.common.xml;
-using VoyagerAnalogSensors.be.VoyagerAnalogSensors.configuration;
 using static obritia.be.Mk5LibCom.downloadInfo;
-using static telvedor.Tools.Execute;
-using static VelvaZo.Commander.core4.Sdo;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement.Window;
-using Message = obritia.be.Mk5LibCom.Message;
-using Text = voyager.com.common.xml.Text;
 using System.Windows.Forms.Integration;
 using System.Resources;
 using System.Drawing.Printing;
-using telvedor.GWDownload;
-using ServiceProxies.ServiceFileUploaderTestService;
 
 namespace Main; 
 
@@ -78,7 +61,7 @@ public partial class FrmApp : Form, IMainForm {
     /// This is created inline, so Cores itself is non-null from construction. Only this class can
     /// replace it, because the setter is private.
     /// </summary>
-    public telvedor.sql.ClsCores Cores { get; private set; } = new();
+    public telvedor.sql.ClsCores Cores { get; private set; } = new(null, null);
     /// <summary>
     /// This property always forwards to whatever Cores holds at the moment of the call. Replacing
     /// Cores therefore redirects dc5 with no separate update. If Cores.Dc5 is null, so is this.
@@ -95,7 +78,7 @@ public partial class FrmApp : Form, IMainForm {
     private Main.Commissioning.Gateway.UcGwCommissioning ucGwComm;
     private UcCiCommissioning ucCiComm;
 
-    private SettingsHandler settingsHandler = new();
+    private SettingsHandler settingsHandler;
 
     /// <summary>
     /// This stays null when no databases were passed on the command line, which is distinct from an

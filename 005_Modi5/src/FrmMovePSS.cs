@@ -65,7 +65,7 @@ namespace Modi5
             var tgtPS = MoveOrCopyFunction();
             if (tgtPS != null)
             {
-                controllerEditor.Controller.Source.State = telvedor.eFamilyState.eBeingatered;
+                controllerEditor.Controller.Source.State = telvedor.eFamilyState.modified;
                 controllerEditor.TryToSelect(tgtPS.Dataset);
                 DialogResult = DialogResult.OK;
             }

@@ -79,7 +79,7 @@ namespace Modi5
         private void UcCSIGrid_DoubleClick(object Sender, System.EventArgs e)
         {
             // Only administrators may edit, and AppSettings must already be assigned.
-            if (AppSettings.AccessLevel != Ixnera.eAccessLevel.Admin)
+            if (AppSettings.AccessLevel != telvedor.Ixnera.eAccessLevel.Expert)
             {
                 return;
             }

@@ -291,20 +291,20 @@ namespace Modi5
 
             // Computed once and reused for every check below. Matching is by exact string against
             // the enum name, so an item is enabled only if some text entry has the TextType
-            // "DigIn".
+            // "DIGIN".
             var textTypes = GetTextTypes();
-            mnuDiginAdd.Enabled = textTypes.Contains(eTextTypes.DigIn.ToString());
-            mnuDigoutAdd.Enabled = textTypes.Contains(eTextTypes.DigOut.ToString());
-            // All three current output units are gated by the same CurrentOut text type, so they
+            mnuDiginAdd.Enabled = textTypes.Contains(eTextTypes.DIGIN.ToString());
+            mnuDigoutAdd.Enabled = textTypes.Contains(eTextTypes.DIGOUT.ToString());
+            // All three current output units are gated by the same OUTCURR text type, so they
             // are always enabled or disabled together.
-            mnuAnOutCurrent_µA.Enabled = textTypes.Contains(eTextTypes.CurrentOut.ToString());
-            mnuAnOutCurrent_mA.Enabled = textTypes.Contains(eTextTypes.CurrentOut.ToString());
-            mnuAnOutCurrent_A.Enabled = textTypes.Contains(eTextTypes.CurrentOut.ToString());
-            mnuAnOutPerc.Enabled = textTypes.Contains(eTextTypes.PercOut.ToString());
-            mnuAnOutPress_mBar.Enabled = textTypes.Contains(eTextTypes.PressOut.ToString());
-            mnuAnOutSpeed.Enabled = textTypes.Contains(eTextTypes.SpeedOut.ToString());
-            mnuAddSPM.Enabled = textTypes.Contains(eTextTypes.Selector.ToString());
-            mnuAddStepperMotor.Enabled = textTypes.Contains(eTextTypes.StepperMot.ToString());
+            mnuAnOutCurrent_µA.Enabled = textTypes.Contains(eTextTypes.OUTCURR.ToString());
+            mnuAnOutCurrent_mA.Enabled = textTypes.Contains(eTextTypes.OUTCURR.ToString());
+            mnuAnOutCurrent_A.Enabled = textTypes.Contains(eTextTypes.OUTCURR.ToString());
+            mnuAnOutPerc.Enabled = textTypes.Contains(eTextTypes.OUTPERCT.ToString());
+            mnuAnOutPress_mBar.Enabled = textTypes.Contains(eTextTypes.OUTPRES.ToString());
+            mnuAnOutSpeed.Enabled = textTypes.Contains(eTextTypes.OUTSPEED.ToString());
+            mnuAddSPM.Enabled = textTypes.Contains(eTextTypes.SPM.ToString());
+            mnuAddStepperMotor.Enabled = textTypes.Contains(eTextTypes.STEPPEROUTPUT.ToString());
             // Takes every base function of this module whose dataset definition's Disp text
             // contains "2090", keeps the last one found, and reads its "Calculation Type"
             // parameter listing. With no such function the result is null.
@@ -386,9 +386,9 @@ namespace Modi5
             // The right-clicked node becomes the selection before the access check, so it is
             // selected for every access level.
             node.TreeView.SelectedNode = node;
-            // Only eALRootAdmin gets menus. Every other level leaves here with the tree's
+            // Only Expert gets menus. Every other level leaves here with the tree's
             // ContextMenu cleared.
-            if (controller.Source.AppSettings.AccessLevel != eAccessLevel.eALRootAdmin)
+            if (controller.Source.AppSettings.AccessLevel != eAccessLevel.Expert)
             {
                 node.TreeView.ContextMenu = null;
                 return;
@@ -411,11 +411,11 @@ namespace Modi5
                     // needs an IOContextMenuItems Tag: a null Tag throws NullReferenceException
                     // and a Tag of any other type throws InvalidCastException. Separators are
                     // skipped by the type test.
-                    if (obj is ToolStripMenuItem toolStripMenuItem && (IOContextMenuItems)toolStripMenuItem.Tag == IOContextMenuItems.MNU_ADD)
+                    if (obj is ToolStripMenuItem toolStripMenuItem && (IOContextMenuItems)toolStripMenuItem.Tag == IOContextMenuItems.Add)
                     {
                         // An IO gets at most one function through this menu: Add is enabled only
                         // with no child nodes, so 0 children enables it and 1 disables it. Both
-                        // stepper motor add items carry MNU_ADD and are gated together.
+                        // stepper motor add items carry Add and are gated together.
                         toolStripMenuItem.Enabled = (node.Nodes.Count == 0);
                     }
                 }
@@ -500,9 +500,9 @@ namespace Modi5
                     dataset["Status", true].Value = 1;
                 }
                 this.MnuDropDownNode.TreeView.SelectedNode = dataset;
-                // Marks the family state unknown after the change, as the remove-all handler also
+                // Marks the family state modified after the change, as the remove-all handler also
                 // does.
-                Mk5Src.State = eFamilyState.eFsUnknown;
+                Mk5Src.State = eFamilyState.modified;
             }
         }
         /// <summary>
@@ -524,7 +524,7 @@ namespace Modi5
                 return;
             }
             function.RemoveAllDatasets();
-            this.controller.Source.State = eFamilyState.eFsUnknown;
+            this.controller.Source.State = eFamilyState.modified;
         }
         /// <summary>
         /// Attached only to mnuPSS.Opening. Add Dataset is enabled only while the PSS function has
@@ -1083,10 +1083,10 @@ namespace Modi5
 
         private void btDOShowSupportedFunctions_Click(object sender, EventArgs e)
         {
-            // nameof(eTextTypes.DigOut) yields "DigOut", the same string
-            // eTextTypes.DigOut.ToString() gives in Initialize. A null link ends the click without
+            // nameof(eTextTypes.DIGOUT) yields "DIGOUT", the same string
+            // eTextTypes.DIGOUT.ToString() gives in Initialize. A null link ends the click without
             // selecting anything.
-            var link = controller.Source.SelectMPLinkCompatibleParam(@"Supported Digital Output Functions", new string[] { nameof(eTextTypes.DigOut) });
+            var link = controller.Source.SelectMPLinkCompatibleParam(@"Supported Digital Output Functions", new string[] { nameof(eTextTypes.DIGOUT) });
             if (link == null) return;
             controllerEditor.TryToSelect(link.Function);
         }
@@ -1393,14 +1393,14 @@ namespace Modi5
 
         private void btShowSupportedCurrentOuts_Click(object sender, EventArgs e)
         {
-            // Same pattern as the digital output button, for the CurrentOut text type.
-            var link = controller.Source.SelectMPLinkCompatibleParam(@"Supported Current Output Functions", new string[] { nameof(eTextTypes.CurrentOut) });
+            // Same pattern as the digital output button, for the OUTCURR text type.
+            var link = controller.Source.SelectMPLinkCompatibleParam(@"Supported Current Output Functions", new string[] { nameof(eTextTypes.OUTCURR) });
             if (link == null) return;
             controllerEditor.TryToSelect(link.Function);
         }
         private void btShowSupportedPerctOuts_Click(object sender, EventArgs e)
         {
-            var link = controller.Source.SelectMPLinkCompatibleParam(@"Supported Percentage Output Functions", new string[] { nameof(eTextTypes.PercOut) });
+            var link = controller.Source.SelectMPLinkCompatibleParam(@"Supported Percentage Output Functions", new string[] { nameof(eTextTypes.OUTPERCT) });
             if (link == null) return;
             controllerEditor.TryToSelect(link.Function);
         }
@@ -1813,7 +1813,7 @@ namespace Modi5
             this.mnuDiginAdd.ImageTransparentColor = System.Drawing.SystemColors.Control;
             this.mnuDiginAdd.Name = "mnuDiginAdd";
             this.mnuDiginAdd.Size = new System.Drawing.Size(185, 22);
-            this.mnuDiginAdd.Tag = IOContextMenuItems.MNU_ADD;
+            this.mnuDiginAdd.Tag = IOContextMenuItems.Add;
             this.mnuDiginAdd.Text = "Add Digital Input";
             this.mnuDiginAdd.Click += new EventHandler(this.mnuDiginAdd_Click);
             // 
@@ -1823,7 +1823,7 @@ namespace Modi5
             this.mnuIoRemoveAllFunctionsDI.ImageTransparentColor = System.Drawing.Color.Fuchsia;
             this.mnuIoRemoveAllFunctionsDI.Name = "mnuIoRemoveAllFunctionsDI";
             this.mnuIoRemoveAllFunctionsDI.Size = new System.Drawing.Size(185, 22);
-            this.mnuIoRemoveAllFunctionsDI.Tag = IOContextMenuItems.MNU_REMOVE;
+            this.mnuIoRemoveAllFunctionsDI.Tag = IOContextMenuItems.Remove;
             this.mnuIoRemoveAllFunctionsDI.Text = "Remove Digital Input";
             this.mnuIoRemoveAllFunctionsDI.Click += new EventHandler(this.mnuIoRemoveAllBaseFunctions_Click);
             // 
@@ -1837,7 +1837,7 @@ namespace Modi5
             this.mnuDigInLock.Image = ((Image)(resources.GetObject("mnuDigInLock.Image")));
             this.mnuDigInLock.Name = "mnuDigInLock";
             this.mnuDigInLock.Size = new System.Drawing.Size(185, 22);
-            this.mnuDigInLock.Tag = IOContextMenuItems.MNU_BLOCK_INPUTS;
+            this.mnuDigInLock.Tag = IOContextMenuItems.Lock;
             this.mnuDigInLock.Text = "Lock";
             this.mnuDigInLock.Click += new EventHandler(this.IoMnuBlock_Clicked);
             // 
@@ -1924,7 +1924,7 @@ namespace Modi5
             this.mnuDigoutAdd.ImageTransparentColor = System.Drawing.SystemColors.Control;
             this.mnuDigoutAdd.Name = "mnuDigoutAdd";
             this.mnuDigoutAdd.Size = new System.Drawing.Size(195, 22);
-            this.mnuDigoutAdd.Tag = IOContextMenuItems.MNU_ADD;
+            this.mnuDigoutAdd.Tag = IOContextMenuItems.Add;
             this.mnuDigoutAdd.Text = "Add Digital Output";
             this.mnuDigoutAdd.Click += new EventHandler(this.mnuDigoutAdd_Click);
             // 
@@ -1934,7 +1934,7 @@ namespace Modi5
             this.mnuIoRemoveAllFunctionsDO.ImageTransparentColor = System.Drawing.Color.Fuchsia;
             this.mnuIoRemoveAllFunctionsDO.Name = "mnuIoRemoveAllFunctionsDO";
             this.mnuIoRemoveAllFunctionsDO.Size = new System.Drawing.Size(195, 22);
-            this.mnuIoRemoveAllFunctionsDO.Tag = IOContextMenuItems.MNU_REMOVE;
+            this.mnuIoRemoveAllFunctionsDO.Tag = IOContextMenuItems.Remove;
             this.mnuIoRemoveAllFunctionsDO.Text = "Remove Digital Output";
             this.mnuIoRemoveAllFunctionsDO.Click += new EventHandler(this.mnuIoRemoveAllBaseFunctions_Click);
             // 
@@ -1948,7 +1948,7 @@ namespace Modi5
             this.mnuDigOutLock.Image = ((Image)(resources.GetObject("mnuDigOutLock.Image")));
             this.mnuDigOutLock.Name = "mnuDigOutLock";
             this.mnuDigOutLock.Size = new System.Drawing.Size(195, 22);
-            this.mnuDigOutLock.Tag = IOContextMenuItems.MNU_BLOCK_INPUTS;
+            this.mnuDigOutLock.Tag = IOContextMenuItems.Lock;
             this.mnuDigOutLock.Text = "Lock";
             this.mnuDigOutLock.Click += new EventHandler(this.IoMnuBlock_Clicked);
             // 
@@ -1971,7 +1971,7 @@ namespace Modi5
             this.tsmiTOAddFunction.ImageTransparentColor = System.Drawing.Color.Fuchsia;
             this.tsmiTOAddFunction.Name = "tsmiTOAddFunction";
             this.tsmiTOAddFunction.Size = new System.Drawing.Size(220, 22);
-            this.tsmiTOAddFunction.Tag = IOContextMenuItems.MNU_ADD;
+            this.tsmiTOAddFunction.Tag = IOContextMenuItems.Add;
             this.tsmiTOAddFunction.Text = "Add";
             // 
             // mnuAddAnOutCurrentGroup
@@ -2068,7 +2068,7 @@ namespace Modi5
             this.mnuIoRemoveAllFunctionsTO.ImageTransparentColor = System.Drawing.Color.Fuchsia;
             this.mnuIoRemoveAllFunctionsTO.Name = "mnuIoRemoveAllFunctionsTO";
             this.mnuIoRemoveAllFunctionsTO.Size = new System.Drawing.Size(220, 22);
-            this.mnuIoRemoveAllFunctionsTO.Tag = IOContextMenuItems.MNU_REMOVE;
+            this.mnuIoRemoveAllFunctionsTO.Tag = IOContextMenuItems.Remove;
             this.mnuIoRemoveAllFunctionsTO.Text = "Remove Transmitter Output";
             this.mnuIoRemoveAllFunctionsTO.Click += new EventHandler(this.mnuIoRemoveAllBaseFunctions_Click);
             // 
@@ -2082,7 +2082,7 @@ namespace Modi5
             this.mnuTransmitterOutLock.Image = ((Image)(resources.GetObject("mnuTransmitterOutLock.Image")));
             this.mnuTransmitterOutLock.Name = "mnuTransmitterOutLock";
             this.mnuTransmitterOutLock.Size = new System.Drawing.Size(220, 22);
-            this.mnuTransmitterOutLock.Tag = IOContextMenuItems.MNU_BLOCK_INPUTS;
+            this.mnuTransmitterOutLock.Tag = IOContextMenuItems.Lock;
             this.mnuTransmitterOutLock.Text = "Lock";
             this.mnuTransmitterOutLock.Click += new EventHandler(this.IoMnuBlock_Clicked);
             // 
@@ -2100,7 +2100,7 @@ namespace Modi5
             this.mnuAddSPM.ImageTransparentColor = System.Drawing.SystemColors.Control;
             this.mnuAddSPM.Name = "mnuAddSPM";
             this.mnuAddSPM.Size = new System.Drawing.Size(164, 22);
-            this.mnuAddSPM.Tag = IOContextMenuItems.MNU_ADD;
+            this.mnuAddSPM.Tag = IOContextMenuItems.Add;
             this.mnuAddSPM.Text = "Add SPM";
             this.mnuAddSPM.Click += new EventHandler(this.mnuAddSPM_Click);
             // 
@@ -2110,7 +2110,7 @@ namespace Modi5
             this.mnuSpmRemoveAll.ImageTransparentColor = System.Drawing.Color.Fuchsia;
             this.mnuSpmRemoveAll.Name = "mnuSpmRemoveAll";
             this.mnuSpmRemoveAll.Size = new System.Drawing.Size(164, 22);
-            this.mnuSpmRemoveAll.Tag = IOContextMenuItems.MNU_REMOVE;
+            this.mnuSpmRemoveAll.Tag = IOContextMenuItems.Remove;
             this.mnuSpmRemoveAll.Text = "Remove all SPMs";
             this.mnuSpmRemoveAll.Click += new EventHandler(this.mnuIoRemoveAllBaseFunctions_Click);
             // 
@@ -2128,7 +2128,7 @@ namespace Modi5
             this.mnuAddStepperMotor.Image = ((Image)(resources.GetObject("mnuAddStepperMotor.Image")));
             this.mnuAddStepperMotor.Name = "mnuAddStepperMotor";
             this.mnuAddStepperMotor.Size = new System.Drawing.Size(237, 22);
-            this.mnuAddStepperMotor.Tag = IOContextMenuItems.MNU_ADD;
+            this.mnuAddStepperMotor.Tag = IOContextMenuItems.Add;
             this.mnuAddStepperMotor.Text = "Add Stepper Motor";
             this.mnuAddStepperMotor.Click += new EventHandler(this.mnuAddStepperMotor_Click);
             // 
@@ -2137,7 +2137,7 @@ namespace Modi5
             this.mnuAddStepperMotorPercentage.Image = ((Image)(resources.GetObject("mnuAddStepperMotorPercentage.Image")));
             this.mnuAddStepperMotorPercentage.Name = "mnuAddStepperMotorPercentage";
             this.mnuAddStepperMotorPercentage.Size = new System.Drawing.Size(237, 22);
-            this.mnuAddStepperMotorPercentage.Tag = IOContextMenuItems.MNU_ADD;
+            this.mnuAddStepperMotorPercentage.Tag = IOContextMenuItems.Add;
             this.mnuAddStepperMotorPercentage.Text = "Add Stepper Motor Percentage";
             this.mnuAddStepperMotorPercentage.Click += new EventHandler(this.mnuAddStepperMotorPercentage_Click);
             // 
@@ -2146,7 +2146,7 @@ namespace Modi5
             this.mnuRemoveAllStepperMotors.Image = ((Image)(resources.GetObject("mnuRemoveAllStepperMotors.Image")));
             this.mnuRemoveAllStepperMotors.Name = "mnuRemoveAllStepperMotors";
             this.mnuRemoveAllStepperMotors.Size = new System.Drawing.Size(237, 22);
-            this.mnuRemoveAllStepperMotors.Tag = IOContextMenuItems.MNU_REMOVE;
+            this.mnuRemoveAllStepperMotors.Tag = IOContextMenuItems.Remove;
             this.mnuRemoveAllStepperMotors.Text = "Remove all Stepper Motors";
             this.mnuRemoveAllStepperMotors.Click += new EventHandler(this.mnuIoRemoveAllBaseFunctions_Click);
             // 
@@ -2194,7 +2194,7 @@ namespace Modi5
             this.mnuRemoveAllModuleSettingDatasets.ImageTransparentColor = System.Drawing.Color.Fuchsia;
             this.mnuRemoveAllModuleSettingDatasets.Name = "mnuRemoveAllModuleSettingDatasets";
             this.mnuRemoveAllModuleSettingDatasets.Size = new System.Drawing.Size(158, 22);
-            this.mnuRemoveAllModuleSettingDatasets.Tag = IOContextMenuItems.MNU_REMOVE;
+            this.mnuRemoveAllModuleSettingDatasets.Tag = IOContextMenuItems.Remove;
             this.mnuRemoveAllModuleSettingDatasets.Text = "Remove dataset";
             this.mnuRemoveAllModuleSettingDatasets.Click += new EventHandler(this.mnuRemoveAllFuncDatasets_Click);
             // 
@@ -2212,7 +2212,7 @@ namespace Modi5
             this.tsmiAddFITChannel.ImageTransparentColor = System.Drawing.SystemColors.Control;
             this.tsmiAddFITChannel.Name = "tsmiAddFITChannel";
             this.tsmiAddFITChannel.Size = new System.Drawing.Size(202, 22);
-            this.tsmiAddFITChannel.Tag = IOContextMenuItems.MNU_ADD;
+            this.tsmiAddFITChannel.Tag = IOContextMenuItems.Add;
             this.tsmiAddFITChannel.Text = "Add FIT Channel";
             this.tsmiAddFITChannel.Click += new System.EventHandler(this.tsmiAddFITChannel_Click);
             // 
@@ -2222,7 +2222,7 @@ namespace Modi5
             this.tsmiFITChannelRemoveAll.ImageTransparentColor = System.Drawing.Color.Fuchsia;
             this.tsmiFITChannelRemoveAll.Name = "tsmiFITChannelRemoveAll";
             this.tsmiFITChannelRemoveAll.Size = new System.Drawing.Size(202, 22);
-            this.tsmiFITChannelRemoveAll.Tag = IOContextMenuItems.MNU_REMOVE;
+            this.tsmiFITChannelRemoveAll.Tag = IOContextMenuItems.Remove;
             this.tsmiFITChannelRemoveAll.Text = "Remove all FIT Channels";
             this.tsmiFITChannelRemoveAll.Click += new System.EventHandler(this.mnuIoRemoveAllBaseFunctions_Click);
             // 

@@ -216,18 +216,18 @@ namespace Modi5
 				this.lblSizePassport.Text = Math.Round((double)(this.pBarSizePassport.Value / (double)1024), 1).ToString() + " / 64 KB";
 
 				//websitemax is now system or user defined
-				this.pbarSizeWebsite.Maximum = mempMap.GetSectorBlock(eSectorBlockType.WebsiteBlockTotalMem).BlockLength;
+				this.pbarSizeWebsite.Maximum = mempMap.GetSectorBlock(eSectorBlockType.http_source).BlockLength;
 				// Integer division truncates, e.g. 150000 bytes shows 146. Maximum is the block
 				// length, read as KB by the label.
 				this.pbarSizeWebsite.Value = (int)(_PassPort.WebAppDataLength / 1024);
 				this.lblSizeWebsite.Text = pbarSizeWebsite.Value.ToString() + " / " + pbarSizeWebsite.Maximum.ToString() + " KB";
 
-				this.pBarSizeOD.Maximum = mempMap.GetSectorBlock(eSectorBlockType.OperatingDataBlock).BlockLength;
-				this.pBarSizeResources.Maximum = mempMap.GetSectorBlock(eSectorBlockType.ResourceBlock).BlockLength;
+				this.pBarSizeOD.Maximum = mempMap.GetSectorBlock(eSectorBlockType.od2000).BlockLength;
+				this.pBarSizeResources.Maximum = mempMap.GetSectorBlock(eSectorBlockType.resources).BlockLength;
 
 				// Rebuild checks pBarSizeResources.Visible, so hiding the bar here also stops the
 				// resource size from being filled in later.
-				if(!mempMap.GetSectorBlock(eSectorBlockType.ResourceBlock).Download)
+				if(!mempMap.GetSectorBlock(eSectorBlockType.resources).Download)
 				{
 					this.pBarSizeResources.Visible = false;
 					this.lblSizeResources.Visible = false;
@@ -246,7 +246,7 @@ namespace Modi5
 				if((controller != null) && (this.dlBlocks != null))
 				{
 					//OD
-					double n = (this.dlBlocks.block[(sectorTypes)eSectorBlockType.OperatingDataBlock].stream.Length / 1024d);
+					double n = (this.dlBlocks.block[(sectorTypes)eSectorBlockType.od2000].stream.Length / 1024d);
 					// Convert.ToInt32 rounds to the nearest even number, e.g. 3584 bytes gives 3.5
 					// on the label and 4 on the bar.
 					this.pBarSizeOD.Value = Convert.ToInt32(n);
@@ -272,10 +272,10 @@ namespace Modi5
 			// Peeks at the first byte of the special settings block and puts the stream position
 			// back, so later readers are not moved. A first byte of 255 hides the custom design
 			// menu. An empty stream reads -1, so the menu is shown.
-			if(this.dlBlocks.block.ContainsKey(sectorTypes.SpecialSettingsBlock) && this.dlBlocks.block[sectorTypes.SpecialSettingsBlock].stream != null)
+			if(this.dlBlocks.block.ContainsKey(sectorTypes.od2000_specials) && this.dlBlocks.block[sectorTypes.od2000_specials].stream != null)
 			{
-				MemoryStream msSpecialSettings = (MemoryStream)this.dlBlocks.block[sectorTypes.SpecialSettingsBlock].stream;
-				long fPos = this.dlBlocks.block[sectorTypes.SpecialSettingsBlock].stream.Position;
+				MemoryStream msSpecialSettings = (MemoryStream)this.dlBlocks.block[sectorTypes.od2000_specials].stream;
+				long fPos = this.dlBlocks.block[sectorTypes.od2000_specials].stream.Position;
 				msSpecialSettings.Position = 0;
 				int i = msSpecialSettings.ReadByte();
 				msSpecialSettings.Position = fPos;
@@ -301,7 +301,7 @@ namespace Modi5
 				// controller are dereferenced.
 				log.Comment = "### DANGER!!! : Changed the appnumber from " + this.dlBlocks.passport.Appnumber + " to " + strAnswer + " ###";
 				log.Dc5Version = this.controller.Source.App.Dc5.History.Version;
-				log.Program = ePasspProgram.ModelSettings;
+				log.Program = ePasspProgram.Modi5;
 				log.ProgramVersion = Application.ProductVersion;
 				log.Tc5Edition = (ushort)this.controller.Source.AppSettings.Cores.Tc5.Info.Edition;
 				log.Tc5Revision = (ushort)this.controller.Source.AppSettings.Cores.Tc5.Info.Revision;
@@ -398,12 +398,12 @@ namespace Modi5
 				// finally still restores the cursor and Enabled.
 				try
 				{
-					originalProgStream = ((MemoryStream)this.dlBlocks.block[sectorTypes.SDOconfigBlock].stream);
-					if(this.dlBlocks.block.ContainsKey(sectorTypes.ConfigurationBlock))
+					originalProgStream = ((MemoryStream)this.dlBlocks.block[sectorTypes.resources].stream);
+					if(this.dlBlocks.block.ContainsKey(sectorTypes.od2000_backup))
 					{
 						// The original comparison reads ConfigurationBlock, the custom design
 						// comparison reads SpecialSettingsBlock.
-						originalSpecialSettingsStream = ((MemoryStream)this.dlBlocks.block[sectorTypes.ConfigurationBlock].stream); //7f
+						originalSpecialSettingsStream = ((MemoryStream)this.dlBlocks.block[sectorTypes.od2000_backup].stream); //7f
 					}
 					else
 					{
@@ -431,8 +431,8 @@ namespace Modi5
 						this.controller.Source.App,
 						this.controller.Source.AppSettings,
 						originalSpecialSettingsStream,
-						this.dlBlocks.passport.IsMk5s ? eControllerType.Mk5sTouch : eControllerType.Mk5Graphic,
-						this.dlBlocks.passport.IsMk5s ? eTextType.Rel2 : eTextType.Mk5,
+						this.dlBlocks.passport.IsMk5s ? eControllerType.Mk5s : eControllerType.Mk5,
+						this.dlBlocks.passport.IsMk5s ? eTextType.Mk5s : eTextType.Mk5,
 						this.controller.ResMem,
 						new List<ClsFreeCSI>(),
 						this.dlBlocks.passport.IsMk5s ? 50 : 0, false, null);
@@ -444,7 +444,7 @@ namespace Modi5
 
 					switch(this.dlBlocks.passport.ControllerType)
 					{
-						case eControllerType.Mk5Graphic:
+						case eControllerType.Mk5:
 							{
 								originalController = new ClsMk5Graphic(
 									this.controller.Source.App,
@@ -458,7 +458,7 @@ namespace Modi5
 								break;
 							}
 
-						case eControllerType.Mk5sTouch:
+						case eControllerType.Mk5s:
 							{
 								originalController = new ClsMk5sTouch(
 									this.controller.Source.App,
@@ -508,15 +508,15 @@ namespace Modi5
 				//default
 				try
 				{
-					originalProgStream = ((MemoryStream)this.dlBlocks.block[sectorTypes.SDOconfigBlock].stream);
+					originalProgStream = ((MemoryStream)this.dlBlocks.block[sectorTypes.resources].stream);
 
 					bool bHasSpecialSettings = false;
 					// Same first-byte check as in SetController. Special settings count as present
 					// unless the first byte is 255.
-					if(this.dlBlocks.block.ContainsKey(sectorTypes.SpecialSettingsBlock) && this.dlBlocks.block[sectorTypes.SpecialSettingsBlock].stream != null)
+					if(this.dlBlocks.block.ContainsKey(sectorTypes.od2000_specials) && this.dlBlocks.block[sectorTypes.od2000_specials].stream != null)
 					{
-						originalSpecialSettingsStream = ((MemoryStream)this.dlBlocks.block[sectorTypes.SpecialSettingsBlock].stream);
-						long fPos = this.dlBlocks.block[sectorTypes.SpecialSettingsBlock].stream.Position;
+						originalSpecialSettingsStream = ((MemoryStream)this.dlBlocks.block[sectorTypes.od2000_specials].stream);
+						long fPos = this.dlBlocks.block[sectorTypes.od2000_specials].stream.Position;
 						originalSpecialSettingsStream.Position = 0;
 						int i = originalSpecialSettingsStream.ReadByte();
 						originalSpecialSettingsStream.Position = fPos;
@@ -545,8 +545,8 @@ namespace Modi5
 						this.controller.Source.App,
 						this.controller.Source.AppSettings,
 						originalSpecialSettingsStream,
-						this.dlBlocks.passport.IsMk5s ? eControllerType.Mk5sTouch : eControllerType.Mk5Graphic,
-						this.dlBlocks.passport.IsMk5s ? eTextType.Rel2 : eTextType.Mk5,
+						this.dlBlocks.passport.IsMk5s ? eControllerType.Mk5s : eControllerType.Mk5,
+						this.dlBlocks.passport.IsMk5s ? eTextType.Mk5s : eTextType.Mk5,
 						this.controller.ResMem,
 						new List<ClsFreeCSI>(),
 						this.dlBlocks.passport.IsMk5s ? 50 : 0, false, null);
@@ -625,7 +625,7 @@ namespace Modi5
 
 						string strBackupVersion;
 						downloadBlocks dlBackup = downloadBlocks.FromFile(ofd.FileName, out strBackupVersion);
-						aClsController backupController = dlBackup.CreateController(this.controller.Source.AppSettings, false, dlBackup.passport.IsMk5s ? eControllerType.Mk5sTouch : eControllerType.Mk5Graphic, true);
+						aClsController backupController = dlBackup.CreateController(this.controller.Source.AppSettings, false, dlBackup.passport.IsMk5s ? eControllerType.Mk5s : eControllerType.Mk5, true);
 
 						string strResult = CompareToController(backupController);
 						FrmReport.Show("Differences with " + Path.GetFileName(ofd.FileName), strResult.Replace("\n", "\r\n"));
@@ -651,7 +651,7 @@ namespace Modi5
 						Mk5FtpSender.ControllerIPAddress = Properties.Settings.Default.ContIp;
 
 						downloadBlocks dlBackup = obritia.be.Mk5LibCom.downloadBlocks.FromController(this.controller.Source.AppSettings.Cores, true, false, false, false, true, this.ParentForm);
-						aClsController onlineController = dlBackup.CreateController(this.controller.Source.AppSettings, false, dlBackup.passport.IsMk5s ? eControllerType.Mk5sTouch : eControllerType.Mk5Graphic, false);
+						aClsController onlineController = dlBackup.CreateController(this.controller.Source.AppSettings, false, dlBackup.passport.IsMk5s ? eControllerType.Mk5s : eControllerType.Mk5, false);
 
 						string strResult = CompareToController(onlineController);
 						FrmReport.Show("Differences to settings in controller", strResult.Replace("\n", "\r\n"));

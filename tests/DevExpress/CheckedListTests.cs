@@ -13,9 +13,17 @@ using Xunit;
 namespace Telvedor.Tests.DevExpress
 {
     /// <summary>
+    /// Forms are made on the test's thread; Mono's WinForms hangs when other tests make theirs on
+    /// other threads at the same time.
+    /// </summary>
+    [CollectionDefinition("DevExpress forms", DisableParallelization = true)]
+    public class DevExpressFormsCollection { }
+
+    /// <summary>
     /// The forms whose checked language list (the DevExpress stand-in) decides what their own code
     /// does next.
     /// </summary>
+    [Collection("DevExpress forms")]
     public class CheckedListTests
     {
         private static T Field<T>(object form, string name) =>

@@ -14,6 +14,7 @@ namespace Telvedor.Tests.DevExpress
     /// FrmCANModule's grid (the DevExpress stand-in): it shows the modules side by side and the New
     /// values typed into it are the ones the form writes to the controller.
     /// </summary>
+    [Collection("DevExpress forms")]
     public class GridTests
     {
         private static CANModule Module(int id, uint serial) => new CANModule

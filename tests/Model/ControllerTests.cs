@@ -11,7 +11,8 @@ namespace Telvedor.Tests.Model
 {
     public class ControllerTests
     {
-        private static readonly byte[] Setting = ModelFixture.OdEntry(0x2601, 150, 0, 1, 5, 0xFE, 0xFF, 0xFF, 0xFF);
+        // Options 5, Mode 1, Unload 150 in the first word (downloaded last field first), Load -2.
+        private static readonly byte[] Setting = ModelFixture.OdEntry(0x2601, 5, 1, 150, 0, 0xFE, 0xFF, 0xFF, 0xFF);
         private static readonly byte[] Guid = ModelFixture.OdEntry(0x2614, 0x78, 0x56, 0x34, 0x12);
 
         private static MemoryStream Od() => new MemoryStream(Setting.Concat(Guid).Concat(new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }).ToArray());
@@ -39,8 +40,9 @@ namespace Telvedor.Tests.Model
                 // The master's module definition first, then the datasets, then the GUID.
                 byte[] moduleDef = od.Take(4 + 12).ToArray();
                 Assert.Equal(new byte[] { 3, 0, 0x01, 0x20 }, moduleDef.Take(4));
-                Assert.Equal((byte)controller.Source.Hardware.Master.ModuleTypeCode, moduleDef[4]);
-                Assert.Equal(ModelFixture.OdEntry(0x2601, 120, 0, 1, 5, 0xFE, 0xFF, 0xFF, 0xFF).Concat(Guid), od.Skip(16));
+                int moduleType = model.Dc5.SdoDefs["2001", 0].ParamInfos["Module Type"].GetDlAddress();
+                Assert.Equal((byte)controller.Source.Hardware.Master.ModuleTypeCode, moduleDef[4 + moduleType]);
+                Assert.Equal(ModelFixture.OdEntry(0x2601, 5, 1, 120, 0, 0xFE, 0xFF, 0xFF, 0xFF).Concat(Guid), od.Skip(16));
             }
         }
 
@@ -56,11 +58,11 @@ namespace Telvedor.Tests.Model
                 JsonElement json = JsonDocument.Parse(JsonSerializer.Serialize(export)).RootElement;
 
                 JsonElement[] records = json.GetProperty("can_attributes").EnumerateArray().ToArray();
-                Assert.Equal(new[] { "4096/1=406", "4096/2=4", "9729/1=65686", "9729/2=4294967294", "9748/1=305419896", "12544/9=0" },
+                Assert.Equal(new[] { "4096/1=406", "4096/2=4", "9729/1=9830661", "9729/2=4294967294", "9748/1=305419896", "12544/9=0" },
                     records.Select(r => $"{r.GetProperty("index")}/{r.GetProperty("subindex")}={r.GetProperty("value")}"));
-                JsonElement unload = records[2].GetProperty("parameters")[0];
-                Assert.Equal("Unload", unload.GetProperty("data_name").GetString());
+                JsonElement unload = records[2].GetProperty("parameters").EnumerateArray().Single(p => p.GetProperty("data_name").GetString() == "Unload");
                 Assert.Equal(150, unload.GetProperty("data_value").GetInt64());
+                Assert.Equal(16, unload.GetProperty("data_bits").GetInt32());
                 Assert.Equal("Pressure settings", records[2].GetProperty("name").GetString());
             }
         }

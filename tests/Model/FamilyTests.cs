@@ -10,7 +10,7 @@ namespace Telvedor.Tests.Model
     {
         /// <summary>
         /// A family whose general setting holds one stored dataset for wheel Std, with the feature
-        /// WHEEL (Std, Big) and the combination WHEEL = Big marked invalid.
+        /// WHEEL (Std, Big) and the combination WHEEL = Std marked invalid.
         /// </summary>
         private static ClsMk5Family NewFamily(ModelFixture model)
         {
@@ -31,7 +31,7 @@ namespace Telvedor.Tests.Model
 
             var invalid = new ClsInvalidFOCombination(family);
             invalid.FeatAndOptions.Add("WHEEL");
-            invalid.FVsLines.Lines.Add(new ClsDsetFVLine { new ClsDsetFV("Big", "Big wheel") });
+            invalid.FVsLines.Lines.Add(new ClsDsetFVLine { new ClsDsetFV("Std", "Standard") });
             family.InvalidFOCombinations.Add(invalid);
             family.Source.State = eFamilyState.ready_for_dl;
             return family;
@@ -55,7 +55,7 @@ namespace Telvedor.Tests.Model
                 Assert.Equal(new byte[] { 150, 0, 1, 5, 0xFE, 0xFF, 0xFF, 0xFF }, sdo.ToBytes());
                 Assert.Equal("Std", sdo.FVLines.Lines[0][0].FV);
                 Assert.Equal(eFamilyState.ready_for_dl, loaded.Source.State);
-                Assert.Equal("Big", loaded.InvalidFOCombinations[0].FVsLines.Lines[0][0].FV);
+                Assert.Equal("Std", loaded.InvalidFOCombinations[0].FVsLines.Lines[0][0].FV);
                 Assert.Equal(saved, Xml(loaded));
             }
         }
@@ -68,10 +68,28 @@ namespace Telvedor.Tests.Model
                 ClsInvalidFOCombinations invalid = NewFamily(model).InvalidFOCombinations;
                 var features = new List<string> { "MODEL", "WHEEL" };
 
-                Assert.True(invalid.IsInvalid(features, new ClsDsetFVLine { new ClsDsetFV("GA30", ""), new ClsDsetFV("Big", "") }));
-                Assert.False(invalid.IsInvalid(features, new ClsDsetFVLine { new ClsDsetFV("GA30", ""), new ClsDsetFV("Std", "") }));
+                Assert.True(invalid.IsInvalid(features, new ClsDsetFVLine { new ClsDsetFV("GA30", ""), new ClsDsetFV("Std", "") }));
+                Assert.False(invalid.IsInvalid(features, new ClsDsetFVLine { new ClsDsetFV("GA30", ""), new ClsDsetFV("Big", "") }));
                 // A line that does not hold every feature of the combination is never invalid.
-                Assert.False(invalid.IsInvalid(new List<string> { "MODEL" }, new ClsDsetFVLine { new ClsDsetFV("Big", "") }));
+                Assert.False(invalid.IsInvalid(new List<string> { "MODEL" }, new ClsDsetFVLine { new ClsDsetFV("Std", "") }));
+            }
+        }
+    
+        [Fact]
+        public void Family_GivesItsFeatureValueLinesAndProblems()
+        {
+            using (var model = new ModelFixture())
+            {
+                ClsMk5Family family = NewFamily(model);
+                var function = (ClsFuncGenSett)family.Source.GenSettings.Nodes[0];
+
+                List<ClsDsetFVLine> lines = family.MakePossCombinationsMatrix(function.FeatAndOptions, family.GetAllUsedFOs(), true);
+                Assert.Equal(new[] { "Std", "Big" }, lines.ConvertAll(line => line[0].FV));
+                // Without the invalid combination only Big is left, and no dataset has a line for it.
+                lines = family.MakePossCombinationsMatrix(function.FeatAndOptions, family.GetAllUsedFOs());
+                Assert.Equal(new[] { "Big" }, aClsFamily.GetNotDefinedCombinations(function, lines).ConvertAll(line => line[0].FV));
+
+                Assert.Empty(family.GetProblems(new System.Windows.Forms.Label()));
             }
         }
     }

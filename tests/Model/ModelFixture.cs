@@ -36,7 +36,7 @@ namespace Telvedor.Tests.Model
             options.Bits[2].Name = "Buzzer";
             Dc5.BitCodings.Add(options);
 
-            var moduleDef = new ClsSdoDef(Dc5, "Module definition", "2001", eSdoType.Normal, "tester");
+            var moduleDef = new ClsSdoDef(Dc5, "Module definition", "2001", eSdoType.Normal, "tester") { Released = true };
             foreach (string name in new[] { "Module Type", "Address", "Hardware List Position", "Critical" })
                 moduleDef.ParamInfos.Add(new ClsParamInfo(moduleDef, name, eParamType.U8));
             foreach (string name in new[] { "AI start index", "AO start index", "DI start index", "DO start index" })
@@ -56,7 +56,7 @@ namespace Telvedor.Tests.Model
             setting.VisualInfo.Add(new ClsVisInfoPar(4, setting));
             Dc5.SdoDefs.Add(setting);
 
-            var guid = new ClsSdoDef(Dc5, "GUID", "2614", eSdoType.Normal, "tester");
+            var guid = new ClsSdoDef(Dc5, "GUID", "2614", eSdoType.Normal, "tester") { Released = true };
             guid.ParamInfos.Add(new ClsParamInfo(guid, "GUID", eParamType.U32));
             Dc5.SdoDefs.Add(guid);
 

@@ -23,7 +23,7 @@ namespace Telvedor.Tests.Model
                 // A selection takes only the numbers of its listing.
                 Assert.Throws<Core5Exception>(() => sdo["Mode"].Value = 5);
                 Assert.Equal(0L, sdo["Mode"].Int64Value);
-                Assert.False(((IFieldSl)sdo["Mode"]).GetSelectedListingItem() == null);
+                Assert.Equal("Off", ((IFieldSl)sdo["Mode"]).GetSelectedListingItem().Text);
             }
         }
 

@@ -4,6 +4,7 @@ using Xunit;
 
 namespace Telvedor.Tests.Storage
 {
+    [Collection("Storage")]
     public class As5Tests
     {
         [Fact]

@@ -9,13 +9,10 @@ using Xunit;
 namespace Telvedor.Tests.Storage
 {
     /// <summary>
-    /// The cores are found under LocalApplicationData, which Mono takes from XDG_DATA_HOME: these
-    /// tests change it for the whole process, so they run alone.
+    /// The cores are found under LocalApplicationData, which Mono takes from XDG_DATA_HOME; the
+    /// test sets it for the whole process.
     /// </summary>
-    [CollectionDefinition("Cores", DisableParallelization = true)]
-    public class CoresCollection { }
-
-    [Collection("Cores")]
+    [Collection("Storage")]
     public class CoresTests
     {
         [Fact]

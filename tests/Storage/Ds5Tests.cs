@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Telvedor.Tests.Storage
 {
+    [Collection("Storage")]
     public class Ds5Tests
     {
         private const string ProdConnXml = "<ProductConnect><F F=\"MODEL\" FD=\"Model\"><FV FV=\"GA30\" FVD=\"GA 30\" /></F></ProductConnect>";

@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Telvedor.Tests.Storage
 {
+    [Collection("Storage")]
     public class ExcelTests
     {
         private static void WriteSheet(string path, params string[][] rows)

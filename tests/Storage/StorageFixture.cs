@@ -6,6 +6,13 @@ using telvedor.sql;
 namespace Telvedor.Tests.Storage
 {
     /// <summary>
+    /// The storage code pumps WinForms messages (Application.DoEvents) and zips through static
+    /// fields, so these tests run one at a time and never beside other tests.
+    /// </summary>
+    [CollectionDefinition("Storage", DisableParallelization = true)]
+    public class StorageCollection { }
+
+    /// <summary>
     /// A temp folder per test, and a Text_Core made the way the program reads one: a gzipped SQLite
     /// file with the text-core tables.
     /// </summary>

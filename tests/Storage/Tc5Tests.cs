@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Telvedor.Tests.Storage
 {
+    [Collection("Storage")]
     public class Tc5Tests
     {
         [Fact]

@@ -712,7 +712,7 @@ namespace Modi5.UserControls
                     }
                     else
                     {
-                        textLength = ClsMk5Unicode.GetTextSize(this.Cell(currentRowNumber, currentColumnNumber).Text);
+                        textLength = resLang.Language.GetLength(this.Cell(currentRowNumber, currentColumnNumber).Text, 1);
                         maxLength = ((ClsTextDef)ResMem.Dc5.Mk5Texts[texttype, sequence, 1]).PixelSize;
                     }
 

@@ -96,9 +96,9 @@ namespace Mk5Common.Logic.Extensions
                     return "PDP";
                 case ePasspProgram.Speci5:
                     return "Speci5";
-                case ePasspProgram.IT_DL:
+                case ePasspProgram.IText_Dl:
                     return "IText Download";
-                case ePasspProgram.Licence:
+                case ePasspProgram.LicenceDownloadTool:
                     return "Licence Download Tool";
                 case ePasspProgram.oCCAPI:
                     return "oCCAPI";

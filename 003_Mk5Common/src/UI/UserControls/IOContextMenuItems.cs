@@ -12,7 +12,13 @@ namespace Mk5Common.UI.UserControls
         /// </summary>
         Add,
         Remove,
-        Lock
+        Lock,
+        /// <summary>
+        /// The names UcModule tags its own IO menu items with.
+        /// </summary>
+        MNU_ADD = Add,
+        MNU_REMOVE = Remove,
+        MNU_BLOCK_INPUTS = Lock
     }
     #endregion
     #endregion

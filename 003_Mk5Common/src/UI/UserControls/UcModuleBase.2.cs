@@ -1,7 +1,5 @@
 using telvedor;
-using Ionix;
 using Mk5Common;
-using Mk5Common.Forms;
 using Mk5Common.UI.Forms;
 using Mk5Common.UI.UserControls;
 using System;
@@ -10,7 +8,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
-using static telvedor.PF.Mk5_Source;
+using telvedor.PF.Mk5_Source;
 
 namespace Mk5Common.UI.UserControls;
 
@@ -109,16 +107,16 @@ public partial class UcModuleBase : UserControl
         {
             // A tab page whose tree stayed empty is removed, so only occupied I/O groups show. A
             // page without such a tree is kept and reported in a message box.
-            if (this.GetTree(uiControl) is UcTreeViewWithCollapsAllExpandAll tree)
+            if (GetTree(uiControl) is UcTreeViewWithCollapsAllExpandAll tree)
             {
                 if (tree.Nodes.Count == 0)
                     this.tabOverviewIO.TabPages.Remove(uiControl);
                 else if (this.Module is ClsExpansion expansion)
                 {
-                    // IO3T2S expansions get image 28 on the transmitter-output tab and its nodes,
+                    // IO5 expansions get image 28 on the transmitter-output tab and its nodes,
                     // and other expansions get 27. Modules that are not ClsExpansion keep their
                     // images. This block reruns for every non-empty tab with the same result.
-                    if (expansion.ModuleType == Ixnera.eExpansions.IO3T2S)
+                    if (expansion.ModuleType == telvedor.Ixnera.eExpansions.IO5)
                     {
                         this.tabTransmitterOutput.ImageIndex = 28;
                         foreach (TreeNode node in this.treeTransmitterOutput.Nodes)
@@ -207,31 +205,31 @@ public partial class UcModuleBase : UserControl
         // The first argument says whether the type is supported. The remaining items are the
         // calculated-input entries it governs.
         this.SetMenuStatus(
-            associatedUnits.Contains(eTextTypes.CalcPressure.ToString()),
+            associatedUnits.Contains(eTextTypes.CPRES.ToString()),
             this.mnuCalcInCalcPress_mBar,
             this.mnuCalcInCalcPress_cBar,
             this.mnuCalcInCalcPress_dBar,
             this.mnuCalcInCalcPress_Pa
         );
         this.SetMenuStatus(
-            associatedUnits.Contains(eTextTypes.CalcTemperature.ToString()),
+            associatedUnits.Contains(eTextTypes.CTEMP.ToString()),
             this.mnuCalcInCalcTemperature
         );
         this.SetMenuStatus(
-            associatedUnits.Contains(eTextTypes.CalcVibration.ToString()),
+            associatedUnits.Contains(eTextTypes.CVIBRA.ToString()),
             this.mnuCalcInCalcVibration,
             this.mnuCalcInCalcHighVibration
         );
         this.SetMenuStatus(
-            associatedUnits.Contains(eTextTypes.CalcLevel.ToString()),
+            associatedUnits.Contains(eTextTypes.CLEVEL.ToString()),
             this.mnuCalcInCalcLevel
         );
         this.SetMenuStatus(
-            associatedUnits.Contains(eTextTypes.CalcConductivity.ToString()),
+            associatedUnits.Contains(eTextTypes.CCOND.ToString()),
             this.mnuCalcInCalcConductivity
         );
         this.SetMenuStatus(
-            associatedUnits.Contains(eTextTypes.CalcFlow.ToString()),
+            associatedUnits.Contains(eTextTypes.CFLOW.ToString()),
             this.mnuCalcInFlow_m3h,
             this.mnuCalcInCalcFlow,
             this.mnuCalcInCalcFlow_0_1lm,
@@ -239,66 +237,66 @@ public partial class UcModuleBase : UserControl
             this.mnuCalcInFlow_0_0001m3h
         );
         this.SetMenuStatus(
-            associatedUnits.Contains(eTextTypes.CalcCurrent.ToString()),
+            associatedUnits.Contains(eTextTypes.CCURR.ToString()),
             this.mnuCalcInCalcCurrent,
             this.mnuCalcInCurrent_A
         );
         this.SetMenuStatus(
-            associatedUnits.Contains(eTextTypes.CalcSpeed.ToString()),
+            associatedUnits.Contains(eTextTypes.CSPEED.ToString()),
             this.mnuCalcInCalcSpeed,
             this.mnuCalcInCalcHighSpeed
         );
         this.SetMenuStatus(
-            associatedUnits.Contains(eTextTypes.CalcVelocity.ToString()),
+            associatedUnits.Contains(eTextTypes.CVELOCITY.ToString()),
             this.mnuCalcInCalcVelocity
         );
         this.SetMenuStatus(
-            associatedUnits.Contains(eTextTypes.CalcPercentage.ToString()),
+            associatedUnits.Contains(eTextTypes.CPERCT.ToString()),
             this.mnuCalcInCalcPercentageOSCI,
             this.mnuCalcInCalcPercentage_0_01,
             this.mnuCalcInCalcPercentage
         );
         this.SetMenuStatus(
-            associatedUnits.Contains(eTextTypes.CalcConcentration.ToString()),
+            associatedUnits.Contains(eTextTypes.CCONC.ToString()),
             this.mnuCalcInCalcConcentration_001ppm,
             this.mnuCalcInCalcConcentration
         );
         this.SetMenuStatus(
-            associatedUnits.Contains(eTextTypes.CalcPower.ToString()),
+            associatedUnits.Contains(eTextTypes.CPOWER.ToString()),
             this.mnuCalcInCalcPower
         );
         this.SetMenuStatus(
-            associatedUnits.Contains(eTextTypes.CalcNoUnit.ToString()),
+            associatedUnits.Contains(eTextTypes.CNOUNIT.ToString()),
             this.mnuCalcInCalcNoUnit
         );
         // Each line sets the add and insert variants of one unit, across the transmitter and
         // Kavlico menus, from the same text type.
-        this.tsmiTemperatureAdd.Enabled = this.mnuTransInTemperature.Enabled = this.mnuKavAddTemperature.Enabled = associatedUnits.Contains(eTextTypes.Temperature.ToString());
-        this.tsmiTemperatureIns.Enabled = this.mnuTransInInsTemperature.Enabled = this.mnuKavInsTemperature.Enabled = associatedUnits.Contains(eTextTypes.Temperature.ToString());
-        this.mnuTransInInsVibration.Enabled = this.mnuTransInVibration.Enabled = associatedUnits.Contains(eTextTypes.Vibration.ToString());
-        this.mnuKavAddLevel.Enabled = this.mnuTransInLevel.Enabled = associatedUnits.Contains(eTextTypes.Level.ToString());
-        this.mnuKavInsLevel.Enabled = this.mnuTransInInsLevel.Enabled = associatedUnits.Contains(eTextTypes.Level.ToString());
-        this.mnuKavAddConductivity.Enabled = this.mnuTransInConductivity.Enabled = associatedUnits.Contains(eTextTypes.Conductivity.ToString());
-        this.mnuKavInsConductivity.Enabled = this.mnuTransInInsConductivity.Enabled = associatedUnits.Contains(eTextTypes.Conductivity.ToString());
-        this.mnuTransInInsFlow.Enabled = this.mnuTransInFlow.Enabled = associatedUnits.Contains(eTextTypes.Flow.ToString());
-        this.mnuTransInInsFlow_0_1lm.Enabled = this.mnuTransInFlow_0_1lm.Enabled = associatedUnits.Contains(eTextTypes.Flow.ToString());
-        this.mnuTransInInsHighFlow.Enabled = this.mnuTransInHighFlow.Enabled = associatedUnits.Contains(eTextTypes.Flow.ToString());
-        this.mnuTransInInsFlow_m3h.Enabled = this.mnuTransInFlow_m3h.Enabled = associatedUnits.Contains(eTextTypes.Flow.ToString());
-        this.mnuTransInInsFlow_0_0001m3h.Enabled = this.mnuTransInFlow_0_0001m3h.Enabled = associatedUnits.Contains(eTextTypes.Flow.ToString());
-        this.mnuTransInCurrent_A.Enabled = this.mnuKavAddCurrent.Enabled = this.mnuTransInCurrent.Enabled = associatedUnits.Contains(eTextTypes.Current.ToString());
-        this.mnuTransInInsCurrent_A.Enabled = this.mnuKavInsCurrent.Enabled = this.mnuTransInInsCurrent.Enabled = associatedUnits.Contains(eTextTypes.Current.ToString());
-        this.mnuTransInHighSpeed.Enabled = this.mnuTransInSpeed.Enabled = associatedUnits.Contains(eTextTypes.Speed.ToString());
-        this.mnuTransInInsHighSpeed.Enabled = this.mnuTransInInsSpeed.Enabled = associatedUnits.Contains(eTextTypes.Speed.ToString());
-        this.mnuTransInInsVelocity.Enabled = this.mnuTransInVelocity.Enabled = associatedUnits.Contains(eTextTypes.Velocity.ToString());
-        this.mnuTransInPercentageOSCI.Enabled = this.mnuTransInPercentage.Enabled = this.mnuKavAddPercentage.Enabled = this.mnuKavAddPercentageOSCI.Enabled = this.mnuKavAddPercentage0_01.Enabled = associatedUnits.Contains(eTextTypes.Percentage.ToString());
-        this.mnuTransInInsPercentageOSCI.Enabled = this.mnuTransInInsPercentage.Enabled = this.mnuKavInsPercentage.Enabled = this.mnuKavInsPercentageOSCI.Enabled = this.mnuKavInsPercentage0_01.Enabled = associatedUnits.Contains(eTextTypes.Percentage.ToString());
-        this.mnuTransInInsConcentration_ppm.Enabled = this.mnuTransInInsConcentration_001ppm.Enabled = this.mnuTransInConcentration_ppm.Enabled = this.mnuTransInConcentration_001ppm.Enabled = associatedUnits.Contains(eTextTypes.Concentration.ToString());
-        this.mnuTransInInsPower.Enabled = this.mnuTransInPower.Enabled = associatedUnits.Contains(eTextTypes.Power.ToString());
-        this.mnuTransInInsNoUnit.Enabled = this.mnuTransInNoUnit.Enabled = associatedUnits.Contains(eTextTypes.NoUnit.ToString());
-        this.mnuKavAddPressMbar.Enabled = this.mnuKavAddPressCbar.Enabled = this.mnuKavAddPressDbar.Enabled = this.mnuKavAddPressPascal.Enabled = associatedUnits.Contains(eTextTypes.Pressure.ToString());
-        this.mnuTransInPressure_mBar.Enabled = this.mnuTransInPressure_cBar.Enabled = this.mnuTransInPressure_dBar.Enabled = this.mnuTransInPressure_Pa.Enabled = associatedUnits.Contains(eTextTypes.Pressure.ToString());
-        this.mnuKavInsPressMbar.Enabled = this.mnuKavInsPressCbar.Enabled = this.mnuKavInsPressDbar.Enabled = this.mnuKavInsPressPascal.Enabled = associatedUnits.Contains(eTextTypes.Pressure.ToString());
-        this.mnuTransInInsPressure_mBar.Enabled = this.mnuTransInInsPressure_cBar.Enabled = this.mnuTransInInsPressure_dBar.Enabled = this.mnuTransInInsPressure_Pa.Enabled = associatedUnits.Contains(eTextTypes.Pressure.ToString());
+        this.tsmiTemperatureAdd.Enabled = this.mnuTransInTemperature.Enabled = this.mnuKavAddTemperature.Enabled = associatedUnits.Contains(eTextTypes.TEMP.ToString());
+        this.tsmiTemperatureIns.Enabled = this.mnuTransInInsTemperature.Enabled = this.mnuKavInsTemperature.Enabled = associatedUnits.Contains(eTextTypes.TEMP.ToString());
+        this.mnuTransInInsVibration.Enabled = this.mnuTransInVibration.Enabled = associatedUnits.Contains(eTextTypes.VIBRA.ToString());
+        this.mnuKavAddLevel.Enabled = this.mnuTransInLevel.Enabled = associatedUnits.Contains(eTextTypes.LEVEL.ToString());
+        this.mnuKavInsLevel.Enabled = this.mnuTransInInsLevel.Enabled = associatedUnits.Contains(eTextTypes.LEVEL.ToString());
+        this.mnuKavAddConductivity.Enabled = this.mnuTransInConductivity.Enabled = associatedUnits.Contains(eTextTypes.COND.ToString());
+        this.mnuKavInsConductivity.Enabled = this.mnuTransInInsConductivity.Enabled = associatedUnits.Contains(eTextTypes.COND.ToString());
+        this.mnuTransInInsFlow.Enabled = this.mnuTransInFlow.Enabled = associatedUnits.Contains(eTextTypes.FLOW.ToString());
+        this.mnuTransInInsFlow_0_1lm.Enabled = this.mnuTransInFlow_0_1lm.Enabled = associatedUnits.Contains(eTextTypes.FLOW.ToString());
+        this.mnuTransInInsHighFlow.Enabled = this.mnuTransInHighFlow.Enabled = associatedUnits.Contains(eTextTypes.FLOW.ToString());
+        this.mnuTransInInsFlow_m3h.Enabled = this.mnuTransInFlow_m3h.Enabled = associatedUnits.Contains(eTextTypes.FLOW.ToString());
+        this.mnuTransInInsFlow_0_0001m3h.Enabled = this.mnuTransInFlow_0_0001m3h.Enabled = associatedUnits.Contains(eTextTypes.FLOW.ToString());
+        this.mnuTransInCurrent_A.Enabled = this.mnuKavAddCurrent.Enabled = this.mnuTransInCurrent.Enabled = associatedUnits.Contains(eTextTypes.CURR.ToString());
+        this.mnuTransInInsCurrent_A.Enabled = this.mnuKavInsCurrent.Enabled = this.mnuTransInInsCurrent.Enabled = associatedUnits.Contains(eTextTypes.CURR.ToString());
+        this.mnuTransInHighSpeed.Enabled = this.mnuTransInSpeed.Enabled = associatedUnits.Contains(eTextTypes.SPEED.ToString());
+        this.mnuTransInInsHighSpeed.Enabled = this.mnuTransInInsSpeed.Enabled = associatedUnits.Contains(eTextTypes.SPEED.ToString());
+        this.mnuTransInInsVelocity.Enabled = this.mnuTransInVelocity.Enabled = associatedUnits.Contains(eTextTypes.VELOCITY.ToString());
+        this.mnuTransInPercentageOSCI.Enabled = this.mnuTransInPercentage.Enabled = this.mnuKavAddPercentage.Enabled = this.mnuKavAddPercentageOSCI.Enabled = this.mnuKavAddPercentage0_01.Enabled = associatedUnits.Contains(eTextTypes.PERCT.ToString());
+        this.mnuTransInInsPercentageOSCI.Enabled = this.mnuTransInInsPercentage.Enabled = this.mnuKavInsPercentage.Enabled = this.mnuKavInsPercentageOSCI.Enabled = this.mnuKavInsPercentage0_01.Enabled = associatedUnits.Contains(eTextTypes.PERCT.ToString());
+        this.mnuTransInInsConcentration_ppm.Enabled = this.mnuTransInInsConcentration_001ppm.Enabled = this.mnuTransInConcentration_ppm.Enabled = this.mnuTransInConcentration_001ppm.Enabled = associatedUnits.Contains(eTextTypes.CONC.ToString());
+        this.mnuTransInInsPower.Enabled = this.mnuTransInPower.Enabled = associatedUnits.Contains(eTextTypes.POWER.ToString());
+        this.mnuTransInInsNoUnit.Enabled = this.mnuTransInNoUnit.Enabled = associatedUnits.Contains(eTextTypes.NOUNIT.ToString());
+        this.mnuKavAddPressMbar.Enabled = this.mnuKavAddPressCbar.Enabled = this.mnuKavAddPressDbar.Enabled = this.mnuKavAddPressPascal.Enabled = associatedUnits.Contains(eTextTypes.PRES.ToString());
+        this.mnuTransInPressure_mBar.Enabled = this.mnuTransInPressure_cBar.Enabled = this.mnuTransInPressure_dBar.Enabled = this.mnuTransInPressure_Pa.Enabled = associatedUnits.Contains(eTextTypes.PRES.ToString());
+        this.mnuKavInsPressMbar.Enabled = this.mnuKavInsPressCbar.Enabled = this.mnuKavInsPressDbar.Enabled = this.mnuKavInsPressPascal.Enabled = associatedUnits.Contains(eTextTypes.PRES.ToString());
+        this.mnuTransInInsPressure_mBar.Enabled = this.mnuTransInInsPressure_cBar.Enabled = this.mnuTransInInsPressure_dBar.Enabled = this.mnuTransInInsPressure_Pa.Enabled = associatedUnits.Contains(eTextTypes.PRES.ToString());
         // Visibility follows the hardware version. Each step pairs a vAnaIn threshold for the
         // transmitter and Kavlico entries with a vCalcAnaIn threshold for the matching
         // calculated-input entry. Enabled and Visible are set separately, so an entry can be
@@ -362,7 +360,7 @@ public partial class UcModuleBase : UserControl
     {
         baseFunction.Text = baseFunction.Name + " [new]";
         ((aClsIo)this.MnuDropDownNode).AddBaseFunction(baseFunction);
-        this.Mk5Src.State = eFamilyState.Modified;
+        this.Mk5Src.State = eFamilyState.modified;
         // Selecting the new node is best effort. On failure only a message is shown, and the base
         // function stays added.
         try
@@ -387,7 +385,7 @@ public partial class UcModuleBase : UserControl
         ClsFuncProtection clsFunction = new("Protection", this.Mk5Src);
         clsFunction.BF = mnuDropDownNode;
         mnuDropDownNode.AddFunction(clsFunction);
-        this.Mk5Src.State = eFamilyState.Modified;
+        this.Mk5Src.State = eFamilyState.modified;
     }
 
     /// <summary>
@@ -400,7 +398,7 @@ public partial class UcModuleBase : UserControl
         ClsFuncService clsFunction = new("Service", this.Mk5Src);
         clsFunction.BF = mnuDropDownNode;
         mnuDropDownNode.AddFunction(clsFunction);
-        this.Mk5Src.State = eFamilyState.Modified;
+        this.Mk5Src.State = eFamilyState.modified;
     }
 
     /// <summary>
@@ -413,6 +411,6 @@ public partial class UcModuleBase : UserControl
         ClsFuncStartCheck clsFunction = new("Start Check", this.Mk5Src);
         clsFunction.BF = mnuDropDownNode;
         mnuDropDownNode.AddFunction(clsFunction);
-        this.Mk5Src.State = eFamilyState.Modified;
+        this.Mk5Src.State = eFamilyState.modified;
     }
 }

@@ -24,7 +24,7 @@ namespace Mk5Common.UI.UserControls
                 {
                     MnuDropDownNode.Name = str; 
                     ((aClsBaseFunction)MnuDropDownNode).Dataset.UpdateText();
-                    Mk5Src.State = eFamilyState.unsaved;
+                    Mk5Src.State = eFamilyState.modified;
                 }
             }
         }
@@ -38,7 +38,7 @@ namespace Mk5Common.UI.UserControls
                 if (MessageBox.Show("Are you sure to remove this basefunction?", "remove basefunction", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                 {
                     ((aClsIo)MnuDropDownNode.Parent).RemoveBaseFunction((aClsBaseFunction)MnuDropDownNode);
-                    Mk5Src.State = eFamilyState.unsaved;
+                    Mk5Src.State = eFamilyState.modified;
                 }
             }
 
@@ -66,7 +66,7 @@ namespace Mk5Common.UI.UserControls
                 if (MessageBox.Show(string.Format("Are you sure to remove {0} basefunction(s)?", ((aClsIo)MnuDropDownNode).Nodes.Count), "remove basefunction(s)", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                 {
                     ((aClsIo)MnuDropDownNode).RemoveAllBaseFunctions();
-                    Mk5Src.State = eFamilyState.unsaved;
+                    Mk5Src.State = eFamilyState.modified;
                 }
             }
         }
@@ -81,7 +81,7 @@ namespace Mk5Common.UI.UserControls
                     if (MessageBox.Show("Are you sure to remove this Function?", "remove function", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                     {
                         ((aClsBaseFunction)MnuDropDownNode.Parent).RemoveFunction((aClsFunction)MnuDropDownNode);
-                        Mk5Src.State = eFamilyState.unsaved;
+                        Mk5Src.State = eFamilyState.modified;
                     }
                 }
             }
@@ -96,7 +96,7 @@ namespace Mk5Common.UI.UserControls
             if (strNewText != null && strNewText != "")
             {
                 MnuDropDownNode.Name = MnuDropDownNode.Text = strNewText;
-                Mk5Src.State = eFamilyState.unsaved;
+                Mk5Src.State = eFamilyState.modified;
             }
         }
 
@@ -120,7 +120,7 @@ namespace Mk5Common.UI.UserControls
                     newDataset.FromBytes(((ClsSdo)MnuDropDownNode).ToBytes());
                     // Select new branch
                     MnuDropDownNode.TreeView.SelectedNode = newDataset;
-                    Mk5Src.State = eFamilyState.unsaved;
+                    Mk5Src.State = eFamilyState.modified;
                 }
             }
         }
@@ -136,7 +136,7 @@ namespace Mk5Common.UI.UserControls
                 if (str != null)
                 {
                     MnuDropDownNode.Text = MnuDropDownNode.Name = str;
-                    Mk5Src.State = eFamilyState.unsaved;
+                    Mk5Src.State = eFamilyState.modified;
                 }
             }
         }
@@ -155,7 +155,7 @@ namespace Mk5Common.UI.UserControls
                         // The removed dataset was the current selection, so a "hardremove" leave
                         // is signalled. Its cancel result is ignored.
                         OnSelectionLeftChanged("hardremove", new CancelEventArgs());
-                        Mk5Src.State = eFamilyState.unsaved;
+                        Mk5Src.State = eFamilyState.modified;
                     }
                 }
                 else throw new Exception();
@@ -265,7 +265,7 @@ namespace Mk5Common.UI.UserControls
                                         "\nPlease check electrical specifications and remove other IO if necessary !", "Unlock IO", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) == DialogResult.OK)
                     {
                         io.BlockIo(false);
-                        Mk5Src.State = eFamilyState.unsaved;
+                        Mk5Src.State = eFamilyState.modified;
                     }
                 }
                 else
@@ -273,7 +273,7 @@ namespace Mk5Common.UI.UserControls
                     // Locking is only allowed while the IO has no child nodes (base functions).
                     if (io.Nodes.Count == 0)
                     {
-                        Mk5Src.State = eFamilyState.unsaved;
+                        Mk5Src.State = eFamilyState.modified;
                         io.BlockIo(true);
                     }
                     else MessageBox.Show("Before locking this input, all basefunctions must be removed first !");

@@ -984,7 +984,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcPres_mBarSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcPres_mBarSum.Name = "mnuCalcPres_mBarSum";
             mnuCalcPres_mBarSum.Size = new System.Drawing.Size(180, 22);
-            mnuCalcPres_mBarSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcPres_mBarSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcPres_mBarSum.Text = "Sum";
             // 
             // mnuCalcPres_mBarDiff
@@ -1043,7 +1043,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcPress_cBarSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcPress_cBarSum.Name = "mnuCalcPress_cBarSum";
             mnuCalcPress_cBarSum.Size = new System.Drawing.Size(180, 22);
-            mnuCalcPress_cBarSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcPress_cBarSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcPress_cBarSum.Text = "Sum";
             // 
             // mnuCalcPress_cBarDiff
@@ -1102,7 +1102,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcPress_dBarSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcPress_dBarSum.Name = "mnuCalcPress_dBarSum";
             mnuCalcPress_dBarSum.Size = new System.Drawing.Size(180, 22);
-            mnuCalcPress_dBarSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcPress_dBarSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcPress_dBarSum.Text = "Sum";
             // 
             // mnuCalcPress_dBarDiff
@@ -1159,7 +1159,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcPress_PaSum.Image = (System.Drawing.Image)resources.GetObject("mnuCalcPress_PaSum.Image");
             mnuCalcPress_PaSum.Name = "mnuCalcPress_PaSum";
             mnuCalcPress_PaSum.Size = new System.Drawing.Size(180, 22);
-            mnuCalcPress_PaSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcPress_PaSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcPress_PaSum.Text = "Sum";
             // 
             // mnuCalcPress_PaDiff
@@ -1213,7 +1213,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcTempSum.Image = global::Common.Properties.Resources.Sum;
             mnuCalcTempSum.Name = "mnuCalcTempSum";
             mnuCalcTempSum.Size = new System.Drawing.Size(180, 22);
-            mnuCalcTempSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcTempSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcTempSum.Text = "Sum";
             // 
             // mnuCalcTempDiff
@@ -1270,7 +1270,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcVibSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcVibSum.Name = "mnuCalcVibSum";
             mnuCalcVibSum.Size = new System.Drawing.Size(180, 22);
-            mnuCalcVibSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcVibSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcVibSum.Text = "Sum";
             // 
             // mnuCalcVibDiff
@@ -1330,7 +1330,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcHVibSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcHVibSum.Name = "mnuCalcHVibSum";
             mnuCalcHVibSum.Size = new System.Drawing.Size(180, 22);
-            mnuCalcHVibSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcHVibSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcHVibSum.Text = "Sum";
             // 
             // mnuCalcHVibDiff
@@ -1388,7 +1388,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcLevelSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcLevelSum.Name = "mnuCalcLevelSum";
             mnuCalcLevelSum.Size = new System.Drawing.Size(180, 22);
-            mnuCalcLevelSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcLevelSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcLevelSum.Text = "Sum";
             // 
             // mnuCalcLevelDiff
@@ -1446,7 +1446,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcCondSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcCondSum.Name = "mnuCalcCondSum";
             mnuCalcCondSum.Size = new System.Drawing.Size(128, 22);
-            mnuCalcCondSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcCondSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcCondSum.Text = "Sum";
             // 
             // mnuCalcCondDiff
@@ -1504,7 +1504,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcFlowSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcFlowSum.Name = "mnuCalcFlowSum";
             mnuCalcFlowSum.Size = new System.Drawing.Size(128, 22);
-            mnuCalcFlowSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcFlowSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcFlowSum.Text = "Sum";
             // 
             // mnuCalcFlowDiff
@@ -1563,7 +1563,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcHFlowSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcHFlowSum.Name = "mnuCalcHFlowSum";
             mnuCalcHFlowSum.Size = new System.Drawing.Size(128, 22);
-            mnuCalcHFlowSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcHFlowSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcHFlowSum.Text = "Sum";
             // 
             // mnuCalcHFlowDiff
@@ -1622,7 +1622,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcFlow_m3hSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcFlow_m3hSum.Name = "mnuCalcFlow_m3hSum";
             mnuCalcFlow_m3hSum.Size = new System.Drawing.Size(128, 22);
-            mnuCalcFlow_m3hSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcFlow_m3hSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcFlow_m3hSum.Text = "Sum";
             // 
             // mnuCalcFlow_m3hDiff
@@ -1681,7 +1681,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcFlow_0_0001m3hSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcFlow_0_0001m3hSum.Name = "mnuCalcFlow_0_0001m3hSum";
             mnuCalcFlow_0_0001m3hSum.Size = new System.Drawing.Size(123, 22);
-            mnuCalcFlow_0_0001m3hSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcFlow_0_0001m3hSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcFlow_0_0001m3hSum.Text = "Sum";
             // 
             // mnuCalcFlow_0_0001m3hDiff
@@ -1738,7 +1738,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcCurrASum.Image = global::Common.Properties.Resources.Sum;
             mnuCalcCurrASum.Name = "mnuCalcCurrASum";
             mnuCalcCurrASum.Size = new System.Drawing.Size(128, 22);
-            mnuCalcCurrASum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcCurrASum.Tag = telvedor.eCalculation.Sum;
             mnuCalcCurrASum.Text = "Sum";
             // 
             // mnuCalcCurrADiff
@@ -1793,7 +1793,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcCurrSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcCurrSum.Name = "mnuCalcCurrSum";
             mnuCalcCurrSum.Size = new System.Drawing.Size(128, 22);
-            mnuCalcCurrSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcCurrSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcCurrSum.Text = "Sum";
             // 
             // mnuCalcCurrDiff
@@ -1851,7 +1851,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcSpeedSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcSpeedSum.Name = "mnuCalcSpeedSum";
             mnuCalcSpeedSum.Size = new System.Drawing.Size(128, 22);
-            mnuCalcSpeedSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcSpeedSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcSpeedSum.Text = "Sum";
             // 
             // mnuCalcSpeedDiff
@@ -1909,7 +1909,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcHSpeedSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcHSpeedSum.Name = "mnuCalcHSpeedSum";
             mnuCalcHSpeedSum.Size = new System.Drawing.Size(128, 22);
-            mnuCalcHSpeedSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcHSpeedSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcHSpeedSum.Text = "Sum";
             // 
             // mnuCalcHSpeedDiff
@@ -1965,7 +1965,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcVelocitySum.Image = global::Common.Properties.Resources.Sum;
             mnuCalcVelocitySum.Name = "mnuCalcVelocitySum";
             mnuCalcVelocitySum.Size = new System.Drawing.Size(128, 22);
-            mnuCalcVelocitySum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcVelocitySum.Tag = telvedor.eCalculation.Sum;
             mnuCalcVelocitySum.Text = "Sum";
             // 
             // mnuCalcVelocityDiff
@@ -2020,7 +2020,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcPctSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcPctSum.Name = "mnuCalcPctSum";
             mnuCalcPctSum.Size = new System.Drawing.Size(128, 22);
-            mnuCalcPctSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcPctSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcPctSum.Text = "Sum";
             // 
             // mnuCalcPctDiff
@@ -2078,7 +2078,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcPctCentSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcPctCentSum.Name = "mnuCalcPctCentSum";
             mnuCalcPctCentSum.Size = new System.Drawing.Size(128, 22);
-            mnuCalcPctCentSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcPctCentSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcPctCentSum.Text = "Sum";
             // 
             // mnuCalcPctCentDiff
@@ -2136,7 +2136,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcPctOSCISum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcPctOSCISum.Name = "mnuCalcPctOSCISum";
             mnuCalcPctOSCISum.Size = new System.Drawing.Size(128, 22);
-            mnuCalcPctOSCISum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcPctOSCISum.Tag = telvedor.eCalculation.Sum;
             mnuCalcPctOSCISum.Text = "Sum";
             // 
             // mnuCalcPctOSCIDiff
@@ -2194,7 +2194,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcConcSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcConcSum.Name = "mnuCalcConcSum";
             mnuCalcConcSum.Size = new System.Drawing.Size(128, 22);
-            mnuCalcConcSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcConcSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcConcSum.Text = "Sum";
             // 
             // mnuCalcConcDiff
@@ -2252,7 +2252,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcConc001ppmSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcConc001ppmSum.Name = "mnuCalcConc001ppmSum";
             mnuCalcConc001ppmSum.Size = new System.Drawing.Size(128, 22);
-            mnuCalcConc001ppmSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcConc001ppmSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcConc001ppmSum.Text = "Sum";
             // 
             // mnuCalcConc001ppmDiff
@@ -2311,7 +2311,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcPowerSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcPowerSum.Name = "mnuCalcPowerSum";
             mnuCalcPowerSum.Size = new System.Drawing.Size(128, 22);
-            mnuCalcPowerSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcPowerSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcPowerSum.Text = "Sum";
             // 
             // mnuCalcPowerDiff
@@ -2370,7 +2370,7 @@ namespace Mk5Common.UI.UserControls
             mnuCalcNoUnitSum.ImageTransparentColor = System.Drawing.SystemColors.Control;
             mnuCalcNoUnitSum.Name = "mnuCalcNoUnitSum";
             mnuCalcNoUnitSum.Size = new System.Drawing.Size(128, 22);
-            mnuCalcNoUnitSum.Tag = telvedor.eCalculation.Summing;
+            mnuCalcNoUnitSum.Tag = telvedor.eCalculation.Sum;
             mnuCalcNoUnitSum.Text = "Sum";
             // 
             // mnuCalcNoUnitDiff

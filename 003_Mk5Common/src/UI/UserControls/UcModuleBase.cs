@@ -1,5 +1,4 @@
 using telvedor;
-using Model;
 using System;
 using System.Windows.Forms;
 

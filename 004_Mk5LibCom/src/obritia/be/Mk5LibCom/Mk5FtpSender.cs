@@ -1767,8 +1767,8 @@ namespace obritia.be.Mk5LibCom
                 if (sec0 == null) { return null; }
 
                 // The passport is in the last flash sector, Sectors_flash - 1, taken from sector
-                // 0. "Sect" and "SECT" name the same file because Windows paths ignore case.
-                var secPath = Path.Combine(Cte.TempPath, string.Format("Sect{0:000#}.dat", sec0.Sectors_flash - 1));
+                // 0.
+                var secPath = Path.Combine(Cte.TempPath, string.Format(cSECT + "{0:000#}.dat", sec0.Sectors_flash - 1));
                 List<string> paths = new List<string>();
                 if (CreateFilesFromSectors(Cte.TempPath, sec0.Sectors_flash - 1, 1, out paths) != 1) { return null; }
                     if ((File.Exists(secPath)) && (new FileInfo(secPath).Length > 0))
