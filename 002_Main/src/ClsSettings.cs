@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
 using Main.Properties;
-using Main.Modules.Utilities;
 using Mk5LibCom;
 using System.Xml;
-using Main.Modules.Elektronikon.Model;
 
 namespace Main
 {

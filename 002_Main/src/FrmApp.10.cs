@@ -1,27 +1,15 @@
-using obritia.be.Controllers.Classes;
 using obritia.be.Mk5LibCom;
 using obritia.be.Mk5LibCom.DHCP;
-using obritia.be.Mk5LibCom.Handlers;
-using obritia.be.Mk5LibCom.Models.Sectors;
 using telvedor;
 using telvedor.Common;
-using telvedor.Common.Ixnera;
-using telvedor.Common.Options;
 using telvedor.Common.ProductLicence;
 using telvedor.Common.Trukendoos;
-using telvedor.Common.UDP;
-using telvedor.Common.Xs5;
 using telvedor.Helpers;
 using telvedor.Ixnera;
-using telvedor.Messages;
-using telvedor.Utils;
 using telvedor.Xs5;
 using VelvaZo.Com.Network.Servers;
-using Looping;
 using Main.Classes;
 using Main.Forms;
-using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -34,7 +22,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using udpConnect;
 
 namespace Main;
 
@@ -51,13 +38,13 @@ public partial class FrmApp : Form, Main.Forms.IMainForm
             // check of de gebruiker in Trukendoos de pasp mag aanpassen
             if (isSpeci5)
             {
-                if (!DlBlocksFromFile.passport.CanBeServiced(eCheckLocation.Servicing))
+                if (!DlBlocksFromFile.passport.CanBeServiced(eCheckLocation.Speci5DLCont))
                     return false;
             }
             else{
                 // Outside Speci5 the passport must pass one of the engineering checks, unless the
                 // Trukendoos contains "PDP_No_License", which skips the check.
-                if (!telvedor.Core5Funcs.Mk5trukenDoosContains("PDP_No_License") && !DlBlocksFromFile.passport.CanBeServiced(eCheckLocation.EM_Constructor | eCheckLocation.EM_Engineering | eCheckLocation.EM_Management))
+                if (!telvedor.Core5Funcs.Mk5trukenDoosContains("PDP_No_License") && !DlBlocksFromFile.passport.CanBeServiced(eCheckLocation.PdpDLCont))
                     return false;
             }
 
@@ -120,7 +107,7 @@ public partial class FrmApp : Form, Main.Forms.IMainForm
             Mk5Passport passport = DlBlocksFromFile.passport;
             // The SN length limits are widened to fit the current serial number, so an existing
             // serial that is shorter or longer than the configured range still passes.
-            FrmMachineSN frm = new(dc5, tc5, DlBlocksFromFile, ePasspProgram.Dc5, Application.ProductVersion, passport.Serialnumber, Math.Min(passport.Serialnumber.Length, (int)tbMinSNlength.Value), Math.Max(passport.Serialnumber.Length, (int)tbMaxSNlength.Value));
+            FrmMachineSN frm = new(dc5, tc5, DlBlocksFromFile, ePasspProgram.Speci5, Application.ProductVersion, passport.Serialnumber, Math.Min(passport.Serialnumber.Length, (int)tbMinSNlength.Value), Math.Max(passport.Serialnumber.Length, (int)tbMaxSNlength.Value));
             if (frm.ShowDialog() != DialogResult.OK)
                 return false;
 
@@ -135,7 +122,7 @@ public partial class FrmApp : Form, Main.Forms.IMainForm
                 Dc5Version = dc5.History.Version,
                 Tc5Edition = (ushort)tc5.Info.Edition,
                 Tc5Revision = (ushort)tc5.Info.Revision,
-                Program = isPdp ? ePasspProgram.Pdp : ePasspProgram.Dc5,
+                Program = isPdp ? ePasspProgram.PDP : ePasspProgram.Speci5,
                 ProgramVersion = Application.ProductVersion,
                 Comment = "File Download"
             });
@@ -146,7 +133,7 @@ public partial class FrmApp : Form, Main.Forms.IMainForm
             // match the resources block that is sent.
             if (!memoryMap.IsStandardController)
                 DlBlocksFromFile.passport.ResourcesDataLength =
-                    (uint)DlBlocksFromFile.block[sectorTypes.Ixnera_Resources].stream.Length;
+                    (uint)DlBlocksFromFile.block[sectorTypes.resources].stream.Length;
 
             ClsApp application = dc5.LoadApplication(DlBlocksFromFile.passport.Appnumber);
             DlBlocksFromFile.passport.AppDescriptionAndVersion = application == null
@@ -161,30 +148,30 @@ public partial class FrmApp : Form, Main.Forms.IMainForm
             {
                 // Per the comment above, an open loader/security block can make the download fail,
                 // so it is erased first. This only happens for Dc5_Format 14 and higher.
-                Mk5FtpSender.EraseSectorBlock(memoryMap, eSectorBlockType.Loader);
-                if (DlBlocksFromFile.block.ContainsKey(sectorTypes.Ixnera_Loader))
+                Mk5FtpSender.EraseSectorBlock(memoryMap, eSectorBlockType.Uboot);
+                if (DlBlocksFromFile.block.ContainsKey(sectorTypes.Uboot))
                 {
-                    if (DlBlocksFromFile.block[sectorTypes.Ixnera_Loader].stream == null)
-                        DlBlocksFromFile.block[sectorTypes.Ixnera_Loader].toDownload = false;
+                    if (DlBlocksFromFile.block[sectorTypes.Uboot].stream == null)
+                        DlBlocksFromFile.block[sectorTypes.Uboot].toDownload = false;
                     else
                     {
                         // Only the first byte is checked. The original position is saved and
                         // restored so later readers of the loader stream start where they expect.
-                        long pos = DlBlocksFromFile.block[sectorTypes.Ixnera_Loader].stream.Position;
-                        DlBlocksFromFile.block[sectorTypes.Ixnera_Loader].stream.Position = 0;
-                        int b = DlBlocksFromFile.block[sectorTypes.Ixnera_Loader].stream.ReadByte();
-                        DlBlocksFromFile.block[sectorTypes.Ixnera_Loader].stream.Position = pos;
+                        long pos = DlBlocksFromFile.block[sectorTypes.Uboot].stream.Position;
+                        DlBlocksFromFile.block[sectorTypes.Uboot].stream.Position = 0;
+                        int b = DlBlocksFromFile.block[sectorTypes.Uboot].stream.ReadByte();
+                        DlBlocksFromFile.block[sectorTypes.Uboot].stream.Position = pos;
                         // A first byte of 0xFF counts as an empty loader image, so it is not
                         // downloaded. The loader sector block was erased just above and stays
                         // erased in that case.
-                        DlBlocksFromFile.block[sectorTypes.Ixnera_Loader].toDownload = b != 0xFF;
+                        DlBlocksFromFile.block[sectorTypes.Uboot].toDownload = b != 0xFF;
                     }
                 }
             }
 
             // machine parameters in de web app vervangen door die van het passport
             // --------------------
-            MemoryStream header = (MemoryStream)DlBlocksFromFile.block[sectorTypes.Html].stream;
+            MemoryStream header = (MemoryStream)DlBlocksFromFile.block[sectorTypes.http_source].stream;
             // The end bytes are stripped so files can be removed and appended. FinishStream closes
             // the archive again before the stream is stored back.
             MemoryStream myInfo = HTMLsplit.RemoveEndBytes(header);
@@ -283,13 +270,13 @@ public partial class FrmApp : Form, Main.Forms.IMainForm
 
             // ... and put result in mk4 stream
             HTMLsplit.FinishStream(myInfo);
-            DlBlocksFromFile.block[sectorTypes.Html].stream = myInfo;
+            DlBlocksFromFile.block[sectorTypes.http_source].stream = myInfo;
             // The length is set after FinishStream so the passport records the final web app size.
             DlBlocksFromFile.passport.WebAppDataLength = (uint)myInfo.Length;
             // --------------------
 
             // passport updaten met de juiste grootte van de osnmber en appnumber
-            DlBlocksFromFile.block[sectorTypes.Passport].stream = DlBlocksFromFile.passport.ToStream();
+            DlBlocksFromFile.block[sectorTypes.passport].stream = DlBlocksFromFile.passport.ToStream();
 
             // wat is de huidige version?
             string currentOSnr = "";
@@ -307,9 +294,9 @@ public partial class FrmApp : Form, Main.Forms.IMainForm
             }
 
             // stel alle blokken van de 'file veiligheids sectors' in die ZEKER gedownload moeten worden
-            DlBlocksFromFile.block[sectorTypes.Battery].toDownload = true;
-            DlBlocksFromFile.block[sectorTypes.ServiceActivationTools].toDownload = true;
-            DlBlocksFromFile.block[sectorTypes.Html].toDownload = true;
+            DlBlocksFromFile.block[sectorTypes.os].toDownload = true;
+            DlBlocksFromFile.block[sectorTypes.iec_app].toDownload = true;
+            DlBlocksFromFile.block[sectorTypes.http_source].toDownload = true;
             // stel al de blokken van de 'file veiligheids sectors' in die zeker niet gedownload moeten worden
             Mk5Passport controllerPassp = Mk5FtpSender.GetPassport(tc5);
             if (controllerPassp != null)
@@ -326,11 +313,11 @@ public partial class FrmApp : Form, Main.Forms.IMainForm
                     // already holds the same version. The application check is a Contains on the
                     // description-and-version text, not an exact match.
                     if (controllerPassp.Osnumber.Equals(DlBlocksFromFile.passport.Osnumber))
-                        DlBlocksFromFile.block[sectorTypes.Battery].toDownload = false;
+                        DlBlocksFromFile.block[sectorTypes.os].toDownload = false;
                     if (controllerPassp.AppDescriptionAndVersion.Contains(DlBlocksFromFile.passport.Appnumber))
-                        DlBlocksFromFile.block[sectorTypes.ServiceActivationTools].toDownload = false;
+                        DlBlocksFromFile.block[sectorTypes.iec_app].toDownload = false;
                     if (controllerPassp.Webappnumber.Equals(DlBlocksFromFile.passport.Webappnumber))
-                        DlBlocksFromFile.block[sectorTypes.Html].toDownload = false;
+                        DlBlocksFromFile.block[sectorTypes.http_source].toDownload = false;
                 }
             }
 
@@ -355,14 +342,14 @@ public partial class FrmApp : Form, Main.Forms.IMainForm
         {
             try
             {
-                Mk5FtpSender.SectorStruct odSector = Mk5LibCom.Handlers.ODHandler.GetOdData(DlBlocksFromFile, sectorTypes.FieldbusData);
+                Mk5FtpSender.SectorStruct odSector = Mk5LibCom.Handlers.ODHandler.GetOdData(DlBlocksFromFile, sectorTypes.od2000);
                 // Index 10640 in the object dictionary means the SDO versions are already present;
                 // appending them again is skipped.
                 bool hasDownloadedVersions = odSector.indexes.ContainsKey(10640);
                 if (!hasDownloadedVersions)
                 {
                     var helper = new ApplicationHelper(application);
-                    var stream = Mk5LibCom.Handlers.ODHandler.GetStream(DlBlocksFromFile, sectorTypes.FieldbusData);
+                    var stream = Mk5LibCom.Handlers.ODHandler.GetStream(DlBlocksFromFile, sectorTypes.od2000);
                     helper.SdoVersionsToStream(stream as MemoryStream);
                 }
             }
@@ -570,7 +557,7 @@ public partial class FrmApp : Form, Main.Forms.IMainForm
             {
                 return;
             }
-            isSuccess = LicenseDownloadSector.UpdatePassport("Licence Downloaded", ePasspProgram.Dc5, Application.ProductVersion, licenceFileName, Cores.Dc5, Cores.Tc5);
+            isSuccess = LicenseDownloadSector.UpdatePassport("Licence Downloaded", ePasspProgram.Speci5, Application.ProductVersion, licenceFileName, Cores.Dc5, Cores.Tc5);
             if (!isSuccess)
             {
                 return;
@@ -833,7 +820,7 @@ public partial class FrmApp : Form, Main.Forms.IMainForm
 
                         // The erase counts as a success only when the number of erased sectors
                         // equals the number of sectors in the block.
-                        if (map != null && Mk5FtpSender.EraseSectorBlock(map, eSectorBlockType.ERC_PP_Connection_Parameters) == map.GetSectorBlock(eSectorBlockType.ERC_PP_Connection_Parameters).Sectors)
+                        if (map != null && Mk5FtpSender.EraseSectorBlock(map, eSectorBlockType.od2000) == map.GetSectorBlock(eSectorBlockType.od2000).Sectors)
                         {
                             dr = MessageBox.Show("Removing settings from controller succeeded!\nYou can return to the download page and download the controller.", "Succeed", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                             // After the network settings are cleared, the target address is set to
@@ -875,6 +862,59 @@ public partial class FrmApp : Form, Main.Forms.IMainForm
             RedrawRemoteControl();
             Cursor = Cursors.Arrow;
             groupRemoteControl.Enabled = true;
+        }
+
+        private void btRemContStartStop_Click(object sender, EventArgs e)
+        {
+            RC.StartStopActive = !RC.StartStopActive;
+            RedrawRemoteControl();
+        }
+
+        private void btRemContLoadUnload_Click(object sender, EventArgs e)
+        {
+            RC.LoadUnloadActive = !RC.LoadUnloadActive;
+            RedrawRemoteControl();
+        }
+
+        private void btRemContPresSens_Click(object sender, EventArgs e)
+        {
+            RC.PresSensActive = !RC.PresSensActive;
+            RedrawRemoteControl();
+        }
+
+        /// <summary>
+        /// Writes the changed settings (the OD2000 sector) while the controller is inoperative, and
+        /// makes it operative again.
+        /// </summary>
+        private async void btRemContSendToController_Click(object sender, EventArgs e)
+        {
+            if (RC?.SpookyRemoteController == null || !TryToConnectFTP() || !TryToConnectUDP())
+                return;
+
+            groupRemoteControl.Enabled = false;
+            try
+            {
+                Mk5Passport passport = Mk5FtpSender.GetPassport(tc5);
+                if (await udpSender.SendCommandAndWaitOnAsync(eMk5Cmd.MakeInOp, eMk5MainLoop.Inoperative) != eMk5MainLoop.Inoperative)
+                {
+                    MessageBox.Show("The machine refuses to go inoperative!");
+                    return;
+                }
+
+                Mk5FtpSender.eraseOnwrite = true;
+                Mk5FtpSender.WriteStreamToSectorBlock(RC.SpookyRemoteController.GetODData(passport.BrandName), dc5.MemoryMaps[passport.Memorymapcode], eSectorBlockType.od2000);
+                MessageBox.Show(await udpSender.MakeOperativeAsync(true)
+                    ? "Remote control settings sent to the controller."
+                    : "Controller failed to go operative after sending the remote control settings!", "Remote Control");
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Remote Control", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            finally
+            {
+                groupRemoteControl.Enabled = true;
+            }
         }
 
         private void RedrawRemoteControl()

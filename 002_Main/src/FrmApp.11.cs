@@ -37,8 +37,8 @@ namespace Main
                     // cast means the factory stream must be a MemoryStream, or the catch shows the
                     // cast error.
                     MemoryStream strm = new MemoryStream();
-                    ((MemoryStream)ucEsComm.DlBlocks.block[sectorTypes.Flnm].stream).WriteTo(strm);
-                    ucEsComm.DlBlocks.block[sectorTypes.Cont].stream = strm;
+                    ((MemoryStream)ucEsComm.DlBlocks.block[sectorTypes.od2000_backup].stream).WriteTo(strm);
+                    ucEsComm.DlBlocks.block[sectorTypes.od2000].stream = strm;
 
                     // The reset is recorded in the passport at once, even though nothing is saved
                     // or downloaded here.
@@ -48,7 +48,7 @@ namespace Main
                         Dc5Version = Cores.Dc5.History.Version,
                         Tc5Edition = Convert.ToUInt16(Cores.Tc5.Info.Edition),
                         Tc5Revision = Convert.ToUInt16(Cores.Tc5.Info.Revision),
-                        Program = ePasspProgram.DownloaderControllerCommissioning,
+                        Program = ePasspProgram.Speci5,
                         ProgramVersion = System.Windows.Forms.Application.ProductVersion
                     });
 
@@ -102,15 +102,15 @@ namespace Main
             // never compiled or logged.
             if (EsCommCheckErrors(ucEsComm)) { MessageBox.Show("Please solve all errors first!"); return false; }
 
-            object tst = cont.Solve();
+            object tst = cont.Solve(ucEsComm.DlBlocks.passport.InfoText, ucEsComm.DlBlocks.passport.BrandName);
 
             // The log entry is added only when Solve succeeds. It is added before Update, so it
             // stays in the passport even if the sector update then fails.
-            if (IsSame.Value(tst))
+            if (IsSame.Value(tst, true))
             {
                 Mk5Passport passp = ucEsComm.DlBlocks.passport;
                 Mk5PassportLog log = new Mk5PassportLog();
-                log.Program = ePasspProgram.DownloaderControllerCommissioning;
+                log.Program = ePasspProgram.Speci5;
                 log.ProgramVersion = System.Windows.Forms.Application.ProductVersion;
                 log.Dc5Version = Cores.Dc5.History.Version;
                 log.Tc5Edition = (ushort)Cores.Tc5.Info.Edition;
@@ -154,7 +154,7 @@ namespace Main
             aClsField fRegType = sdo["Regulation Type", true];
             aClsField fMType = sdo["Machine Type", true];
 
-            if (cont.Source.App.Hardware.MasterModule != eMasterModule.Gateway)
+            if (cont.Source.App.Hardware.MasterModule != eMasterModule.Mk5_Gateway)
             {
                 MessageBox.Show("Gateway Commissioning not allowed for " + cont.Source.App.Hardware.MasterModule, "Error...");
                 return false;
@@ -275,11 +275,11 @@ namespace Main
                         if (isModbus && (ucfl.cbolisting.SelectedIndex == 0)) { continue; }
                         if (dic.ContainsKey(ucfl.cbolisting.SelectedIndex))
                         {
-                            dic[ucfl.cbolisting.SelectedIndex].Add(ucfc.Field);
+                            dic[ucfl.cbolisting.SelectedIndex].Add((aClsField)ucfc.Field);
                         }
                         else
                         {
-                            dic.Add(ucfl.cbolisting.SelectedIndex, new List<aClsField> { ucfc.Field });
+                            dic.Add(ucfl.cbolisting.SelectedIndex, new List<aClsField> { (aClsField)ucfc.Field });
                         }
                     }
                 }
@@ -320,15 +320,15 @@ namespace Main
             // entry.
             if (GwCommissCheckErrors()) { MessageBox.Show("Please solve all errors first!"); return false; }
 
-            object tst = cont.Solve();
+            object tst = cont.Solve(ucGwComm.DlBlocks.passport.InfoText, ucGwComm.DlBlocks.passport.BrandName);
 
-            if (IsSame.Value(tst))
+            if (IsSame.Value(tst, true))
             {
                 // The log entry is added before Update and stays in the passport even if the
                 // sector update fails.
                 ucGwComm.DlBlocks.passport.AddLog(new Mk5PassportLog()
                 {
-                    Program = ePasspProgram.DownloaderControllerCommissioning,
+                    Program = ePasspProgram.Speci5,
                     ProgramVersion = System.Windows.Forms.Application.ProductVersion,
                     Dc5Version = Cores.Dc5.History.Version,
                     Tc5Edition = (ushort)Cores.Tc5.Info.Edition,
@@ -380,7 +380,7 @@ namespace Main
                 {
                     // The memory map is fetched again over FTP, separately from the one used in
                     // the compatibility check.
-                    await FrmQuickDownload.DownloadAsync(dc5, udpSender, GetMemoryMapByFtp(), ucGwComm.Controller, ucGwComm.DlBlocks, DownloadResources, this, ePasspProgram.DownloaderControllerCommissioning, "[DL] GWC");
+                    await FrmQuickDownload.DownloadAsync(dc5, udpSender, GetMemoryMapByFtp(), ucGwComm.Controller, ucGwComm.DlBlocks, DownloadResources, this, ePasspProgram.Speci5, "[DL] GWC");
                 }
             }
             catch (Exception exc)
@@ -414,7 +414,7 @@ namespace Main
                     aClsField fRegType = sdo["Regulation Type", true];
                     aClsField fMType = sdo["Machine Type", true];
 
-                    if (cont.Source.App.Hardware.MasterModule != eMasterModule.Interface)
+                    if (cont.Source.App.Hardware.MasterModule != eMasterModule.Mk5_DIN)
                     {
                         MessageBox.Show("Competitor Interface Commissioning not allowed for " + cont.Source.App.Hardware.MasterModule, "Error...");
                         return false;
@@ -516,13 +516,13 @@ namespace Main
             if (CiCommissHasErrors()) { MessageBox.Show("Please solve all errors first!"); return false; }
 
             aClsController cont = ucCiComm.Controller;
-            object tst = cont.Solve();
+            object tst = cont.Solve(ucCiComm.DlBlocks.passport.InfoText, ucCiComm.DlBlocks.passport.BrandName);
 
-            if (IsSame.Value(tst))
+            if (IsSame.Value(tst, true))
             {
                 ucCiComm.DlBlocks.passport.AddLog(new Mk5PassportLog()
                 {
-                    Program = ePasspProgram.DownloaderControllerCommissioning,
+                    Program = ePasspProgram.Speci5,
                     ProgramVersion = System.Windows.Forms.Application.ProductVersion,
                     Dc5Version = Cores.Dc5.History.Version,
                     Tc5Edition = (ushort)Cores.Tc5.Info.Edition,
@@ -573,7 +573,7 @@ namespace Main
                 if (CiCommissUpdateDlBlocks(out DownloadResources))
                 {
                     await FrmQuickDownload.DownloadAsync(dc5, udpSender, MemMap, ucCiComm.Controller,
-                        ucCiComm.DlBlocks, DownloadResources, this, ePasspProgram.DownloaderControllerCommissioning, "[DL] CIC");
+                        ucCiComm.DlBlocks, DownloadResources, this, ePasspProgram.Speci5, "[DL] CIC");
                 }
             }
             catch (Exception exc)
@@ -599,7 +599,7 @@ namespace Main
 
             eMk5MainLoop stat = await udpSender.GetStatusAsync();
             // The early returns after the status and state probes leave the loop count at 1.
-            if (stat == eMk5MainLoop.noResponse)
+            if (stat == eMk5MainLoop.StatusUnavailable)
             {
                 MessageBox.Show("The machine does not respond.\nThe Info text can't be set!");
                 this.tabControlMain.Enabled = true;
@@ -646,25 +646,25 @@ namespace Main
                 return;
             }
 
-            if (app.Hardware.MasterModule == eMasterModule.Standard)
+            if (app.Hardware.MasterModule == eMasterModule.Mk5_Standard)
             {
                 MessageBox.Show("The info text can't be set on a Standard controller application!", "Error...", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
-            if (app.Hardware.MasterModule == eMasterModule.StandardPlus)
+            if (app.Hardware.MasterModule == eMasterModule.Mk5_StandardPlus)
             {
                 MessageBox.Show("The info text can't be set on a StandardPlus controller application!", "Error...", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
-            if (app.Hardware.MasterModule == eMasterModule.Interface)
+            if (app.Hardware.MasterModule == eMasterModule.Mk5_DIN)
             {
                 MessageBox.Show("The info text can't be set on a DIN controller application!", "Error...", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
-            if (app.Hardware.MasterModule == eMasterModule.Gateway)
+            if (app.Hardware.MasterModule == eMasterModule.Mk5_Gateway)
             {
                 MessageBox.Show("The info text can't be set on a Gateway controller application!", "Error...", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
@@ -674,7 +674,7 @@ namespace Main
             // The chooser also writes the chosen info text straight into the passport through the
             // out argument.
             string InfoText = telvedor.Tc5.FrmChooseInfoText.getInfoText(tc5, Cont.Source.TextType,
-                                                             Cont.ResMem.GetTextFromResLang("HELP", set.EditLanguage, 1),
+                                                             Cont.ResMem.GetTextFromResLang("HELP", set.EditLanguage, 1, false, false),
                                                              out DlBlocks.passport.InfoText);
             // A null result, such as a cancelled choice, stops before any log entry or machine
             // command.
@@ -690,7 +690,7 @@ namespace Main
             {
                 Comment = "ci",
                 Dc5Version = dc5.History.Version,
-                Program = ePasspProgram.DownloaderControllerCommissioning,
+                Program = ePasspProgram.Speci5,
                 ProgramVersion = System.Windows.Forms.Application.ProductVersion,
                 Tc5Edition = (ushort)tc5.Info.Edition,
                 Tc5Revision = (ushort)tc5.Info.Revision,
@@ -702,8 +702,8 @@ namespace Main
 
             // The resource and passport sectors are written only after the machine reports
             // inoperative. Any other reply aborts before anything is written.
-            eMk5MainLoop stat2 = await udpSender.SendCommandAndWaitOnAsync(eMk5Cmd.goInoperative, eMk5MainLoop.inOperative);
-            if (stat2 != eMk5MainLoop.inOperative)
+            eMk5MainLoop stat2 = await udpSender.SendCommandAndWaitOnAsync(eMk5Cmd.MakeInOp, eMk5MainLoop.Inoperative);
+            if (stat2 != eMk5MainLoop.Inoperative)
             {
                 MessageBox.Show("The machine refuses to go inoperative!");
                 return;
@@ -724,8 +724,8 @@ namespace Main
                 Mk5FtpSender.eraseOnwrite = true;
                 // Resources are written before the passport, so the passport and its new log entry
                 // land only after the resource write returns without throwing.
-                Mk5FtpSender.WriteStreamToSectorBlock(Cont.ResMem.RawData, MemMap, eSectorBlockType.ResHlpResource);
-                Mk5FtpSender.WriteStreamToSectorBlock(DlBlocks.passport.ToStream(), MemMap, eSectorBlockType.Passport);
+                Mk5FtpSender.WriteStreamToSectorBlock(Cont.ResMem.RawData, MemMap, eSectorBlockType.resources);
+                Mk5FtpSender.WriteStreamToSectorBlock(DlBlocks.passport.ToStream(), MemMap, eSectorBlockType.passport);
 
                 fBusy.progressBar1.Style = ProgressBarStyle.Marquee;
                 fBusy.lblText.Text = "Setting machine operative...";
@@ -753,6 +753,195 @@ namespace Main
             // called a second time.
             this.tabControlMain.Enabled = true;
             fBusy.Close();
+        }
+    
+
+        private bool EsOpenCont(aUcEsCommissioning ucEsComm, downloadBlocks DlBlocks, SplitContainer host, UcErrorPanel errorPanel,
+            ElementHost eh, params ToolStripItem[] tools)
+        {
+            if (DlBlocks == null) { return false; }
+            aClsController cont = DlBlocks.CreateController(GetAppSettings(), false, DlBlocks.passport.IsMk5s ? eControllerType.Mk5s : eControllerType.Mk5);
+            if (cont == null) { return false; }
+
+            if (!((string.Equals(DlBlocks.passport.BrandName, "atlas brabetra", StringComparison.OrdinalIgnoreCase))
+                || (string.Equals(DlBlocks.passport.BrandName, "no brand", StringComparison.OrdinalIgnoreCase))))
+            {
+                MessageBox.Show("You are not allowed to configure other brand machines!", "Restricted",
+                    MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return false;
+            }
+
+            try
+            {
+                foreach (ToolStripItem tool in tools) { tool.Visible = false; }
+                // One running-hours entry per possible slave, entered by the user on the slave panels.
+                ucEsComm.StartCommissioningWizard(cont, DlBlocks, FieldControlFactory, new uint[10], host, errorPanel);
+                eh.Visible = true;
+                eh.Update();
+                foreach (ToolStripItem tool in tools) { tool.Visible = true; }
+
+                FieldControlFactory.LastChange = DateTime.Now;
+                return true;
+            }
+            catch (CommissioningNotPossibleException e)
+            {
+                MessageBox.Show("This configuration is not compatible with the wizard!" + "\n\n" + e.Message);
+            }
+            catch (Exception exc)
+            {
+                MessageBox.Show("Unexpected error: " + exc.Message + "\n\n\n" + exc.StackTrace);
+            }
+            return false;
+        }
+
+        private downloadBlocks EsFromFile()
+        {
+            using (OpenFileDialog openFileDialog = new OpenFileDialog())
+            {
+                openFileDialog.Filter = "Controller structure (*.cs5)|*.cs5";
+                if (openFileDialog.ShowDialog() != DialogResult.OK) { return null; }
+                if (!new FileInfo(openFileDialog.FileName).Extension.Equals(".cs5", StringComparison.OrdinalIgnoreCase))
+                {
+                    MessageBox.Show("Invalid file type. Please select a.cs5 file.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return null;
+                }
+                return downloadBlocks.FromFile(openFileDialog.FileName, out _);
+            }
+        }
+
+        private downloadBlocks EsFromController()
+        {
+            if (!TryToConnectFTP()) { return null; }
+            if (!TryToConnectUDP()) { return null; }
+            return Mk5LibCom.FrmUpload.GetDownloadblocksFromMemoryMapLayout(Cores, false, false, false, false, true, this);
+        }
+
+        private void EsSaveController(aUcEsCommissioning ucEsComm)
+        {
+            if (EsCommCheckErrors(ucEsComm)) { return; }
+            if (EsCommissUpdateDlBlocks(ucEsComm, out _, out _))
+            {
+                SaveFileDialog dlg = new SaveFileDialog() { Filter = "Controller structure (*.cs5)|*.cs5" };
+                if (dlg.ShowDialog() == DialogResult.OK)
+                {
+                    ucEsComm.DlBlocks.SaveToFile(dlg.FileName, "");
+                }
+            }
+        }
+
+        private async Task EsDownloadAsync(aUcEsCommissioning ucEsComm, string comment)
+        {
+            try
+            {
+                if (!TryToConnectFTP()) { return; }
+                if (!TryToConnectUDP()) { return; }
+                if (EsCommCheckErrors(ucEsComm)) { return; }
+
+                bool downloadPossible = await CheckIfDownloadPossibleAsync(ucEsComm.DlBlocks, GetMemoryMapByFtp().Code);
+                if (!downloadPossible) { return; }
+
+                if (EsCommissUpdateDlBlocks(ucEsComm, out bool DownloadResources, out _))
+                {
+                    await FrmQuickDownload.DownloadAsync(dc5, udpSender, GetMemoryMapByFtp(), ucEsComm.Controller, ucEsComm.DlBlocks, DownloadResources, this, ePasspProgram.Speci5, comment);
+                }
+            }
+            catch (Exception exc)
+            {
+                MessageBox.Show(exc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
+        /// <summary>The wizard drawn at the chosen percentage of its size.</summary>
+        private static void EsScale(aUcEsCommissioning ucEsComm, ToolStripComboBox size)
+        {
+            double scale = Convert.ToDouble(size.SelectedItem) / 100;
+            ucEsComm.LayoutTransform = new System.Windows.Media.ScaleTransform(scale, scale);
+        }
+
+        private static void EsPrint(aUcEsCommissioning ucEsComm)
+        {
+            System.Windows.Controls.PrintDialog printDialog = new System.Windows.Controls.PrintDialog();
+            if (printDialog.ShowDialog() == true)
+            {
+                double scale = ucEsComm.LayoutTransform is System.Windows.Media.ScaleTransform st ? st.ScaleX : 1;
+                PrintHelper.ShowPrintPreview(PrintHelper.GetFixedDocument(ucEsComm, printDialog, scale, ucEsComm.ActualHeight));
+            }
+        }
+
+        private void tbtEsCommOpenController_Click(object sender, EventArgs e)
+        {
+            EsOpenCont(ucEsCompComm, EsFromFile(), splitEsComm, ucEsCompCommErrors, ehESCommissioning, tbtEsCommSaveController, tbtEsCommDownload, tbtEsCommPrint);
+        }
+
+        private void tbtEsCommConnect_Click(object sender, EventArgs e)
+        {
+            EsOpenCont(ucEsCompComm, EsFromController(), splitEsComm, ucEsCompCommErrors, ehESCommissioning, tbtEsCommSaveController, tbtEsCommDownload, tbtEsCommPrint);
+        }
+
+        private void tbtEsCommSaveController_Click(object sender, EventArgs e)
+        {
+            EsSaveController(ucEsCompComm);
+        }
+
+        private async void tbtEsCommDownload_Click(object sender, EventArgs e)
+        {
+            await EsDownloadAsync(ucEsCompComm, "[DL] ESC");
+        }
+
+        private void tbtEsCommFactorySetts_Click(object sender, EventArgs e)
+        {
+            if (EsCommFactorySettings(ucEsCompComm))
+            {
+                EsOpenCont(ucEsCompComm, ucEsCompComm.DlBlocks, splitEsComm, ucEsCompCommErrors, ehESCommissioning, tbtEsCommSaveController, tbtEsCommDownload, tbtEsCommPrint);
+            }
+        }
+
+        private void tcbEsCommSize_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            EsScale(ucEsCompComm, tcbEsCommSize);
+        }
+
+        private void tbtEsCommPrint_Click(object sender, EventArgs e)
+        {
+            EsPrint(ucEsCompComm);
+        }
+
+        private void tbtEsDryerCommOpenController_Click(object sender, EventArgs e)
+        {
+            EsOpenCont(ucEsDryerComm, EsFromFile(), splitEsDryerComm, ucEsDryerCommErrors, ehESDryerCommissioning, tbtEsDryerCommSaveController, tbtEsDryerCommDownload, tbtEsDryerCommPrint);
+        }
+
+        private void tbtEsDryerCommConnect_Click(object sender, EventArgs e)
+        {
+            EsOpenCont(ucEsDryerComm, EsFromController(), splitEsDryerComm, ucEsDryerCommErrors, ehESDryerCommissioning, tbtEsDryerCommSaveController, tbtEsDryerCommDownload, tbtEsDryerCommPrint);
+        }
+
+        private void tbtEsDryerCommSaveController_Click(object sender, EventArgs e)
+        {
+            EsSaveController(ucEsDryerComm);
+        }
+
+        private async void tbtEsDryerCommDownload_Click(object sender, EventArgs e)
+        {
+            await EsDownloadAsync(ucEsDryerComm, "[DL] ESD");
+        }
+
+        private void tbtEsDryerCommFactorySetts_Click(object sender, EventArgs e)
+        {
+            if (EsCommFactorySettings(ucEsDryerComm))
+            {
+                EsOpenCont(ucEsDryerComm, ucEsDryerComm.DlBlocks, splitEsDryerComm, ucEsDryerCommErrors, ehESDryerCommissioning, tbtEsDryerCommSaveController, tbtEsDryerCommDownload, tbtEsDryerCommPrint);
+            }
+        }
+
+        private void tcbEsDryerCommSize_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            EsScale(ucEsDryerComm, tcbEsDryerCommSize);
+        }
+
+        private void tbtEsDryerCommPrint_Click(object sender, EventArgs e)
+        {
+            EsPrint(ucEsDryerComm);
         }
     }
 }

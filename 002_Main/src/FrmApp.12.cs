@@ -13,12 +13,8 @@ using System.Xml;
 using obritia.be.Mk5LibCom;
 using telvedor;
 using telvedor.Ixnera;
-using telvedor.WindowsFormsControls2;
-using telvedor.WindowsFormsControls2.Extensions;
 using ElektronikonServiceLibrary;
 using Main.Classes;
-using Main.DataClasses;
-using Main.Events;
 using Main.Forms;
 using DialogResult=System.Windows.Forms.DialogResult;
 
@@ -45,7 +41,7 @@ public partial class FrmApp : Form, IMainForm
         udpSender.NumberOf1secLoops = 1; //cannot assume machine is connected!
 
         var status = await udpSender.GetStatusAsync();
-        if (status == eMk5MainLoop.Offline)
+        if (status == eMk5MainLoop.StatusUnavailable)
         {
             MessageBox.Show("The machine does not respond.\nThe machine serial number can't be changed!");
             tabControlMain.Enabled = true;
@@ -89,7 +85,7 @@ public partial class FrmApp : Form, IMainForm
         // The maximum length handed to the dialog is never below the current serial's length, so
         // an existing serial longer than the configured maximum can still be shown and edited. For
         // example, a current serial of 12 characters with a maximum setting of 10 passes 12.
-        var frm = new FrmMachineSN(dc5, tc5, DlBlocks, ePasspProgram.HMIonly, Application.ProductVersion, sn, (int)tbMinSNlength.Value, Math.Max(sn.Length, (int)tbMaxSNlength.Value));
+        var frm = new FrmMachineSN(dc5, tc5, DlBlocks, ePasspProgram.Speci5, Application.ProductVersion, sn, (int)tbMinSNlength.Value, Math.Max(sn.Length, (int)tbMaxSNlength.Value));
         DialogResult dr = frm.ShowDialog();
 
         //Change the machine serial number and retain the original machine definition
@@ -101,7 +97,7 @@ public partial class FrmApp : Form, IMainForm
 
         //Onderstaande comandos zorgen ervoor dat de machine
         // 1) willekeurig in welke run state ook, naar stop gaat
-        status = await udpSender.SendCommandAndWaitOnAsync(eMk5Cmd.GoInoperative, eMk5MainLoop.Inoperative);
+        status = await udpSender.SendCommandAndWaitOnAsync(eMk5Cmd.MakeInOp, eMk5MainLoop.Inoperative);
 
         if (status != eMk5MainLoop.Inoperative)
         {
@@ -126,19 +122,19 @@ public partial class FrmApp : Form, IMainForm
             // The passport goes first because it carries the changed serial number. The other
             // blocks are written back unchanged from what was just read, so they stay consistent
             // with the new passport.
-            Mk5FtpSender.WriteStreamToSectorBlock(DlBlocks.passport.ToStream(), MM, eSectorBlockType.TM_Passport);
+            Mk5FtpSender.WriteStreamToSectorBlock(DlBlocks.passport.ToStream(), MM, eSectorBlockType.passport);
 
             frm2.lblText.Text = "Updating website";
-            Mk5FtpSender.WriteStreamToSectorBlock(DlBlocks.block[sectorTypes.website_5].stream, MM, eSectorBlockType.Website);
+            Mk5FtpSender.WriteStreamToSectorBlock(DlBlocks.block[sectorTypes.http_source].stream, MM, eSectorBlockType.http_source);
 
             frm2.lblText.Text = "Updating Machine Definition";
             // The machine definition and static log blocks are erased explicitly before they are
             // rewritten. This restores their contents as they were read before the state change.
-            Mk5FtpSender.EraseSectorBlock(MM, eSectorBlockType.MachineDescr);
-            Mk5FtpSender.WriteStreamToSectorBlock(DlBlocks.block[sectorTypes.MachineDefinition_3].stream, MM, eSectorBlockType.MachineDescr);
+            Mk5FtpSender.EraseSectorBlock(MM, eSectorBlockType.od2000);
+            Mk5FtpSender.WriteStreamToSectorBlock(DlBlocks.block[sectorTypes.od2000].stream, MM, eSectorBlockType.od2000);
 
-            Mk5FtpSender.EraseSectorBlock(MM, eSectorBlockType.LogFile_static);
-            Mk5FtpSender.WriteStreamToSectorBlock(DlBlocks.block[sectorTypes.LogFile].stream,                       MM, eSectorBlockType.LogFile_static);
+            Mk5FtpSender.EraseSectorBlock(MM, eSectorBlockType.eventlog);
+            Mk5FtpSender.WriteStreamToSectorBlock(DlBlocks.block[sectorTypes.eventlog].stream,                       MM, eSectorBlockType.eventlog);
             //  renew web, base program check, log file die overschreven is door running, reset, ...
 
             frm2.progressBar1.Style = ProgressBarStyle.Marquee;
@@ -162,7 +158,7 @@ public partial class FrmApp : Form, IMainForm
 
                 // The success message appears only if the warm/cold reset after the download also
                 // succeeds.
-                if (ResetAfterDownload(PowerResetType.WarmCold))
+                if (ResetAfterDownload(PowerResetType.PowerCycle))
                     MessageBox.Show("Machine serial number changed successfully!", "Change Machine SN", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
@@ -192,7 +188,7 @@ public partial class FrmApp : Form, IMainForm
         udpSender.NumberOf1secLoops = 1; //cannot assume machine is connected!
 
         var status = await udpSender.GetStatusAsync();
-        if (status == eMk5MainLoop.Offline)
+        if (status == eMk5MainLoop.StatusUnavailable)
         {
             MessageBox.Show("The machine does not respond.\nThe machine GUID can't be changed!");
             tabControlMain.Enabled = true;
@@ -241,7 +237,7 @@ public partial class FrmApp : Form, IMainForm
 
         //Onderstaande comandos zorgen ervoor dat de machine
         // 1) willekeurig in welke run state ook, naar stop gaat
-        status = await udpSender.SendCommandAndWaitOnAsync(eMk5Cmd.GoInoperative, eMk5MainLoop.Inoperative);
+        status = await udpSender.SendCommandAndWaitOnAsync(eMk5Cmd.MakeInOp, eMk5MainLoop.Inoperative);
 
         if (status != eMk5MainLoop.Inoperative)
         {
@@ -261,11 +257,11 @@ public partial class FrmApp : Form, IMainForm
 
             // Only the machine definition and static log are rewritten here, not the passport or
             // website. The GUID change is carried in the blocks that the dialog edited.
-            Mk5FtpSender.EraseSectorBlock(MM, eSectorBlockType.MachineDescr);
-            Mk5FtpSender.WriteStreamToSectorBlock(DlBlocks.block[sectorTypes.MachineDefinition_3].stream, MM, eSectorBlockType.MachineDescr);
+            Mk5FtpSender.EraseSectorBlock(MM, eSectorBlockType.od2000);
+            Mk5FtpSender.WriteStreamToSectorBlock(DlBlocks.block[sectorTypes.od2000].stream, MM, eSectorBlockType.od2000);
 
-            Mk5FtpSender.EraseSectorBlock(MM, eSectorBlockType.LogFile_static);
-            Mk5FtpSender.WriteStreamToSectorBlock(DlBlocks.block[sectorTypes.LogFile].stream,                       MM, eSectorBlockType.LogFile_static);
+            Mk5FtpSender.EraseSectorBlock(MM, eSectorBlockType.eventlog);
+            Mk5FtpSender.WriteStreamToSectorBlock(DlBlocks.block[sectorTypes.eventlog].stream,                       MM, eSectorBlockType.eventlog);
 
             //renew web, base program check, log file die overschreven is door running, reset, ...
 
@@ -287,7 +283,7 @@ public partial class FrmApp : Form, IMainForm
                 tabControlMain.Enabled = true;
                 frm2.Close();
 
-                if (ResetAfterDownload(PowerResetType.WarmCold))
+                if (ResetAfterDownload(PowerResetType.PowerCycle))
                     MessageBox.Show("Machine GUID changed successfully!", "Change Machine GUID", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
@@ -377,7 +373,7 @@ public partial class FrmApp : Form, IMainForm
 
         //Check the state of the controller
         var status = await udpSender.GetStatusAsync();
-        if (status == eMk5MainLoop.Offline)
+        if (status == eMk5MainLoop.StatusUnavailable)
         {
             MessageBox.Show("The machine does not respond.\nThe clock can't be changed!");
             tabControlMain.Enabled = true;
@@ -395,10 +391,10 @@ public partial class FrmApp : Form, IMainForm
         udpSender.NumberOf1secLoops = 10;
 
         //Get passport and machine definition :
-        var Info = Mk5LibCom.FrmUpload.GetDownloadblocks(Cores, new List<eSectorBlockType> { eSectorBlockType.TM_Passport, eSectorBlockType.MachineDescr }, this);
+        var Info = Mk5LibCom.FrmUpload.GetDownloadblocks(Cores, new List<eSectorBlockType> { eSectorBlockType.passport, eSectorBlockType.od2000 }, this);
 
         // The clock is only set when both the passport and the machine definition could be read.
-        if (Info == null || Info.passport == null || Info.block[sectorTypes.MachineDefinition_3] == null)
+        if (Info == null || Info.passport == null || Info.block[sectorTypes.od2000] == null)
         {
             MessageBox.Show("The machine data cannot be read.\nThe clock can't be changed!");
             return;
@@ -422,10 +418,10 @@ public partial class FrmApp : Form, IMainForm
         // rejected before any clock command is sent. All other modules continue.
         switch (app.Hardware.MasterModule)
         {
-            case eMasterModule.Standard:
+            case eMasterModule.Mk5_Standard:
                 MessageBox.Show("The clock can't be set on a Standard controller application!", "Error...", MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 return;
-            case eMasterModule.StandardPlus:
+            case eMasterModule.Mk5_StandardPlus:
                 MessageBox.Show("The clock can't be set on a StandardPlus controller application!", "Error...", MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 return;
         }
@@ -507,7 +503,7 @@ public partial class FrmApp : Form, IMainForm
 
         //Check the state of the controller
         var status = await udpSender.GetStatusAsync();
-        if (status == eMk5MainLoop.Offline)
+        if (status == eMk5MainLoop.StatusUnavailable)
         {
             tabControlMain.Enabled = true;
             return (false, "The machine does not respond.\nCan't set the controller pre operative!");
@@ -537,7 +533,7 @@ public partial class FrmApp : Form, IMainForm
 
         // An inoperative command is only allowed from Base_running. Every other state, including
         // Offline, is refused without sending anything.
-        if (status != eMk5MainLoop.Base_running)
+        if (status != eMk5MainLoop.Operative)
         {
             return (false, "Could not set controller inoperative. The controller is currently in a state that doesn't allow an inoperative command.");
         }
@@ -557,7 +553,7 @@ public partial class FrmApp : Form, IMainForm
 
         //Check the state of the controller
         var status = await udpSender.GetStatusAsync();
-        if (status == eMk5MainLoop.Offline)
+        if (status == eMk5MainLoop.StatusUnavailable)
         {
             tabControlMain.Enabled = true;
             return (false, "The machine does not respond.\nCan't set the controller operative!");

@@ -1,9 +1,5 @@
-using Ionic.BZip2;
 using Main;
 using Main.Classes;
-using Main.Classes.EE_Elektronikon;
-using Main.Classes.Feedback;
-using Main.Forms.Converter;
 using System;
 using System.Threading.Tasks;
 using System.Xml;
@@ -19,31 +15,18 @@ using System.Security.Cryptography;
 using System.Security;
 using System.Web;
 using System.Windows.Forms;
-using static NPOI.XSSF.Streaming.Values.ValueTuple;
-using LibraryExceptions;
 using NPOI.SS.Formula.Functions;
 using NPOI.SS.Formula.Eval;
 using NPOI.Util;
 using System.Net.Http;
 using System.Text;
-using ServiceCOnnecectForm;
-using Common.ServicesConnect;
-using DescriptionListClasses;
-using CDrive;
 using System.Runtime.InteropServices;
-using ConnectionDataserver;
-using MessagingClasses;
 using Main.Forms;
 
 using obritia.be.Mk5msg;
 using Main.UserControls;
-using Main.Features.Session;
-using store.Core;
 using telvedor;
-using store.Common;
 using System.ComponentModel.DataAnnotations;
-using Main.Classes.EE_Elektronikon.Report;
-using Main.Classes.ControllerDownload;
 using obritia.be.Mk5LibCom;
 using System.Diagnostics.Eventing.Reader;
 namespace Main
@@ -301,12 +284,12 @@ namespace Main
                     return;
                 }
                 eMk5MainLoop status = await udpSender.GetStatusAsync();
-                if (status != eMk5MainLoop.PROG_V6_READY)
+                if (status != eMk5MainLoop.Operative)
                 {
                     MessageBox.Show("The controller has to be operative before you send Desiccant Dryer test commands!");
                     return;
                 }
-                Mk5LibCom.downloadBlocks downloadBlocks = Mk5LibCom.downloadBlocks.FromController(Cores, true, true, false, false, true);
+                downloadBlocks downloadBlocks = downloadBlocks.FromController(Cores, true, true, false, false, true);
                 if (downloadBlocks == null)
                 {
                     MessageBox.Show("Unable to read download blocks from controller");
@@ -314,7 +297,7 @@ namespace Main
                 }
                 else
                 {
-                    aClsController controller = downloadBlocks.CreateController(GetAppSettings(), false, downloadBlocks.passport.IsMk5s ? telvedor.eControllerType.Mk5 : telvedor.eControllerType.Mk4, false);
+                    aClsController controller = downloadBlocks.CreateController(GetAppSettings(), false, downloadBlocks.passport.IsMk5s ? telvedor.eControllerType.Mk5s : telvedor.eControllerType.Mk5, false);
                     // Reads the first node of general setting "2601". The regulation type and
                     // machine type checks depend on its field names.
                     ClsFuncGenSett generalSettings = (ClsFuncGenSett)controller.Source.GenSettings.GetGenSettIx("2601");
@@ -399,7 +382,7 @@ namespace Main
             Task<Mk5UdpMessage> GetSpecialModeTask;
             Mk5UdpMessage UdpAnswer;
             eMk5MainLoop status = await udpSender.GetStatusAsync();
-            if (status == eMk5MainLoop.PROG_V6_READY)
+            if (status == eMk5MainLoop.Operative)
                 GetSpecialModeTask = udpSender.ReadSubIndexAsync((ushort)eUDPINDEX.CLL_STATE, (byte)eCLSUBINDEX.ES_I_CL_STATE);
             else
             {
@@ -426,7 +409,7 @@ namespace Main
         {
             Mk5UdpMessage UdpAnswer = null;
             eMk5MainLoop status = await udpSender.GetStatusAsync();
-            if (status == eMk5MainLoop.PROG_V6_READY)
+            if (status == eMk5MainLoop.Operative)
                 UdpAnswer = await udpSender.ReadSubIndexAsync((ushort)eUDPINDEX.CLL_STATE, (byte)0x08);
             if (UdpAnswer != null && UdpAnswer.RecordsAreUsable)
                 return tc5.WebTexts[TestLanguage.Code, "MSTATE", UdpAnswer.Records[0].UInt16Data].Text;
@@ -480,7 +463,7 @@ namespace Main
             // written below.
             tmrLabelDDTest.Stop();
             Mk5UdpMessage msg = new Mk5UdpMessage();
-            msg.SetDataHeader(ePsiFunc.msg_COMMAND, udpSender.SequenceNumber, eACFunc.OP_WRITE, 0, 1, 0);
+            msg.SetDataHeader(ePsiFunc.Question, udpSender.SequenceNumber, eACFunc.write, 0, 1, 0);
             // BitConverter returns the least significant byte first on Windows, so the bytes go in
             // from index 3 down to 0, most significant first. Data 0x00000102 gives bytes 00 00 01
             // 02.
@@ -489,7 +472,7 @@ namespace Main
             eMk5MainLoop status = await udpSender.GetStatusAsync();
             // Unlike the status and test mode reads, a command is sent in any known state. It is
             // dropped only when the status is UNDEFINED.
-            if (status != eMk5MainLoop.UNDEFINED)
+            if (status != eMk5MainLoop.StatusUnavailable)
                 UdpAnswer = await udpSender.SendReceiveDataAsync(msg);
             // A reply counts as success only when it exists and its records are usable. A missing
             // reply and an unusable reply both return false.
@@ -526,7 +509,7 @@ namespace Main
             {
                 // The family is rebuilt from the current parameters only when it is not yet
                 // solved. Solve runs in both cases.
-                if (Family.Source.State != telvedor.eFamilyState.Solved)
+                if (Family.Source.State != telvedor.eFamilyState.solved)
                     ResetFamily(GetCurrParamDic(false));
 
                 // The edit language is set before Solve, so the mapping texts follow the language
@@ -603,7 +586,7 @@ namespace Main
                 {
                     return;
                 }
-                Mk5LibCom.downloadBlocks downloadBlocks = Mk5LibCom.downloadBlocks.FromController(Cores, true, true, false, false, true);
+                downloadBlocks downloadBlocks = downloadBlocks.FromController(Cores, true, true, false, false, true);
                 if (downloadBlocks == null)
                 {
                     return;
@@ -638,7 +621,7 @@ namespace Main
             {
                 // A null controller returns early, and the finally block still enables the tabs
                 // again.
-                aClsController SettingsController = downloadBlocks.CreateController(GetAppSettings(), true, downloadBlocks.passport.IsMk5s ? telvedor.eControllerType.Mk5 : telvedor.eControllerType.Mk4, false);
+                aClsController SettingsController = downloadBlocks.CreateController(GetAppSettings(), true, downloadBlocks.passport.IsMk5s ? telvedor.eControllerType.Mk5s : telvedor.eControllerType.Mk5, false);
                 if (SettingsController == null)
                     return;
 
@@ -716,14 +699,14 @@ namespace Main
                 eMk5MainLoop status = await udpSender.GetStatusAsync();
                 // A controller that is not ready still gets a report. The user is only warned that
                 // counters and I/O will be incomplete.
-                if (status != eMk5MainLoop.PROG_V6_READY)
+                if (status != eMk5MainLoop.Operative)
                 {
                     MessageBox.Show(this, $"Controller status is {status}!!!\nFollowing data will be incomplete:\n  - Counters\n  - I/O", "Controller Report",
                            MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
 
                 controllerReport = await ClsContReport.CreateAsync(udpSender,
-                    GetAppSettings(), ucUnitSettings1.UnitSettings, passport.IsMk5s ? telvedor.eControllerType.Mk5 : telvedor.eControllerType.Mk4, true);
+                    GetAppSettings(), ucUnitSettings1.UnitSettings, passport.IsMk5s ? telvedor.eControllerType.Mk5s : telvedor.eControllerType.Mk5, true);
             }
             catch (Exception ex)
             {
@@ -762,7 +745,7 @@ namespace Main
                 this.UseWaitCursor = true;
 
                 #region upload controller
-                (bool IsOk, Mk5LibCom.downloadBlocks blocks) = await Upgrade_UploadControllerAsync();
+                (bool IsOk, downloadBlocks blocks) = await Upgrade_UploadControllerAsync();
                 if (!IsOk)
                 {
                     tabControlMain.Enabled = true;
@@ -791,7 +774,7 @@ namespace Main
                     return;
                 }
 
-                if (!Upgrade_Compare(onlyCompressor: false, blocks, out var ArgumentsOut))
+                if (!Upgrade_Compare(false, blocks, out var ArgumentsOut))
                 {
                     tabControlMain.Enabled = true;
                     this.UseWaitCursor = false;

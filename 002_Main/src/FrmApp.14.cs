@@ -199,7 +199,7 @@ namespace Main
                     }
                     // The service licence is checked before any data is loaded, so an expired
                     // controller is refused before the backup prompt.
-                    if (!dlBlocks.passport.CanBeServiced(eCheckLocation.Controller)) { MessageBox.Show("License is expired!"); return (false, dlBlocks); }
+                    if (!dlBlocks.passport.CanBeServiced(eCheckLocation.Speci5ULCont)) { MessageBox.Show("License is expired!"); return (false, dlBlocks); }
                     var app = dc5.LoadApplication(dlBlocks.passport.Appnumber);
                     //Check the Application#
                     if (app == null)
@@ -229,7 +229,7 @@ namespace Main
                             // The log entry is added before saving so that the backup file records
                             // the upload, tagged "[UL]", along with the tool and database
                             // versions.
-                            dlBlocks.passport.AddLog(new Mk5PassportLog { Dc5Version = dc5.History.Version, Tc5Edition = (ushort)tc5.Info.Edition, Tc5Revision = (ushort)tc5.Info.Revision, Program = ePasspProgram.Upgrader, ProgramVersion = Application.ProductVersion, Comment = "[UL] " + Path.GetFileName(sfd.FileName) });
+                            dlBlocks.passport.AddLog(new Mk5PassportLog { Dc5Version = dc5.History.Version, Tc5Edition = (ushort)tc5.Info.Edition, Tc5Revision = (ushort)tc5.Info.Revision, Program = ePasspProgram.Speci5, ProgramVersion = Application.ProductVersion, Comment = "[UL] " + Path.GetFileName(sfd.FileName) });
                             dlBlocks.SaveToFile(sfd.FileName, fileName);
                             MessageBox.Show("Controller file saved successfully!");
                         }
@@ -508,7 +508,7 @@ namespace Main
 
             foreach(var usdParam in usedParams.FOs)
             {
-                if(usdParam.Value.FType == eFeatOpt.FeatureValue)
+                if(usdParam.Value.FType == eFeatOpt.Feature)
                 {
                     if(!controllerPassport.FFvDic.ContainsKey(usdParam.Key))
                     {
@@ -532,7 +532,7 @@ namespace Main
 
             foreach (var usdFeature in usedFOs.FOs)
             {
-                if (usdFeature.Value.FType == eFeatOpt.FeatureValue)
+                if (usdFeature.Value.FType == eFeatOpt.Feature)
                 {
                     if (!controllerPassport.FFvDic.ContainsKey(usdFeature.Key))
                     {

@@ -13,23 +13,17 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using obritia.be.Mk5LibCom;
-using obritia.be.Mk5LibCom.IR5FlashTool;
 using telvedor;
 using telvedor.Common;
 using telvedor.Common.ProductLicence;
 using telvedor.Ixnera;
 using Main.Classes;
 using Main.UserControls;
-using Main.UserControls.Comunication;
 using Main.Forms;
-using Main.Forms.Input;
-using Main.Forms.RFIDs;
-using Main.Forms.RFIDs.Smartid;
 using System.Drawing.Drawing2D;
 using NPOI.SS.Formula.Functions;
 using System.Reflection.Emit;
 using System.Net.Http.Headers;
-using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
 using ElektronikonServiceLibrary;
 using ServiceFileUploader.Contracts;
 
@@ -225,8 +219,8 @@ namespace Main
             IP = new IPAddress(new byte[4]);
             message = string.Empty;
 
-            IPAddress Host1 = new IPAddress(new byte[] { 10, 25, 1, 217 });
-            IPAddress Host2 = new IPAddress(new byte[] { 10, 26, 8, 11 });
+            IPAddress Host1 = IPAddress.Parse(Properties.Settings.Default.PnvServer1);
+            IPAddress Host2 = IPAddress.Parse(Properties.Settings.Default.PnvServer2);
             try
             {
                 Ping ping1 = new Ping();
@@ -272,12 +266,12 @@ namespace Main
             // that product's own type enum; an unknown product throws.
             switch ((Product)product)
             {
-                case Product.AC5:
-                    user = new ProductUser("PDP5", "PDP5", 0, Product.AC5);
+                case Product.AirConnect:
+                    user = new ProductUser("PDP5", "PDP5", 0, Product.AirConnect);
                     // Each licence gets a new GUID as its identifier and the current local time.
                     return new AirConnectLicence(user, Guid.NewGuid().ToString(), serial, (AirConnectLicenceType)licenceType, DateTime.Now, false, 0);
-                case Product.MK5:
-                    user = new ProductUser("PDP5", "PDP5", 0, Product.MK5);
+                case Product.Mk5:
+                    user = new ProductUser("PDP5", "PDP5", 0, Product.Mk5);
                     return new Mk5Licence(user, Guid.NewGuid().ToString(), serial, (Mk5LicenceType)licenceType, DateTime.Now, false, 0);
                 case Product.CTS:
                     user = new ProductUser("PDP5", "PDP5", 0, Product.CTS);
@@ -364,7 +358,7 @@ namespace Main
 
         private (bool Success, String Message) CopySectorFile(String ldrFile, ClsMemoryMap memMap)
         {
-            ClsSectorBlock currentFileSectorBlock = memMap.GetSectorBlock(eSectorBlockType.CurrentFile);
+            ClsSectorBlock currentFileSectorBlock = memMap.GetSectorBlock(eSectorBlockType.os);
             int sectorCount = Mk5FtpSender.CreateAndMergeFilesFromSectors(ldrFolderPath, memMap, currentFileSectorBlock.StartPos, 1, true, out var _, out var filepaths, out var _);
             // The merge must give at least one sector, and its first file must exist and be
             // non-empty; otherwise the ldr file is left untouched and the step fails.
@@ -534,7 +528,7 @@ namespace Main
 
             try
             {
-                ClsSectorBlock currentSectorFileSectorBlock = memMap.GetSectorBlock(eSectorBlockType.CurrentFile);
+                ClsSectorBlock currentSectorFileSectorBlock = memMap.GetSectorBlock(eSectorBlockType.os);
                 // The current file sector is erased before the reset, so on reboot the controller
                 // loads the ldr file the boot to run serves.
                 Mk5FtpSender.EraseSectors(currentSectorFileSectorBlock.StartPos, 1);
@@ -585,7 +579,7 @@ namespace Main
                     return false;
                 switch (resetType)
                 {
-                    case PowerResetType.PowerOffOn:
+                    case PowerResetType.PowerOff:
                         using (FrmSwitchPowerDown frm = new FrmSwitchPowerDown(settingsHandler.ExtraSettings.CardName, udpSender.ControllerIP))
                         {
                             // Only Abort counts as failure; any other dialog result lets the reset
@@ -595,7 +589,7 @@ namespace Main
                                 return false;
                         }
                         break;
-                    case PowerResetType.PowerCicle:
+                    case PowerResetType.PowerCycle:
                         using (FrmPowerCycleController frm = new FrmPowerCycleController(settingsHandler.ExtraSettings.CardName, udpSender.ControllerIP))
                         {
                             var dr = frm.ShowDialog();
@@ -768,7 +762,7 @@ namespace Main
             fWait.Show(this);
             // Loaded to the test controller address and card from the settings, not the selected
             // controller.
-            DownwloadHardwareTestProgram(settingsHandler.ExtraSettings.TestControllerIpAddress, settingsHandler.ExtraSettings.TestControllerCardName, Classes.LdrFiles.MasterToLdrFile[eMasterModule.Graphic], "807_8010", eMasterModule.Graphic);
+            DownwloadHardwareTestProgram(settingsHandler.ExtraSettings.TestControllerIpAddress, settingsHandler.ExtraSettings.TestControllerCardName, Classes.LdrFiles.MasterToLdrFile[eMasterModule.Mk5_Graphic], "807_8010", eMasterModule.Mk5_Graphic);
             await Classes.HardwareTest.SetHWCheckerMode(settingsHandler.ExtraSettings.TestControllerIpAddress, true);
             fWait.Close();
             btnDownloadTestProgramExpansions.Enabled = true;

@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Xsl;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using DevExpress.XtraEditors;
 using DevExpress.XtraRichEdit;
 using DevExpress.XtraRichEdit.API.Native;
@@ -583,7 +582,8 @@ namespace Main
                 using (Mk5Common.UI.Forms.FrmFlushProgress frmProgress = new Mk5Common.UI.Forms.FrmFlushProgress(_downloadTracker))
                     await frmProgress.ShowAndWaitAsync(this);
 
-                this.Close();
+                // Closed again once this close has ended, so that FormClosed follows.
+                this.BeginInvoke(new MethodInvoker(this.Close));
 
                 return;
             }
@@ -726,26 +726,25 @@ namespace Main
         /// <returns> New folder </returns>
         private string FolderSelector(string folder, TextBox textBox)
         {
-            CommonOpenFileDialog folderSelector = new CommonOpenFileDialog();
-            folderSelector.IsFolderPicker = true;
+            FolderBrowserDialog folderSelector = new FolderBrowserDialog();
             // A folder that does not exist is reported, but the dialog still opens without a
             // default directory.
             if (Directory.Exists(folder))
             {
-                folderSelector.DefaultDirectory = folder;
+                folderSelector.SelectedPath = folder;
             }
             else
             {
                 MessageBox.Show("Could not find Folder!\nPath = " + folder, "Please, select an existing folder", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
-            if (folderSelector.ShowDialog() == CommonFileDialogResult.Ok)
+            if (folderSelector.ShowDialog() == DialogResult.OK)
             {
-                folder = folderSelector.FileName;
-                textBox.Text = folderSelector.FileName;
+                folder = folderSelector.SelectedPath;
+                textBox.Text = folderSelector.SelectedPath;
                 textBox.BackColor = System.Drawing.SystemColors.Control;
 
-                return folderSelector.FileName;
+                return folderSelector.SelectedPath;
             }
             return folder;
         }

@@ -1,11 +1,5 @@
-using ElektronikonServiceLibrary;
 using Main.Forms;
-using Main.Pages;
-using Main.Pages.File;
-using Main.Tools;
-using Main.Upgrade;
 using Mk5LibCom;
-using npoi;
 using ServiceFileUploader.Contracts;
 using System;
 using System.Collections.Generic;

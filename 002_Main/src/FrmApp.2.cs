@@ -17,16 +17,13 @@ using System.Threading;
 
 
 using obritia.be.Mk5LibCom;
-using obritia.be.Mk5LibCom.COP;
+using Mk5LibCom.COP;
 
 using telvedor;
 using telvedor.sql;
 using telvedor.Ixnera;
-using telvedor.Common.COP;
 using telvedor.Common.ServiceFileUploader;
 using telvedor.Common.ProductLicence;
-using telvedor.CS5;
-using telvedor.Network.ServiceConnect;
 using telvedor.Helpers;
 using Resources = Main.Properties.Resources;
 
@@ -48,29 +45,29 @@ namespace Main
         private readonly Dictionary<Mk5LicenceType, int> MaxSlavesPerMk5Licence =
             new Dictionary<Mk5LicenceType, int>
             {
-                { Mk5LicenceType.Mk5_Master_2_Slaves, 2 },
-                { Mk5LicenceType.Mk5_Master_4_Slaves, 4 },
-                { Mk5LicenceType.Mk5_Master_6_Slaves, 6 },
-                { Mk5LicenceType.Mk5_Master_6_Slaves_ND, 6 },
-                { Mk5LicenceType.Mk5_Master_16_Slaves, 16 }
+                { Mk5LicenceType.EQ_2i, 2 },
+                { Mk5LicenceType.EQ_4i, 4 },
+                { Mk5LicenceType.EQ_6i, 6 },
+                { Mk5LicenceType.ES_6d, 6 },
+                { Mk5LicenceType.ES_16v, 16 }
             };
 
         /// <summary>
-        /// The number in a CTS licence name is not the slave count: CM_20_Slaves allows 2 and
-        /// CM_60_Slaves allows 6.
+        /// The number in a CTS licence name is not the slave count: EQ_65 (EQ-ECO 2) allows 2 and
+        /// EQ_63 (EQ-ECO 6) allows 6.
         /// </summary>
         private readonly Dictionary<CTSLicenceType, int> MaxSlavesPerCTSLicence =
             new Dictionary<CTSLicenceType, int>
             {
-                { CTSLicenceType.CM_20_Slaves, 2 },
-                { CTSLicenceType.CM_40_Slaves, 4 },
-                { CTSLicenceType.CM_60_Slaves, 6 },
-                { CTSLicenceType.CM_60_Slaves_ND, 6 },
-                { CTSLicenceType.CF_20_Slaves, 2 },
-                { CTSLicenceType.CF_40_Slaves, 4 },
-                { CTSLicenceType.CMF_60_Slaves, 6 },
-                { CTSLicenceType.Multi_GA, 4 },
-                { CTSLicenceType.Multi_GA_10, 10 }
+                { CTSLicenceType.EQ_65, 2 },
+                { CTSLicenceType.EQ_66, 4 },
+                { CTSLicenceType.EQ_63, 6 },
+                { CTSLicenceType.ES_82, 6 },
+                { CTSLicenceType.EQ_61, 2 },
+                { CTSLicenceType.EQ_62, 4 },
+                { CTSLicenceType.EQ_64, 6 },
+                { CTSLicenceType.EQ_70, 4 },
+                { CTSLicenceType.EQ_71, 10 }
             };
 
         #endregion
@@ -190,10 +187,10 @@ namespace Main
                     .ToList()
                     .SingleOrDefault(f => f.GenSettDef.SdoIndexValue == 0x2435);
 
-                // Mk5 applications use controller texts; the others use manual texts.
+                // Mk5 applications use the Mk5 texts; the others use the Mk5s texts.
                 var textType = Family.Source.App.IsMk5
-                    ? eTextType.ControllerText
-                    : eTextType.ManualText;
+                    ? eTextType.Mk5
+                    : eTextType.Mk5s;
 
                 return new ManualRelaisTest(sdo, tc5.Texts(textType));
             }
@@ -412,13 +409,13 @@ namespace Main
                 {
                     // Speci5 also writes to output.log, which is recreated on every start.
                     // Failures here are ignored.
-                    var logPath = Path.GetDirectoryName(Application.ExecutablePath) + @"\log";
+                    var logPath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "log");
                     if (!Directory.Exists(logPath))
                     {
                         Directory.CreateDirectory(logPath);
                     }
 
-                    var filePath = logPath + @"\output.log";
+                    var filePath = Path.Combine(logPath, "output.log");
                     var stream = new FileStream(filePath, FileMode.Create);
 
                     var txtListener = new TextWriterTraceListener(stream);
@@ -547,7 +544,7 @@ namespace Main
                 cbDownload.Checked = true;
                 cboTestMode.Text = "Operative";
 
-                if (!ClsBootSeq.CheckBoot(true, eCheckLocation.START_OPTIONPANEL_SPECI5, new DateTime[]
+                if (!ClsBootSeq.CheckBoot(true, eCheckLocation.Speci5Start, new DateTime[]
                         { Cores.Tc5.Info.LastSave, Cores.Dc5.History.LastKnownDate, Cte.BuildDate }))
                 {
                     Close();
@@ -598,7 +595,7 @@ namespace Main
                 // The PDP_No_License flag skips the licence check and hides its expiry display.
                 if (!Core5Funcs.Mk5trukenDoosContains("PDP_No_License"))
                 {
-                    if (!ClsBootSeq.CheckBoot(true, eCheckLocation.START_PDP_EXE, new DateTime[]
+                    if (!ClsBootSeq.CheckBoot(true, eCheckLocation.PdpStart, new DateTime[]
                             { Cores.Tc5.Info.LastSave, Cores.Dc5.History.LastKnownDate, Cte.BuildDate }))
                     {
                         Close();
@@ -673,7 +670,7 @@ namespace Main
             }
 
             datasetTestUnits = (ClsSdoAnaInputUnit)dc5.SdoDefs["260B", true]
-                .CreateNewSdo(0, null, null, null, tc5.Texts(eTextType.ControllerText));
+                .CreateNewSdo(0, null, null, null, tc5.Texts(eTextType.Mk5));
             datasetTestUnits.FromString(tbTestUnits.Text);
 
             lblDDTest.Text = "";
@@ -787,7 +784,7 @@ namespace Main
         /// True for serial numbers like "s1...": an "s" in either case followed by a digit. A
         /// one-character "s" throws, because index 1 does not exist.
         /// </summary>
-        private static bool IsSpecialDownload(string serialNumber)
+        private bool IsSpecialDownload(string serialNumber)
         {
             return serialNumber.StartsWith("s", StringComparison.InvariantCultureIgnoreCase) &&
                    char.IsDigit(serialNumber, 1);

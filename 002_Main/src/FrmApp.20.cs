@@ -223,11 +223,11 @@ namespace Main
                 // construction before SpookyRemoteController is assigned.
                 switch (quasiPassport.ControllerType)
                 {
-                    case eControllerType.MK5StationairOEM:
-                        txtType = telvedor.sql.eTextType.IXNERA_Station_Or_Port;
+                    case eControllerType.Mk5:
+                        txtType = telvedor.sql.eTextType.Mk5;
                         break;
-                    case eControllerType.MK5PdpOEM:
-                        txtType = telvedor.sql.eTextType.IXNERA_Port;
+                    case eControllerType.Mk5s:
+                        txtType = telvedor.sql.eTextType.Mk5s;
                         break;
                     default:
                         MessageBox.Show("Unable to retrieve the Controller Type from Passport.");
@@ -300,6 +300,138 @@ namespace Main
                 }
             }
         }
+
+        #region Week Timers
+
+        private bool WeekTimersOpenCont(downloadBlocks DlBlocks)
+        {
+            if (DlBlocks == null) { return false; }
+            aClsController cont = DlBlocks.CreateController(GetAppSettings(), false, DlBlocks.passport.IsMk5s ? eControllerType.Mk5s : eControllerType.Mk5);
+            if (cont == null) { return false; }
+
+            if (!string.Equals(DlBlocks.passport.BrandName, "obritia", StringComparison.OrdinalIgnoreCase) && !string.Equals(DlBlocks.passport.BrandName, "no brand", StringComparison.OrdinalIgnoreCase))
+            {
+                MessageBox.Show("You are not allowed to edit other brand machines!", "Restricted", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return false;
+            }
+
+            tbtWeekTimersDownload.Visible = tbtWeekTimersSaveController.Visible = false;
+            ucWeekTimers.StartWeekTimers(Cores, cont, DlBlocks);
+            tbtWeekTimersDownload.Visible = tbtWeekTimersSaveController.Visible = true;
+            return true;
+        }
+
+        /// <summary>Solves the edited configuration and puts it in the sector streams, with a passport log entry.</summary>
+        private bool WeekTimersUpdateDlBlocks(out bool DownloadResources)
+        {
+            DownloadResources = false;
+            aClsController cont = ucWeekTimers.Controller;
+            if (cont == null) { return false; }
+
+            if (IsSame.Value(cont.Solve(ucWeekTimers.DlBlocks.passport.InfoText, ucWeekTimers.DlBlocks.passport.BrandName), true))
+            {
+                ucWeekTimers.DlBlocks.passport.AddLog(new Mk5PassportLog()
+                {
+                    Program = ePasspProgram.Speci5,
+                    ProgramVersion = Application.ProductVersion,
+                    Dc5Version = Cores.Dc5.History.Version,
+                    Tc5Edition = (ushort)Cores.Tc5.Info.Edition,
+                    Tc5Revision = (ushort)Cores.Tc5.Info.Revision,
+                    Comment = "Week timers"
+                });
+                if (ucWeekTimers.DlBlocks.Update(cont, out DownloadResources))
+                {
+                    return true;
+                }
+                else { MessageBox.Show("Could not update sector streams. File not saved!"); }
+            }
+            else { MessageBox.Show("Could not compile controller configuration. File not saved!"); }
+
+            return false;
+        }
+
+        private void tbtWeekTimersOpenController_Click(object sender, EventArgs e)
+        {
+            using (OpenFileDialog openFileDialog = new OpenFileDialog())
+            {
+                openFileDialog.Filter = "Controller structure (*.cs5)|*.cs5";
+                if (openFileDialog.ShowDialog() == DialogResult.OK)
+                {
+                    WeekTimersOpenCont(downloadBlocks.FromFile(openFileDialog.FileName, out _));
+                }
+            }
+        }
+
+        private void tbtWeekTimersConnect_Click(object sender, EventArgs e)
+        {
+            if (!TryToConnectFTP()) { return; }
+            if (!TryToConnectUDP()) { return; }
+
+            WeekTimersOpenCont(Mk5LibCom.FrmUpload.GetDownloadblocksFromMemoryMapLayout(Cores, false, false, false, false, true, this));
+        }
+
+        private void tbtWeekTimersSaveController_Click(object sender, EventArgs e)
+        {
+            if (WeekTimersUpdateDlBlocks(out _))
+            {
+                SaveFileDialog dlg = new SaveFileDialog() { Filter = "Controller structure (*.cs5)|*.cs5" };
+                if (dlg.ShowDialog() == DialogResult.OK)
+                {
+                    ucWeekTimers.DlBlocks.SaveToFile(dlg.FileName, "");
+                }
+            }
+        }
+
+        private async void tbtWeekTimersDownload_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                if (!TryToConnectFTP()) { return; }
+                if (!TryToConnectUDP()) { return; }
+
+                bool downloadPossible = await CheckIfDownloadPossibleAsync(ucWeekTimers.DlBlocks, GetMemoryMapByFtp().Code);
+                if (!downloadPossible) { return; }
+
+                if (WeekTimersUpdateDlBlocks(out bool DownloadResources))
+                {
+                    await FrmQuickDownload.DownloadAsync(dc5, udpSender, GetMemoryMapByFtp(), ucWeekTimers.Controller, ucWeekTimers.DlBlocks, DownloadResources, this, ePasspProgram.Speci5, "[DL] WT");
+                }
+            }
+            catch (Exception exc)
+            {
+                MessageBox.Show(exc.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
+        #endregion
+
+        #region Security
+
+        private async void BtnEnableCyberSecurity_Click(object sender, EventArgs e)
+        {
+            await Classes.HardwareTest.SetCyberSecurityMode(lbSelectedController.Text, true);
+            lblSecurityStatus.Text = "Cyber security enabled";
+        }
+
+        private async void BtnDisableCyberSecurity_Click(object sender, EventArgs e)
+        {
+            await Classes.HardwareTest.SetCyberSecurityMode(lbSelectedController.Text, false);
+            lblSecurityStatus.Text = "Cyber security temporarily disabled";
+        }
+
+        /// <summary>The customer passwords, one "name: value" line each.</summary>
+        private void BtnExportPasswords_Click(object sender, EventArgs e)
+        {
+            using (SaveFileDialog dlg = new SaveFileDialog() { Filter = "Text file (*.txt)|*.txt" })
+            {
+                if (dlg.ShowDialog() == DialogResult.OK)
+                {
+                    File.WriteAllLines(dlg.FileName, PasswordNames.Select((name, i) => name + ": " + lblPasswordValues[i].Text));
+                }
+            }
+        }
+
+        #endregion
 
         private class ValidationResult
         {

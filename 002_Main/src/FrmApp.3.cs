@@ -13,8 +13,6 @@ using telvedor.Ixnera;
 using Main.Classes;
 using Main.Forms;
 using Main.Properties;
-using ElektronikonServiceLibrary.Exceptions;
-using ElektronikonServiceLibrary.SCHandling;
 
 namespace Main
 {
@@ -68,8 +66,8 @@ namespace Main
                         StatusData.StartTimes[serialNumber]["prepare-download"] = DateTime.Now;
 
                         StatusData.Statuses[serialNumber]["prepare-download"] = StartPrepareDownload(serialNumber) ? 
-                            ActionStatus.Successful : 
-                            ActionStatus.FailedSomethingWentWrong;
+                            ActionStatus.Success : 
+                            ActionStatus.Failed;
                     }
                 }
             }
@@ -89,7 +87,7 @@ namespace Main
                 MessageBox.Show("CAN module info could not be prepared for special or file server downloads.", "Preparation Not Allowed!",
                     MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
-            else if (!PrepareDownload(SendCAN: true, serialNumberOverride: sn))
+            else if (!PrepareDownload(automatic: true, serialNumber: sn))
             {
                 MessageBox.Show("CAN module info could not be send to Service Connect.", "Preparation Failed!",
                     MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -146,7 +144,7 @@ namespace Main
             FrmBusy fBusy= new FrmBusy("Set machine in test", "Setting controller inoperative");
             fBusy.Show(this);
             //Put controller inoperative
-            if (await udpSender.SendCommandAndWaitOnAsync(eMk5Cmd.Inoperative, eMk5MainLoop.Standby) != eMk5MainLoop.Standby)
+            if (await udpSender.SendCommandAndWaitOnAsync(eMk5Cmd.MakeInOp, eMk5MainLoop.Inoperative) != eMk5MainLoop.Inoperative)
             {
                 MessageBox.Show("Can't set the machine inoperative!");
                 tabControlMain.Enabled = true;
@@ -175,7 +173,7 @@ namespace Main
             // Skipped when UpdateTestSettings restored the backup OD, because the controller then
             // holds no test settings object.
             if (setSpecialTest &&
-                await udpSender.SendCommandAndWaitOnAsync(eMk5Cmd.PackageShutdownWithoutFpga, eMk5MainLoop.Start_CalcLoadpackage) != eMk5MainLoop.Start_CalcLoadpackage)
+                await udpSender.SendCommandAndWaitOnAsync(eMk5Cmd.SpecialTestSeq, eMk5MainLoop.Operative) != eMk5MainLoop.Operative)
             {
                 MessageBox.Show("Can't set controller to special test!");
                 tabControlMain.Enabled = true;
@@ -264,13 +262,13 @@ namespace Main
             TestSettings.SetAnalUnitsTest(datasetTestUnits);
             // Mk5S controllers use the sp text set and all others the asi text set for the new
             // SDO's texts.
-            var textType = passport.ControllerType == eControllerType.Mk5S ? eTextType.sp : eTextType.asi;
-            var specialTestObject = dc5.SdoDefs[TESTOD.ToString("X4"), showSubstitutes: true]
+            var textType = passport.ControllerType == eControllerType.Mk5s ? eTextType.Mk5s : eTextType.Mk5;
+            var specialTestObject = dc5.SdoDefs[TESTOD.ToString("X4"), latestVersion: true]
                 .CreateNewSdo(
-                    subIndex: 0, 
+                    indexoffset: 0, 
                     null, 
-                    basedOnVersion: null, 
-                    startFunction: null, 
+                    textType: null, 
+                    parentFunction: null, 
                     texts: tc5.Texts(textType));
             //fill in the test settings
             TestSettings.FillInTestSettings(specialTestObject);
@@ -295,7 +293,7 @@ namespace Main
                 try
                 {
                     specialTestObject.ToStream(mem);
-                    var odSector=memoryMap.GetSectorBlock(eSectorBlockType.mOdData2000);
+                    var odSector=memoryMap.GetSectorBlock(eSectorBlockType.od2000);
                     // SectorSize is multiplied by 1024 here, so it is taken as kilobytes. For
                     // example, 4 sectors × 64 × 1024 gives a limit of 262144 bytes.
                     if (mem.Length > odSector.Sectors * memoryMap.SectorSize*1024)
@@ -320,8 +318,8 @@ namespace Main
                 {
                     // Erase must report every sector of the block; a partial erase stops before
                     // writing.
-                    if (Mk5FtpSender.EraseSectorBlock(memoryMap, eSectorBlockType.mOdData2000) !=
-                        memoryMap.GetSectorBlock(eSectorBlockType.mOdData2000).Sectors)
+                    if (Mk5FtpSender.EraseSectorBlock(memoryMap, eSectorBlockType.od2000) !=
+                        memoryMap.GetSectorBlock(eSectorBlockType.od2000).Sectors)
                     {
                         MessageBox.Show("Can't erase OD Data from controller to computer" + "\n\r" + "Please try again or check connection");
                         AddMessage("Can't erase OD from Controller");
@@ -331,11 +329,11 @@ namespace Main
 
                     // A return of -1 marks a failed write; the block is already erased at this
                     // point, so the backup is written into it.
-                    if (Mk5FtpSender.WriteMergedFileToSectorBlock(tempOdFile, memoryMap, eSectorBlockType.mOdData2000) == -1)
+                    if (Mk5FtpSender.WriteMergedFileToSectorBlock(tempOdFile, memoryMap, eSectorBlockType.od2000) == -1)
                     {
                         MessageBox.Show("Can't send OD Data to controller to computer" + "\n\r" + "Please try again or check connection");
                         AddMessage("Can't send OD to Controller");
-                        if (Mk5FtpSender.WriteMergedFileToSectorBlock(tempOdFileBackup, memoryMap, eSectorBlockType.mOdData2000) == -1)
+                        if (Mk5FtpSender.WriteMergedFileToSectorBlock(tempOdFileBackup, memoryMap, eSectorBlockType.od2000) == -1)
                         {
                             MessageBox.Show("Can't send OD Data BU to controller to computer" + "\n\r" + "Please re-download the controller", "OD failure",
                                 MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -665,13 +663,13 @@ namespace Main
 
                 if (IsMultiControllerParameter(ParamKey, parameterKeys))
                 {
-                    using (var multiControllerSelection = new FrmMultiControllerSelection(
+                    using (var multiControllerSelection = new FrmComboBox<string>(
                                cbParam.Items.Cast<MyComboItem>()
-                               .Select((item) => item.Value)))
+                               .Select((item) => item.Value).ToArray(), null))
                     {
                         if (multiControllerSelection.ShowDialog(this) == DialogResult.OK)
                         {
-                            string selectedController = multiControllerSelection.SelectedController;
+                            string selectedController = multiControllerSelection.SelectedItem;
                             cbParam.SelectedItem =
                                 cbParam.Items.Cast<MyComboItem>().First((item) =>
                                     item.Value == selectedController);
@@ -782,7 +780,7 @@ namespace Main
         {
             if (!dic.FOs.ContainsKey(F))
             {
-                dic.FOs.Add(F, new ClsUsedFO(F) { FType = eFeatOpt.Options });
+                dic.FOs.Add(F, new ClsUsedFO(F) { FType = eFeatOpt.Option });
             }
             // Duplicate feature values are skipped, so repeated calls for the same hardware
             // licence do not add duplicate entries.
@@ -930,7 +928,7 @@ namespace Main
                     flpFeatures.SetFlowBreak(cbFeature, true);
                     cbFeature.SelectionChangeCommitted += new EventHandler(cbFV_SelectionChangeCommitted);
 
-                    if (f.Value.FType == eFeatOpt.Options)
+                    if (f.Value.FType == eFeatOpt.Option)
                     {
                         // Options-type features start with the do-not-activate placeholder at
                         // index 0 selected.
@@ -970,7 +968,7 @@ namespace Main
                     // on Options features, which maps to the placeholder at index 0.
                     if (presVal != "" && !cboFillOutFound)
                     {
-                        if ((presVal == "?????") && f.Value.FType == eFeatOpt.Options)
+                        if ((presVal == "?????") && f.Value.FType == eFeatOpt.Option)
                         {
                             cbFeature.SelectedIndex = 0;
                         }

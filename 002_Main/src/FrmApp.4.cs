@@ -1,17 +1,10 @@
 using obritia.be.Mk5LibCom;
-using obritia.be.Mk5LibCom.DownloadHistory;
 using telvedor;
 using telvedor.Common.CANModule;
-using telvedor.Mk5.Functions.Enumerables;
-using telvedor.Mk5.Source;
-using telvedor.Mk5.Source.Lists;
 using telvedor.sql;
-using telvedor.Sql;
-using ElektronikonServiceLibrary.DownloadData;
 using Main.Classes;
 using Main.Forms;
 using Main.Properties;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using NPOI.HSSF.Util;
 using NPOI.SS.UserModel;
 using ServiceFileUploader.Contracts;
@@ -34,10 +27,7 @@ using System.Text.Json;
 using System.Windows.Forms;
 using System.Xml;
 using static telvedor.Core5Funcs;
-using static telvedor.Core5Values;
-using static Main.Classes.CanModuleXMLHandler;
-using static Main.Classes.Config;
-using static Main.NetWorkHandler;
+using Main.Interfaces;
 
 namespace Main
 {
@@ -68,7 +58,7 @@ namespace Main
 
                     // Any state other than SUCCESS is marked in red, and the state name is
                     // appended to the family text.
-                    if (Family.Source.State != eFamilyState.SUCCESS)
+                    if (Family.Source.State != eFamilyState.ready_for_dl)
                     {
                         tbFamily.BackColor = Color.Red;
                         tbFamily.ForeColor = Color.Yellow;
@@ -97,7 +87,7 @@ namespace Main
             {
                 // The family is only recalculated while it is missing or in the READY or UNKNOWN
                 // state. A family in any other state is kept as it is.
-                if (Family == null || Family.Source.State == eFamilyState.READY || Family.Source.State == eFamilyState.UNKNOWN)
+                if (Family == null || Family.Source.State == eFamilyState.ready_for_dl || Family.Source.State == eFamilyState.solved)
                 {
                     // Without a selected model there is nothing to look up, so the existing Family
                     // is left untouched.
@@ -398,7 +388,7 @@ namespace Main
             bool isSuccessful = false;
             try
             {
-                CanModuleXMLHandler canModuleXmlHandler = new CanModuleXMLHandler(loadCanModulesFromMk5Source ? AppendCanModulesFrom.FromMk5 : AppendCanModulesFrom.None,
+                CanModuleXMLHandler canModuleXmlHandler = new CanModuleXMLHandler(loadCanModulesFromMk5Source ? AppendCanModulesFrom.Mk5Source : AppendCanModulesFrom.None,
                     serialNumber, settingsHandler.ExtraSettings.ServiceConnectLink, Family?.Source);
                 isSuccessful = SendToServiceConnect(serialNumber, ServiceConnectXml.GetXML(Family?.Source, canModuleXmlHandler));
             }
@@ -908,7 +898,7 @@ namespace Main
                 {
                     //the missing feature may not be relevant
                     
-                    if (Allfos.FOs[s].FType != eFeatOpt.AND)    //comp-only feat. may be missing => MULTI_COMP
+                    if (Allfos.FOs[s].FType != eFeatOpt.Option)    //comp-only feat. may be missing => MULTI_COMP
                     {
                         MessageBox.Show(CurrModel.Model + " Gen. " + CurrModelGen +
                             " :\n\nFeature " + s + " missing in XML data!\nRequired for determining product family!",
@@ -936,7 +926,7 @@ namespace Main
                     
                     // Same rule for the dropdown features, but checked against the family's own
                     // used feature options rather than the model's.
-                    if (UsedFAFOs.FOs[s].FType != eFeatOpt.AND)  //comp-only feat. may be missing => MULTI_COMP
+                    if (UsedFAFOs.FOs[s].FType != eFeatOpt.Option)  //comp-only feat. may be missing => MULTI_COMP
                     {
                         MessageBox.Show(CurrModel.Model + " Gen. " + CurrModelGen +
                             " :\n\nFeature " + s + " missing in XML data!",

@@ -19,19 +19,11 @@ using obritia.be.Elektronikon;
 using obritia.be.Mk5LibCom;
 using obritia.be.Mk5msg;
 using telvedor;
-using telvedor.ClsAppManagement;
 using telvedor.Common.CANModule;
-using telvedor.Common.ENtiTles;
 using telvedor.Common.ProductLicence;
 using telvedor.Ixnera;
-using telvedor.Ixnera.Def;
-using telvedor.Ixnera.Nio;
-using telvedor.Ixnera.Rio;
-using telvedor.Logging;
 using telvedor.PF.Modules;
 using FlexCell;
-using Main.DAL.DAO;
-using Main.Entities;
 using Main.Forms;
 
 
@@ -196,7 +188,7 @@ namespace Main
                                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                 return;
                             }
-                            if (!sectorBlockSet.passport.CanBeServiced(eCheckLocation.Upload)) return;
+                            if (!sectorBlockSet.passport.CanBeServiced(eCheckLocation.Speci5ULCont)) return;
                             // The log entry is added before saving, so the written file carries
                             // the record of this upload.
                             sectorBlockSet.passport.AddLog(new Mk5PassportLog
@@ -204,7 +196,7 @@ namespace Main
                                 Dc5Version = dc5.History.Version,
                                 Tc5Edition = (ushort) tc5.Info.Edition,
                                 Tc5Revision = (ushort) tc5.Info.Revision,
-                                Program = ePasspProgram.UploadDownload,
+                                Program = ePasspProgram.Speci5,
                                 ProgramVersion = Application.ProductVersion,
                                 Comment = $"[UL] {Path.GetFileName(sfDialog.FileName)}"
                             });
@@ -250,7 +242,7 @@ namespace Main
                             busy.progressBar1.Style = ProgressBarStyle.Blocks;
                             MemoryStream streamFromSectorBlock =
                                 Mk5FtpSender.GetStreamFromSectorBlock(GetMemoryMapByFtp(),
-                                    eSectorBlockType.BufferMemory);
+                                    eSectorBlockType.os);
                             File.WriteAllBytes(dialog.FileName, Convert2.ToByteArray(streamFromSectorBlock));
                             busy.Close();
                         }
@@ -306,7 +298,7 @@ namespace Main
                 // The passport log and retain save run only after a successful update, so a
                 // rejected update leaves the controller untouched.
                 UpdatePassPortLog(passPort);
-                await SaveRetainDataAsync(applicationInController.Info.ResetAfterDownload, PowerResetType.SWReset);
+                await SaveRetainDataAsync(applicationInController.Info.ResetAfterDownload, PowerResetType.PowerCycle);
                 MessageBox.Show("Counter values are successfully updated", "Update Counter Values",
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
@@ -361,7 +353,7 @@ namespace Main
             if (updateSpmResult)
             {
                 UpdatePassPortLog(passPort);
-                await SaveRetainDataAsync(GetApp(passPort).Info.ResetAfterDownload, PowerResetType.SWReset);
+                await SaveRetainDataAsync(GetApp(passPort).Info.ResetAfterDownload, PowerResetType.PowerCycle);
                 MessageBox.Show("SPM values are successfully updated", "Update SPM Values", MessageBoxButtons.OK,
                     MessageBoxIcon.Information);
             }
@@ -411,10 +403,10 @@ namespace Main
                     UpdatePassPortLog(passPort);
                     // Retain data is saved before the reset command so the new LSS values survive
                     // the restart.
-                    await SaveRetainDataAsync(GetApp(passPort).Info.ResetAfterDownload, PowerResetType.SWReset);
+                    await SaveRetainDataAsync(GetApp(passPort).Info.ResetAfterDownload, PowerResetType.PowerCycle);
                     // After an LSS update the controller is reset explicitly, independent of the
                     // application's ResetAfterDownload flag.
-                    var resetResult = await udpSender.SendCommandAsync(eMk5Cmd.ResetController);
+                    var resetResult = await udpSender.SendCommandAsync(eMk5Cmd.Reset);
                     if (!resetResult)
                     {
                         ShowDownloadLssError("Failed to reset controller");
@@ -508,7 +500,7 @@ namespace Main
                 return;
             }
 
-            if (!passPort.CanBeServiced(eCheckLocation.DownloadCountersResetModHours))
+            if (!passPort.CanBeServiced(eCheckLocation.Speci5DLCount))
             {
                 tabControlMain.Enabled = true;
                 tspbProgress.Visible = false;
@@ -521,8 +513,8 @@ namespace Main
             var resetModHourValues = BitConverter.GetBytes((uint) 0);
             var udpMsg = new Mk5UdpMessage();
 
-            udpMsg.SetDataHeader(ePsiFunc.RWDownloadCounters, udpSender.SequenceNumber,
-                eACFunc.DownloadCounters, (ushort) 0, (ushort) 1, (ushort) 0);
+            udpMsg.SetDataHeader(ePsiFunc.Question, udpSender.SequenceNumber,
+                eACFunc.write, (ushort) 0, (ushort) 1, (ushort) 0);
             // The counter index is sent as its position plus one, and the four value bytes go most
             // significant first, the reverse of BitConverter's little-endian order on Windows.
             udpMsg.Add((ushort) 12295, (byte) (resetModHourOffset + 1),
@@ -782,7 +774,7 @@ namespace Main
                             var scope = "api://" + Properties.Settings.Default.ProductIdRelease + "/.default";
                             var apiKey = Properties.Settings.Default.ApiKeyRelease;
                             var baseUrl = Properties.Settings.Default.BaseUrlRelease;
-                            var token = await GetBearerTokenAsync("https://login.microsoftonline.com/00000000-0000-0000-0000-000000000000/oauth2/v2.0/token", clientId, clientSecret, scope);
+                            var token = await GetBearerTokenAsync(Properties.Settings.Default.TokenUrlRelease, clientId, clientSecret, scope);
                             var macAddress = LicenseDownloadSector.GetMacAddressFromController();
                             var driveIdentifierBytes =
                                 await LicenseDownloadSector.GetDriveIdentifierFromControllerAsync(udpSender,

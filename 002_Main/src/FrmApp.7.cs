@@ -176,83 +176,32 @@ namespace Main
                     return null;
                 }
 
-                // Each memory map layout block is mapped to its download sector type. Blocks that
-                // map to reservedBytesSect are not placed, and an unknown block type aborts the
-                // run through the outer catch.
+                // Each memory map layout block goes to the download sector of the same type. The
+                // sector 0 and boot loader blocks are not placed, and an unknown block type aborts
+                // the run through the outer catch.
                 foreach (ClsSectorBlock block in memMap.LayOut)
                 {
                     if (block != null)
                     {
-                        sectorTypes Type = sectorTypes.reservedBytesSect;
+                        sectorTypes Type = (sectorTypes)block.Blocktype;
 
                         switch (block.Blocktype)
                         {
-                            case eSectorBlockType.appendix_0:
-                                Type = sectorTypes.reservedBytesSect;
+                            case eSectorBlockType.page_0:
+                            case eSectorBlockType.Uboot:
+                                Type = sectorTypes.page_0;
                                 break;
-                            case eSectorBlockType.appendix_1:
-                                Type = sectorTypes.reservedBytesSect;
-                                break;
-                            case eSectorBlockType.code_0:
-                                Type = sectorTypes.codeSect;
-                                break;
-                            case eSectorBlockType.reserved_1:
-                                Type = sectorTypes.expansion;
-                                break;
-                            case eSectorBlockType.data_0:
-                                Type = sectorTypes.dataSect;
-                                break;
-                            case eSectorBlockType.data_5:
-                                Type = sectorTypes.dataSect_a_1;
-                                break;
-                            case eSectorBlockType.reserved_2:
-                                Type = sectorTypes.reservedBytesSect_a_2;
-                                break;
-                            case eSectorBlockType.reserved_3:
-                                Type = sectorTypes.os;
-                                break;
-                            case eSectorBlockType.reserved_4:
-                                Type = sectorTypes.application;
-                                break;
-                            case eSectorBlockType.reserved_5:
-                                Type = sectorTypes.reservedBytesSect_a_1;
-                                break;
-                            case eSectorBlockType.reserved_6:
-                                Type = sectorTypes.webApp;
-                                break;
-                            case eSectorBlockType.reserved_7:
-                                Type = sectorTypes.reservedBytesSect_a_3;
-                                break;
-                            case eSectorBlockType.reserved_8:
-                                Type = sectorTypes.epprom;
-                                break;
-                            case eSectorBlockType.reserved_9:
-                                Type = sectorTypes.reservedBytesSect;
-                                break;
-                            case eSectorBlockType.reserved_10:
-                                Type = sectorTypes.reservedBytesSect;
-                                break;
-                            case eSectorBlockType.reserved_11:
-                                Type = sectorTypes.reservedBytesSect_a_4;
-                                break;
-                            case eSectorBlockType.reserved_12:
-                                Type = sectorTypes.reservedBytesSect_a_5;
-                                break;
-                            case eSectorBlockType.reserved_13:
-                                Type = sectorTypes.reservedBytesSect_a_6;
-                                break;
-                            case eSectorBlockType.reserved_16:
-                                Type = sectorTypes.licence;
+                            case eSectorBlockType.licenses:
                                 // The licence start position is narrowed to a byte for the
                                 // passport, so it is only kept exactly for sector positions up to
                                 // 255.
                                 blocks.passport.LicenceSector = (byte)block.StartPos;
                                 blocks.passport.LicenceDataLength = (uint)GetLicenceDataLength(memMap);
                                 break;
-                            default:
+                            case eSectorBlockType.Unknown:
                                 throw new Exception(block.Blocktype + " was not supported");
                         }
-                        if (Type != sectorTypes.reservedBytesSect)
+                        if (Type != sectorTypes.page_0)
                         {
                             // The indexer is expected to find an entry for every mapped type. The
                             // same dictionary is later filled by type without checking, so a
@@ -304,9 +253,9 @@ namespace Main
                 // application
                 blocks.passport.Appnumber = Family.DLC.As5;
 
-                blocks.block[sectorTypes.application].stream = new MemoryStream(Family.As5File.App_File.Bin_Data);
+                blocks.block[sectorTypes.iec_app].stream = new MemoryStream(Family.As5File.App_File.Bin_Data);
 
-                blocks.passport.AppDataLength = (uint)(blocks.block[sectorTypes.application].stream.Length);
+                blocks.passport.AppDataLength = (uint)(blocks.block[sectorTypes.iec_app].stream.Length);
 
                 // The application block is skipped only when the controller passport already names
                 // this As5 in its description and its app number does not start with "0". Writing
@@ -316,45 +265,45 @@ namespace Main
                     !statedPassport.AppDescriptionAndVersion.Contains(Family.DLC.As5) || cbDownloadOS_P_App_Http.Checked ||
                     statedPassport.Appnumber.StartsWith("0"))
                 {
-                    blocks.block[sectorTypes.application].toDownload = true;
+                    blocks.block[sectorTypes.iec_app].toDownload = true;
                 }
                 else
                 {
-                    blocks.block[sectorTypes.application].toDownload = false;
+                    blocks.block[sectorTypes.iec_app].toDownload = false;
                 }
 
                 
                 // appendices
 
-                blocks.block[sectorTypes.reservedBytesSect_a_1].stream = new MemoryStream(Family.As5File.CRC_File.Bin_Data);
-                // From Dc5 format 14 on, the reserved_2 sector is erased on the controller during
+                blocks.block[sectorTypes.iec_crc].stream = new MemoryStream(Family.As5File.CRC_File.Bin_Data);
+                // From Dc5 format 14 on, the saved data sector is erased on the controller during
                 // a live download and its block is never downloaded.
-                blocks.passport.CRCDataLength = (uint)blocks.block[sectorTypes.reservedBytesSect_a_1].stream.Length;
+                blocks.passport.CRCDataLength = (uint)blocks.block[sectorTypes.iec_crc].stream.Length;
 
                 MemoryStream OD_Stream = Family.GetODData();
 
-                // The same OD stream object backs both the dataSect_a_1 and the expansion blocks,
+                // The same OD stream object backs both the od2000 and the od2000_backup blocks,
                 // so its position is shared between them.
-                blocks.block[sectorTypes.dataSect_a_1].stream = OD_Stream;
-                blocks.block[sectorTypes.expansion].stream = OD_Stream;
+                blocks.block[sectorTypes.od2000].stream = OD_Stream;
+                blocks.block[sectorTypes.od2000_backup].stream = OD_Stream;
 
                 if (dc5.Dc5_Format >= 14)
                 {
                     if (!saveToFile && download)
                     {
-                        Mk5FtpSender.EraseSectorBlock(memMap, eSectorBlockType.reserved_2);
+                        Mk5FtpSender.EraseSectorBlock(memMap, eSectorBlockType.saved_data);
                     }
 
-                    if (blocks.block.ContainsKey(sectorTypes.reservedBytesSect_a_2))
+                    if (blocks.block.ContainsKey(sectorTypes.saved_data))
                     {
-                        blocks.block[sectorTypes.reservedBytesSect_a_2].toDownload = false;
+                        blocks.block[sectorTypes.saved_data].toDownload = false;
                     }
                 }
 
                 // resources
-                blocks.block[sectorTypes.dataSect].stream = Family.ResMem.RawData;
+                blocks.block[sectorTypes.resources].stream = Family.ResMem.RawData;
 
-                blocks.passport.ResourcesDataLength = (uint)blocks.block[sectorTypes.dataSect].stream.Length;
+                blocks.passport.ResourcesDataLength = (uint)blocks.block[sectorTypes.resources].stream.Length;
 
                 // web app
                 MemoryStream stream = new MemoryStream();
@@ -611,7 +560,7 @@ namespace Main
                 blocks.passport.Webappnumber = Family.DLC.Ws5;
                 blocks.passport.WebAppDataLength = (uint)stream.Length;
 
-                blocks.block[sectorTypes.webApp].stream = stream;
+                blocks.block[sectorTypes.http_source].stream = stream;
 
                 // A test application always resends the web app, even when the controller passport
                 // already carries the same Ws5 number.
@@ -622,11 +571,11 @@ namespace Main
                     statedPassport.Webappnumber.StartsWith("0") ||
                     Family.Source.App.IsTestApplication)
                 {
-                    blocks.block[sectorTypes.webApp].toDownload = true;
+                    blocks.block[sectorTypes.http_source].toDownload = true;
                 }
                 else
                 {
-                    blocks.block[sectorTypes.webApp].toDownload = false;
+                    blocks.block[sectorTypes.http_source].toDownload = false;
                 }
 
                 // ---------------------------------------------------------------
@@ -667,8 +616,8 @@ namespace Main
                         tc5.Info.Edition, tc5.Info.Revision, tc5.Info.LastSave.ToLongDateString());
 
                 // save the Info text
-                if (m_family.Source.App.Hardware.MasterModule != eMasterModule.mm_boost &&
-                    m_family.Source.App.Hardware.MasterModule != eMasterModule.mm_boost_express)
+                if (m_family.Source.App.Hardware.MasterModule != eMasterModule.Mk5_DIN &&
+                    m_family.Source.App.Hardware.MasterModule != eMasterModule.Mk5_Gateway)
                 {
                     blocks.passport.InfoText = settingsHandler.ProjectSettings.InfoText;
                 }
@@ -683,7 +632,7 @@ namespace Main
                     Comment = string.Format("{0}dl]{1}",
                     automatic ? "[auto " : "[",
                     saveToFile ? " to File" : ""),
-                    Program = isPdp ? ePasspProgram.DownloadProgram : ePasspProgram.FlashProgram
+                    Program = isPdp ? ePasspProgram.PDP : ePasspProgram.Speci5
                 };
                 blocks.passport.AddLog(DownloadedBy);
 
@@ -705,11 +654,11 @@ namespace Main
                 
                 switch (Family.FamilyType)
                 {
-                    case eFamilyType.dataCore:
-                        blocks.passport.ControllerType = eControllerType.controlDataCore;
+                    case eFamilyType.Mk5:
+                        blocks.passport.ControllerType = eControllerType.Mk5;
                         break;
-                    case eFamilyType.trueTime:
-                        blocks.passport.ControllerType = eControllerType.controlTrueTime;
+                    case eFamilyType.Mk5s:
+                        blocks.passport.ControllerType = eControllerType.Mk5s;
                         break;
                     default:
                         throw new Exception("Could not create passport: Unknown Family Type");
@@ -720,7 +669,7 @@ namespace Main
                 blocks.passport.AppDescriptionAndVersion = m_family.Source.App != null ? string.Format("{0} {1}", m_family.Source.App.FileNameAndDescription, m_family.Source.App.Info.CodeSource) : string.Empty;
 
                 //Prepare a second stream for the passport
-                blocks.block[sectorTypes.epprom].stream = blocks.passport.ToStream();
+                blocks.block[sectorTypes.passport].stream = blocks.passport.ToStream();
             }
             catch (Exception v)
             {

@@ -1,13 +1,6 @@
-using ExpertD3.Forms;
 using FlexCell;
 using Main.Classes;
-using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Shell;
 using Newtonsoft.Json;
-using ServiceConnectAPI.Dto;
-using ServiceConnectAPI.Forms;
-using ServiceConnectAPI.Helpers;
-using ServiceConnectAPI.Models;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -98,7 +91,7 @@ namespace Main
 								// The controller type follows the passport: Mk5s gives mk5plus and
 								// everything else gives mk5. The same choice is made for the air
 								// export.
-								aClsController cntrl = downloadblocks.CreateController(GetAppSettings(), false, downloadblocks.passport.IsMk5s ? eControllerType.mk5plus : eControllerType.mk5);
+								aClsController cntrl = downloadblocks.CreateController(GetAppSettings(), false, downloadblocks.passport.IsMk5s ? eControllerType.Mk5s : eControllerType.Mk5);
 								busyForm.Close();
 								obritia.be.Mk5LibCom.ClsFamReport.CreateReport(cntrl.Source, downloadblocks.passport, this.dc5, this.tc5, fd.FileName);
 							}
@@ -128,9 +121,9 @@ namespace Main
 					case 4:
 						try
 						{
-							var cntrl = downloadblocks.CreateController(GetAppSettings(), false, downloadblocks.passport.IsMk5s ? eControllerType.mk5plus : eControllerType.mk5);
+							var cntrl = downloadblocks.CreateController(GetAppSettings(), false, downloadblocks.passport.IsMk5s ? eControllerType.Mk5s : eControllerType.Mk5);
 							ExportData ExportObj = new ExportData();
-							ExportObj.CanAttributes = cntrl.ToOdRecords(downloadblocks.block[sectorTypes.SPEC].stream);
+							ExportObj.CanAttributes = cntrl.ToOdRecords(downloadblocks.block[sectorTypes.od2000].stream);
 							// The passport is stored as Base64 so that it can sit inside the JSON
 							// text. The whole JSON is then encrypted as UTF-8 bytes.
 							ExportObj.Passport = Convert.ToBase64String(downloadblocks.passport.ToStream().ToArray());
@@ -157,85 +150,36 @@ namespace Main
 			return true;
 		}
 
+		/// <summary>
+		/// Writes the blocks marked for download into their sector blocks of the memory map the
+		/// passport names, the passport last, and restarts the controller. False, after telling
+		/// the user, when a block can't be written.
+		/// </summary>
 		private async Task<bool> OpenFrmDownloadAsync(downloadBlocks downloadblocks, bool ForceDownloadPlus = false)
 		{
-			// If the first download completes without a popup, the dialog is skipped and the call
-			// counts as a success.
-			if (await FirstDownloadNoPopup(downloadblocks)) return true;
-
-			var hasAnalogInput = downloadblocks.block.GetCopyBlockStreams(eCopyBlock.PRODEF)
-				.Any(b => b.stream.Any(r => r is OBJ_PRODEF obj && obj.analogInput));
-
-			var FFvDic = familyFF.GetDictionary(familyFile.HWref, familyFile.FunctionVersion);
-			// The family function record is required to work out the licence options, so a missing
-			// record throws instead of returning false.
-			if (FFvDic is null) throw new MainError("No valid record found in familyFF");
-
-			var testOptions = aClsController.GetLicenceOptions(FFvDic, hasAnalogInput);
-			var DefaultController = ClsUnit.Factory("MK5 controller", null, GetController(true));
-			// Area 2 is used when either the controller unit or the global dcs equals dcsAlpha.
-			// Otherwise area 1 is used. The same value later decides whether the minimal test
-			// program is allowed.
-			int storedArea = ((DefaultController.GetUnit(atlasDescription.dcs) == atlasDescription.dcsAlpha) || atlasDescription.dcs == atlasDescription.dcsAlpha) ? 2 : 1;
-			var values = new OrderedDictionary();
-			var values2 = new OrderedDictionary();
-			values2.VAL("Language1", cbLanguage1.Text, false);
-			values2.VAL("Language2", cbLanguage2.Text, false);
-			values2.VAL("Language3", cbLanguage3.Text, false);
-			values2.VAL("ES4G", "Y", false);
-			values2.VAL("REMOTEHOST", "Y", false);
-			values2.VAL("UPS", "Y", false);
-			// PARAM is passed as a nested dictionary. The languages come from the current combo
-			// box selections, not from the saved settings.
-			values.VAL("PARAM", values2, true);
-			values.VAL("COHIBA", $"{DefaultController.area(storedArea).COHIBA}", false);
-			values.VAL("RELC", $"{(ushort)DefaultController.area(storedArea).RELC.ID}", false);
-
-			var params1 = values;
-			params1.REC("OPTIONS", testOptions, 0);
-			params1.VAL("CLWDATE(DISPLAY)", DateTime.Now.ToShortDateString(), false);
-			params1.VAL("CUSTOMERDEF", false, false);
-			params1.REC("ORIGIN", false, eOrigin.UNDEFINED, 0, "", false);
-			var document = params1.ToCs5();
-			// With no licence options, no analog input and not in Speci mode, there is no test
-			// program to build. The user then has to accept the default program or stop.
-			if (testOptions == 0u && hasAnalogInput == false && !isSpeci5)
+			using (var busy = new FrmBusy("Download", "Downloading...") { TopMost = true })
 			{
-				if (storedArea == 2)
+				try
 				{
-					DialogResult dr = MessageBox.Show($"There is no test program for this serial number." + Environment.NewLine
-						+ "You want to download default (minimal top text message) test program?" + Environment.NewLine
-						+ "(Answer No if you want to abort the procedure)", "Security question",
-						MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-					// Only this path returns false, meaning the user aborted. The hard stop below
-					// returns true even though no download runs.
-					if (dr == DialogResult.No) return false;
-					else
+					busy.Show(this);
+					ClsMemoryMap memoryMap = GetMemoryMap(downloadblocks.passport);
+					eraseOnwrite = true;
+					foreach (downloadSectorObj block in downloadblocks.block.Values.Where(b => b.toDownload && b.stream != null).OrderBy(b => b.sectortype == sectorTypes.passport))
 					{
-						PopulateDefParamTestDic();
-                        // The default test dictionary replaces the document built above, so the
-                        // options, date and origin set there are not sent.
-                        document = DefParamTestDic.ToCs5();
+						busy.BusyText = "Downloading " + block.sectortype + "...";
+						block.stream.Position = 0;
+						if (WriteStreamToSectorBlock(block.stream, memoryMap, (eSectorBlockType)block.sectortype) < 0) throw new Exception("Writing " + block.sectortype + " failed.");
 					}
-                }
-				else
-				{
-					MessageBox.Show($"There is no test program for this serial number." + Environment.NewLine
-						+ "(Minimal top text program cannot be downloaded to DCS Omega)" + Environment.NewLine
-						+ "The procedure will be aborted.", "Security question", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					SendReset();
 					return true;
 				}
+				catch (Exception ex)
+				{
+					MessageBox.Show("Download failed:\n\n" + ex.Message, "Download", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					return false;
+				}
 			}
-			using (var frmDownload = new FrmDownload(5, document, downloadblocks, db5.Inventory.Machine, GetExtraSettings()))
-			{
-				// Download-plus is always forced in Speci mode, whatever the caller passes.
-				frmDownload.ForceDownloadPlus = isSpeci5 || ForceDownloadPlus;
-				// The main form takes focus first so that the modal dialog opens on top of it.
-				this.Focus();
-				frmDownload.ShowDialog(this);
-			}            
-            return true;
-        }
+		}
 
         private aClsController GetController(bool skipHttp = false, bool skipResources = false)
 		{
@@ -246,7 +190,7 @@ namespace Main
 
 			return downloadblocks.CreateController(GetAppSettings(),
 				false,
-				downloadblocks.passport.IsMk5s ? eControllerType.mk5plus : eControllerType.mk5);
+				downloadblocks.passport.IsMk5s ? eControllerType.Mk5s : eControllerType.Mk5);
 		}
 		private string GetDownloadNotPossibleText()
 		{
@@ -258,7 +202,7 @@ namespace Main
 				// strictly greater than the version given. Without a passport, both extra lines
 				// stay empty.
 				if (passport.AppVersion.CompareTo(new Version("2.103.3.0")) is var comp and > 0) txtService =
-					$"\n    - not running a {(passport.ControllerType == eControllerType.mk5 ? "test" : "service")} function";
+					$"\n    - not running a {(passport.ControllerType == eControllerType.Mk5 ? "test" : "service")} function";
 				if (passport.AppVersion.CompareTo(new Version("2.111.1.0")) is var comp1 and > 0) txtES =
 					$"\n    - not under {Main.Classes.GlobalVar.txtES}(i) control";
 			}
@@ -292,8 +236,8 @@ namespace Main
 
                         if (!string.Equals(app.Info.CodeSource, "trunk", StringComparison.OrdinalIgnoreCase)
 						&& CreateVersion(app.Info.CodeSource) < CreateVersion("2.87.0.0")
-						&& app.IsVsd) requiredLicences = Mk5LicenceType.EPlus;
-						else requiredLicences = Mk5LicenceType.E6i;
+						&& app.IsVsd) requiredLicences = Mk5LicenceType.EQ_6i;
+						else requiredLicences = Mk5LicenceType.EQ_4i;
 					}
 				}
 				if ((app.Hardware.LicEs6i || app.Hardware.LicEq6i))
@@ -307,8 +251,8 @@ namespace Main
 						// Only one licence type can be required. Each later group throws if an
 						// earlier group has already set a type, so a configuration that enables
 						// two groups is rejected instead of one type silently replacing the other.
-						if (requiredLicences != Mk5LicenceType.None) throw new InvalidOperationException($"Both {EnumHelper.GetDescription(requiredLicences)} and {EnumHelper.GetDescription(Mk5LicenceType.EPlus)} are active.");
-						requiredLicences = Mk5LicenceType.EPlus;
+						if (requiredLicences != Mk5LicenceType.None) throw new InvalidOperationException($"Both {EnumHelper.GetDescription(requiredLicences)} and {EnumHelper.GetDescription(Mk5LicenceType.EQ_6i)} are active.");
+						requiredLicences = Mk5LicenceType.EQ_6i;
 					}
 				}
 				if (app.Hardware.LicEs6)
@@ -316,34 +260,34 @@ namespace Main
 					if (IsOptionEqual(FFvDic, "ES6", "Y"))
 					{
 						if (requiredLicences != Mk5LicenceType.None) throw new InvalidOperationException(
-							$"Both {EnumHelper.GetDescription(requiredLicences)} and {EnumHelper.GetDescription(Mk5LicenceType.EPlus)} are active.");
-						requiredLicences = Mk5LicenceType.EPlus;
+							$"Both {EnumHelper.GetDescription(requiredLicences)} and {EnumHelper.GetDescription(Mk5LicenceType.EQ_6i)} are active.");
+						requiredLicences = Mk5LicenceType.EQ_6i;
 					}
 					// The same ES6 key gives EPlus for "Y" and ECD for "YCD". Only one of the two
 					// values can match, so only one of these blocks runs.
 					if (IsOptionEqual(FFvDic, "ES6", "YCD"))
 					{
 						if (requiredLicences != Mk5LicenceType.None) throw new InvalidOperationException(
-							$"Both {EnumHelper.GetDescription(requiredLicences)} and {EnumHelper.GetDescription(Mk5LicenceType.ECD)} are active.");
-						requiredLicences = Mk5LicenceType.ECD;
+							$"Both {EnumHelper.GetDescription(requiredLicences)} and {EnumHelper.GetDescription(Mk5LicenceType.ES_6d)} are active.");
+						requiredLicences = Mk5LicenceType.ES_6d;
 					}
 				}
 				if (app.Hardware.LicEs16v && IsOptionEqual(FFvDic, "ES16V", "Y"))
 				{
 					if (requiredLicences != Mk5LicenceType.None) throw new InvalidOperationException(
-						$"Both {EnumHelper.GetDescription(requiredLicences)} and {EnumHelper.GetDescription(Mk5LicenceType.E16V)} are active.");
-					requiredLicences = Mk5LicenceType.E16V;
+						$"Both {EnumHelper.GetDescription(requiredLicences)} and {EnumHelper.GetDescription(Mk5LicenceType.ES_16v)} are active.");
+					requiredLicences = Mk5LicenceType.ES_16v;
 				}
 				if (app.Hardware.LicEq2i && IsOptionEqual(FFvDic, "EQ2I", "Y"))
 				{
 					if (requiredLicences != Mk5LicenceType.None) throw new InvalidOperationException(
-						$"Both {EnumHelper.GetDescription(requiredLicences)} and {EnumHelper.GetDescription(Mk5LicenceType.TPlus)} are active.");
+						$"Both {EnumHelper.GetDescription(requiredLicences)} and {EnumHelper.GetDescription(Mk5LicenceType.EQ_2i)} are active.");
 					if (!string.Equals(app.Info.CodeSource, "trunk", StringComparison.OrdinalIgnoreCase))
 					{
-						if (CreateVersion(app.Info.CodeSource) < CreateVersion("2.87.0.0") && app.IsVsd) return Mk5LicenceType.EPlus;
-						if (CreateVersion(app.Info.CodeSource) < CreateVersion("2.82.0.0")) return Mk5LicenceType.E6i;
+						if (CreateVersion(app.Info.CodeSource) < CreateVersion("2.87.0.0") && app.IsVsd) return Mk5LicenceType.EQ_6i;
+						if (CreateVersion(app.Info.CodeSource) < CreateVersion("2.82.0.0")) return Mk5LicenceType.EQ_4i;
 					}
-					return Mk5LicenceType.TPlus;
+					return Mk5LicenceType.EQ_2i;
 				}
 			}
 			return requiredLicences;
@@ -370,19 +314,19 @@ namespace Main
 					// from this same stream, so the length stored in the passport matches the
 					// bytes in the licence block.
 					MemoryStream data1 = new MemoryStream(Encoding.UTF8.GetBytes(licence.Generate()));
-					WriteStreamToSectorBlock(data1, GetMemoryMap(passport), eSectorBlockType.ESR_LICENCE_INFORMATION);
+					WriteStreamToSectorBlock(data1, GetMemoryMap(passport), eSectorBlockType.licenses);
 
 					passport.AddLog(new Mk5PassportLog()
 					{
 						Comment = "Licence Downloaded",
 						Dc5Version = this.dc5.History.Version,
-						Program = this.isSpeci5 ? ePasspProgram.Speci : ePasspProgram.SystemEditing,
+						Program = this.isSpeci5 ? ePasspProgram.Speci5 : ePasspProgram.PDP,
 						ProgramVersion = System.Windows.Forms.Application.ProductVersion,
 						Tc5Edition = (ushort)this.tc5.Info.Edition,
 						Tc5Revision = (ushort)this.tc5.Info.Revision
 					});
 					passport.LicenceDataLength = (uint)data1.Length;
-					WriteStreamToSectorBlock(passport.ToStream(), GetMemoryMap(passport), eSectorBlockType.ESR_Download_Passport3);
+					WriteStreamToSectorBlock(passport.ToStream(), GetMemoryMap(passport), eSectorBlockType.passport);
 				}
 				else throw new Exception("Could not retrieve passport.");
 			}
@@ -400,18 +344,18 @@ namespace Main
 					// The licence block is erased first. The passport is then rewritten with a log
 					// entry and LicenceDataLength set to 0, which keeps it consistent with the
 					// empty block.
-					EraseSectorBlock(GetMemoryMap(passport), eSectorBlockType.ESR_LICENCE_INFORMATION);
+					EraseSectorBlock(GetMemoryMap(passport), eSectorBlockType.licenses);
 					passport.AddLog(new Mk5PassportLog()
 					{
 						Comment = "Licence Erased",
 						Dc5Version = this.dc5.History.Version,
-						Program = this.isSpeci5 ? ePasspProgram.Speci : ePasspProgram.SystemEditing,
+						Program = this.isSpeci5 ? ePasspProgram.Speci5 : ePasspProgram.PDP,
 						ProgramVersion = System.Windows.Forms.Application.ProductVersion,
 						Tc5Edition = (ushort)this.tc5.Info.Edition,
 						Tc5Revision = (ushort)this.tc5.Info.Revision
 					});
                     passport.LicenceDataLength = 0;
-					WriteStreamToSectorBlock(passport.ToStream(), GetMemoryMap(passport), eSectorBlockType.ESR_Download_Passport3);
+					WriteStreamToSectorBlock(passport.ToStream(), GetMemoryMap(passport), eSectorBlockType.passport);
                 }
 				else throw new Exception("Could not retrieve passport.");
 			}
@@ -429,7 +373,7 @@ namespace Main
 			{
 				// When the read throws, the empty stream created above is kept and the result is
 				// 0.
-				stream = GetStreamFromSectorBlock(memMap, eSectorBlockType.ESR_LICENCE_INFORMATION);
+				stream = GetStreamFromSectorBlock(memMap, eSectorBlockType.licenses);
 			}
 			catch (Exception)
 			{

@@ -1,12 +1,4 @@
-using Main.Exceptions;
-using Mk5;
-using Mk5.Applications;
-using Mk5.ControllerViews;
-using Mk5.Data;
-using Mk5.Validators;
 using Mk5LibCom;
-using METMK5v2;
-using S5Debugger;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,27 +11,10 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Timer = System.Windows.Forms.Timer;
-using WinAPI;
-using DownloadParameters;
-using ClassDownloadResponseParameters;
 using System.Xml.Serialization;
-using ElektronikonServiceLibrary.com;
-using ElektronikonServiceLibrary;
 using telvedor.Ixnera;
-using Main.Apps.MK4Prog;
 using System.Xml.Linq;
-using ElektronikonServiceLibrary.Database;
-using ElektronikonServiceLibrary.Models.ServiceInterval;
-using Mk5.VIC;
 using telvedor;
-using telvedor.DragAndDrop;
-using Mk5.Applications.InterComponents;
-using Mk5Download.Web;
-using ElektronikonServiceLibrary.Command;
-using ElektronikonServiceLibrary.Models.ECS2;
-using telvedor.Ixnera.Components;
-using ElektronikonServiceLibrary.Models.BKS;
-using telvedor.FileDownloader;
 using Main.Classes;
 using Main.Forms;
 
@@ -179,11 +154,11 @@ namespace Main
 				throw new Exception("Unable to read SQL database.");
 
 			// Check the speci5 license validity
-			if (isSpeci5 && !ClsBootSeq.CheckBoot(false, eCheckLocation.eLocation_mk5_spec5_databases, newDatabase.Info.LastSave))
+			if (isSpeci5 && !ClsBootSeq.CheckBoot(false, eCheckLocation.Speci5OpenDb, newDatabase.Info.LastSave))
 				throw new Exception("License is invalid.");
 
 			// Check the pdp license validity
-			if (isPdp && !ClsBootSeq.CheckBoot(false, eCheckLocation.eLocation_mk5_pdp_databases, newDatabase.Info.LastSave))
+			if (isPdp && !ClsBootSeq.CheckBoot(false, eCheckLocation.PdpOpenDb, newDatabase.Info.LastSave))
 			{
 				// A failed PDP licence check is ignored only when the "PDP_No_License" entry is
 				// present; otherwise loading stops with an exception.

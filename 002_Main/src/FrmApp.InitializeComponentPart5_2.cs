@@ -5,7 +5,6 @@ using System.Windows.Forms.Integration;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.Utils;
 using DevExpress.LookAndFeel;
-using WindowsControlLibrary;
 using Main.Forms;
 
 namespace Main

@@ -17,7 +17,6 @@ namespace Main
     using Mk5Common;
     using Mk5Common.Logic.Extensions;
 
-    using CoreTextModule;
 
     public partial class FrmApp
     {
@@ -354,7 +353,7 @@ namespace Main
 
         private void btProgramLicence_Click(object sender, EventArgs e)
         {
-            if (!ClsBootSeq.CheckBoot(false, this.isSpeci5 ? eCheckLocation.EVOLUTION_LATEST_GEN : eCheckLocation.EVOLUTION_LOGGER))
+            if (!ClsBootSeq.CheckBoot(false, this.isSpeci5 ? eCheckLocation.Speci5LicUpdate : eCheckLocation.PdpLicUpdate))
             {
                 return;
             }
@@ -458,7 +457,7 @@ namespace Main
             // setting matches no help text.
             this.cbInfoText.Items.Add("Default from Text Core");
 
-            this.cbInfoText.DisplayMember = nameof(ClsInfoCore.NameFromInfoCore);
+            this.cbInfoText.DisplayMember = nameof(ClsHelpText.NameFromInfoCore);
 
             ClsInfoCore? infoCore = ClsInfoCore.LoadDefault();
             if (infoCore != null)

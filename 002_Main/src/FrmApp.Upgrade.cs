@@ -161,13 +161,13 @@ namespace Main
             ClsMk5sTextDef mk5sTextDef_Mandatory = new ClsMk5sTextDef(false, textType, textSequence, 0, 0, 0, false, false, false, false, textType + textSequence.ToString("0000"), 380, "", "", "", string.Empty, 0, 0);
             this.dc5.Mk5sTexts.Add(mk5sTextDef_Mandatory);
             this.tc5.Mk5sTexts.AddOrUpdate(mk5sTextDef_Mandatory, false);
-            this.tc5.ReloadTexts(eTextType.Mk5sTexts);
+            this.tc5.ReloadTexts(eTextType.Mk5s);
             foreach (string controllerLanguage in languageCodes)
             {
                 ClsMk5sText mk5sText = this.tc5.Mk5sTexts[controllerLanguage, textType, textSequence, 0];
                 if (mk5sText != null)
                 {
-                    string text = resourceMemory.GetTextFromResLang(textType, controllerLanguage, textSequence, downloadedResource: false, sysTexts: false);
+                    string text = resourceMemory.GetTextFromResLang(textType, controllerLanguage, textSequence, false, false);
                     // An empty resource text keeps whatever text the core already has for that
                     // language.
                     if (!string.IsNullOrEmpty(text))
@@ -187,13 +187,13 @@ namespace Main
             ClsMk5TextDef mk5TextDef_Mandatory = new ClsMk5TextDef(string.Empty, textType, textSequence, 1, "", "");
             this.dc5.Mk5Texts.Add(mk5TextDef_Mandatory);
             this.tc5.Mk5Texts.Add(mk5TextDef_Mandatory, false);
-            this.tc5.ReloadTexts(eTextType.Mk5Texts);
+            this.tc5.ReloadTexts(eTextType.Mk5);
             foreach (string controllerLanguage in languageCodes)
             {
                 ClsMk5Text mk5Text = this.tc5.Mk5Texts[controllerLanguage, textType, textSequence, 1];
                 if (mk5Text != null)
                 {
-                    string text = resourceMemory.GetTextFromResLang(textType, controllerLanguage, textSequence, downloadedResource: false, sysTexts: false);
+                    string text = resourceMemory.GetTextFromResLang(textType, controllerLanguage, textSequence, false, false);
                     if (!string.IsNullOrEmpty(text))
                     {
                         mk5Text.Text = text;
@@ -255,7 +255,7 @@ namespace Main
                         int parAdded;
                         int parRemoved;
                         int parChanged;
-                        ClsSdo.Compare(dataSet_Old, dataSet_New_Local, compareFVLines: true, compareHistory: true, compareGroups: true, ClsSdo.IsCompatible(dataSet_Old, dataSet_New_Local), new List<ClsSdo>(), out parAdded, out parRemoved, out parChanged);
+                        ClsSdo.Compare(dataSet_Old, dataSet_New_Local, true, true, true, ClsSdo.IsCompatible(dataSet_Old, dataSet_New_Local), new List<ClsSdo>(), out parAdded, out parRemoved, out parChanged);
                         // A dataset that only lost parameters against the database, with none
                         // added or changed, is accepted silently.
                         if (parChanged <= 0 && parAdded <= 0)
@@ -489,7 +489,7 @@ namespace Main
                             int parAdded;
                             int parRemoved;
                             int parChanged;
-                            ClsSdo.Compare(dataSet_Old, dataSet_New_Local, compareFVLines: true, compareHistory: true, compareGroups: true, ClsSdo.IsCompatible(dataSet_Old, dataSet_New_Local), new List<ClsSdo>(), out parAdded, out parRemoved, out parChanged);
+                            ClsSdo.Compare(dataSet_Old, dataSet_New_Local, true, true, true, ClsSdo.IsCompatible(dataSet_Old, dataSet_New_Local), new List<ClsSdo>(), out parAdded, out parRemoved, out parChanged);
                             if (parChanged <= 0 && parAdded <= 0)
                             {
                                 continue;
@@ -567,7 +567,7 @@ namespace Main
                                 if (frmSelectSdo2.Sdo != null)
                                 {
                                     aClsFuncPSS func = (aClsFuncPSS)Activator.CreateInstance(Func_Old.GetType(), Func_Old.Text, this.Family.Source.Hardware.Master.Mk5Src);
-                                    func.AddDataset(frmSelectSdo2.Sdo, isLinked: false);
+                                    func.AddDataset(frmSelectSdo2.Sdo, false);
                                     Input_New.AddFunction(func);
                                 }
                                 continue;
@@ -618,7 +618,7 @@ namespace Main
                         {
                             if (func_New is aClsFunction)
                             {
-                                (func_New as aClsFunction).AddDataset(frmSelectSdo.Sdo, isLinked: false);
+                                (func_New as aClsFunction).AddDataset(frmSelectSdo.Sdo, false);
                             }
                             if (func_New is aClsHeadFunction)
                             {
@@ -646,7 +646,7 @@ namespace Main
                     aliasSdos.Add(dataSet_New);
                 }
                 ClsSdo dataSet_New_Local = dataSet_New;
-                ClsSdo.Compare(dataSet_Old, dataSet_New_Local, compareFVLines: true, compareHistory: true, compareGroups: true, ClsSdo.IsCompatible(dataSet_Old, dataSet_New_Local), aliasSdos, out int parAdded, out int parRemoved, out int parChanged);
+                ClsSdo.Compare(dataSet_Old, dataSet_New_Local, true, true, true, ClsSdo.IsCompatible(dataSet_Old, dataSet_New_Local), aliasSdos, out int parAdded, out int parRemoved, out int parChanged);
                 if (parChanged <= 0 && parAdded <= 0)
                 {
                     continue;

@@ -124,7 +124,7 @@ namespace Main
         {
             // Clearing first keeps repeated calls from stacking grids in the panel.
             splitContainer1.Panel1.Controls.Clear();
-            oldUcSdo = new UcSdoObj(sdo, units);
+            oldUcSdo = new UcSdoObj(sdo, units, null, null);
             oldUcSdo.Dock = DockStyle.Fill;
             oldUcSdo.Column(5).Width = 100;
             oldUcSdo.Column(4).Width = 200;
@@ -135,7 +135,7 @@ namespace Main
         private void ShowNewSdo(ClsSdo sdo, ClsUnitSettings units)
         {
             splitContainer1.Panel2.Controls.Clear();
-            newUcSdo = new UcSdoObj(sdo, units);
+            newUcSdo = new UcSdoObj(sdo, units, null, null);
             newUcSdo.Dock = DockStyle.Fill;
             newUcSdo.Column(5).Width = 100;
             newUcSdo.Column(4).Width = 200;
@@ -148,12 +148,12 @@ namespace Main
         {
             // The settings live on the dataset's source object, so for datasets that share a
             // source, the last Enable or Disable call wins.
-            sdo.Mk5Src.AppSettings.AccessLevel = eAccessLevel.ServiceCustomer;
+            sdo.Mk5Src.AppSettings.AccessLevel = eAccessLevel.Expert;
             sdo.Mk5Src.AppSettings.PFM_Modus = true;
         }
         private void Disable(ClsSdo sdo)
         {
-            sdo.Mk5Src.AppSettings.AccessLevel = eAccessLevel.Operator;
+            sdo.Mk5Src.AppSettings.AccessLevel = eAccessLevel.Novice;
             sdo.Mk5Src.AppSettings.PFM_Modus = false;
         }
         private void CreateFactoryFields(ClsSdo sdo)

@@ -7,6 +7,7 @@ using telvedor.Ixnera;
 using telvedor.PF.Mk5_Source;
 using telvedor.sql;
 using FlexCell;
+using Main.UserControls;
 
 namespace Main
 {
@@ -128,7 +129,7 @@ namespace Main
             }
             else
             {
-                OldUcSdo = new UcSdoObj(Sdo, Units) { Dock = DockStyle.Fill };
+                OldUcSdo = new UcSdoObj(Sdo, Units, null, null) { Dock = DockStyle.Fill };
 
                 OldUcSdo.Column(5).Width = 100;
                 OldUcSdo.Column(4).Width = 200;
@@ -147,7 +148,7 @@ namespace Main
             }
             else
             {
-                NewUcSdo = new UcSdoObj(Sdo, Units) { Dock = DockStyle.Fill };
+                NewUcSdo = new UcSdoObj(Sdo, Units, null, null) { Dock = DockStyle.Fill };
                 NewUcSdo.Column(5).Width = 100;
                 NewUcSdo.Column(4).Width = 200;
                 NewUcSdo.Column(3).Width = 220;
@@ -160,12 +161,12 @@ namespace Main
         {
             // CheckSdoRelations reads PFM_Modus to decide whether the user may abort an unresolved
             // relation.
-            Sdo.Mk5Src.AppSettings.AccessLevel = eAccessLevel.Factory;
+            Sdo.Mk5Src.AppSettings.AccessLevel = eAccessLevel.Expert;
             Sdo.Mk5Src.AppSettings.PFM_Modus = true;
         }
         private void Disable(ClsSdo Sdo)
         {
-            Sdo.Mk5Src.AppSettings.AccessLevel = eAccessLevel.FieldLimited;
+            Sdo.Mk5Src.AppSettings.AccessLevel = eAccessLevel.Novice;
             Sdo.Mk5Src.AppSettings.PFM_Modus = false;
         }
 

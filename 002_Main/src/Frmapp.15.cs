@@ -146,14 +146,14 @@ namespace Main
             {
                 settingsForPreviousConfig.EditLanguage = dlBlocks_Old.passport.Langcodes[0];
             }
-            aClsController controller_Old = dlBlocks_Old.CreateController(settingsForPreviousConfig, false, dlBlocks_Old.passport.IsMk5s ? eControllerType.FAMILY_UNIMK5 : eControllerType.FAMILY_UNIMK4);
+            aClsController controller_Old = dlBlocks_Old.CreateController(settingsForPreviousConfig, false, dlBlocks_Old.passport.IsMk5s ? eControllerType.Mk5s : eControllerType.Mk5);
 
             ClsAppSettings settingsForNewConfig = GetAppSettings();
             if (dlBlocks_New.passport.Langcodes.Count > 0)
             {
                 settingsForNewConfig.EditLanguage = dlBlocks_New.passport.Langcodes[0];
             }
-            aClsController controller_New = dlBlocks_New.CreateController(settingsForNewConfig, false, dlBlocks_New.passport.IsMk5s ? eControllerType.FAMILY_UNIMK5 : eControllerType.FAMILY_UNIMK4);
+            aClsController controller_New = dlBlocks_New.CreateController(settingsForNewConfig, false, dlBlocks_New.passport.IsMk5s ? eControllerType.Mk5s : eControllerType.Mk5);
 
             var compareResult = new core.Handlers.CompareHandler().CompareControllers(controller_Old, controller_New, true);
             if (string.IsNullOrEmpty(compareResult))
@@ -241,7 +241,7 @@ namespace Main
                         Dc5Version = dc5.History.Version,
                         Tc5Edition = (ushort)tc5.Info.Edition,
                         Tc5Revision = (ushort)tc5.Info.Revision,
-                        Program = ePasspProgram.PROGRAM_FAMILYBUILDER,
+                        Program = ePasspProgram.Speci5,
                         ProgramVersion = Application.ProductVersion,
                         Comment = "[UL] " + Path.GetFileName(dlg.FileName)
                     });
@@ -284,21 +284,21 @@ namespace Main
             // Created before the first status read but only shown when that status is not IDLE.
             var fWait = new FrmWaiting("Connecting", "Waiting for the controller to come alive");
             eMk5MainLoop status = await udpSender.GetStatusAsync();
-            if (status == eMk5MainLoop.IDLE)
+            if (status == eMk5MainLoop.Operative)
             {
                 return true;
             }
 
             fWait.Show(this);
-            while (status != eMk5MainLoop.IDLE)
+            while (status != eMk5MainLoop.Operative)
             {
                 status = await udpSender.GetStatusAsync();
-                await udpSender.SendCommandAsync(eMk5Cmd.SET_CMD_ATTACH);
+                await udpSender.SendCommandAsync(eMk5Cmd.MakeOp);
                 await Task.Delay(100);
                 fWait.lblWaitingFor.Text = @"Waiting for the controller to come alive" +
                                            "\nCurrent status = " + status;
 
-                if (status == eMk5MainLoop.START || status == eMk5MainLoop.DIAG)
+                if (status == eMk5MainLoop.StartupFailed || status == eMk5MainLoop.LoadODFailed)
                 {
                     fWait.Close();
                     MessageBox.Show(@"The machine is not alive!" + "\n" + @"Status = " + status);
@@ -338,7 +338,7 @@ namespace Main
                 return false;
             }
 
-            if (!passPort.CanBeServiced(eCheckLocation.EXTRA_UPLOAD)) // controleer in de passport of deze bewerking mogelijk is
+            if (!passPort.CanBeServiced(eCheckLocation.Speci5ULCount)) // controleer in de passport of deze bewerking mogelijk is
             {
                 tabControlMain.Enabled = true;
                 tspbProgress.Visible = false;
@@ -377,7 +377,7 @@ namespace Main
             {
                 Comment = "uc",
                 Dc5Version = dc5.History.Version,
-                Program = ePasspProgram.PROGRAM_FAMILYBUILDER,
+                Program = ePasspProgram.Speci5,
                 ProgramVersion = Application.ProductVersion,
                 Tc5Edition = (ushort)tc5.Info.Edition,
                 Tc5Revision = (ushort)tc5.Info.Revision
@@ -387,11 +387,11 @@ namespace Main
             ClsMemoryMap memoryMap = dc5.MemoryMaps[passPort.Memorymapcode];
             if (memoryMap != null)
             {
-                ClsSectorBlock sb = memoryMap.GetSectorBlock(eSectorBlockType.PASSPORT_NEW);
+                ClsSectorBlock sb = memoryMap.GetSectorBlock(eSectorBlockType.passport);
                 if (sb != null)
                 {
                     Mk5FtpSender.eraseOnwrite = true;
-                    Mk5FtpSender.WriteStreamToSectorBlock(passPort.ToStream(), memoryMap, eSectorBlockType.PASSPORT_NEW);
+                    Mk5FtpSender.WriteStreamToSectorBlock(passPort.ToStream(), memoryMap, eSectorBlockType.passport);
                 }
 
             }
@@ -583,7 +583,7 @@ namespace Main
                             // here but with Path.Combine below, so both work only when TempPath
                             // ends with a separator.
                             File.Copy(ofd.FileName, Cte.TempPath + "os.os", true);
-                            Mk5FtpSender.WriteMergedFileToSectorBlock(Path.Combine(Cte.TempPath, "os.os"), memoryMap, eSectorBlockType.SOFTWARE_CODE);
+                            Mk5FtpSender.WriteMergedFileToSectorBlock(Path.Combine(Cte.TempPath, "os.os"), memoryMap, eSectorBlockType.os);
 
                             fBusy.lblText.Text = "Reset...";
                             Application.DoEvents();
@@ -607,9 +607,9 @@ namespace Main
                             fBusy.progressBar1.Maximum = 255;
 
                             File.Copy(ofd.FileName, Cte.TempPath + Path.GetFileName(ofd.FileName), true);
-                            int codeStart = memoryMap.GetSectorBlock(eSectorBlockType.BROWSER_CODE).StartPos;
-                            int codeStart2 = memoryMap.GetSectorBlock(eSectorBlockType.SOFTWARE_CODE).StartPos;
-                            int codeLength = memoryMap.GetSectorBlock(eSectorBlockType.SOFTWARE_CODE).Sectors;
+                            int codeStart = memoryMap.GetSectorBlock(eSectorBlockType.http_source).StartPos;
+                            int codeStart2 = memoryMap.GetSectorBlock(eSectorBlockType.os).StartPos;
+                            int codeLength = memoryMap.GetSectorBlock(eSectorBlockType.os).Sectors;
 
                             for (int i = codeStart; i < memoryMap.Sectors; i++)
                             {
@@ -782,7 +782,7 @@ namespace Main
 
         /// <summary>
         /// The steps run in order, and each stops the chain on failure: read the PNV file, validate
-        /// it, download, write the licence, then build and save the new PNV product. An empty
+        /// it, download, write the licence, then build, save and post the new PNV product. An empty
         /// message means the download step has already informed the user.
         /// </summary>
         private async Task<(bool Success, string Message)> DoPnvDownloadAsync(bool automatic)
@@ -813,8 +813,13 @@ namespace Main
                 return (false, createProductResult.Message);
 
             // create new PNV file
-            var createFileResult = CreateNewPnvFile(createProductResult.Product);
-            return (createFileResult.Success, createFileResult.Message);
+            var createFileResult = CreateNewPnvFile(createProductResult.Out);
+            if (createFileResult.Success == false)
+                return (false, createFileResult.Message);
+
+            // post the PNV file; the server's answer is handled on the UI thread
+            bool posted = UploadPnvFile(createFileResult.FileName, response => Invoke(new Func<Task>(() => UploadPnvFileCallbackAsync(response))), out string postMessage);
+            return (posted, postMessage);
         }
 
         /// <summary>

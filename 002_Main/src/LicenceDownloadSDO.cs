@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Xml.Serialization;
-using _CoreAppCore;
 using obritia.be.Mk5LibCom;
 using obritia.be.Mk5msg;
 using telvedor;
@@ -13,7 +12,6 @@ using telvedor.Common;
 using telvedor.Common.ProductLicence;
 using telvedor.Ixnera;
 using telvedor.sql;
-using Main.Mk5_PSI_Standard.Common.Localization;
 
 namespace Main
 {
@@ -72,10 +70,10 @@ namespace Main
             for (byte subIdx = 1; subIdx <= 250; subIdx += 2)
             {
                 await udpSender.WriteSubIndexAsync(12800, subIdx, 0);
-                await udpSender.WaitOnStatusAsync(eMk5MainLoop.Idle, token);
+                await udpSender.WaitOnStatusAsync(eMk5MainLoop.Operative, token);
 
                 await udpSender.WriteSubIndexAsync(12800, (byte)(subIdx + 1), 0);
-                await udpSender.WaitOnStatusAsync(eMk5MainLoop.Idle, token);
+                await udpSender.WaitOnStatusAsync(eMk5MainLoop.Operative, token);
             }
         }
 
@@ -99,11 +97,11 @@ namespace Main
                     testSectorResults[0].Records[0].UInt32Data == 0 && testSectorResults[1].Records[0].UInt32Data == 0)
                 {
                     // Download the license and checksum into the available slots
-                    Mk5UdpMessage Result1 = await udpSender.CreateMessageAndSendAsync(ePsiFunc._sdo, eACFunc.Write, 0x3200,
+                    Mk5UdpMessage Result1 = await udpSender.CreateMessageAndSendAsync(ePsiFunc.Question, eACFunc.write, 0x3200,
                         subIdx,
                         licence[0], licence[1], licence[2], licence[3]);
 
-                    Mk5UdpMessage Result2 = await udpSender.CreateMessageAndSendAsync(ePsiFunc._sdo, eACFunc.Write, 0x3200,
+                    Mk5UdpMessage Result2 = await udpSender.CreateMessageAndSendAsync(ePsiFunc.Question, eACFunc.write, 0x3200,
                         (byte)(subIdx + 1),
                         checkSum[0], checkSum[1], checkSum[2], checkSum[3]);
 

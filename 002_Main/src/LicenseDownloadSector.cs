@@ -2,15 +2,12 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using Main.Mk5_PSI_Standard.Common.Localization;
 using obritia.be.Mk5LibCom;
 using telvedor;
 using telvedor.Common;
-using telvedor.CoreControllerApi.Models;
 using telvedor.Ixnera;
 using telvedor.sql;
 using obritia.be.Mk5msg;
-using _CoreAppCore;
 using System.Threading.Tasks;
 
 namespace Main {
@@ -153,12 +150,12 @@ namespace Main {
 
             // Success means the controller reached OutOfSynch. Any other status that comes back
             // counts as failure.
-            eMk5MainLoop result = await udp.SendCommandAndWaitOnAsync(eMk5Cmd.MakeInoperativeAsync, eMk5MainLoop.OutOfSynch);
-            return result == eMk5MainLoop.OutOfSynch;
+            eMk5MainLoop result = await udp.SendCommandAndWaitOnAsync(eMk5Cmd.MakeInOp, eMk5MainLoop.Inoperative);
+            return result == eMk5MainLoop.Inoperative;
         }
 
         public static bool DownloadLicense(string filename, ClsDc5 datacore) {
-            Mk5Passport passport = Mk5FtpSender.GetPassport();
+            Mk5Passport passport = Mk5FtpSender.GetPassport(null);
             if (null == passport) {
                 return false;
             }
@@ -171,17 +168,17 @@ namespace Main {
             Mk5FtpSender.eraseOnwrite = true;
             // The memory map is looked up by the passport's map code, so an unknown code fails the
             // lookup.
-            Mk5FtpSender.WriteMergedFileToSectorBlock(Path.Combine(Cte.TempPath, Path.GetFileName(filename)), datacore.MemoryMaps[passport.Memorymapcode], eSectorBlockType.Licence);
+            Mk5FtpSender.WriteMergedFileToSectorBlock(Path.Combine(Cte.TempPath, Path.GetFileName(filename)), datacore.MemoryMaps[passport.Memorymapcode], eSectorBlockType.licenses);
             return true;
         }
 
         public static bool RemoveLicense(ClsDc5 datacore) {
-            Mk5Passport passport = Mk5FtpSender.GetPassport();
+            Mk5Passport passport = Mk5FtpSender.GetPassport(null);
             if (null == passport) {
                 return false;
             }
 
-            Mk5FtpSender.EraseSectorBlock(datacore.MemoryMaps[passport.Memorymapcode], eSectorBlockType.Licence);
+            Mk5FtpSender.EraseSectorBlock(datacore.MemoryMaps[passport.Memorymapcode], eSectorBlockType.licenses);
             // This only changes the passport object in memory. UpdatePassport writes the passport
             // back to the controller.
             passport.LicenceDataLength = 0;
@@ -190,7 +187,7 @@ namespace Main {
         }
 
         public static bool UpdatePassport(string comment, ePasspProgram program, string programVersion, string filename, ClsDc5 datacore, ClsTc5 textcore) {
-            Mk5Passport passport = Mk5FtpSender.GetPassport();
+            Mk5Passport passport = Mk5FtpSender.GetPassport(null);
             if (null == passport) {
                 return false;
             }
@@ -212,7 +209,7 @@ namespace Main {
             }
 
             Mk5FtpSender.eraseOnwrite = true;
-            Mk5FtpSender.WriteStreamToSectorBlock(passport.ToStream(), datacore.MemoryMaps[passport.Memorymapcode], eSectorBlockType.Passport);
+            Mk5FtpSender.WriteStreamToSectorBlock(passport.ToStream(), datacore.MemoryMaps[passport.Memorymapcode], eSectorBlockType.passport);
 
             return true;
         }

@@ -26,3 +26,17 @@ public class ProductIn
   [XmlArrayItem("component", Form = XmlSchemaForm.Unqualified, IsNullable = false)]
   public ProductInComponent[] components { get; set; }
 }
+
+[Serializable]
+[GeneratedCode("xsd", "4.6.1055.0")]
+[DebuggerStepThrough]
+[DesignerCategory("code")]
+[XmlType(AnonymousType = true)]
+public class ProductInComponent
+{
+  [XmlElement(Form = XmlSchemaForm.Unqualified)] public string name { get; set; }
+
+  [XmlElement(Form = XmlSchemaForm.Unqualified)] public string sn { get; set; }
+
+  [XmlElement(Form = XmlSchemaForm.Unqualified)] public string ac { get; set; }
+}

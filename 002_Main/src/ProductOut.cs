@@ -48,3 +48,29 @@ public class ProductOutItem
   [XmlArrayItem("Property", Form = XmlSchemaForm.Unqualified, IsNullable = false)]
   public ProductOutItemProperty[] Properties { get; set; }
 }
+
+[Serializable]
+[GeneratedCode("xsd", "4.0.30319.33440")]
+[DebuggerStepThrough]
+[DesignerCategory("code")]
+[XmlType(AnonymousType = true)]
+public class ProductOutItemProperty
+{
+  [XmlAttribute] public ProductOutItemPropertyName name { get; set; }
+
+  [XmlText] public string Value { get; set; }
+}
+
+[Serializable]
+[GeneratedCode("xsd", "4.0.30319.33440")]
+[XmlType(AnonymousType = true)]
+public enum ProductOutItemPropertyName
+{
+  MAC,
+  Model,
+  Generation,
+  DownloadDate,
+  OSVersion,
+  Application,
+  WebApplication,
+}

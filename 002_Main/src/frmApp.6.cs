@@ -140,9 +140,9 @@ public partial class FrmApp : Form, IMainForm
                         break;
                     }
                 }
-                // Outputs whose status is NotInUse are skipped, so they may have no reference at
+                // Outputs whose status is NotActive are skipped, so they may have no reference at
                 // all.
-                if (baseFunction.Status != eBI.NotInUse && !found)
+                if (baseFunction.Status != (byte)telvedor.Common.Constants.Listings.Status.NotActive && !found)
                 {
                     message = $"No reference in general settings or special alarms for active digital output [{uInt16Value}: {((TreeNode)baseFunction).Name}]";
                     MessageBox.Show(message, "Solve Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -182,12 +182,12 @@ public partial class FrmApp : Form, IMainForm
             return false;
         }
 
-        FFvDic = GetCurrFFVDict(pAllowDefValues: true);
+        FFvDic = GetCurrFFVDict(true);
         if (FFvDic == null)
         {
             return false;
         }
-        Dictionary<string, string> currParamDic = GetCurrParamDic(pAddDefParams: true);
+        Dictionary<string, string> currParamDic = GetCurrParamDic(true);
         if (currParamDic == null)
         {
             return false;
@@ -198,7 +198,7 @@ public partial class FrmApp : Form, IMainForm
             // the two dictionaries must not share keys.
             FFvDic.Add(item.Key, item.Value);
         }
-        if (Family.Source.State == eFamilyState.Ready)
+        if (Family.Source.State == eFamilyState.ready_for_dl)
         {
             solution.Setmodel(cbModel.Text, CurrModelGen.Gen);
             solution.SetDatabaseVersion(activeDb.Info.Edition, activeDb.Info.Revision);
@@ -287,7 +287,7 @@ public partial class FrmApp : Form, IMainForm
             {
                 solution.HelpText = ((ClsHelpText)cbInfoText.SelectedItem).Value;
                 // For the F_ES family an empty help text is replaced by a single space.
-                solution.HelpText = ((solution.HelpText == string.Empty && Family.FamilyType == eFamilyType.F_ES) ? " " : solution.HelpText);
+                solution.HelpText = ((solution.HelpText == string.Empty && Family.FamilyType == eFamilyType.Mk5s) ? " " : solution.HelpText);
             }
             string message = "";
             // Forbidden option combinations are rejected before the family solve runs.

@@ -15,9 +15,9 @@ namespace Modi5
         [STAThread]
         static void Main()
         {
-            // SetProcessDPIAware exists only from Windows Vista (major version 6) onward, so older
-            // systems skip the call.
-            if (Environment.OSVersion.Version.Major >= 6) SetProcessDPIAware();
+            // SetProcessDPIAware exists only on Windows from Vista (major version 6) onward, so
+            // older and other systems skip the call.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT && Environment.OSVersion.Version.Major >= 6) SetProcessDPIAware();
 
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);

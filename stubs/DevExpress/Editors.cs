@@ -132,9 +132,23 @@ namespace DevExpress.XtraEditors
         public LabelAutoSizeMode AutoSizeMode { get; set; }
     }
 
+    /// <summary>
+    /// A link in the text is written &lt;href=address&gt;text&lt;/href&gt;; a click on the label raises
+    /// HyperlinkClick with that address.
+    /// </summary>
     public class HyperlinkLabelControl : LabelControl
     {
         public bool LinkVisited { get; set; }
+
+        public event HyperlinkClickEventHandler HyperlinkClick;
+
+        protected override void OnClick(EventArgs e)
+        {
+            base.OnClick(e);
+            var link = System.Text.RegularExpressions.Regex.Match(Text, "<href=([^>]*)>");
+            if (link.Success)
+                HyperlinkClick?.Invoke(this, new HyperlinkClickEventArgs { Link = link.Groups[1].Value });
+        }
     }
 
     /// <summary>
@@ -153,8 +167,6 @@ namespace DevExpress.XtraEditors
         /// Set by every text change and cleared by a validation that passes.
         /// </summary>
         public bool IsModified { get; set; }
-
-        public string ErrorText => errorProvider.GetError(this);
 
         public event InvalidValueExceptionEventHandler InvalidValue;
 
@@ -183,7 +195,7 @@ namespace DevExpress.XtraEditors
             base.OnValidating(e);
             if (e.Cancel)
             {
-                InvalidValueExceptionEventArgs args = new InvalidValueExceptionEventArgs(Text);
+                InvalidValueExceptionEventArgs args = new InvalidValueExceptionEventArgs();
                 InvalidValue?.Invoke(this, args);
                 errorProvider.SetError(this, args.ErrorText);
                 if (Properties.BeepOnError) SystemSounds.Beep.Play();
@@ -256,9 +268,6 @@ namespace DevExpress.XtraEditors.Controls
 
     public class InvalidValueExceptionEventArgs : EventArgs
     {
-        public InvalidValueExceptionEventArgs(object value) { Value = value; }
-
-        public object Value { get; }
         public string ErrorText { get; set; } = "Invalid value";
     }
 

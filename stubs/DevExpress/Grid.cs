@@ -2,11 +2,9 @@
 // DataGridView that shows the rows of its data source in the view's visible columns, edits them
 // in place, and raises the view's row events (cell style, showing editor, row validation).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.Data;
@@ -113,7 +111,6 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public int RowHandle { get; }
         public bool Valid { get; set; } = true;
-        public string ErrorText { get; set; } = "The row holds invalid values.";
     }
 
     public delegate void ValidateRowEventHandler(object sender, ValidateRowEventArgs e);
@@ -282,7 +279,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (args.Valid) return;
             field.SetValue(row, oldValue);
             e.Cancel = true;
-            InvalidRowExceptionEventArgs exceptionArgs = new InvalidRowExceptionEventArgs(args.ErrorText);
+            InvalidRowExceptionEventArgs exceptionArgs = new InvalidRowExceptionEventArgs("The row holds an invalid value.");
             InvalidRowException?.Invoke(this, exceptionArgs);
             if (exceptionArgs.ExceptionMode == ExceptionMode.DisplayError)
                 MessageBox.Show(exceptionArgs.ErrorText, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;
 using DevExpress.Utils;
@@ -86,14 +87,15 @@ namespace DevExpress.XtraLayout
 
         /// <summary>
         /// Each visible item's control fills the item's cell less the paddings. In a top-down
-        /// group the items are stacked in list order, so a hidden item leaves no gap.
+        /// group the visible items are stacked in the order of their places, so a hidden item
+        /// leaves no gap.
         /// </summary>
         protected override void OnLayout(LayoutEventArgs levent)
         {
             base.OnLayout(levent);
             if (root == null) return;
             int top = 0;
-            foreach (BaseLayoutItem item in root.Items)
+            foreach (BaseLayoutItem item in root.Items.OrderBy(i => i.Location.Y))
             {
                 bool visible = item.Visibility != LayoutVisibility.Never;
                 Rectangle cell = new Rectangle(item.Location.X, root.FlowDirection == FlowDirection.TopDown ? top : item.Location.Y, item.Size.Width, item.Size.Height);

@@ -96,6 +96,8 @@ namespace DevExpress.Utils
         public string Link { get; set; }
     }
 
+    public delegate void HyperlinkClickEventHandler(object sender, HyperlinkClickEventArgs e);
+
     /// <summary>
     /// The images a form keeps in its resources; stored images are not carried over (blank
     /// placeholders stand for them).

@@ -51,6 +51,8 @@ namespace Telvedor.Tests.Comm
                 return COPVersion.COPVersionUpdatedRequired(null, ControllerFixture.ControllerIp, ControllerFixture.CardIp).update;
             }
 
+            COPVersion.ReloadSettings();
+
             Assert.Equal(COPUpdate.Required, Check("21113.1.5.9"));
             Assert.Equal(COPUpdate.NotRequired, Check("21113.1.6.0"));
             Assert.Equal(COPUpdate.Fault, Check("12345.1.0.0"));

@@ -9,6 +9,7 @@ using Xunit;
 
 namespace Telvedor.Tests.Model
 {
+    [Collection("Model")]
     public class ControllerTests
     {
         // Options 5, Mode 1, Unload 150 in the first word (downloaded last field first), Load -2.

@@ -6,11 +6,12 @@ using Xunit;
 
 namespace Telvedor.Tests.Model
 {
+    [Collection("Model")]
     public class FamilyTests
     {
         /// <summary>
         /// A family whose general setting holds one stored dataset for wheel Std, with the feature
-        /// WHEEL (Std, Big) and the combination WHEEL = Std marked invalid.
+        /// WHEEL (Std, and Big set used by hand) and the combination WHEEL = Std marked invalid.
         /// </summary>
         private static ClsMk5Family NewFamily(ModelFixture model)
         {
@@ -18,7 +19,7 @@ namespace Telvedor.Tests.Model
             var wheel = new ClsFO(family, false) { FType = eFeatOpt.Feature };
             wheel.SetF("WHEEL", "Wheel");
             wheel.FVs.Add(new ClsFOFV(wheel, "Std", "Standard", false));
-            wheel.FVs.Add(new ClsFOFV(wheel, "Big", "Big wheel", false));
+            wheel.FVs.Add(new ClsFOFV(wheel, "Big", "Big wheel", false) { IsUserSetUsed = true });
             family.GenFeatOpts.Add(wheel);
 
             var function = (ClsFuncGenSett)family.Source.GenSettings.Nodes[0];
@@ -89,7 +90,10 @@ namespace Telvedor.Tests.Model
                 lines = family.MakePossCombinationsMatrix(function.FeatAndOptions, family.GetAllUsedFOs());
                 Assert.Equal(new[] { "Big" }, aClsFamily.GetNotDefinedCombinations(function, lines).ConvertAll(line => line[0].FV));
 
-                Assert.Empty(family.GetProblems(new System.Windows.Forms.Label()));
+                // The Std dataset lies in the invalid combination.
+                aClsFamily.Problem problem = Assert.Single(family.GetProblems(new System.Windows.Forms.Label()));
+                Assert.Equal("Influence of 'Pressures' is a constraint: Std by Dataset [1]", problem.ToString());
+                Assert.False(problem.IsWarning);
             }
         }
     }

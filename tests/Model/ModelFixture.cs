@@ -10,6 +10,13 @@ using Telvedor.Tests.Storage;
 namespace Telvedor.Tests.Model
 {
     /// <summary>
+    /// Making a text core packs it through ClsZip.GZip, which keeps its paths in static fields:
+    /// these tests run alone.
+    /// </summary>
+    [Xunit.CollectionDefinition("Model", DisableParallelization = true)]
+    public class ModelCollection { }
+
+    /// <summary>
     /// A data core with one application: a module definition (2001), a general setting 2601
     /// (Unload U16 0..160 with 200 as legal value, a Mode selection, an Options bit coding and a
     /// Load S32) and a GUID (2614); a text core and an empty dataset database.

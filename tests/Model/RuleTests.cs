@@ -4,6 +4,7 @@ using Xunit;
 
 namespace Telvedor.Tests.Model
 {
+    [Collection("Model")]
     public class RuleTests
     {
         [Fact]

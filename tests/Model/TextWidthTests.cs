@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Telvedor.Tests.Model
 {
+    [Collection("Model")]
     public class TextWidthTests
     {
         [Fact]

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using Xunit;
 using telvedor;
 using telvedor.sql;
+using Xunit;
 
 namespace Telvedor.Tests.Storage
 {

@@ -58,10 +58,10 @@ namespace Main.Classes
                 // Unlike the other two switches, this one does not set Mk5FtpSender.pbar, so that
                 // field keeps whatever bar it held before.
                 fBusy.Show();
-                // Stop is sent until the main loop reports kStop; any other returned loop state is
+                // Stop is sent until the main loop reports Inoperative; any other returned loop state is
                 // reported as a refusal.
-                eMk5MainLoop loopResult = await udpSender.SendCommandContinuouslyAndWaitOnAsync(eMk5Cmd.kCmd_Stop, eMk5MainLoop.kStop);
-                if (loopResult == eMk5MainLoop.kStop)
+                eMk5MainLoop loopResult = await udpSender.SendCommandContinuouslyAndWaitOnAsync(eMk5Cmd.MakeInOp, eMk5MainLoop.Inoperative);
+                if (loopResult == eMk5MainLoop.Inoperative)
                 {
                     return (true, "Set controller successfully inoperative.");
                 }

@@ -35,5 +35,28 @@ namespace Main.Classes
                 return new List<string>();
             }
         }
+
+        /// <summary>
+        /// Hands the paths, one per line, to the program that listens on the pipe. False when none
+        /// answers within half a second.
+        /// </summary>
+        public static bool Send(IEnumerable<string> databases)
+        {
+            try
+            {
+                using (NamedPipeClientStream client = new NamedPipeClientStream(".", pipeName, PipeDirection.Out))
+                {
+                    client.Connect(500);
+                    new StreamWrapper(client).WriteString(string.Join(Environment.NewLine, databases));
+                    return true;
+                }
+            }
+            catch (Exception ex)
+            {
+                CustomTrace.WriteLine($"Unable to send database paths to Named Pipe: {ex.Message}");
+
+                return false;
+            }
+        }
     }
 }

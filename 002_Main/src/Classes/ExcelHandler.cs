@@ -2815,7 +2815,7 @@ namespace Main.Classes
                 listingCommands = FindHighestVersion("Commands CCM", dc5);
             }
 
-            if ((listingCommands != null) && mk5Source.App.AppType != eAppType.Blower)
+            if ((listingCommands != null) && mk5Source.App.AppType != eAppType.Communication)
             {
                 row = row + 1;
 

@@ -15,18 +15,18 @@ namespace Main.Classes
 
         #region Set Commands
         /// <summary>
-        /// Only AB3 and AT5 are handled; any other controller type sends nothing.
+        /// Only Mk5 and Mk5s are handled; any other controller type sends nothing.
         /// </summary>
         public static async Task StartRunInTest(string ip, eControllerType type)
         {
             switch (type)
             {
-                case eControllerType.AB3:
+                case eControllerType.Mk5:
                     await SendCommand(ip, "data=runintest_start");
                     break;
 
-                case eControllerType.AT5:
-                    // The percent-encoded quotes wrap the flag value, so AT5 receives
+                case eControllerType.Mk5s:
+                    // The percent-encoded quotes wrap the flag value, so an Mk5s receives
                     // runintest:"1".
                     await SendCommand(ip, "data=runintest:%221%22");
                     break;
@@ -37,11 +37,11 @@ namespace Main.Classes
         {
             switch (type)
             {
-                case eControllerType.AB3:
+                case eControllerType.Mk5:
                     await SendCommand(ip, "data=runintest_stop");
                     break;
 
-                case eControllerType.AT5:
+                case eControllerType.Mk5s:
                     await SendCommand(ip, "data=runintest:%220%22");
                     break;
             }
@@ -69,11 +69,11 @@ namespace Main.Classes
         {
             switch (type)
             {
-                case eControllerType.AB3:                
+                case eControllerType.Mk5:                
                     await SendCommand(ip, "data=assemblytest_start");
                     break;
 
-                case eControllerType.AT5:
+                case eControllerType.Mk5s:
                     await SendCommand(ip, "data=assemblytest:%221%22");
                     break;
             }
@@ -118,6 +118,11 @@ namespace Main.Classes
         public static async Task SetHWCheckerMode(string ip, bool enable)
         {
             await SendCommand(ip, $"data=hardware_checker_mode_enabled:%22{Convert.ToInt32(enable)}%22");
+        }
+
+        public static async Task SetCyberSecurityMode(string ip, bool enable)
+        {
+            await SendCommand(ip, $"data=cyber_security_enabled:%22{Convert.ToInt32(enable)}%22");
         }
         #endregion
 

@@ -23,7 +23,7 @@ namespace Main.Commissioning
             // Flashing is stopped before its panel is removed, otherwise the fields would keep
             // flashing with no visible error.
             if (SelectedRel != null)
-                SelectedRel.FlashFields(false);
+                SelectedRel.FlashFields(false, null);
             flow1.Controls.Clear();
         }
 
@@ -91,9 +91,9 @@ namespace Main.Commissioning
                     // The previous selection stops flashing first, so clicking a new error
                     // switches the highlight.
                     if (SelectedRel != null)
-                        SelectedRel.FlashFields(false);
+                        SelectedRel.FlashFields(false, null);
                     SelectedRel = (aClsRelation)t;
-                    SelectedRel.FlashFields(true);
+                    SelectedRel.FlashFields(true, null);
                 }
             }
         }

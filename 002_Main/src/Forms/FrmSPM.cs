@@ -164,7 +164,7 @@ namespace Main.Forms
 
             //Get current additional SPM values from the Mk5
             Mk5UdpMessage continuousReadMessage = new Mk5UdpMessage();
-            continuousReadMessage.SetDataHeader(ePsiFunc.UNKNOWN1, udpSender.SequenceNumber, eACFunc.REQUEST_READ,
+            continuousReadMessage.SetDataHeader(ePsiFunc.Question, udpSender.SequenceNumber, eACFunc.read,
                 0, 16, 0);
             // Reads subindexes 1 to 16, matching the record count of 16 in the header. At most 16
             // sensors can be written in one run.
@@ -209,8 +209,8 @@ namespace Main.Forms
                                 sdoRecord.byteValues = BitConverter.GetBytes((spmItem.NewPeakValue << 16) + spmItem.NewCarpetValue);
 
                                 Mk5UdpMessage continuousWriteMessage = new Mk5UdpMessage();
-                                continuousWriteMessage.SetDataHeader(ePsiFunc.UNKNOWN1, udpSender.SequenceNumber,
-                                    eACFunc.REQUEST_WRITE, 0, 1, 0);
+                                continuousWriteMessage.SetDataHeader(ePsiFunc.Question, udpSender.SequenceNumber,
+                                    eACFunc.write, 0, 1, 0);
                                 // The subindex is 1-based, so the sensor at list position 0 is
                                 // written to subindex 1. This assumes GetAllIo returns the SPM
                                 // sensors in the same order as the controller's 0x301A subindexes.
@@ -252,8 +252,8 @@ namespace Main.Forms
             }
 
             //Set the Mk5 in machine inoperable, so the SPM values can be checked by the user.
-            eMk5MainLoop mk5Status = await udpSender.SendCommandAndWaitOnAsync(eMk5Cmd.SET_INOPERABLE, eMk5MainLoop.MACHINE_INOPERATIVE);
-            if (mk5Status != eMk5MainLoop.MACHINE_INOPERATIVE)
+            eMk5MainLoop mk5Status = await udpSender.SendCommandAndWaitOnAsync(eMk5Cmd.MakeInOp, eMk5MainLoop.Inoperative);
+            if (mk5Status != eMk5MainLoop.Inoperative)
             {
                 // The values are already written at this point; only the state change failed.
                 // SET_OPERABLE is not sent.
@@ -262,8 +262,8 @@ namespace Main.Forms
             }
 
             //Set the Mk5 machine operable.
-            mk5Status = await udpSender.SendCommandAndWaitOnAsync(eMk5Cmd.SET_OPERABLE, eMk5MainLoop.WAIT_FOR_START_SIGNAL);
-            if (mk5Status != eMk5MainLoop.WAIT_FOR_START_SIGNAL)
+            mk5Status = await udpSender.SendCommandAndWaitOnAsync(eMk5Cmd.MakeOp, eMk5MainLoop.Operative);
+            if (mk5Status != eMk5MainLoop.Operative)
             {
                 MessageBox.Show("Can't set the machine operative!");
                 return false;

@@ -9,7 +9,6 @@ using obritia.be.Mk5msg;
 using telvedor;
 using telvedor.Common.ProductLicence;
 using telvedor.sql;
-using Main.Utils;
 
 namespace Main.Forms
 {
@@ -331,7 +330,7 @@ namespace Main.Forms
 
 
             // update passport
-            if (!LicenseDownloadSector.UpdatePassport($"Licence Removed", ePasspProgram.CONFIG, Application.ProductVersion, string.Empty, cores.Dc5, cores.Tc5))
+            if (!LicenseDownloadSector.UpdatePassport($"Licence Removed", ePasspProgram.LicenceDownloadTool, Application.ProductVersion, string.Empty, cores.Dc5, cores.Tc5))
             {
                 MessageBox.Show("Couldn't update the passport.", "Passport update failed", MessageBoxButtons.OK,
                     MessageBoxIcon.Warning);
@@ -359,7 +358,7 @@ namespace Main.Forms
         /// </summary>
         private bool CheckIfVersionIsHighEnough()
         {
-            Mk5Passport passport = Mk5FtpSender.GetPassport();
+            Mk5Passport passport = Mk5FtpSender.GetPassport(cores.Tc5);
 
             if (passport == null)
             {

@@ -222,7 +222,7 @@ namespace Main.UserControls
 
                 treeWeekTimers.SelectedNode = newSdo;
 
-                Controller.Source.State = eFamilyState.Waiting;
+                Controller.Source.State = eFamilyState.modified;
             }
         }
 
@@ -251,7 +251,7 @@ namespace Main.UserControls
 
                 treeWeekTimers.SelectedNode = newSdo;
 
-                Controller.Source.State = eFamilyState.Waiting;
+                Controller.Source.State = eFamilyState.modified;
             }
         }
 
@@ -264,7 +264,7 @@ namespace Main.UserControls
                 DicWeekTimers.Remove(sdosel);
                 ((ClsFuncWeekTimer)sdosel.Parent).Remove(sdosel);
 
-                Controller.Source.State = eFamilyState.Waiting;
+                Controller.Source.State = eFamilyState.modified;
             }
         }
 
@@ -282,7 +282,7 @@ namespace Main.UserControls
                 }
 
                 funWeekTimer.RemoveAllDatasets();
-                Controller.Source.State = eFamilyState.Waiting;
+                Controller.Source.State = eFamilyState.modified;
             }
         }
         #endregion Events

@@ -13,6 +13,11 @@ namespace core.Handlers
 	public class CompareHandler
 	{
 		/// <summary>
+		/// Like ClsSdo.Compare with three arguments: SDOs of another version are not compared.
+		/// </summary>
+		public string CompareControllers(aClsController oldController, aClsController newController, bool showDiffWithOriginal) => CompareControllers(oldController, newController, false, showDiffWithOriginal);
+
+		/// <summary>
 		/// I/O differences always come before the function dataset differences in the report.
 		/// </summary>
 		public string CompareControllers(aClsController oldController, aClsController newController, bool doCompareWrongSDOVersions, bool showDiffWithOriginal)

@@ -6,8 +6,8 @@ using System.Windows.Controls;
 using telvedor;
 using telvedor.PF.Mk5_Source;
 using telvedor.sql;
-using Main.Field_Container;
-using static Main.Field_Container.UcFieldContainer;
+using Main.Commissioning;
+using static Main.Commissioning.UcFieldContainer;
 
 namespace Main.Commissioning.Competitor_Interface
 {

@@ -34,12 +34,12 @@ namespace Main.Commissioning.ES
         {
             // Principle value 1 is treated as manual sequence and 2 as IsEqualWearPlus; a missing
             // field counts as neither.
-            get{ return ucRegPrinciple.Field != null && ucRegPrinciple.Field.Int64Value == 1;}
+            get{ return ucRegPrinciple.Field != null && ((aClsField)ucRegPrinciple.Field).Int64Value == 1;}
         }
 
         private bool IsEqualWearPlus
         {
-            get { return ucRegPrinciple.Field != null && ucRegPrinciple.Field.Int64Value == 2; }
+            get { return ucRegPrinciple.Field != null && ((aClsField)ucRegPrinciple.Field).Int64Value == 2; }
         }
 
         /// <summary>

@@ -10,6 +10,18 @@ namespace Mk5LibCom.Properties
     {
         public static Settings Default { get; } = (Settings)Synchronized(new Settings());
 
+        public Settings()
+        {
+            // Every value is read before a save: Mono writes a value never read as empty.
+            SettingsSaving += (sender, e) =>
+            {
+                foreach (SettingsProperty property in Properties)
+                {
+                    _ = this[property.Name];
+                }
+            };
+        }
+
         [UserScopedSetting]
         [DefaultSettingValue("16007.0.0.0")]
         public string COPVersionSwipe

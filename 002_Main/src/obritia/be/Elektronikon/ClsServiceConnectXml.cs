@@ -8,10 +8,8 @@ using System.Xml.Serialization;
 using Main;
 using Mk5LibCom;
 using Main.Properties;
-using Main.Modules.Utilities;
 using Main.Interfaces;
 using telvedor;
-using Main.ServiceConnect;
 using telvedor.Common.CANModule;
 using telvedor.Common;
 
