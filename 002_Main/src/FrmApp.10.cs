@@ -773,7 +773,7 @@ public partial class FrmApp : Form, Main.Forms.IMainForm
                     // GetFullPath collapses "." and ".." segments before the containment check, so
                     // the check runs on the real target path and not on the text the TFTP client
                     // sent.
-                    string fullPath = Path.GetFullPath(path + "\\" + filename);
+                    string fullPath = Path.GetFullPath(Path.Combine(path, filename));
                     if (!fullPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase) || !File.Exists(fullPath))
                         throw new TFTPException("File " + filename + " doesn't exist on tftp server");
 

@@ -649,14 +649,7 @@ namespace Main
             tsGwComm.Show();
             tsCiComm.Show();
 
-            ucEsCompComm = new UcEsCompCommissioning();
-            ehESCommissioning.Child = ucEsCompComm;
-            ucEsDryerComm = new UcEsDryerCommissioning();
-            ehESDryerCommissioning.Child = ucEsDryerComm;
-            ucGwComm = new UcGwCommissioning();
-            ehGwCommissioning.Child = ucGwComm;
-            ucCiComm = new UcCiCommissioning();
-            ehCiCommissioning.Child = ucCiComm;
+            CreateCommissioningScreens();
 
             using (var g = CreateGraphics())
             {
@@ -680,6 +673,22 @@ namespace Main
 
             AutosetConfiguration();
             StartNewDatabasesPipeThread();
+        }
+
+        /// <summary>
+        /// The WPF commissioning screens, in a method of their own: Mono compiles a method whole,
+        /// and it has no WPF, so Init must not name their types.
+        /// </summary>
+        private void CreateCommissioningScreens()
+        {
+            ucEsCompComm = new UcEsCompCommissioning();
+            ehESCommissioning.Child = ucEsCompComm;
+            ucEsDryerComm = new UcEsDryerCommissioning();
+            ehESDryerCommissioning.Child = ucEsDryerComm;
+            ucGwComm = new UcGwCommissioning();
+            ehGwCommissioning.Child = ucGwComm;
+            ucCiComm = new UcCiCommissioning();
+            ehCiCommissioning.Child = ucCiComm;
         }
 
         /// <summary>

@@ -21,19 +21,34 @@ namespace Telvedor.Tests.Common
             .Concat(ModelFixture.OdEntry(0x2614, 0x78, 0x56, 0x34, 0x12)).Concat(new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }).ToArray();
 
         /// <summary>
-        /// A Mk5 Standard with analog and digital inputs, whose analog inputs take base functions
-        /// of the analog input definition (2010).
+        /// A Mk5 Standard with analog and digital inputs; its analog inputs take base functions of
+        /// an analog input definition (2010), its texts are English.
         /// </summary>
         public static ClsMk5Standard NewController(ModelFixture model)
         {
             model.App.Hardware.AnalInputs = model.App.Hardware.DigiInputs = model.App.Hardware.AnalProtection = true;
+            var inputTypes = new ClsListing("Input Type") { Version = 1, Released = true };
+            inputTypes.Add((int)AnalogInputTypes.Temperature, "Temperature", "");
+            model.Dc5.Listings.Add(inputTypes);
             var analogInput = new ClsSdoDef(model.Dc5, "Analog input", "2010", eSdoType.Normal, "tester") { Released = true };
-            foreach (string name in new[] { "Status", "Input Type" })
-                analogInput.ParamInfos.Add(new ClsParamInfo(analogInput, name, eParamType.U8));
+            foreach (string name in new[] { "Minimum Range", "Maximum Range" })
+                analogInput.ParamInfos.Add(new ClsParamInfo(analogInput, name, eParamType.S16));
+            analogInput.ParamInfos.Add(new ClsParamInfo(analogInput, "Status", eParamType.U8));
+            analogInput.ParamInfos.Add(new ClsParamInfo(analogInput, "Input Type", eParamType.U8sl) { Listing = inputTypes });
+            analogInput.ParamInfos.Add(new ClsParamInfo(analogInput, "Temperature Scaling", eParamType.U8));
             model.Dc5.SdoDefs.Add(analogInput);
-            return new ClsMk5Standard(model.App, model.Settings, new List<ClsFreeCSI>(), "GA30", new MemoryStream(Od), null,
+            model.Tc5.CharSets.Add(new ClsCharset { Name = "Latin", ID = 0, Unicodes = new List<ushort> { 0, 0, 0, 0 } });
+            model.Tc5.Languages.Add(new ClsLanguage { Name = "English", ID = 1, Code = "EN", BasicMapCharSet = 0 });
+
+            var controller = new ClsMk5Standard(model.App, model.Settings, new List<ClsFreeCSI>(), "GA30", new MemoryStream(Od), null,
                 new Dictionary<string, List<aClsMk5Source.ClsResMem.ClsMplOti>>(), new List<string>(), false, null);
+            controller.ResMem.AddLanguage("EN", false);
+            return controller;
         }
+
+        /// <summary>A new temperature base function, as the module panel's add items make one.</summary>
+        public static ClsBFTemperature NewTemperature(aClsController controller) =>
+            new ClsBFTemperature(controller.Source, controller.ResMem, controller.FreeCSIs);
 
         public static downloadBlocks NewDownload(string serialNumber, params ePasspProgram[] programs)
         {

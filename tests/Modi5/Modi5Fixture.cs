@@ -49,7 +49,7 @@ namespace Telvedor.Tests.Modi5
             Until(() => Form.Text.Contains("Data_Core"));
 
             ClsDc5 dc5 = Form.Cores.Dc5;
-            var moduleDef = new ClsSdoDef(dc5, "Module definition", "2001", eSdoType.Normal, "tester");
+            var moduleDef = new ClsSdoDef(dc5, "Module definition", "2001", eSdoType.Normal, "tester") { Released = true };
             foreach (string name in new[] { "Module Type", "Address", "Hardware List Position", "Critical" })
                 moduleDef.ParamInfos.Add(new ClsParamInfo(moduleDef, name, eParamType.U8));
             foreach (string name in new[] { "AI start index", "AO start index", "DI start index", "DO start index" })
@@ -57,14 +57,29 @@ namespace Telvedor.Tests.Modi5
             dc5.SdoDefs.Add(moduleDef);
             var digIn = new ClsSdoDef(dc5, "Digital Input", "20B0", eSdoType.Normal, "tester") { Released = true };
             digIn.ParamInfos.Add(new ClsParamInfo(digIn, "Status", eParamType.U8));
+            digIn.ParamInfos.Add(new ClsParamInfo(digIn, "Test Status", eParamType.U8));
             digIn.ParamInfos.Add(new ClsParamInfo(digIn, "Name_MPL", eParamType.MPL));
-            digIn.ParamInfos.Add(new ClsParamInfo(digIn, "Delay", eParamType.U16));
+            foreach (string name in new[] { "OTI", "Text open", "Text closed", "Delay" })
+                digIn.ParamInfos.Add(new ClsParamInfo(digIn, name, name == "OTI" ? eParamType.OTI : eParamType.U16));
             dc5.SdoDefs.Add(digIn);
+            var controlType = new ClsListing("Control Type") { Version = 1, Released = true };
+            controlType.Add(0, "Protection", "");
+            controlType.Add(1, "Service", "");
+            dc5.Listings.Add(controlType);
+            var trigger = new ClsListing("Trigger") { Version = 1, Released = true };
+            trigger.Add(0, "Open", "");
+            trigger.Add(1, "Closed", "");
+            dc5.Listings.Add(trigger);
             var protection = new ClsSdoDef(dc5, "Digital Protection", "2270", eSdoType.Normal, "tester") { Released = true };
             protection.ParamInfos.Add(new ClsParamInfo(protection, "Status", eParamType.U8));
+            protection.ParamInfos.Add(new ClsParamInfo(protection, "Control Type", eParamType.U8sl) { Listing = controlType });
+            protection.ParamInfos.Add(new ClsParamInfo(protection, ClsSdo.InputReference, eParamType.MPLink));
+            protection.ParamInfos.Add(new ClsParamInfo(protection, "Trigger", eParamType.U8sl) { Listing = trigger });
+            protection.ParamInfos.Add(new ClsParamInfo(protection, "Spare", eParamType.Empty8));
+            protection.ParamInfos.Add(new ClsParamInfo(protection, "OTI", eParamType.OTI));
             protection.ParamInfos.Add(new ClsParamInfo(protection, "Delay", eParamType.U16));
             dc5.SdoDefs.Add(protection);
-            var guid = new ClsSdoDef(dc5, "GUID", "2614", eSdoType.Normal, "tester");
+            var guid = new ClsSdoDef(dc5, "GUID", "2614", eSdoType.Normal, "tester") { Released = true };
             guid.ParamInfos.Add(new ClsParamInfo(guid, "GUID", eParamType.U32));
             dc5.SdoDefs.Add(guid);
 
@@ -72,7 +87,10 @@ namespace Telvedor.Tests.Modi5
             App.Hardware.DigiInputs = true;
             App.Hardware.DigiProtection = true;
             dc5.Apps.Add(App);
-            dc5.Mk5Texts.Add(new ClsMk5TextDef("Digital input", "DIGIN", 1, 1, "Door", "Deur") { PixelSize = 100 });
+            foreach (var (seq, text) in new[] { (1, "Door"), (2, "Window"), (3, "Gate") })
+                dc5.Mk5Texts.Add(new ClsMk5TextDef("Digital input", "DIGIN", seq, 1, text, text) { PixelSize = 100 });
+            dc5.Mk5Texts.Add(new ClsMk5TextDef("Help", "HELP", 1, 1, "Help", "Help") { PixelSize = 100 });
+            App.Texts.Add(new ClsAppDefText(dc5, "HELP", 1, 1));
 
             MemoryMap = new ClsMemoryMap("1900524500", dc5) { Name = "Test", Sectors = 5, SectorSize = 64 };
             MemoryMap.LayOut[0].Blocktype = eSectorBlockType.page_0;
@@ -81,20 +99,26 @@ namespace Telvedor.Tests.Modi5
             MemoryMap.LayOut.Add(new ClsSectorBlock(4, MemoryMap, dc5) { Blocktype = eSectorBlockType.passport });
             dc5.MemoryMaps.Add(MemoryMap);
 
-            foreach (var (lang, text) in new[] { ("EN", "Door"), ("DE", "Tür") })
-                Form.Cores.Tc5.Mk5Texts.Add(new ClsMk5Text { LangCode = lang, Type = "DIGIN", Seq = 1, FontSize = 1, PixelSize = 100, Lines = 1, Text = text });
+            foreach (var (lang, type, seq, text) in new[] { ("EN", "HELP", 1, "Help"), ("DE", "HELP", 1, "Hilfe"), ("EN", "DIGIN", 1, "Door"), ("DE", "DIGIN", 1, "Tuer"),
+                ("EN", "DIGIN", 2, "Window"), ("DE", "DIGIN", 2, "Fenster"), ("EN", "DIGIN", 3, "Gate"), ("DE", "DIGIN", 3, "Tor"),
+                ("EN", "DIGSN", 1, "Open"), ("DE", "DIGSN", 1, "Offen"), ("EN", "DIGSN", 2, "Closed"), ("DE", "DIGSN", 2, "Zu") })
+                Form.Cores.Tc5.Mk5Texts.Add(new ClsMk5Text { LangCode = lang, Type = type, Seq = seq, FontSize = 1, PixelSize = 100, Lines = 1, Text = text });
             Form.Cores.Tc5.ReloadTexts(eTextType.Mk5);
         }
 
         /// <summary>
-        /// Saves a .cs5 of a controller with an English resource memory, and a digital input with a
-        /// protection on the first input of its master.
+        /// Saves a .cs5 of a controller with an English resource memory, a free CSI, and digital
+        /// inputs on the first two inputs of its master, the first with a protection.
         /// </summary>
         public string NewCs5(string name)
         {
             var settings = new ClsAppSettings(Form.Cores);
             var resMem = new ClsMk5ResMem(eResMemFormat.v1, eTextResFormat.TRF_02, Form.Cores);
+            resMem.AddText(eTextResBlock.AppDefTexts, "HELP", 1, 1);
             resMem.AddText(eTextResBlock.DigInTexts, "DIGIN", 1, 1);
+            resMem.AddText(eTextResBlock.DigInTexts, "DIGIN", 2, 1);
+            resMem.AddText(eTextResBlock.DigStateTexts, "DIGSN", 1, 1);
+            resMem.AddText(eTextResBlock.DigStateTexts, "DIGSN", 2, 1);
             resMem.AddLanguage("EN", false);
             foreach (aClsResLang lang in resMem.UniqueLanguages.Values)
                 lang.AssembleTexts("");
@@ -104,9 +128,13 @@ namespace Telvedor.Tests.Modi5
             aClsIo io = controller.Source.Hardware.Master.IOs.OfType<ClsIoDI>().First();
             var digitalInput = new ClsBFDigIn(controller.Source, controller.ResMem, controller.FreeCSIs);
             io.AddBaseFunction(digitalInput);
+            ((FieldMPL)digitalInput.Dataset["Name_MPL"]).UInt16Value = 1;
             var protection = new ClsFuncProtection("Protection", controller.Source) { BF = digitalInput };
             digitalInput.AddFunction(protection);
             protection.AddDataset(controller.ResMem, controller.FreeCSIs);
+            var secondInput = new ClsBFDigIn(controller.Source, controller.ResMem, controller.FreeCSIs);
+            controller.Source.Hardware.Master.IOs.OfType<ClsIoDI>().ElementAt(1).AddBaseFunction(secondInput);
+            ((FieldMPL)secondInput.Dataset["Name_MPL"]).UInt16Value = 2;
             Assert.Equal(true, controller.Solve("", "no brand"));
 
             var blocks = new downloadBlocks
@@ -114,7 +142,7 @@ namespace Telvedor.Tests.Modi5
                 passport = new Mk5Passport
                 {
                     Modelname = "GA30", Generation = "2", Serialnumber = "AIP123456", Memorymapcode = MemoryMap.Code, Appnumber = App.FileName,
-                    DbFileName = "test.ds5", BrandName = "no brand", ControllerType = eControllerType.Mk5, FreeCSIs = controller.FreeCSIs,
+                    Osnumber = "OS12", Webappnumber = "WS56", DbFileName = "test.ds5", DownloadProgram = "Tests", Data_Core = "Version 1", Text_Core = "Version 0.0", BrandName = "no brand", ControllerType = eControllerType.Mk5, FreeCSIs = controller.FreeCSIs,
                     MplOtiTextTypeMap = controller.ResMem.GetMplOtiTexttypeMap(),
                 }
             };
@@ -124,6 +152,15 @@ namespace Telvedor.Tests.Modi5
             string path = Temp.File(name);
             blocks.SaveToFile(path, "test");
             return path;
+        }
+
+        /// <summary>The open controller's configuration editor, on the tab shown.</summary>
+        public UcControllerEditor Editor()
+        {
+            UcControllerEditor editor = User.Find<UcControllerEditor>(Form);
+            ((TabPage)editor.Parent).Show();
+            ((TabControl)editor.Parent.Parent).SelectedTab = (TabPage)editor.Parent;
+            return editor;
         }
 
         /// <summary>Lets the form work until the condition holds (at most a minute).</summary>
@@ -145,5 +182,51 @@ namespace Telvedor.Tests.Modi5
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", savedDataHome);
             Temp.Dispose();
         }
+    
+    }
+
+    /// <summary>What a user does with the screens: clicks, and answers the dialogs they open.</summary>
+    public static class User
+    {
+        public static T Find<T>(Control parent) where T : Control =>
+            parent.Controls.OfType<T>().FirstOrDefault() ?? parent.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(c => c != null);
+
+        public static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
+
+        /// <summary>Acts once on the next dialog of that type that comes up (also a message box: Form).</summary>
+        public static void WhenShown<T>(Action<T> act, Func<T, bool> match = null) where T : Form
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f.Modal && (match == null || match(f)));
+                if (form == null) return;
+                timer.Dispose();
+                act(form);
+            };
+            timer.Start();
+        }
+
+        /// <summary>Answers the next message box with the button of that text.</summary>
+        public static void Answer(string button) => WhenShown<Form>(form => Click(form, button), form => Buttons(form).Any(b => b.Text.Replace("&", "") == button));
+
+        public static void Click(Control parent, string button) => Buttons(parent).First(b => b.Text.Replace("&", "") == button).PerformClick();
+
+        private static IEnumerable<Button> Buttons(Control parent) =>
+            parent.Controls.OfType<Button>().Concat(parent.Controls.Cast<Control>().SelectMany(Buttons));
+
+        /// <summary>Right-clicks the node, as the tree's context menus are opened.</summary>
+        public static void RightClick(TreeNode node)
+        {
+            node.EnsureVisible();
+            Application.DoEvents();
+            var bounds = node.Bounds;
+            Raise(node.TreeView, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, bounds.X + 2, bounds.Y + 2, 0));
+        }
+
+        /// <summary>Raises a control's event the way a mouse or keyboard does.</summary>
+        public static void Raise(Control control, string onEvent, EventArgs e) =>
+            typeof(Control).GetMethod(onEvent, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new[] { e.GetType() }, null)
+                .Invoke(control, new object[] { e });
     }
 }

@@ -12,13 +12,7 @@ namespace Mk5Common.UI.UserControls
         /// </summary>
         Add,
         Remove,
-        Lock,
-        /// <summary>
-        /// The names UcModule tags its own IO menu items with.
-        /// </summary>
-        MNU_ADD = Add,
-        MNU_REMOVE = Remove,
-        MNU_BLOCK_INPUTS = Lock
+        Lock
     }
     #endregion
     #endregion

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Linq;
 using System.Windows.Forms;
 
 using telvedor.PF.Mk5_Source;
@@ -103,7 +104,7 @@ public partial class UcModuleBase : UserControl
                     break;
             }
         }
-        foreach (TabPage uiControl in this.tabOverviewIO.TabPages)
+        foreach (TabPage uiControl in this.tabOverviewIO.TabPages.Cast<TabPage>().ToList())
         {
             // A tab page whose tree stayed empty is removed, so only occupied I/O groups show. A
             // page without such a tree is kept and reported in a message box.

@@ -1,5 +1,4 @@
 using System.Drawing;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 
 namespace obritia.be.Mk5LibCom
@@ -15,7 +14,7 @@ namespace obritia.be.Mk5LibCom
             FormBorderStyle = FormBorderStyle.FixedDialog;
             ControlBox = false;
             ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
+            StartPosition = FormStartPosition.CenterScreen;
             ClientSize = new Size(300, 60);
             Controls.Add(new Label { Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter, Text = "Connecting to controller " + controllerIp + "..." });
         }
@@ -26,17 +25,12 @@ namespace obritia.be.Mk5LibCom
         /// </summary>
         public static bool CheckConnection(IWin32Window owner, string controllerIp, string cardIp)
         {
-            bool connected = false;
             using (FrmConnectingController frm = new FrmConnectingController(controllerIp))
             {
-                frm.Shown += async (sender, e) =>
-                {
-                    connected = await Task.Run(() => Mk5FtpSender.Login(controllerIp, cardIp));
-                    frm.Close();
-                };
-                frm.ShowDialog(owner);
+                frm.Show(owner);
+                frm.Refresh();
+                return Mk5FtpSender.Login(controllerIp, cardIp);
             }
-            return connected;
         }
     }
 }

@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using System.Linq;
+using obritia.be.Mk5LibCom;
+using telvedor.Ixnera;
+using Telvedor.Tests.MainJobs;
+using Xunit;
+
+namespace Telvedor.Tests.MainTools
+{
+    /// <summary>The Tools tab's controller jobs, on the controller stand-in reached through a card of a network namespace.</summary>
+    [Collection("MainJobs")]
+    public class ControllerToolsTests
+    {
+        /// <summary>The form on the namespace's card, the controller holding a passport and its settings (OD2000) sector.</summary>
+        private static void WithController(Action<MainJobsFixture> test)
+        {
+            NetworkNamespace.Run(() =>
+            {
+                using (var f = new MainJobsFixture())
+                {
+                    f.Prepare(settings => settings.CardName = NetworkNamespace.Card);
+                    var passport = new Mk5Passport { Memorymapcode = f.MemoryMap.Code, Appnumber = f.App.FileName, Serialnumber = "AIP000001", BrandName = "no brand", Modelname = "GA30", Generation = "1",
+                        Osnumber = "1900071111", Webappnumber = "1900072222", Dbname = "Test database", DbFileName = "test.ds5", DownloadProgram = "test", Data_Core = "", Text_Core = "" };
+                    passport.Langcodes.Add("EN");
+                    Assert.True(Mk5FtpSender.WriteStreamToSectorBlock(passport.ToStream(), f.MemoryMap, eSectorBlockType.passport) > 0);
+                    Assert.True(Mk5FtpSender.WriteStreamToSectorBlock(new MemoryStream(new byte[] { 1, 0, 0x10, 0x20, 1, 2, 3, 4, 0xFF, 0xFF }), f.MemoryMap, eSectorBlockType.od2000) > 0);
+                    test(f);
+                }
+            });
+        }
+
+        private static string SettingsSector(MainJobsFixture f) =>
+            Path.Combine(f.Device.Folder, $"SECT{f.MemoryMap.GetSectorBlock(eSectorBlockType.od2000).StartPos:D4}.dat");
+
+        [Fact]
+        public void ResetIp_ClearsTheControllersConnectionParameters()
+        {
+            WithController(f =>
+            {
+                Assert.True(File.Exists(SettingsSector(f)));
+
+                f.Call("btResetIPClearOD_Click", null, EventArgs.Empty);
+
+                Assert.False(File.Exists(SettingsSector(f)));
+                Assert.Contains(f.Messages, m => m.Contains("Removing settings from controller succeeded!"));
+            });
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.InteropServices;
+using System.Threading;
+using Xunit;
+
+namespace Telvedor.Tests.MainTools
+{
+    /// <summary>
+    /// Runs a test on a thread of its own in a new network namespace: loopback up, and a network
+    /// card (Mono lists no loopback card) named Card with address CardIp, one end of a veth pair.
+    /// Sockets and processes that the thread makes live in the namespace.
+    /// </summary>
+    public static class NetworkNamespace
+    {
+        public const string Card = "card0", CardIp = "127.0.0.5";
+
+        [DllImport("libc", SetLastError = true)]
+        private static extern int unshare(int flags);
+
+        public static void Run(Action action)
+        {
+            Exception failure = null;
+            var thread = new Thread(() =>
+            {
+                try
+                {
+                    Assert.Equal(0, unshare(0x40000000)); // CLONE_NEWNET
+                    var ip = Process.Start(new ProcessStartInfo("sh", "-c \"ip link set lo up && ip link add " + Card + " type veth peer name peer0"
+                        + " && ip link set " + Card + " addrgenmode none && ip addr add " + CardIp + "/32 dev " + Card + " && ip link set " + Card + " up && ip link set peer0 up"
+                        // the card's loopback address may go out on it, so its broadcasts are heard here
+                        + " && echo 1 > /proc/sys/net/ipv4/conf/all/route_localnet && echo 1 > /proc/sys/net/ipv4/conf/" + Card + "/route_localnet\"") { UseShellExecute = false });
+                    ip.WaitForExit();
+                    Assert.Equal(0, ip.ExitCode);
+                    action();
+                }
+                catch (Exception e) { failure = e; }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            Assert.True(thread.Join(TimeSpan.FromMinutes(5)));
+            if (failure != null) throw new Exception("in the network namespace: " + failure.Message, failure);
+        }
+    }
+}
