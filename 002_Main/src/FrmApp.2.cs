@@ -730,6 +730,9 @@ namespace Main
                 Cores.Tc5.Close();
             }
 
+            // The event is static: left subscribed, the next core load would call this closed form.
+            ClsDc5.eLoadingItem -= LoadingItem;
+
             btStopBootToRun_Click(sender, e);
         }
 

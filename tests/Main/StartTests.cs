@@ -33,7 +33,7 @@ namespace Telvedor.Tests.Main
         public void Start_WhileTheProgramListens_HandsTheDatabasesThroughThePipeAndEnds()
         {
             List<string> received = null;
-            var listener = new Thread(() => received = DatabasesPipe.Receive());
+            var listener = new Thread(() => received = DatabasesPipe.Receive()) { IsBackground = true };
             listener.Start();
 
             Program.Main(new[] { "/pdp", "/data/first.ds5", "/data/second.ds5" });

@@ -153,6 +153,7 @@ namespace Telvedor.Tests.MainJobs
             foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
             {
                 DialogResult? answer = Answer(open);
+                System.IO.File.AppendAllText("/tmp/mjdbg_" + System.Diagnostics.Process.GetCurrentProcess().Id + ".txt", open.GetType().FullName + " " + open.Text + "\n");
                 if (open.GetType().Name == "MessageBoxForm")
                 {
                     string text = open.Text + ": " + string.Join(" ", open.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)

@@ -42,7 +42,7 @@ namespace Telvedor.Tests.MainTools
         [Fact]
         public void Tftp_ServesTheBootFileBesideTheProgramAndRefusesOthers()
         {
-            using (var f = new MainJobsFixture())
+            using (var f = NetworkNamespace.Answered(() => new MainJobsFixture()))
             {
                 var server = new TFTPServer();
                 server.GetFileHandler = (Func<string, string, Stream>)Delegate.CreateDelegate(typeof(Func<string, string, Stream>), f.Form, "TFTP_AsksForOs");
@@ -104,7 +104,7 @@ namespace Telvedor.Tests.MainTools
         {
             NetworkNamespace.Run(() =>
             {
-                using (var f = new MainJobsFixture())
+                using (var f = NetworkNamespace.Answered(() => new MainJobsFixture()))
                 {
                     f.Prepare(settings => settings.CardName = NetworkNamespace.Card);
                     Assert.True(f.Call<bool>("StartBootToRun", NetworkNamespace.Card), string.Join(" | ", f.Messages));

@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
 using obritia.be.Mk5LibCom;
 using telvedor.Ixnera;
+using telvedor.sql;
 using Telvedor.Tests.MainJobs;
 using Xunit;
 
@@ -17,11 +19,11 @@ namespace Telvedor.Tests.MainTools
         {
             NetworkNamespace.Run(() =>
             {
-                using (var f = new MainJobsFixture())
+                using (var f = NetworkNamespace.Answered(() => new MainJobsFixture()))
                 {
                     f.Prepare(settings => settings.CardName = NetworkNamespace.Card);
                     var passport = new Mk5Passport { Memorymapcode = f.MemoryMap.Code, Appnumber = f.App.FileName, Serialnumber = "AIP000001", BrandName = "no brand", Modelname = "GA30", Generation = "1",
-                        Osnumber = "1900071111", Webappnumber = "1900072222", Dbname = "Test database", DbFileName = "test.ds5", DownloadProgram = "test", Data_Core = "", Text_Core = "" };
+                        Osnumber = "1900071111", Webappnumber = "1900072222", Dbname = "Test database", DbFileName = "test.ds5", DownloadProgram = "test", Data_Core = "", Text_Core = "", FreeCSIs = new List<ClsFreeCSI>() };
                     passport.Langcodes.Add("EN");
                     Assert.True(Mk5FtpSender.WriteStreamToSectorBlock(passport.ToStream(), f.MemoryMap, eSectorBlockType.passport) > 0);
                     Assert.True(Mk5FtpSender.WriteStreamToSectorBlock(new MemoryStream(new byte[] { 1, 0, 0x10, 0x20, 1, 2, 3, 4, 0xFF, 0xFF }), f.MemoryMap, eSectorBlockType.od2000) > 0);
@@ -38,11 +40,11 @@ namespace Telvedor.Tests.MainTools
         {
             WithController(f =>
             {
-                Assert.True(File.Exists(SettingsSector(f)));
+                Assert.Contains(File.ReadAllBytes(SettingsSector(f)), b => b != 0xFF);
 
                 f.Call("btResetIPClearOD_Click", null, EventArgs.Empty);
 
-                Assert.False(File.Exists(SettingsSector(f)));
+                Assert.All(File.ReadAllBytes(SettingsSector(f)), b => Assert.Equal(0xFF, b)); // erased
                 Assert.Contains(f.Messages, m => m.Contains("Removing settings from controller succeeded!"));
             });
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Xunit;
@@ -8,7 +9,7 @@ namespace Telvedor.Tests.MainTools
 {
     /// <summary>
     /// Runs a test on a thread of its own in a new network namespace: loopback up, and a network
-    /// card (Mono lists no loopback card) named Card with address CardIp, one end of a veth pair.
+    /// card (Mono lists no loopback card) named Card with address CardIp in 127.0.0.0/8, one end of a veth pair.
     /// Sockets and processes that the thread makes live in the namespace.
     /// </summary>
     public static class NetworkNamespace
@@ -17,6 +18,21 @@ namespace Telvedor.Tests.MainTools
 
         [DllImport("libc", SetLastError = true)]
         private static extern int unshare(int flags);
+
+        /// <summary>Makes something while every modal dialog it opens is answered OK (as the data core's upgrade warning when a database opens).</summary>
+        public static T Answered<T>(Func<T> make)
+        {
+            using (var answer = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                answer.Tick += (s, e) =>
+                {
+                    foreach (var open in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal).ToList())
+                        open.DialogResult = System.Windows.Forms.DialogResult.OK;
+                };
+                answer.Start();
+                return make();
+            }
+        }
 
         public static void Run(Action action)
         {
@@ -27,7 +43,7 @@ namespace Telvedor.Tests.MainTools
                 {
                     Assert.Equal(0, unshare(0x40000000)); // CLONE_NEWNET
                     var ip = Process.Start(new ProcessStartInfo("sh", "-c \"ip link set lo up && ip link add " + Card + " type veth peer name peer0"
-                        + " && ip link set " + Card + " addrgenmode none && ip addr add " + CardIp + "/32 dev " + Card + " && ip link set " + Card + " up && ip link set peer0 up"
+                        + " && ip link set " + Card + " addrgenmode none && ip addr add " + CardIp + "/8 dev " + Card + " && ip link set " + Card + " up && ip link set peer0 up"
                         // the card's loopback address may go out on it, so its broadcasts are heard here
                         + " && echo 1 > /proc/sys/net/ipv4/conf/all/route_localnet && echo 1 > /proc/sys/net/ipv4/conf/" + Card + "/route_localnet\"") { UseShellExecute = false });
                     ip.WaitForExit();
@@ -36,9 +52,8 @@ namespace Telvedor.Tests.MainTools
                 }
                 catch (Exception e) { failure = e; }
             });
-            thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromMinutes(5)));
+            Assert.True(thread.Join(TimeSpan.FromMinutes(2)), "timed out");
             if (failure != null) throw new Exception("in the network namespace: " + failure.Message, failure);
         }
     }

@@ -11,6 +11,8 @@ using telvedor.Ixnera;
 using telvedor.PF.Mk5_Source;
 using telvedor.sql;
 using telvedor.Xs5;
+using ControllerStandIn;
+using Telvedor.Tests.Controller;
 using Telvedor.Tests.Model;
 using Telvedor.Tests.Storage;
 using Xunit;
@@ -56,9 +58,9 @@ namespace Telvedor.Tests.Modi5
                 moduleDef.ParamInfos.Add(new ClsParamInfo(moduleDef, name, eParamType.U16));
             dc5.SdoDefs.Add(moduleDef);
             var digIn = new ClsSdoDef(dc5, "Digital Input", "20B0", eSdoType.Normal, "tester") { Released = true };
+            digIn.ParamInfos.Add(new ClsParamInfo(digIn, ClsSdo.MPLField, eParamType.MPL));
             digIn.ParamInfos.Add(new ClsParamInfo(digIn, "Status", eParamType.U8));
             digIn.ParamInfos.Add(new ClsParamInfo(digIn, "Test Status", eParamType.U8));
-            digIn.ParamInfos.Add(new ClsParamInfo(digIn, "Name_MPL", eParamType.MPL));
             foreach (string name in new[] { "OTI", "Text open", "Text closed", "Delay" })
                 digIn.ParamInfos.Add(new ClsParamInfo(digIn, name, name == "OTI" ? eParamType.OTI : eParamType.U16));
             dc5.SdoDefs.Add(digIn);
@@ -71,6 +73,7 @@ namespace Telvedor.Tests.Modi5
             trigger.Add(1, "Closed", "");
             dc5.Listings.Add(trigger);
             var protection = new ClsSdoDef(dc5, "Digital Protection", "2270", eSdoType.Normal, "tester") { Released = true };
+            protection.ParamInfos.Add(new ClsParamInfo(protection, ClsSdo.CSIField, eParamType.CSI));
             protection.ParamInfos.Add(new ClsParamInfo(protection, "Status", eParamType.U8));
             protection.ParamInfos.Add(new ClsParamInfo(protection, "Control Type", eParamType.U8sl) { Listing = controlType });
             protection.ParamInfos.Add(new ClsParamInfo(protection, ClsSdo.InputReference, eParamType.MPLink));
@@ -87,6 +90,7 @@ namespace Telvedor.Tests.Modi5
             App.Hardware.DigiInputs = true;
             App.Hardware.DigiProtection = true;
             dc5.Apps.Add(App);
+            dc5.Brands.Add(new ClsBrand(dc5, "no brand"));
             foreach (var (seq, text) in new[] { (1, "Door"), (2, "Window"), (3, "Gate") })
                 dc5.Mk5Texts.Add(new ClsMk5TextDef("Digital input", "DIGIN", seq, 1, text, text) { PixelSize = 100 });
             dc5.Mk5Texts.Add(new ClsMk5TextDef("Help", "HELP", 1, 1, "Help", "Help") { PixelSize = 100 });
@@ -99,6 +103,9 @@ namespace Telvedor.Tests.Modi5
             MemoryMap.LayOut.Add(new ClsSectorBlock(4, MemoryMap, dc5) { Blocktype = eSectorBlockType.passport });
             dc5.MemoryMaps.Add(MemoryMap);
 
+            foreach (var (lang, seq, text) in new[] { ("EN", 1, "Door"), ("DE", 1, "Tuer"), ("EN", 2, "Window"), ("DE", 2, "Fenster") })
+                Form.Cores.Tc5.Mk5sTexts.Add(new ClsMk5sText { LangCode = lang, Type = "DIGIN", Seq = seq, FontSize = 0, PixelSize = 100, Text = text });
+            Form.Cores.Tc5.Mk5Texts.Add(new ClsMk5Text { LangCode = "EN", Type = "CSIDIG", Seq = 1, FontSize = 1, PixelSize = 100, Lines = 1, Text = "Door alarm" });
             foreach (var (lang, type, seq, text) in new[] { ("EN", "HELP", 1, "Help"), ("DE", "HELP", 1, "Hilfe"), ("EN", "DIGIN", 1, "Door"), ("DE", "DIGIN", 1, "Tuer"),
                 ("EN", "DIGIN", 2, "Window"), ("DE", "DIGIN", 2, "Fenster"), ("EN", "DIGIN", 3, "Gate"), ("DE", "DIGIN", 3, "Tor"),
                 ("EN", "DIGSN", 1, "Open"), ("DE", "DIGSN", 1, "Offen"), ("EN", "DIGSN", 2, "Closed"), ("DE", "DIGSN", 2, "Zu") })
@@ -185,6 +192,32 @@ namespace Telvedor.Tests.Modi5
     
     }
 
+    /// <summary>
+    /// The controller stand-in on 127.0.0.3, reached from 127.0.0.1, with a fresh flash of the
+    /// memory map's size and an operating system without COP.
+    /// </summary>
+    public sealed class ControllerFlash : IDisposable
+    {
+        public const string Ip = "127.0.0.3", CardIp = "127.0.0.1";
+        private readonly ControllerDevice device;
+
+        public ControllerFlash(ClsMemoryMap memoryMap)
+        {
+            Directory.CreateDirectory(Folder);
+            File.WriteAllBytes(Path.Combine(Folder, ControllerDevice.Sector0File), ControllerFixture.Od(0x1000, 0, (uint)memoryMap.Sectors).GetStream().ToArray());
+            File.WriteAllText(Path.Combine(Folder, "version.dat"), "OS: test\n");
+            device = new ControllerDevice(Folder, Ip);
+        }
+
+        public string Folder { get; } = Path.Combine(Path.GetTempPath(), "flash_" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            device.Dispose();
+            Directory.Delete(Folder, true);
+        }
+    }
+
     /// <summary>What a user does with the screens: clicks, and answers the dialogs they open.</summary>
     public static class User
     {
@@ -194,26 +227,41 @@ namespace Telvedor.Tests.Modi5
         public static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
 
         /// <summary>Acts once on the next dialog of that type that comes up (also a message box: Form).</summary>
-        public static void WhenShown<T>(Action<T> act, Func<T, bool> match = null) where T : Form
+        public static void WhenShown<T>(Action<T> act, Func<T, bool> match = null) where T : Form =>
+            Every<T>(form =>
+            {
+                if (match != null && !match(form)) return false;
+                act(form);
+                return true;
+            });
+
+        /// <summary>
+        /// Takes a step on the last opened dialog of that type at every tick, until a step says it
+        /// is done.
+        /// </summary>
+        public static void Every<T>(Func<T, bool> step) where T : Form
         {
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
             {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && f.Modal && (match == null || match(f)));
+                T form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && f.Modal);
                 if (form == null) return;
-                timer.Dispose();
-                act(form);
+                timer.Stop();
+                if (step(form)) timer.Dispose();
+                else timer.Start();
             };
             timer.Start();
         }
 
         /// <summary>Answers the next message box with the button of that text.</summary>
-        public static void Answer(string button) => WhenShown<Form>(form => Click(form, button), form => Buttons(form).Any(b => b.Text.Replace("&", "") == button));
+        public static void Answer(string button) => WhenShown<Form>(form => Click(form, button), form => form.GetType().Name == "MessageBoxForm");
 
         public static void Click(Control parent, string button) => Buttons(parent).First(b => b.Text.Replace("&", "") == button).PerformClick();
 
-        private static IEnumerable<Button> Buttons(Control parent) =>
-            parent.Controls.OfType<Button>().Concat(parent.Controls.Cast<Control>().SelectMany(Buttons));
+        public static IEnumerable<T> All<T>(Control parent) where T : Control =>
+            parent.Controls.OfType<T>().Concat(parent.Controls.Cast<Control>().SelectMany(All<T>));
+
+        private static IEnumerable<Button> Buttons(Control parent) => All<Button>(parent);
 
         /// <summary>Right-clicks the node, as the tree's context menus are opened.</summary>
         public static void RightClick(TreeNode node)

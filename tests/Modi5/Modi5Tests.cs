@@ -1,8 +1,18 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using ControllerStandIn;
 using Mk5Common.UI.UserControls;
+using Mk5LibCom.COP;
 using Modi5;
+using Modi5.Forms;
+using Modi5.UserControls;
+using obritia.be.Mk5LibCom;
 using telvedor;
+using telvedor.PF.Mk5_Source;
+using telvedor.sql;
+using Telvedor.Tests.Controller;
 using Xunit;
 
 namespace Telvedor.Tests.Modi5
@@ -17,12 +27,29 @@ namespace Telvedor.Tests.Modi5
 
         private aClsController Controller => modi5.Editor().Controller;
 
+        /// <summary>The program's settings (its Properties.Settings).</summary>
+        private static System.Configuration.ApplicationSettingsBase Settings =>
+            (System.Configuration.ApplicationSettingsBase)typeof(FrmModi5).Assembly.GetType("Modi5.Properties.Settings").GetProperty("Default").GetValue(null);
+
+        private ClsBFDigIn DigitalInput(int io) => (ClsBFDigIn)Controller.Source.Hardware.Master.IOs.OfType<ClsIoDI>().ElementAt(io).Nodes[0];
+
         /// <summary>The master module's digital input tree, as the editor shows it.</summary>
         private TreeView DigitalInputs()
         {
             UcControllerEditor editor = modi5.Editor();
             Assert.True(editor.TryToSelect(Controller.Source.Hardware.Master.IOs.OfType<ClsIoDI>().First()));
             return User.Find<TreeView>(User.Find<UcModule>(editor), "treeDI");
+        }
+
+        private void Menu(string text) =>
+            modi5.Form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>().Prepend(m)).First(i => i.Text == text).PerformClick();
+
+        private T Show<T>(T control) where T : Control
+        {
+            var tabs = (TabControl)control.Parent.Parent;
+            tabs.SelectedTab = (TabPage)control.Parent;
+            Application.DoEvents();
+            return control;
         }
 
         [Fact]
@@ -36,11 +63,20 @@ namespace Telvedor.Tests.Modi5
         }
 
         [Fact]
+        public void FileThatIsNoCs5_IsNotOpened()
+        {
+            string path = modi5.Temp.File("text.cs5");
+            File.WriteAllText(path, "no controller");
+
+            User.Answer("OK");
+            Assert.False(modi5.Form.OpenCs5(path));
+        }
+
+        [Fact]
         public void BaseFunction_IsAddedToAFreeInput_AndRemoved()
         {
             modi5.Form.OpenCs5(modi5.NewCs5("add.cs5"));
-            TreeView inputs = DigitalInputs();
-            TreeNode io = inputs.Nodes[2];
+            TreeNode io = DigitalInputs().Nodes[2];
 
             User.RightClick(io);
             io.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => IOContextMenuItems.Add.Equals(i.Tag)).PerformClick();
@@ -57,9 +93,6 @@ namespace Telvedor.Tests.Modi5
         {
             modi5.Form.OpenCs5(modi5.NewCs5("move.cs5"));
             TreeView inputs = DigitalInputs();
-            string dump = string.Join("\n", inputs.Nodes.Cast<TreeNode>().Select(n => n.Text + ": " + string.Join(",", n.Nodes.Cast<TreeNode>().Select(b => b.Text + "(" + b.Nodes.Count + ")"))));
-            var od = Controller.OdFile.Cast<telvedor.Fsp.ClsOdSdo>().Select(o => o.sIndexWithOffset + "=" + System.BitConverter.ToString(o.DataBytes) + (o.Sdo == null ? " not interpreted" : ""));
-            Assert.True(inputs.Nodes[0].Nodes[0].Nodes.Count > 0, dump + "\n" + string.Join("\n", od));
             var from = (aClsBaseFunction)inputs.Nodes[0].Nodes[0];
             var to = (aClsBaseFunction)inputs.Nodes[1].Nodes[0];
             var protection = (ClsFuncProtection)from.Nodes[0];
@@ -75,6 +108,226 @@ namespace Telvedor.Tests.Modi5
             Assert.Empty(from.Nodes);
             Assert.Same(protection, to.Nodes[0]);
             Assert.Same(to, protection.BF);
+        }
+
+        [Fact]
+        public void Parameter_IsFound_AndItsDatasetShown()
+        {
+            modi5.Form.OpenCs5(modi5.NewCs5("search.cs5"));
+            ClsSdo protection = (ClsSdo)DigitalInput(0).Nodes[0].Nodes[0];
+
+            Menu("Find...");
+            FrmFamSearch search = Application.OpenForms.OfType<FrmFamSearch>().Single();
+            User.Find<TextBox>(search, "textBox1").Text = "Trigger";
+            User.Click(search, "Find");
+            var found = User.Find<ListBox>(search, "lbFound");
+            found.SelectedIndex = 0;
+            search.Close();
+
+            Assert.Same(protection, Assert.Single(found.Items.Cast<object>()));
+            Assert.Same(protection, User.Find<UcSdoObj>(modi5.Editor()).Sdo);
+        }
+
+        [Fact]
+        public void FreeCsiText_IsEditedFromTheTextCore()
+        {
+            modi5.Form.OpenCs5(modi5.NewCs5("csi.cs5"));
+            UcCSIGrid grid = Show(User.Find<UcCSIGrid>(modi5.Form));
+
+            grid.Cell(1, 1).SetFocus();
+            User.WhenShown<FrmCSI>(frm =>
+            {
+                User.Find<ComboBox>(frm, "cboDescription").SelectedItem = "Door alarm";
+                User.Click(frm, "OK");
+            });
+            User.Raise(grid, "OnDoubleClick", EventArgs.Empty);
+
+            Assert.Equal("Door alarm", Controller.FreeCSIs.Single().Description);
+            Assert.Equal("Door alarm", grid.Cell(1, 1).Text);
+        }
+
+        [Fact]
+        public void RawObjectDictionaryEntry_IsAddedAndItsBytesEdited()
+        {
+            modi5.Form.OpenCs5(modi5.NewCs5("od.cs5"));
+            UcFoefel foefel = Show(User.Find<UcFoefel>(modi5.Form));
+
+            User.WhenShown<FrmInputbox>(frm =>
+            {
+                User.Find<TextBox>(frm).Text = "2A00";
+                User.Click(frm, "OK");
+            });
+            User.Find<ListBox>(foefel, "lbIndexes").ContextMenuStrip.Items.OfType<ToolStripMenuItem>().First(i => i.Name == "mnuAddIndex").PerformClick();
+            var grid = User.Find<FlexCell.Grid>(foefel, "grid1");
+            grid.Cell(1, 1).SetFocus();
+            User.WhenShown<FrmFoefel>(frm =>
+            {
+                User.Find<TextBox>(frm, "txtHex").Text = "12345678";
+                User.Click(frm, "OK");
+            });
+            User.Raise(grid, "OnDoubleClick", EventArgs.Empty);
+
+            Assert.Equal(new byte[] { 0x78, 0x56, 0x34, 0x12 }, Controller.OdFile["2A00"].DataBytes);
+            Assert.Equal("120", grid.Cell(1, 4).Text);
+        }
+
+        [Fact]
+        public void Language_IsAddedToTheTextResources_ViewedAndRemoved()
+        {
+            modi5.Form.OpenCs5(modi5.NewCs5("language.cs5"));
+            aClsResMem resMem = Controller.ResMem;
+
+            User.WhenShown<FrmResLangAdd>(frm =>
+            {
+                var languages = User.Find<global::DevExpress.XtraEditors.CheckedListBoxControl>(frm, "clbLanguage");
+                languages.SetItemChecked(Enumerable.Range(0, ((ListBox)languages).Items.Count).Single(i => ((ClsLanguage)languages.GetItemValue(i)).Code == "DE"), true);
+                User.Click(frm, "Add languague(s)");
+            });
+            Menu("Add language...");
+            string[] viewed = null;
+            User.WhenShown<FrmResMemViewAll>(frm =>
+            {
+                var grid = User.Find<FlexCell.Grid>(frm, "grid1");
+                viewed = Enumerable.Range(1, grid.Cols - 1).Select(c => grid.Cell(0, c).Text + ": " + grid.Cell(resMem.GetTextOTI(eTextResBlock.DigInTexts, "DIGIN", 1), c).Text).ToArray();
+                frm.Close();
+            });
+            Menu("View all...");
+            Assert.Equal("Tuer", resMem.GetTextFromResLang("DIGIN", "DE", 1, false, false));
+
+            User.WhenShown<FrmResLangRemove>(frm =>
+            {
+                var languages = User.Find<CheckedListBox>(frm, "chlbLanguages");
+                languages.SetItemChecked(languages.Items.Cast<object>().ToList().FindIndex(l => l.ToString().Contains("German")), true);
+                User.Answer("Yes");
+                User.Click(frm, "Delete");
+            });
+            Menu("Remove language...");
+
+            Assert.Contains("German: Tuer", viewed);
+            Assert.Contains("English: Door", viewed);
+            Assert.Equal(new[] { "EN", "XX" }, resMem.UniqueLanguages.Keys.OrderBy(k => k));
+        }
+
+        [Fact]
+        public void Text_IsImportedFromTheTextCore()
+        {
+            modi5.Form.OpenCs5(modi5.NewCs5("import.cs5"));
+
+            // The texts of a type load in the background once the block and type are chosen.
+            User.Every<FrmTextFromTc5>(frm =>
+            {
+                var select = User.Find<UcSelectTextBlockAndType>(frm);
+                var grid = User.Find<FlexCell.Grid>(frm, "grid1");
+                if (!grid.AutoRedraw) return false;
+                if (select.CurrentTextResourceBlock != eTextResBlock.DigInTexts) select.CurrentTextResourceBlock = eTextResBlock.DigInTexts;
+                else if (grid.Rows == 1) User.All<RadioButton>(select).Single(rb => rb.Text == "DIGIN").PerformClick();
+                else
+                {
+                    grid.Cell(Enumerable.Range(1, grid.Rows - 1).Single(r => grid.Cell(r, 2).Text == "3"), 1).Text = "1";
+                    User.Click(frm, "Import 1 Text");
+                    return true;
+                }
+                return false;
+            });
+            Menu("Import texts from Text_Core...");
+
+            Assert.NotEqual(ushort.MaxValue, Controller.ResMem.GetTextOTI(eTextResBlock.DigInTexts, "DIGIN", 3));
+            Assert.Equal("Gate", Controller.ResMem.GetTextFromResLang("DIGIN", "EN", 3, false, false));
+        }
+
+        [Fact]
+        public void TextTags_AreExportedToExcel_ImportedBack_AndApplied()
+        {
+            modi5.Form.OpenCs5(modi5.NewCs5("tags.cs5"));
+            UcTextResourcesTags tags = Show(User.Find<UcTextResourcesTags>(modi5.Form));
+            int row = Enumerable.Range(1, tags.Rows - 1).Single(r => tags.Cell(r, 1).Text == "DIGIN" && tags.Cell(r, 2).Text == "1");
+            string excel = modi5.Temp.File("tags.xlsx");
+
+            tags.Cell(row, 3).Text = "X1";
+            User.WhenShown<Form>(dialog =>
+            {
+                User.All<ComboBox>(dialog).First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = excel;
+                User.Click(dialog, "Save");
+            }, dialog => dialog.GetType().Name == "DialogForm");
+            Menu("Export tags to Excel...");
+            Menu("Clear tags");
+            Assert.Equal("", tags.Cell(row, 3).Text);
+            tags.ImportTags(excel);
+            Assert.Equal("X1", tags.Cell(row, 3).Text);
+            Menu("Apply tags");
+
+            Assert.Equal("X1 Door", tags.Cell(row, 4).Text);
+            Assert.Equal("X1 Door", Controller.ResMem.GetTextFromResLang("DIGIN", "EN", 1, false, false));
+        }
+
+        [Fact]
+        public void Cs5_IsSaved_AndReadBackChanged()
+        {
+            modi5.Form.OpenCs5(modi5.NewCs5("save.cs5"));
+            DigitalInput(0).Dataset["Delay"].Value = 250;
+            string path = modi5.Temp.File("saved.cs5");
+
+            Assert.True(modi5.Form.SaveCs5(path));
+            Assert.True(modi5.Form.OpenCs5(path));
+
+            Assert.Equal(250L, DigitalInput(0).Dataset["Delay"].Int64Value);
+            Assert.Equal("[Save]", downloadBlocks.FromFile(path, out _).passport.Log.Last().Comment);
+        }
+
+        [Fact]
+        public void Controller_GetsTheDownload_AndIsReadBack()
+        {
+            using (var flash = new ControllerFlash(modi5.MemoryMap))
+            {
+                modi5.Form.OpenCs5(modi5.NewCs5("download.cs5"));
+                DigitalInput(0).Dataset["Delay"].Value = 300;
+
+                // A wrong address is refused, and the dialog stays for a right one.
+                User.WhenShown<FrmConnection>(frm =>
+                {
+                    User.Find<TextBox>(frm, "txtControllerIp").Text = "controller";
+                    User.Find<ComboBox>(frm, "cboNetworkCard").Text = ControllerFlash.CardIp;
+                    User.Answer("OK");
+                    User.Click(frm, "OK");
+                    User.Find<TextBox>(frm, "txtControllerIp").Text = ControllerFlash.Ip;
+                    User.Click(frm, "OK");
+                });
+                Assert.True(modi5.Form.DownloadToController());
+
+                User.WhenShown<FrmConnection>(frm => User.Click(frm, "OK"));
+                User.WhenShown<Mk5LibCom.FrmUpload>(frm => User.Click(frm, "Close"), frm => frm.Controls.Find("btnAbortClose", true).Single().Text == "Close");
+                Assert.True(modi5.Form.ReadFromController());
+            }
+
+            Assert.Equal(ControllerFlash.Ip, Settings["ContIp"]);
+            Assert.Equal(300L, DigitalInput(0).Dataset["Delay"].Int64Value);
+            Assert.Equal("[DL] Modi5", User.Find<UcPassport>(modi5.Form).Controls.Find("HistGrid", true).OfType<FlexCell.Grid>().Single().Cell(1, 2).Text);
+        }
+
+        [Fact]
+        public void Download_IsRefused_WhenTheCopMustBeUpdated_AndTheCheckLevelIsError()
+        {
+            object level = Settings["COPCheckLevel"];
+            using (var flash = new ControllerFlash(modi5.MemoryMap))
+            {
+                File.WriteAllText(Path.Combine(flash.Folder, "version.dat"), "OS: test\nPSI_COP: 21113.1.5.9\n");
+                modi5.Form.OpenCs5(modi5.NewCs5("cop.cs5"));
+                Settings["COPCheckLevel"] = COPCheckLevel.Error;
+                try
+                {
+                    User.WhenShown<FrmConnection>(frm =>
+                    {
+                        User.Find<TextBox>(frm, "txtControllerIp").Text = ControllerFlash.Ip;
+                        User.Find<ComboBox>(frm, "cboNetworkCard").Text = ControllerFlash.CardIp;
+                        User.Answer("OK");
+                        User.Click(frm, "OK");
+                    });
+
+                    Assert.False(modi5.Form.DownloadToController());
+                    Assert.False(File.Exists(Path.Combine(flash.Folder, "SECT0001.dat")));
+                }
+                finally { Settings["COPCheckLevel"] = level; }
+            }
         }
     }
 }

@@ -712,7 +712,7 @@ namespace Modi5.UserControls
                     }
                     else
                     {
-                        textLength = resLang.Language.GetLength(this.Cell(currentRowNumber, currentColumnNumber).Text, 1);
+                        textLength = ClsMk5Unicode.GetTextSize(this.Cell(currentRowNumber, currentColumnNumber).Text, null, null, 1, null);
                         maxLength = ((ClsTextDef)ResMem.Dc5.Mk5Texts[texttype, sequence, 1]).PixelSize;
                     }
 
