@@ -61,6 +61,8 @@ namespace Modi5
                 Settings.Default.UpgradeRequired = false;
                 Settings.Default.Save();
             }
+            // The latest COP versions the connection check compares with stay in the user settings.
+            COPVersion.ReloadSettings();
         }
 
         #region start
@@ -233,6 +235,9 @@ namespace Modi5
                 Tc5Revision = (ushort)Cores.Tc5.Info.Revision,
                 Comment = comment
             });
+            // The passport keeps how the texts and locked IOs are laid out, to read the blocks back.
+            dlBlocks.passport.MplOtiTextTypeMap = controller.ResMem.GetMplOtiTexttypeMap();
+            dlBlocks.passport.IoLocker = controller.Source.Hardware.IoLocker;
             return dlBlocks.Update(controller, out downloadResources);
         }
 

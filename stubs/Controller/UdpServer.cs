@@ -33,11 +33,12 @@ namespace ControllerStandIn
             {
                 // a broadcast reaches only a socket bound to any address
                 discovery = new UdpClient(new IPEndPoint(IPAddress.Any, 1740));
-                new Thread(() => Serve(discovery, ScanReply)) { IsBackground = true }.Start();
+                new Thread(() => Serve(discovery, ScanReply, socket)) { IsBackground = true }.Start();
             }
         }
 
-        private static void Serve(UdpClient client, Func<byte[], byte[]> reply)
+        /// <summary>Answers each request, from answerFrom when given: a scan is answered from the device's own address.</summary>
+        private static void Serve(UdpClient client, Func<byte[], byte[]> reply, UdpClient answerFrom = null)
         {
             while (true)
             {
@@ -48,7 +49,7 @@ namespace ControllerStandIn
                 catch (SocketException) { if (client.Client == null) return; continue; }
                 if (answer != null)
                 {
-                    client.Send(answer, answer.Length, from);
+                    (answerFrom ?? client).Send(answer, answer.Length, from);
                 }
             }
         }

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using ControllerStandIn;
+using Mk5LibCom;
 using Main;
 using obritia.be.Mk5LibCom;
 using telvedor;
@@ -30,7 +31,8 @@ namespace Telvedor.Tests.MainJobs
     /// application (a standard master), its memory map, master module "TESTHW" and brand, and the
     /// minimal text core (English, German); its database holds the application's family with model GA30
     /// generation 1, the family linking and the download combination with OS, application and web
-    /// app. The controller stand-in runs on 127.0.0.3, reached through the loopback card "lo".
+    /// app. The controller stand-in runs on 127.0.0.3, reached through the loopback card "lo", and
+    /// answers scans.
     /// </summary>
     public sealed class MainJobsFixture : IDisposable
     {
@@ -62,6 +64,8 @@ namespace Telvedor.Tests.MainJobs
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Temp.Path);
             Directory.CreateDirectory(Cte.TempPath);
+            dialogs.Tick += AnswerDialogs;
+            dialogs.Start();
 
             var moduleTypes = new ClsListing("Module types") { Version = 1, Released = true };
             moduleTypes.Add(1, "Standard", "");
@@ -100,7 +104,7 @@ namespace Telvedor.Tests.MainJobs
             MemoryMap = new ClsMemoryMap("1900524500", Dc5) { Name = "Test", SectorSize = 64 };
             MemoryMap.LayOut[0].Blocktype = eSectorBlockType.page_0;
             var blocks = new[] { eSectorBlockType.os, eSectorBlockType.iec_app, eSectorBlockType.iec_crc, eSectorBlockType.http_source, eSectorBlockType.resources,
-                eSectorBlockType.od2000, eSectorBlockType.od2000_backup, eSectorBlockType.licenses, eSectorBlockType.passport };
+                eSectorBlockType.od2000, eSectorBlockType.od2000_backup, eSectorBlockType.saved_data, eSectorBlockType.licenses, eSectorBlockType.passport };
             for (int i = 0; i < blocks.Length; i++)
                 MemoryMap.LayOut.Add(new ClsSectorBlock(i + 1, MemoryMap, Dc5) { Blocktype = blocks[i] });
             MemoryMap.Sectors = blocks.Length + 1;
@@ -114,7 +118,6 @@ namespace Telvedor.Tests.MainJobs
                 Tc5.Mk5Texts.Add(new ClsMk5Text { LangCode = language.Code, Type = "LANG", Seq = 1, FontSize = 1, PixelSize = 100, Lines = 1, Text = language.Name });
             }
             Tc5.ReloadTexts(eTextType.Mk5);
-
             var made = new ClsDs5(Tc5, "Test database");
             Ds5 = made;
             Ds5.ModelSources.Add(new ClsModelSource { ModelName = "GA30", ProductConnect = true });
@@ -123,17 +126,16 @@ namespace Telvedor.Tests.MainJobs
             family.Source.State = eFamilyState.ready_for_dl;
             Ds5.Families.Add(new ClsFamilyLoader(family));
             Ds5.ModelLinkings.Add(new ClsModelLinking(family.Models[0], family.Source.Name, true));
-            Ds5.Applications.Add(new ClsAs5(App.FileName) { File = Package(new ClsAs5File { ID = App.FileName }, (f, path) => { f.App_File.SetFile(path); f.CRC_File.SetFile(path); }) });
-            Ds5.OperatingSystems.Add(new ClsBs5("1900071111") { File = Package(new ClsBs5File { ID = "1900071111" }, (f, path) => f.Ldr_File.SetFile(path)) });
-            Ds5.WebApps.Add(new ClsWs5("1900072222") { File = Package(new ClsWs5File { ID = "1900072222" }, (f, path) => f.SetFolder(Path.GetDirectoryName(path))) });
+            // a row's file goes into the database once the row is in it
+            Ds5.Applications.Add(new ClsAs5(App.FileName)).File = Package(new ClsAs5File { ID = App.FileName }, (f, path) => { f.App_File.SetFile(path); f.CRC_File.SetFile(path); });
+            Ds5.OperatingSystems.Add(new ClsBs5("1900071111")).File = Package(new ClsBs5File { ID = "1900071111" }, (f, path) => f.Ldr_File.SetFile(path));
+            Ds5.WebApps.Add(new ClsWs5("1900072222")).File = Package(new ClsWs5File { ID = "1900072222" }, (f, path) => f.SetFolder(Path.GetDirectoryName(path)));
             Ds5.Download_Combinations.Add(new ClsDownloadCombination { MasterModuleCode = HardwareId, As5 = App.FileName, Bs5 = "1900071111", Ws5 = "1900072222", MemoryMap = MemoryMap.Code });
-            Assert.True(made.SaveToSql(Temp.File("test.ds5"), 0, Cte.Ds5Format));
+            Assert.True(made.SaveToSql(Temp.File("test.ds5"), Dc5.History.Version, Cte.Ds5Format));
             made.Close();
             Ds5 = ClsDs5.FromSql(new ClsCores(Dc5, Tc5), Temp.File("test.ds5"), false);
 
             Device = NewController();
-            dialogs.Tick += AnswerDialogs;
-            dialogs.Start();
         }
 
         #region the dialogs the jobs open
@@ -144,16 +146,42 @@ namespace Telvedor.Tests.MainJobs
 
         /// <summary>
         /// How the user answers a dialog the jobs open (null: the dialog closes by itself); by
-        /// default a message box is answered OK or Yes and other dialogs are left alone.
+        /// default a message box is answered OK or Yes, the upload form is closed once it is done,
+        /// and other dialogs are left alone.
         /// </summary>
-        public Func<Form, DialogResult?> Answer = dialog => null;
+        public Func<Form, DialogResult?> Answer = dialog =>
+        {
+            if (dialog is FrmUpload && dialog.Controls.Find("btnAbortClose", true).FirstOrDefault() is Button close && close.Text == "Close")
+                close.PerformClick();
+            return dialog is FrmInputbox || dialog is global::Main.Forms.FrmInterface || dialog is global::Main.Forms.FrmCounters ? DialogResult.OK : (DialogResult?)null;
+        };
+
+        /// <summary>The file the user picks in the next file dialog, and the file type (filter index) chosen.</summary>
+        public string FileToPick;
+        public int FileTypeToPick = 1;
+
+        private static object Field(object owner, string name) =>
+            owner.GetType().BaseType.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(owner) ?? owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(owner);
+
+        private void PickFile(Form dialog)
+        {
+            var fileDialog = (FileDialog)dialog.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+            ((ComboBox)Field(fileDialog, "fileTypeComboBox")).SelectedIndex = FileTypeToPick - 1;
+            ((ComboBox)Field(fileDialog, "fileNameComboBox")).Text = FileToPick;
+            FileToPick = null;
+            ((Button)Field(fileDialog, "openSaveButton")).PerformClick();
+        }
 
         private void AnswerDialogs(object sender, EventArgs e)
         {
             foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
             {
+                if (open.GetType().Name == "DialogForm" && FileToPick != null)
+                {
+                    PickFile(open);
+                    continue;
+                }
                 DialogResult? answer = Answer(open);
-                System.IO.File.AppendAllText("/tmp/mjdbg_" + System.Diagnostics.Process.GetCurrentProcess().Id + ".txt", open.GetType().FullName + " " + open.Text + "\n");
                 if (open.GetType().Name == "MessageBoxForm")
                 {
                     string text = open.Text + ": " + string.Join(" ", open.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
@@ -194,22 +222,25 @@ namespace Telvedor.Tests.MainJobs
             return File.ReadAllBytes(path);
         }
 
-        /// <summary>The controller stand-in with a fresh flash: sector 0 with the hardware id and the memory map's sector count.</summary>
+        /// <summary>The controller stand-in with a fresh flash: sector 0 with the hardware id, the memory map's sector count, counters and a drive identifier.</summary>
         private ControllerDevice NewController()
         {
             string flash = Temp.File("flash");
             Directory.CreateDirectory(flash);
             var sector0 = ControllerFixture.Od(0x1000, 0, (uint)MemoryMap.Sectors);
             sector0.indexes.Add(0x1008, ControllerFixture.Od(0x1008, 0x54534554, 0x00005748).indexes[0x1008]);
+            // the counters (0x3007) and the drive identifier (0x3021 subindexes 18 and 19), which the device keeps over a reset
+            sector0.indexes.Add(CounterValues.CounterIndex, ControllerFixture.Od(CounterValues.CounterIndex, 1000, 2000).indexes[CounterValues.CounterIndex]);
+            sector0.indexes.Add(0x3021, ControllerFixture.Od(0x3021, Enumerable.Repeat(0u, 17).Concat(new[] { 0x00120034u, 0x00560078u }).ToArray()).indexes[0x3021]);
             File.WriteAllBytes(Path.Combine(flash, ControllerDevice.Sector0File), sector0.GetStream().ToArray());
             File.WriteAllLines(Path.Combine(flash, "version.dat"), new[] { "Mk5", "Test controller", "1.0", "", "OS 1900071111", "" });
-            return new ControllerDevice(flash, ControllerIp);
+            return new ControllerDevice(flash, ControllerIp, true);
         }
 
         /// <summary>
         /// The form as its start leaves it, on the PDP settings given: the languages of the text
         /// core in its language lists, the database loaded (model GA30 chosen), the controller
-        /// stand-in selected on the loopback card.
+        /// stand-in selected and its communication pointed at it from this machine (127.0.0.1).
         /// </summary>
         public FrmApp Prepare(Action<ClsSettings> settings = null)
         {
@@ -232,6 +263,9 @@ namespace Telvedor.Tests.MainJobs
             SetText("lbSelectedController", ControllerIp);
             Mk5FtpSender.ControllerIPAddress = ControllerIp;
             Mk5FtpSender.NetworkCardIPAddress = "127.0.0.1";
+            var udp = Get<Mk5UdpSender>("udpSender");
+            udp.ControllerIP = ControllerIp;
+            udp.NetworkCardIP = "127.0.0.1";
             Call("RefreshProgramSettings");
             Call("RefreshDownloadSettings");
             return Form;

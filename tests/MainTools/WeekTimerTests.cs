@@ -16,7 +16,7 @@ namespace Telvedor.Tests.MainTools
             var app = new ClsApp(dc5, "tester", "1900071234", "", eControllerType.Mk5);
             app.WeekTimers.SupportedActions = 0xFF;
             var source = new aClsMk5Source(app, new ClsAppSettings(new ClsCores(dc5, null)), "Controller", eControllerType.Mk5, eFamilyType.Unknown, eTextType.Mk5);
-            var sdo = (ClsSdoWeekTimer)ClsDc5.CreateNewSdo(new ClsSdoDef(dc5, "Week timer", "260D", eSdoType.Normal, "tester"), 0, source, null, null, null);
+            var sdo = new ClsSdoWeekTimer(new ClsSdoDef(dc5, "Week timer", "260D", eSdoType.Normal, "tester"), 0, source, null);
             sdo.Init();
             return sdo;
         }

@@ -94,6 +94,8 @@ namespace Telvedor.Tests.Modi5
             foreach (var (seq, text) in new[] { (1, "Door"), (2, "Window"), (3, "Gate") })
                 dc5.Mk5Texts.Add(new ClsMk5TextDef("Digital input", "DIGIN", seq, 1, text, text) { PixelSize = 100 });
             dc5.Mk5Texts.Add(new ClsMk5TextDef("Help", "HELP", 1, 1, "Help", "Help") { PixelSize = 100 });
+            dc5.Mk5Texts.Add(new ClsMk5TextDef("State", "DIGSN", 1, 1, "Open", "Open") { PixelSize = 100 });
+            dc5.Mk5Texts.Add(new ClsMk5TextDef("State", "DIGSN", 2, 1, "Closed", "Dicht") { PixelSize = 100 });
             App.Texts.Add(new ClsAppDefText(dc5, "HELP", 1, 1));
 
             MemoryMap = new ClsMemoryMap("1900524500", dc5) { Name = "Test", Sectors = 5, SectorSize = 64 };
@@ -161,15 +163,6 @@ namespace Telvedor.Tests.Modi5
             return path;
         }
 
-        /// <summary>The open controller's configuration editor, on the tab shown.</summary>
-        public UcControllerEditor Editor()
-        {
-            UcControllerEditor editor = User.Find<UcControllerEditor>(Form);
-            ((TabPage)editor.Parent).Show();
-            ((TabControl)editor.Parent.Parent).SelectedTab = (TabPage)editor.Parent;
-            return editor;
-        }
-
         /// <summary>Lets the form work until the condition holds (at most a minute).</summary>
         public static void Until(Func<bool> condition)
         {
@@ -205,7 +198,7 @@ namespace Telvedor.Tests.Modi5
         {
             Directory.CreateDirectory(Folder);
             File.WriteAllBytes(Path.Combine(Folder, ControllerDevice.Sector0File), ControllerFixture.Od(0x1000, 0, (uint)memoryMap.Sectors).GetStream().ToArray());
-            File.WriteAllText(Path.Combine(Folder, "version.dat"), "OS: test\n");
+            File.WriteAllText(Path.Combine(Folder, "version.dat"), "OS: test\nPSI_COP:\n");
             device = new ControllerDevice(Folder, Ip);
         }
 
@@ -213,6 +206,8 @@ namespace Telvedor.Tests.Modi5
 
         public void Dispose()
         {
+            // The sender keeps its FTP connection for the next job; the next stand-in is another.
+            Mk5FtpSender.CloseFTPclient();
             device.Dispose();
             Directory.Delete(Folder, true);
         }
@@ -225,6 +220,14 @@ namespace Telvedor.Tests.Modi5
             parent.Controls.OfType<T>().FirstOrDefault() ?? parent.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(c => c != null);
 
         public static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
+
+        /// <summary>Brings the tab with the control to the front.</summary>
+        public static T Show<T>(T control) where T : Control
+        {
+            ((TabControl)control.Parent.Parent).SelectedTab = (TabPage)control.Parent;
+            Application.DoEvents();
+            return control;
+        }
 
         /// <summary>Acts once on the next dialog of that type that comes up (also a message box: Form).</summary>
         public static void WhenShown<T>(Action<T> act, Func<T, bool> match = null) where T : Form =>

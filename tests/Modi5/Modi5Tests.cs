@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using ControllerStandIn;
 using Mk5Common.UI.UserControls;
 using Mk5LibCom.COP;
 using Modi5;
@@ -12,7 +11,6 @@ using obritia.be.Mk5LibCom;
 using telvedor;
 using telvedor.PF.Mk5_Source;
 using telvedor.sql;
-using Telvedor.Tests.Controller;
 using Xunit;
 
 namespace Telvedor.Tests.Modi5
@@ -25,7 +23,9 @@ namespace Telvedor.Tests.Modi5
 
         public Modi5Tests(Modi5Fixture modi5) => this.modi5 = modi5;
 
-        private aClsController Controller => modi5.Editor().Controller;
+        private UcControllerEditor Editor() => User.Show(User.Find<UcControllerEditor>(modi5.Form));
+
+        private aClsController Controller => Editor().Controller;
 
         /// <summary>The program's settings (its Properties.Settings).</summary>
         private static System.Configuration.ApplicationSettingsBase Settings =>
@@ -36,7 +36,7 @@ namespace Telvedor.Tests.Modi5
         /// <summary>The master module's digital input tree, as the editor shows it.</summary>
         private TreeView DigitalInputs()
         {
-            UcControllerEditor editor = modi5.Editor();
+            UcControllerEditor editor = Editor();
             Assert.True(editor.TryToSelect(Controller.Source.Hardware.Master.IOs.OfType<ClsIoDI>().First()));
             return User.Find<TreeView>(User.Find<UcModule>(editor), "treeDI");
         }
@@ -44,21 +44,13 @@ namespace Telvedor.Tests.Modi5
         private void Menu(string text) =>
             modi5.Form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>().Prepend(m)).First(i => i.Text == text).PerformClick();
 
-        private T Show<T>(T control) where T : Control
-        {
-            var tabs = (TabControl)control.Parent.Parent;
-            tabs.SelectedTab = (TabPage)control.Parent;
-            Application.DoEvents();
-            return control;
-        }
-
         [Fact]
         public void Cs5_IsOpened_WithItsPassportAndModules()
         {
             Assert.True(modi5.Form.OpenCs5(modi5.NewCs5("open.cs5")));
 
             Assert.Equal("AIP123456", User.Find<TextBox>(User.Find<UcPassport>(modi5.Form), "txtSerial").Text);
-            TreeView tree = User.Find<TreeView>(modi5.Editor(), "tvController");
+            TreeView tree = User.Find<TreeView>(Editor(), "tvController");
             Assert.Equal(new[] { "Master module: Mk5_Standard", "General Settings", "Special Alarms" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
         }
 
@@ -125,14 +117,14 @@ namespace Telvedor.Tests.Modi5
             search.Close();
 
             Assert.Same(protection, Assert.Single(found.Items.Cast<object>()));
-            Assert.Same(protection, User.Find<UcSdoObj>(modi5.Editor()).Sdo);
+            Assert.Same(protection, User.Find<UcSdoObj>(Editor()).Sdo);
         }
 
         [Fact]
         public void FreeCsiText_IsEditedFromTheTextCore()
         {
             modi5.Form.OpenCs5(modi5.NewCs5("csi.cs5"));
-            UcCSIGrid grid = Show(User.Find<UcCSIGrid>(modi5.Form));
+            UcCSIGrid grid = User.Show(User.Find<UcCSIGrid>(modi5.Form));
 
             grid.Cell(1, 1).SetFocus();
             User.WhenShown<FrmCSI>(frm =>
@@ -150,7 +142,7 @@ namespace Telvedor.Tests.Modi5
         public void RawObjectDictionaryEntry_IsAddedAndItsBytesEdited()
         {
             modi5.Form.OpenCs5(modi5.NewCs5("od.cs5"));
-            UcFoefel foefel = Show(User.Find<UcFoefel>(modi5.Form));
+            UcFoefel foefel = User.Show(User.Find<UcFoefel>(modi5.Form));
 
             User.WhenShown<FrmInputbox>(frm =>
             {
@@ -239,7 +231,7 @@ namespace Telvedor.Tests.Modi5
         public void TextTags_AreExportedToExcel_ImportedBack_AndApplied()
         {
             modi5.Form.OpenCs5(modi5.NewCs5("tags.cs5"));
-            UcTextResourcesTags tags = Show(User.Find<UcTextResourcesTags>(modi5.Form));
+            UcTextResourcesTags tags = User.Show(User.Find<UcTextResourcesTags>(modi5.Form));
             int row = Enumerable.Range(1, tags.Rows - 1).Single(r => tags.Cell(r, 1).Text == "DIGIN" && tags.Cell(r, 2).Text == "1");
             string excel = modi5.Temp.File("tags.xlsx");
 
@@ -281,6 +273,7 @@ namespace Telvedor.Tests.Modi5
             {
                 modi5.Form.OpenCs5(modi5.NewCs5("download.cs5"));
                 DigitalInput(0).Dataset["Delay"].Value = 300;
+                Controller.ResMem.AddTextModi5(eTextResBlock.DigInTexts, "DIGIN", 3);
 
                 // A wrong address is refused, and the dialog stays for a right one.
                 User.WhenShown<FrmConnection>(frm =>
@@ -301,7 +294,10 @@ namespace Telvedor.Tests.Modi5
 
             Assert.Equal(ControllerFlash.Ip, Settings["ContIp"]);
             Assert.Equal(300L, DigitalInput(0).Dataset["Delay"].Int64Value);
-            Assert.Equal("[DL] Modi5", User.Find<UcPassport>(modi5.Form).Controls.Find("HistGrid", true).OfType<FlexCell.Grid>().Single().Cell(1, 2).Text);
+            Assert.Equal("Gate", Controller.ResMem.GetTextFromResLang("DIGIN", "EN", 3, false, false));
+            var history = User.Find<FlexCell.Grid>(User.Find<UcPassport>(modi5.Form), "HistGrid");
+            Assert.StartsWith("Modi5", history.Cell(1, 1).Text);
+            Assert.StartsWith("Download", history.Cell(1, 2).Text);
         }
 
         [Fact]

@@ -1,0 +1,82 @@
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using Main;
+using obritia.be.Mk5LibCom;
+using ServiceStandIns;
+using Telvedor.Tests.Storage;
+using Xunit;
+
+namespace Telvedor.Tests.MainJobs
+{
+    /// <summary>
+    /// The automatic download on the product definitions of the service-connect service, and the
+    /// VSD licence of the licence service, played by their stand-ins.
+    /// </summary>
+    [Collection("MainJobs")]
+    public class ServiceTests
+    {
+        private const string ServiceConnect = "http://127.0.0.1:50100/", Licences = "http://127.0.0.1:50101";
+
+        /// <summary>The automatic download of a serial number whose product definition (held by the service) has the features given.</summary>
+        private static void Download(string products, string serialNumber, string features, System.Action<MainJobsFixture> check)
+        {
+            File.WriteAllText(Path.Combine(products, serialNumber + ".xml"), string.Format(DownloadTests.ProductDefinition, features));
+            using (var f = new MainJobsFixture())
+            {
+                f.Prepare(settings =>
+                {
+                    settings.RetrieveProductDef = "Service Connect";
+                    settings.ServiceConnectLink = ServiceConnect + "ScElektronikonDataWcf.svc?singleWsdl";
+                });
+                f.SetText("txtSerialNumberAutomaticDownload", serialNumber);
+
+                f.Await(f.Form.StartAutomaticDownloadAsync(serialNumber));
+
+                Assert.True(ActionStatus.Success == StatusData.Statuses[serialNumber]["automatic-download"], string.Join(" | ", f.Messages));
+                Assert.Equal(("GA30", serialNumber), (Mk5FtpSender.GetPassport(f.Tc5).Modelname, Mk5FtpSender.GetPassport(f.Tc5).Serialnumber));
+                check(f);
+            }
+        }
+
+        [Fact]
+        public void ProductDefinition_ComesFromServiceConnect_AndTheDownloadReportIsKeptThere()
+        {
+            using (var products = new TempFolder())
+            using (var service = new ServiceConnectServer(ServiceConnect, products.Path))
+            {
+                Download(products.Path, "AIP000005", "", f => { });
+
+                string report = service.Reports("AIP000005").Single();
+                Assert.Contains("<ProductDwnl>", report);
+                Assert.Contains("AIP000005", report);
+                Assert.Contains("<Feature F=\"MODEL\" FV=\"GA30\" />", report);
+            }
+        }
+
+        [Fact]
+        public void VsdLicence_IsRefusedByTheLicenceService_AndTheDownloadSaysSo()
+        {
+            var settings = (SettingsBase)typeof(FrmApp).Assembly.GetType("Main.Properties.Settings").GetProperty("Default").GetValue(null);
+            settings["BaseUrlRelease"] = Licences;
+            try
+            {
+                using (var products = new TempFolder())
+                using (new ServiceConnectServer(ServiceConnect, products.Path))
+                using (var licences = new LicenceServer(Licences + "/"))
+                {
+                    Download(products.Path, "AIP000006", "<Feature F=\"SPEEDCNTRL\" FV=\"VARSPEED\" />",
+                        f => Assert.Contains(f.Messages, m => m.Contains("Failed to get license from DLP")));
+
+                    var request = licences.Requests.Last();
+                    Assert.StartsWith("/v1/License/CreateLicenseForPdp", request.Url);
+                    Assert.Contains("\"unitSerialNumber\": \"AIP000006\"", request.Body);
+                }
+            }
+            finally
+            {
+                settings["BaseUrlRelease"] = "";
+            }
+        }
+    }
+}
