@@ -79,7 +79,7 @@ namespace Telvedor.Tests.MainJobs
             }
         }
 
-        [Fact]
+        [Fact, Trait("Network", "namespace")]
         public void PnvDownload_TurnsTheProductInIntoAProductOutThatIsPosted()
         {
             // the licence step finds the controller on the card, so the test runs with one

@@ -47,13 +47,16 @@ namespace Telvedor.Tests.MainJobs
         public readonly ControllerDevice Device;
         private FrmApp form;
 
+        /// <summary>The command line the form is made with (PDP by default).</summary>
+        public string[] Args = { "/pdp" };
+
         public FrmApp Form
         {
             get
             {
                 if (form == null)
                 {
-                    form = Program.CreateMainForm(new[] { "/pdp" });
+                    form = Program.CreateMainForm(Args);
                     Set("Cores", new ClsCores(Dc5, Tc5));
                 }
                 return form;
@@ -105,9 +108,13 @@ namespace Telvedor.Tests.MainJobs
             MemoryMap.LayOut[0].Blocktype = eSectorBlockType.page_0;
             var blocks = new[] { eSectorBlockType.os, eSectorBlockType.iec_app, eSectorBlockType.iec_crc, eSectorBlockType.http_source, eSectorBlockType.resources,
                 eSectorBlockType.od2000, eSectorBlockType.od2000_backup, eSectorBlockType.saved_data, eSectorBlockType.licenses, eSectorBlockType.passport };
-            for (int i = 0; i < blocks.Length; i++)
-                MemoryMap.LayOut.Add(new ClsSectorBlock(i + 1, MemoryMap, Dc5) { Blocktype = blocks[i] });
-            MemoryMap.Sectors = blocks.Length + 1;
+            int start = 1;
+            foreach (eSectorBlockType block in blocks) // the settings: a base sector and a sector of changes
+            {
+                MemoryMap.LayOut.Add(new ClsSectorBlock(start, MemoryMap, Dc5) { Blocktype = block, Sectors = block == eSectorBlockType.od2000 ? 2 : 1 });
+                start += MemoryMap.LayOut.Last().Sectors;
+            }
+            MemoryMap.Sectors = start;
             Dc5.MemoryMaps.Add(MemoryMap);
 
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cores", "Text_Core.tc5"), Temp.File("Text_Core.tc5"));
@@ -187,7 +194,7 @@ namespace Telvedor.Tests.MainJobs
                     string text = open.Text + ": " + string.Join(" ", open.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
                         .Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(open)));
                     Messages.Add(text);
-                    answer = answer ?? (open.Controls.OfType<Button>().Any(b => b.DialogResult == DialogResult.Yes) ? DialogResult.Yes : DialogResult.OK);
+                    answer = answer ?? (open.Controls.OfType<Button>().Any(b => b.Text.Replace("&", "") == "Yes") ? DialogResult.Yes : DialogResult.OK);
                 }
                 if (answer != null) open.DialogResult = answer.Value;
             }

@@ -44,9 +44,11 @@ namespace Telvedor.Tests.MainJobs
                 f.Answer = dialog =>
                 {
                     if (!(dialog is FrmCounters)) return null;
-                    if (loading) return DialogResult.OK;
+                    if (Convert.ToString(dialog.Controls.OfType<DataGridView>().Single().Rows[1].Cells["NewValue"].Value) == "2500") return DialogResult.OK;
+                    if (loading) return null;
                     loading = true;
-                    dialog.Controls.OfType<Button>().Single(b => b.Text == "Load file...").PerformClick();
+                    // clicked after this answer, so that the file dialog it opens is answered in turn
+                    dialog.BeginInvoke((Action)dialog.Controls.OfType<Button>().Single(b => b.Text == "Load file...").PerformClick);
                     return null;
                 };
                 Assert.True(f.Await(FrmCounters.UpdateCountersAsync(udp, uploaded, uploaded, app)));
@@ -74,6 +76,29 @@ namespace Telvedor.Tests.MainJobs
                 Assert.All(Block(f, eSectorBlockType.licenses), b => Assert.Equal(0xFF, b));
                 Assert.Equal(0u, Mk5FtpSender.GetPassport(f.Tc5).LicenceDataLength);
                 Assert.Equal(new[] { "Licence Downloaded", "Licence Erased" }, Mk5FtpSender.GetPassport(f.Tc5).Log.Skip(1).Select(l => l.Comment));
+            }
+        }
+
+        [Fact]
+        public void ControllerReport_IsWrittenAsExcel()
+        {
+            using (var f = new MainJobsFixture())
+            {
+                f.Prepare();
+                f.SetText("txtSerialNumberManualDownload", "AIP000009");
+                Assert.True(f.Await(f.Call<Task<bool>>("DoDownloadAsync", false, true)));
+
+                // what the Upload tab's controller report does once connected
+                var answer = f.Answer; f.Answer = d => { if (d is Mk5LibCom.FrmUpload) { object lb = d.GetType().GetField("ListBox", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(d); f.Messages.Add(string.Join(";", ((System.Collections.IEnumerable)lb.GetType().GetProperty("Items").GetValue(lb)).Cast<object>())); } return answer(d); };
+                ClsContReport report = null; try { report = f.Await(ClsContReport.CreateAsync(f.Get<Mk5UdpSender>("udpSender"), f.Call<telvedor.ClsAppSettings>("GetAppSettings"),
+                    f.Get<telvedor.UcUnitSettings>("ucUnitSettings1").UnitSettings, telvedor.eControllerType.Mk5, true)); } catch (Exception e) { throw new Exception(string.Join(" | ", f.Messages), e); }
+                f.FileToPick = f.Temp.File("report.xlsx");
+                report.SaveInExcel();
+
+                Assert.True(File.Exists(f.Temp.File("report.xlsx")), string.Join(" | ", f.Messages));
+                var workbook = new XSSFWorkbook(f.Temp.File("report.xlsx"));
+                Assert.Equal("Controller report AIP000009", workbook.GetProperties().CoreProperties.Title);
+                Assert.NotNull(workbook.GetSheet("Report info"));
             }
         }
 

@@ -99,7 +99,7 @@ namespace Telvedor.Tests.MainTools
             }
         }
 
-        [Fact]
+        [Fact, Trait("Network", "namespace")]
         public void BootToRun_OffersAndAcknowledgesTheOneAddressToTheController()
         {
             NetworkNamespace.Run(() =>

@@ -10,7 +10,9 @@ namespace Telvedor.Tests.MainTools
     /// <summary>
     /// Runs a test on a thread of its own in a new network namespace: loopback up, and a network
     /// card (Mono lists no loopback card) named Card with address CardIp in 127.0.0.0/8, one end of a veth pair.
-    /// Sockets and processes that the thread makes live in the namespace.
+    /// Sockets and processes that the thread makes live in the namespace. Mono's forms and thread
+    /// pool keep to the threads that first used them, so tests that use it carry the trait
+    /// Network=namespace and run in a test process of their own (.ci/run).
     /// </summary>
     public static class NetworkNamespace
     {
