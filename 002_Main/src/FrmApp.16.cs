@@ -24,7 +24,6 @@ using System.Drawing.Drawing2D;
 using NPOI.SS.Formula.Functions;
 using System.Reflection.Emit;
 using System.Net.Http.Headers;
-using ElektronikonServiceLibrary;
 using ServiceFileUploader.Contracts;
 
 namespace Main

@@ -30,13 +30,12 @@ namespace Main
             using (FrmBusy frmBusy = new FrmBusy("Prepare Upgrade", "Comparing controller and database configurations..."))
             {
                 bool loaded = false;
-                frmBusy.Show(this);
-                frmBusy.TopMost = false;
-                // The Shown handler is attached after Show, so the loop below depends on Shown
-                // being raised during a later message pump, not inside Show itself.
+                // The Shown handler is attached before Show, as Shown may be raised inside Show itself.
                 frmBusy.Shown += delegate (object o, EventArgs a) {
                     loaded = true;
                 };
+                frmBusy.Show(this);
+                frmBusy.TopMost = false;
                 // Pumps messages until the busy form has been shown, so its text is painted before
                 // the long comparison blocks the UI thread. If Shown never fires, this loop never
                 // ends.

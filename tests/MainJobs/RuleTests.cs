@@ -1,16 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Main;
-using Main.Forms;
 using obritia.be.Mk5LibCom;
 using telvedor.Common.ProductLicence;
-using telvedor.sql;
 using Xunit;
 
 namespace Telvedor.Tests.MainJobs

@@ -89,9 +89,10 @@ namespace Telvedor.Tests.MainJobs
                 Assert.True(f.Await(f.Call<Task<bool>>("DoDownloadAsync", false, true)));
 
                 // what the Upload tab's controller report does once connected
-                var answer = f.Answer; f.Answer = d => { if (d is Mk5LibCom.FrmUpload) { object lb = d.GetType().GetField("ListBox", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(d); f.Messages.Add(string.Join(";", ((System.Collections.IEnumerable)lb.GetType().GetProperty("Items").GetValue(lb)).Cast<object>())); } return answer(d); };
-                ClsContReport report = null; try { report = f.Await(ClsContReport.CreateAsync(f.Get<Mk5UdpSender>("udpSender"), f.Call<telvedor.ClsAppSettings>("GetAppSettings"),
-                    f.Get<telvedor.UcUnitSettings>("ucUnitSettings1").UnitSettings, telvedor.eControllerType.Mk5, true)); } catch (Exception e) { throw new Exception(string.Join(" | ", f.Messages), e); }
+                var answer = f.Answer;
+                f.Answer = dialog => dialog is telvedor.FrmChooseNewLang ? DialogResult.OK : answer(dialog); // the edit language it asks for
+                ClsContReport report = f.Await(ClsContReport.CreateAsync(f.Get<Mk5UdpSender>("udpSender"), f.Call<telvedor.ClsAppSettings>("GetAppSettings"),
+                    f.Get<telvedor.UcUnitSettings>("ucUnitSettings1").UnitSettings, telvedor.eControllerType.Mk5, true));
                 f.FileToPick = f.Temp.File("report.xlsx");
                 report.SaveInExcel();
 

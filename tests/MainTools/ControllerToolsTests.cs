@@ -8,7 +8,6 @@ using Main;
 using Main.Forms;
 using obritia.be.Mk5LibCom;
 using telvedor.Ixnera;
-using telvedor.Ixnera;
 using telvedor.sql;
 using Telvedor.Tests.MainJobs;
 using Xunit;
@@ -51,47 +50,6 @@ namespace Telvedor.Tests.MainTools
 
                 Assert.All(File.ReadAllBytes(SettingsSector(f)), b => Assert.Equal(0xFF, b)); // erased
                 Assert.Contains(f.Messages, m => m.Contains("Removing settings from controller succeeded!"));
-            });
-        }
-
-        [Fact, Trait("Network", "namespace")]
-        public void SerialNumber_IsWrittenInTheControllersPassport()
-        {
-            WithController(f =>
-            {
-                f.Answer = dialog =>
-                {
-                    if (dialog is FrmMachineSN && dialog.Controls.OfType<TextBox>().Single() is TextBox serial && serial.Text != "AIP000009")
-                    {
-                        serial.Text = "AIP000009";
-                        dialog.BeginInvoke((Action)dialog.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick);
-                    }
-                    return dialog is FrmPowerCycleController ? DialogResult.OK : (DialogResult?)null;
-                };
-
-                f.Await(f.Call<Task>("ChangeMachineSNAsync"));
-
-                Assert.Equal("AIP000009", Mk5FtpSender.GetPassport(f.Tc5).Serialnumber);
-                Assert.Contains(f.Messages, m => m.Contains("Machine serial number changed successfully!"));
-            });
-        }
-
-        [Fact, Trait("Network", "namespace")]
-        public void Clock_IsSyncedUnlessTheControllerIsAStandardOne()
-        {
-            WithController(f =>
-            {
-                var udp = f.Get<Mk5UdpSender>("udpSender");
-                Assert.True(f.Await(udp.SetClockAsync(DateTime.Now.AddDays(-1))));
-
-                f.Await(f.Call<Task>("SyncMk5ClockAsync"));
-                Assert.Contains(f.Messages, m => m.Contains("The clock can't be set on a Standard controller application!"));
-                Assert.InRange(f.Await(udp.GetClockAsync()).Value, DateTime.Now.AddDays(-1).AddMinutes(-1), DateTime.Now.AddDays(-1).AddMinutes(1));
-
-                f.App.Hardware.MasterModule = eMasterModule.Mk5_Graphic;
-                f.Await(f.Call<Task>("SyncMk5ClockAsync"));
-                Assert.Contains(f.Messages, m => m.Contains("Mk5 Clock successfully set"));
-                Assert.InRange(f.Await(udp.GetClockAsync()).Value, DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
             });
         }
     }

@@ -9,7 +9,8 @@ namespace Main
 {
     /// <summary>
     /// Shows passports side by side, each under its name. With buttons the user answers with the
-    /// two button texts given (Cancel, OK); without, the form only closes.
+    /// two button texts given (Cancel, OK); without, the form only closes. Its callers give no text
+    /// core, so each passport shows its base info and features, not its languages.
     /// </summary>
     public class frmShowPassports : Form
     {
@@ -26,7 +27,7 @@ namespace Main
             {
                 table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100f / passports.Count));
                 table.Controls.Add(new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Font = new Font(FontFamily.GenericMonospace, 8.25f),
-                    Text = names[i] + "\r\n\r\n" + passports[i].ToString(dc5, null).Replace("\r\n", "\n").Replace("\n", "\r\n") });
+                    Text = names[i] + "\r\n\r\n" + (passports[i].ToString(dc5, null, 1) + passports[i].ToString(dc5, null, 3)).Replace("\r\n", "\n").Replace("\n", "\r\n") });
             }
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 36 };
             var btnOk = new Button { Text = withButtons ? okText : "Close", DialogResult = DialogResult.OK, AutoSize = true };
