@@ -52,5 +52,24 @@ namespace Telvedor.Tests.MainTools
                 Assert.Contains(f.Messages, m => m.Contains("Removing settings from controller succeeded!"));
             });
         }
+
+        [Fact, Trait("Network", "namespace")]
+        public void Clock_IsSyncedUnlessTheControllerIsAStandardOne()
+        {
+            WithController(f =>
+            {
+                var udp = f.Get<Mk5UdpSender>("udpSender");
+                Assert.True(f.Await(udp.SetClockAsync(DateTime.Now.AddDays(-1))));
+
+                f.Await(f.Call<Task>("SyncMk5ClockAsync"));
+                Assert.Contains(f.Messages, m => m.Contains("The clock can't be set on a Standard controller application!"));
+                Assert.InRange(f.Await(udp.GetClockAsync()).Value, DateTime.Now.AddDays(-1).AddMinutes(-1), DateTime.Now.AddDays(-1).AddMinutes(1));
+
+                f.App.Hardware.MasterModule = eMasterModule.Mk5_Graphic;
+                f.Await(f.Call<Task>("SyncMk5ClockAsync"));
+                Assert.Contains(f.Messages, m => m.Contains("Mk5 Clock successfully set"));
+                Assert.InRange(f.Await(udp.GetClockAsync()).Value, DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
+            });
+        }
     }
 }

@@ -36,26 +36,52 @@ namespace Telvedor.Tests.MainTools
             }
         }
 
+        /// <summary>
+        /// Set (TESTS_NETWORK_NAMESPACE=process) where the whole test process runs in a namespace of its
+        /// own (unshare -n): the card is made there once, and the thread pool's sockets (async UDP) see it too.
+        /// </summary>
+        private static readonly bool InProcessNamespace = Environment.GetEnvironmentVariable("TESTS_NETWORK_NAMESPACE") == "process";
+
+        /// <summary>
+        /// There, every test runs on one thread: Mono posts the forms' async continuations to the
+        /// thread that first used the forms.
+        /// </summary>
+        private static readonly System.Collections.Concurrent.BlockingCollection<Action> Tests = new System.Collections.Concurrent.BlockingCollection<Action>();
+        private static Thread worker;
+
         public static void Run(Action action)
         {
             Exception failure = null;
-            var thread = new Thread(() =>
+            var done = new ManualResetEventSlim();
+            Action test = () =>
             {
                 try
                 {
-                    Assert.Equal(0, unshare(0x40000000)); // CLONE_NEWNET
-                    var ip = Process.Start(new ProcessStartInfo("sh", "-c \"ip link set lo up && ip link add " + Card + " type veth peer name peer0"
-                        + " && ip link set " + Card + " addrgenmode none && ip addr add " + CardIp + "/8 dev " + Card + " && ip link set " + Card + " up && ip link set peer0 up"
-                        // the card's loopback address may go out on it, so its broadcasts are heard here
-                        + " && echo 1 > /proc/sys/net/ipv4/conf/all/route_localnet && echo 1 > /proc/sys/net/ipv4/conf/" + Card + "/route_localnet\"") { UseShellExecute = false });
-                    ip.WaitForExit();
-                    Assert.Equal(0, ip.ExitCode);
+                    if (!InProcessNamespace)
+                        Assert.Equal(0, unshare(0x40000000)); // CLONE_NEWNET
+                    if (!InProcessNamespace || !System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces().Any(n => n.Name == Card))
+                    {
+                        var ip = Process.Start(new ProcessStartInfo("sh", "-c \"ip link set lo up && ip link add " + Card + " type veth peer name peer0"
+                            + " && ip link set " + Card + " addrgenmode none && ip addr add " + CardIp + "/8 dev " + Card + " && ip link set " + Card + " up && ip link set peer0 up"
+                            // the card's loopback address may go out on it, so its broadcasts are heard here
+                            + " && echo 1 > /proc/sys/net/ipv4/conf/all/route_localnet && echo 1 > /proc/sys/net/ipv4/conf/" + Card + "/route_localnet\"") { UseShellExecute = false });
+                        ip.WaitForExit();
+                        Assert.Equal(0, ip.ExitCode);
+                    }
                     action();
                 }
                 catch (Exception e) { failure = e; }
-            });
-            thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromMinutes(2)), "timed out");
+                done.Set();
+            };
+            if (!InProcessNamespace)
+                new Thread(() => test()).Start();
+            else
+            {
+                if (worker == null)
+                    (worker = new Thread(() => { foreach (Action next in Tests.GetConsumingEnumerable()) next(); }) { IsBackground = true }).Start();
+                Tests.Add(test);
+            }
+            Assert.True(done.Wait(TimeSpan.FromMinutes(2)), "timed out");
             if (failure != null) throw new Exception("in the network namespace: " + failure.Message, failure);
         }
     }
