@@ -74,7 +74,7 @@ namespace Telvedor.Tests.DevExpress
         }
 
         [Fact]
-        public async Task FrmReplaceText_LooksOnlyInTheCheckedLanguages()
+        public void FrmReplaceText_LooksOnlyInTheCheckedLanguages()
         {
             using (var temp = new TempFolder())
             {
@@ -95,7 +95,8 @@ namespace Telvedor.Tests.DevExpress
                         // checked, so the run ends without asking.
                         Call(form, "btnReplace_Click");
                         var replace = Field<Task<string>>(form, "ReplaceTask");
-                        Assert.Same(replace, await Task.WhenAny(replace, Task.Delay(10000)));
+                        // Waited for on this thread: the form must be disposed on the thread that made it.
+                        Assert.True(replace.Wait(10000));
                         for (int i = 0; i < 100 && form.DialogResult == DialogResult.None; i++) System.Threading.Thread.Sleep(50);
 
                         Assert.Equal(DialogResult.OK, form.DialogResult);
