@@ -107,7 +107,7 @@ namespace Telvedor.Tests.MainJobs
             MemoryMap = new ClsMemoryMap("1900524500", Dc5) { Name = "Test", SectorSize = 64 };
             MemoryMap.LayOut[0].Blocktype = eSectorBlockType.page_0;
             var blocks = new[] { eSectorBlockType.os, eSectorBlockType.iec_app, eSectorBlockType.iec_crc, eSectorBlockType.http_source, eSectorBlockType.resources,
-                eSectorBlockType.od2000, eSectorBlockType.od2000_backup, eSectorBlockType.saved_data, eSectorBlockType.licenses, eSectorBlockType.service_log, eSectorBlockType.passport };
+                eSectorBlockType.od2000, eSectorBlockType.od2000_backup, eSectorBlockType.saved_data, eSectorBlockType.licenses, eSectorBlockType.service_log, eSectorBlockType.eventlog, eSectorBlockType.passport };
             int start = 1;
             foreach (eSectorBlockType block in blocks) // the settings: a base sector and a sector of changes
             {

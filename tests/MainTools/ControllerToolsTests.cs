@@ -53,6 +53,38 @@ namespace Telvedor.Tests.MainTools
             });
         }
 
+        /// <summary>The passport gets the new number; the event log that going inoperative and the reset may overwrite is put back as it was read.</summary>
+        [Fact, Trait("Network", "namespace")]
+        public void SerialNumber_IsWrittenInThePassport_AndTheEventLogIsRestored()
+        {
+            WithController(f =>
+            {
+                var passport = Mk5FtpSender.GetPassport(f.Tc5);
+                passport.WebAppDataLength = 4;
+                Mk5FtpSender.WriteStreamToSectorBlock(passport.ToStream(), f.MemoryMap, eSectorBlockType.passport);
+                Mk5FtpSender.WriteStreamToSectorBlock(new MemoryStream(new byte[] { 1, 2, 3, 4 }), f.MemoryMap, eSectorBlockType.http_source);
+                Mk5FtpSender.WriteStreamToSectorBlock(new MemoryStream(new byte[] { 1, 0, 0x10, 0x20, 1, 2, 3, 4, 0xFF, 0xFF }), f.MemoryMap, eSectorBlockType.od2000_backup);
+                var log = Enumerable.Range(0, 100).Select(i => (byte)i).ToArray();
+                Mk5FtpSender.WriteStreamToSectorBlock(new MemoryStream(log), f.MemoryMap, eSectorBlockType.eventlog);
+                var answerDefault = f.Answer;
+                f.Answer = dialog =>
+                {
+                    if (dialog is FrmMachineSN && dialog.Controls.OfType<TextBox>().Single() is TextBox serial && serial.Text != "AIP000009")
+                    {
+                        serial.Text = "AIP000009";
+                        dialog.BeginInvoke((Action)dialog.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick);
+                    }
+                    return dialog is FrmPowerCycleController ? DialogResult.OK : answerDefault(dialog);
+                };
+
+                f.Await(f.Call<Task>("ChangeMachineSNAsync"));
+
+                Assert.Contains(f.Messages, m => m.Contains("Machine serial number changed successfully!"));
+                Assert.Equal("AIP000009", Mk5FtpSender.GetPassport(f.Tc5).Serialnumber);
+                Assert.Equal(log, Mk5FtpSender.GetStreamFromSectorBlock(f.MemoryMap, eSectorBlockType.eventlog, 100).ToArray());
+            });
+        }
+
         [Fact, Trait("Network", "namespace")]
         public void Clock_IsSyncedUnlessTheControllerIsAStandardOne()
         {

@@ -121,8 +121,8 @@ namespace Mk5LibCom
             return GetDownloadblocksFromMemoryMapLayout(cores, skipOs, skipApp, skipHttp, skipResources, skipSector0, null);
         }
         /// <summary>
-        /// Walks the memory map layout in its order. Settings, passport, backup settings, license
-        /// and special settings are always read, and the skip flags drop the others. Block types
+        /// Walks the memory map layout in its order. Settings, passport, backup settings, license,
+        /// special settings and the event log are always read, and the skip flags drop the others. Block types
         /// not listed here are never read, and the null cases match GetDownloadblocks.
         /// </summary>
         public static downloadBlocks GetDownloadblocksFromMemoryMapLayout(ClsCores cores, bool skipOs, bool skipApp, bool skipHttp, bool skipResources, bool skipSector0, Form owner)
@@ -163,6 +163,7 @@ namespace Mk5LibCom
                         case eSectorBlockType.od2000_backup:
                         case eSectorBlockType.licenses:
                         case eSectorBlockType.od2000_specials:
+                        case eSectorBlockType.eventlog:
 
                             sectorBlocksToUpload.Add(sectorBlock);
 
