@@ -26,6 +26,7 @@ namespace Telvedor.Tests.MainTools
                 using (var f = NetworkNamespace.Answered(() => new MainJobsFixture()))
                 {
                     f.Prepare(settings => settings.CardName = NetworkNamespace.Card);
+                    Mk5FtpSender.pbar = null; // an earlier job's closed busy form may still hold it
                     var passport = new Mk5Passport { Memorymapcode = f.MemoryMap.Code, Appnumber = f.App.FileName, Serialnumber = "AIP000001", BrandName = "no brand", Modelname = "GA30", Generation = "1",
                         Osnumber = "1900071111", Webappnumber = "1900072222", Dbname = "Test database", DbFileName = "test.ds5", DownloadProgram = "test", Data_Core = "", Text_Core = "", FreeCSIs = new List<ClsFreeCSI>() };
                     passport.Langcodes.Add("EN");
