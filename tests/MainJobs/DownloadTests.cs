@@ -51,11 +51,10 @@ namespace Telvedor.Tests.MainJobs
             using (var f = new MainJobsFixture())
             {
                 f.Prepare();
-                f.SetText("txtSerialNumberManualDownload", "AIP000002");
-                f.Call<downloadBlocks>("SolveAndCreateSectors", true, false, false, new System.Windows.Forms.ProgressBar(), false).SaveToFile(f.Temp.File("file.cs5"), "");
+                string cs5 = f.Cs5("AIP000002");
 
                 // what the File tab's download does once the passport may be serviced
-                f.Set("DlBlocksFromFile", downloadBlocks.FromFile(f.Temp.File("file.cs5"), out _));
+                f.Set("DlBlocksFromFile", downloadBlocks.FromFile(cs5, out _));
                 Assert.True(f.Await(f.Call<Task<bool>>("OpenFrmDownloadAsync", f.Get("DlBlocksFromFile"), false)), string.Join(" | ", f.Messages));
 
                 Assert.Equal("AIP000002", Mk5FtpSender.GetPassport(f.Tc5).Serialnumber);

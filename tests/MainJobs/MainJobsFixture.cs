@@ -304,6 +304,15 @@ namespace Telvedor.Tests.MainJobs
                 .First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(Form, args);
 
         public T Call<T>(string name, params object[] args) => (T)Call(name, args);
+
+        /// <summary>A .cs5 file (in the temp folder, named after the serial number) of the model configured on the form, with the serial number given.</summary>
+        public string Cs5(string serialNumber)
+        {
+            SetText("txtSerialNumberManualDownload", serialNumber);
+            string path = Temp.File(serialNumber + ".cs5");
+            Call<downloadBlocks>("SolveAndCreateSectors", true, false, false, new System.Windows.Forms.ProgressBar(), false).SaveToFile(path, "");
+            return path;
+        }
         #endregion
 
         public void Dispose()

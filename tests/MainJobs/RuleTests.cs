@@ -52,10 +52,7 @@ namespace Telvedor.Tests.MainJobs
             {
                 Prepare(f, s => s.Download = true);
                 if (cs5)
-                {
-                    f.SetText("txtSerialNumberManualDownload", serialNumber);
-                    f.Call<downloadBlocks>("SolveAndCreateSectors", true, false, false, new ProgressBar(), false).SaveToFile(f.Temp.File(serialNumber + ".cs5"), "");
-                }
+                    f.Cs5(serialNumber);
                 f.SetText("txtSerialNumberAutomaticDownload", serialNumber);
 
                 f.Await(f.Form.StartAutomaticDownloadAsync(serialNumber));

@@ -19,22 +19,13 @@ namespace Telvedor.Tests.MainTools
     [Collection("MainJobs")]
     public class ToolJobsTests
     {
-        /// <summary>A .cs5 file of the fixture's model (GA30) with the serial number given.</summary>
-        private static string Cs5(MainJobsFixture f, string serialNumber)
-        {
-            f.SetText("txtSerialNumberManualDownload", serialNumber);
-            string path = f.Temp.File(serialNumber + ".cs5");
-            f.Call<downloadBlocks>("SolveAndCreateSectors", true, false, false, new ProgressBar(), false).SaveToFile(path, "");
-            return path;
-        }
-
         [Fact]
         public void Upgrade_OfACs5File_IsSolvedAgainComparedAndWrittenBack()
         {
             using (var f = NetworkNamespace.Answered(() => new MainJobsFixture()))
             {
                 f.Prepare();
-                f.FileToPick = Cs5(f, "AIP000010");
+                f.FileToPick = f.Cs5("AIP000010");
                 f.SetText("txtSerialNumberManualDownload", "");
                 string summary = null;
                 f.Answer = dialog =>
@@ -65,7 +56,7 @@ namespace Telvedor.Tests.MainTools
                 using (var f = NetworkNamespace.Answered(() => new MainJobsFixture()))
                 {
                     f.Prepare(settings => settings.CardName = NetworkNamespace.Card);
-                    f.FileToPick = Cs5(f, "AIP000011");
+                    f.FileToPick = f.Cs5("AIP000011");
                     // the application of the file's configuration supports one week timer (the database's family, made without, stays ready)
                     f.App.WeekTimers.SupportedPrograms = 1;
                     f.App.WeekTimers.SupportedActions = 0xFF;

@@ -122,8 +122,8 @@ namespace Mk5LibCom
         }
         /// <summary>
         /// Walks the memory map layout in its order. Settings, passport, backup settings, license,
-        /// special settings and the event log are always read, and the skip flags drop the others. Block types
-        /// not listed here are never read, and the null cases match GetDownloadblocks.
+        /// special settings and the event log are always read, and the skip flags drop the others.
+        /// Block types not listed here are never read, and the null cases match GetDownloadblocks.
         /// </summary>
         public static downloadBlocks GetDownloadblocksFromMemoryMapLayout(ClsCores cores, bool skipOs, bool skipApp, bool skipHttp, bool skipResources, bool skipSector0, Form owner)
         {
