@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Main;
@@ -17,7 +18,7 @@ namespace Telvedor.Tests.Main
     /// <summary>
     /// The program's start, as Program.Main makes it: the form loads the cores (005's minimal ones,
     /// copied beside the tests) from a temp LocalApplicationData, opens the databases of the command
-    /// line and meets the licence check, which refuses them and then closes the form.
+    /// line and meets the licence check, which refuses them, says so at start and then closes the form.
     /// </summary>
     [Collection("Storage")]
     public class StartTests
@@ -75,6 +76,7 @@ namespace Telvedor.Tests.Main
 
                     var args = isPdp ? new[] { "/pdp" }.Concat(databases).ToArray() : databases;
                     bool timedOut = false;
+                    var messages = new List<string>();
                     DateTime deadline = DateTime.Now.AddMinutes(2);
                     using (FrmApp form = Program.CreateMainForm(args))
                     using (var closer = new System.Windows.Forms.Timer { Interval = 200 })
@@ -83,7 +85,10 @@ namespace Telvedor.Tests.Main
                         closer.Tick += (s, e) =>
                         {
                             foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                            {
+                                messages.AddRange(open.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(open)));
                                 open.Close();
+                            }
                             if (DateTime.Now > deadline) { timedOut = true; Application.ExitThread(); }
                         };
                         closer.Start();
@@ -91,6 +96,7 @@ namespace Telvedor.Tests.Main
                         Assert.False(timedOut);
                         Assert.False(form.Visible);
                         Assert.True(form.CoresAreLoaded);
+                        Assert.Contains("There is no valid program licence.", messages);
                     }
 
                     foreach (string database in databases)

@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Forms;
 
 namespace telvedor
 {
@@ -9,9 +10,11 @@ namespace telvedor
     /// </summary>
     public static class ClsBootSeq
     {
-        /// <summary>Always false: there is no valid licence to check the dates against.</summary>
+        /// <summary>Always false: there is no valid licence to check the dates against; showMessage tells the user so.</summary>
         public static bool CheckBoot(bool showMessage, eCheckLocation checkLocation, params DateTime[] lastTimes)
         {
+            if (showMessage)
+                MessageBox.Show("There is no valid program licence.", "Licence", MessageBoxButtons.OK, MessageBoxIcon.Error);
             return false;
         }
 
