@@ -54,6 +54,8 @@ namespace Modi5
         /// </summary>
         public bool TryToSelect(object item)
         {
+            // The trees select, and the dataset editor is made, only on the tab page in front.
+            if (Parent is TabPage page) ((TabControl)page.Parent).SelectedTab = page;
             // A base function's own dataset is no child node: it is found through its base function.
             TreeNode node = item as TreeNode;
             TreeNode owner = item is ClsSdo sdo && sdo.Parent == null ? sdo.ParentFunction as TreeNode : node;

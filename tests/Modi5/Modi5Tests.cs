@@ -105,8 +105,7 @@ namespace Telvedor.Tests.Modi5
         [Fact]
         public void Parameter_IsFound_AndItsDatasetShown()
         {
-            modi5.Form.OpenCs5(modi5.NewCs5("search.cs5"));
-            ClsSdo protection = (ClsSdo)DigitalInput(0).Nodes[0].Nodes[0];
+            modi5.Form.OpenCs5(modi5.NewCs5("search.cs5")); // the Passport tab is in front
 
             Menu("Find...");
             FrmFamSearch search = Application.OpenForms.OfType<FrmFamSearch>().Single();
@@ -116,8 +115,11 @@ namespace Telvedor.Tests.Modi5
             found.SelectedIndex = 0;
             search.Close();
 
+            UcSdoObj shown = User.Find<UcSdoObj>(User.Find<UcControllerEditor>(modi5.Form));
+            Assert.True(shown.Visible);
+            ClsSdo protection = (ClsSdo)DigitalInput(0).Nodes[0].Nodes[0];
             Assert.Same(protection, Assert.Single(found.Items.Cast<object>()));
-            Assert.Same(protection, User.Find<UcSdoObj>(Editor()).Sdo);
+            Assert.Same(protection, shown.Sdo);
         }
 
         [Fact]
