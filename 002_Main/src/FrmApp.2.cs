@@ -582,7 +582,7 @@ namespace Main
                 tabControlTools.TabPages.Remove(tabGwCommissioning);
                 tabControlTools.TabPages.Remove(tabCiCommissioning);
                 tabControlTools.TabPages.Remove(tabControllerInfo);
-                tabControlTools.TabPages.Remove(tabUpgrade);
+                tabDownload.TabPages.Remove(tabUpgrade);
                 tabsRepair.TabPages.Remove(tabHardwareTest);
 
                 // In PDP, the manual configuration tab is kept only when the settings allow manual

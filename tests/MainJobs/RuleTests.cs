@@ -108,9 +108,9 @@ namespace Telvedor.Tests.MainJobs
         }
 
         [Theory]
-        [InlineData(true, true, "tpConfiguration tabAutomatic", "tabLicence tabPageFile tabDownloadValues tabUpload tabOptions tabTools")]
+        [InlineData(true, true, "tpConfiguration tabAutomatic", "tabLicence tabPageFile tabDownloadValues tabUpgrade tabUpload tabOptions tabTools")]
         [InlineData(true, false, "tabAutomatic", "tpConfiguration tabLicence tabUpload")]
-        [InlineData(false, false, "tpConfiguration tabLicence tabPageFile tabDownloadValues tabUpload tabOptions tabTools", "tabAutomatic")]
+        [InlineData(false, false, "tpConfiguration tabLicence tabPageFile tabDownloadValues tabUpgrade tabUpload tabOptions tabTools", "tabAutomatic")]
         public void TabSets_OfPdpAndSpeci5(bool pdp, bool manualDownload, string kept, string removed)
         {
             using (var f = new MainJobsFixture { Args = pdp ? new[] { "/pdp" } : new string[0] })
