@@ -719,8 +719,8 @@ namespace Main
                 fBusy.Show();
                 Mk5FtpSender.pbar = fBusy.progressBar1;
                 fBusy.progressBar1.Style = ProgressBarStyle.Continuous;
-                // Erase-on-write and the progress bar are set through static members of the FTP
-                // sender, so they stay set for later writes by any caller.
+                // Erase-on-write is set through a static member of the FTP sender, so it stays set
+                // for later writes by any caller.
                 Mk5FtpSender.eraseOnwrite = true;
                 // Resources are written before the passport, so the passport and its new log entry
                 // land only after the resource write returns without throwing.
@@ -736,6 +736,7 @@ namespace Main
                 {
                     this.tabControlMain.Enabled = true;
                     fBusy.Close();
+                    Mk5FtpSender.pbar = null;
                     MessageBox.Show("Controller failed to go operative after download of resources", "Change Infotext");
                     return;
                 }
@@ -753,6 +754,7 @@ namespace Main
             // called a second time.
             this.tabControlMain.Enabled = true;
             fBusy.Close();
+            Mk5FtpSender.pbar = null;
         }
     
 

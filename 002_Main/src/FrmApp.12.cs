@@ -148,6 +148,7 @@ public partial class FrmApp : Form, IMainForm
             {
                 tabControlMain.Enabled = true;
                 frm2.Close();
+                Mk5FtpSender.pbar = null;
                 MessageBox.Show("Controller failed to go operative after changing machine serial number!", "Change Machine SN");
                 return;
             }
@@ -171,6 +172,7 @@ public partial class FrmApp : Form, IMainForm
         // close the busy form early, so Close can run twice on the same form.
         tabControlMain.Enabled = true;
         frm2.Close();
+        Mk5FtpSender.pbar = null;
     }
 
     private async Task ChangeMachineGUIDAsync()
@@ -275,6 +277,7 @@ public partial class FrmApp : Form, IMainForm
             {
                 tabControlMain.Enabled = true;
                 frm2.Close();
+                Mk5FtpSender.pbar = null;
                 MessageBox.Show("Controller failed to go operative after changing machine GUID!", "Change Machine GUID");
                 return;
             }
@@ -294,6 +297,7 @@ public partial class FrmApp : Form, IMainForm
 
         tabControlMain.Enabled = true;
         frm2.Close();
+        Mk5FtpSender.pbar = null;
     }
 
     private async void btChangeInfoText_Click(object sender, EventArgs e)

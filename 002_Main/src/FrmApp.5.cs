@@ -245,6 +245,7 @@ namespace Main
                                     eSectorBlockType.os);
                             File.WriteAllBytes(dialog.FileName, Convert2.ToByteArray(streamFromSectorBlock));
                             busy.Close();
+                            Mk5FtpSender.pbar = null;
                         }
                     }
                 }

@@ -588,6 +588,7 @@ namespace Main
                             fBusy.lblText.Text = "Reset...";
                             Application.DoEvents();
                             obritia.be.Mk5LibCom.Mk5FtpSender.SendReset();
+                            Mk5FtpSender.pbar = null;
 
                             fBusy.lblText.Text = "Erasing all evil...";
                             Application.DoEvents();
@@ -600,7 +601,6 @@ namespace Main
                             }
                             string sErrSect = "";
 
-                            Mk5FtpSender.pbar = null;
                             // The progress value is set to each sector index, so a map with more
                             // than 256 sectors, or a start above 255, would throw. That exception
                             // is caught per sector and reported as a sector error.

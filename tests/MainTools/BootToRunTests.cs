@@ -102,33 +102,29 @@ namespace Telvedor.Tests.MainTools
         [Fact, Trait("Network", "namespace")]
         public void BootToRun_OffersAndAcknowledgesTheOneAddressToTheController()
         {
-            NetworkNamespace.Run(() =>
+            NetworkNamespace.WithForm(f =>
             {
-                using (var f = NetworkNamespace.Answered(() => new MainJobsFixture()))
+                Assert.True(f.Call<bool>("StartBootToRun", NetworkNamespace.Card), string.Join(" | ", f.Messages));
+                try
                 {
-                    f.Prepare(settings => settings.CardName = NetworkNamespace.Card);
-                    Assert.True(f.Call<bool>("StartBootToRun", NetworkNamespace.Card), string.Join(" | ", f.Messages));
-                    try
+                    using (var client = new UdpClient { EnableBroadcast = true })
                     {
-                        using (var client = new UdpClient { EnableBroadcast = true })
-                        {
-                            client.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-                            client.Client.Bind(new IPEndPoint(IPAddress.Any, 68));
-                            client.Client.ReceiveTimeout = 3000;
-                            var server = IPAddress.Parse(NetworkNamespace.CardIp);
-                            var expected = IPAddress.Parse("127.0.0.6");
+                        client.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+                        client.Client.Bind(new IPEndPoint(IPAddress.Any, 68));
+                        client.Client.ReceiveTimeout = 3000;
+                        var server = IPAddress.Parse(NetworkNamespace.CardIp);
+                        var expected = IPAddress.Parse("127.0.0.6");
 
-                            Assert.Equal((2, expected), Ask(client, server, Request(1, ControllerMac)));           // offer
-                            Assert.Equal((5, expected), Ask(client, server, Request(3, ControllerMac, expected))); // acknowledge
-                            Assert.Equal(6, Ask(client, server, Request(3, ControllerMac, IPAddress.Parse("127.0.0.9"))).type); // another address is refused
-                            byte[] card = System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces().First(n => n.Name == NetworkNamespace.Card).GetPhysicalAddress().GetAddressBytes();
-                            Assert.Equal(0, Ask(client, server, Request(1, card)).type);                         // the card itself gets no answer
-                        }
+                        Assert.Equal((2, expected), Ask(client, server, Request(1, ControllerMac)));           // offer
+                        Assert.Equal((5, expected), Ask(client, server, Request(3, ControllerMac, expected))); // acknowledge
+                        Assert.Equal(6, Ask(client, server, Request(3, ControllerMac, IPAddress.Parse("127.0.0.9"))).type); // another address is refused
+                        byte[] card = System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces().First(n => n.Name == NetworkNamespace.Card).GetPhysicalAddress().GetAddressBytes();
+                        Assert.Equal(0, Ask(client, server, Request(1, card)).type);                         // the card itself gets no answer
                     }
-                    finally
-                    {
-                        f.Call("StopBootToRun");
-                    }
+                }
+                finally
+                {
+                    f.Call("StopBootToRun");
                 }
             });
         }

@@ -18,22 +18,17 @@ namespace Telvedor.Tests.MainTools
     [Collection("MainJobs")]
     public class ControllerToolsTests
     {
-        /// <summary>The form on the namespace's card, the controller holding a passport and its settings (OD2000) sector.</summary>
+        /// <summary>The form on the namespace's card, the controller holding a passport and its settings (OD2000) sector with a GUID.</summary>
         private static void WithController(Action<MainJobsFixture> test)
         {
-            NetworkNamespace.Run(() =>
+            NetworkNamespace.WithForm(f =>
             {
-                using (var f = NetworkNamespace.Answered(() => new MainJobsFixture()))
-                {
-                    f.Prepare(settings => settings.CardName = NetworkNamespace.Card);
-                    Mk5FtpSender.pbar = null; // an earlier job's closed busy form may still hold it
-                    var passport = new Mk5Passport { Memorymapcode = f.MemoryMap.Code, Appnumber = f.App.FileName, Serialnumber = "AIP000001", BrandName = "no brand", Modelname = "GA30", Generation = "1",
-                        Osnumber = "1900071111", Webappnumber = "1900072222", Dbname = "Test database", DbFileName = "test.ds5", DownloadProgram = "test", Data_Core = "", Text_Core = "", FreeCSIs = new List<ClsFreeCSI>() };
-                    passport.Langcodes.Add("EN");
-                    Assert.True(Mk5FtpSender.WriteStreamToSectorBlock(passport.ToStream(), f.MemoryMap, eSectorBlockType.passport) > 0);
-                    Assert.True(Mk5FtpSender.WriteStreamToSectorBlock(new MemoryStream(new byte[] { 1, 0, 0x10, 0x20, 1, 2, 3, 4, 0xFF, 0xFF }), f.MemoryMap, eSectorBlockType.od2000) > 0);
-                    test(f);
-                }
+                var passport = new Mk5Passport { Memorymapcode = f.MemoryMap.Code, Appnumber = f.App.FileName, Serialnumber = "AIP000001", BrandName = "no brand", Modelname = "GA30", Generation = "1",
+                    Osnumber = "1900071111", Webappnumber = "1900072222", Dbname = "Test database", DbFileName = "test.ds5", DownloadProgram = "test", Data_Core = "", Text_Core = "", FreeCSIs = new List<ClsFreeCSI>() };
+                passport.Langcodes.Add("EN");
+                Assert.True(Mk5FtpSender.WriteStreamToSectorBlock(passport.ToStream(), f.MemoryMap, eSectorBlockType.passport) > 0);
+                Assert.True(Mk5FtpSender.WriteStreamToSectorBlock(new MemoryStream(new byte[] { 4, 0, 0x14, 0x26, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 0xFF, 0xFF }), f.MemoryMap, eSectorBlockType.od2000) > 0);
+                test(f);
             });
         }
 
@@ -54,9 +49,9 @@ namespace Telvedor.Tests.MainTools
             });
         }
 
-        /// <summary>The passport gets the new number; the event log that going inoperative and the reset may overwrite is put back as it was read.</summary>
+        /// <summary>Two serial numbers in a row, then a GUID, each reach the controller; the event log that going inoperative and the reset may overwrite is put back as it was read.</summary>
         [Fact, Trait("Network", "namespace")]
-        public void SerialNumber_IsWrittenInThePassport_AndTheEventLogIsRestored()
+        public void SerialNumberTwiceThenGuid_AreWritten_AndTheEventLogIsRestored()
         {
             WithController(f =>
             {
@@ -68,20 +63,29 @@ namespace Telvedor.Tests.MainTools
                 var log = Enumerable.Range(0, 100).Select(i => (byte)i).ToArray();
                 Mk5FtpSender.WriteStreamToSectorBlock(new MemoryStream(log), f.MemoryMap, eSectorBlockType.eventlog);
                 var answerDefault = f.Answer;
+                string typed = null;
                 f.Answer = dialog =>
                 {
-                    if (dialog is FrmMachineSN && dialog.Controls.OfType<TextBox>().Single() is TextBox serial && serial.Text != "AIP000009")
+                    if ((dialog is FrmMachineSN || dialog is frmChangeMachineGUID) && dialog.Controls.OfType<TextBox>().Single() is TextBox box && box.Text != typed)
                     {
-                        serial.Text = "AIP000009";
+                        box.Text = typed;
                         dialog.BeginInvoke((Action)dialog.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick);
                     }
                     return dialog is FrmPowerCycleController ? DialogResult.OK : answerDefault(dialog);
                 };
 
-                f.Await(f.Call<Task>("ChangeMachineSNAsync"));
+                foreach (string serial in new[] { "AIP000009", "AIP000010" })
+                {
+                    typed = serial;
+                    f.Await(f.Call<Task>("ChangeMachineSNAsync"));
+                    Assert.Equal(serial, Mk5FtpSender.GetPassport(f.Tc5).Serialnumber);
+                }
+                var guid = Guid.NewGuid();
+                typed = guid.ToString();
+                f.Await(f.Call<Task>("ChangeMachineGUIDAsync"));
 
-                Assert.Contains(f.Messages, m => m.Contains("Machine serial number changed successfully!"));
-                Assert.Equal("AIP000009", Mk5FtpSender.GetPassport(f.Tc5).Serialnumber);
+                Assert.Equal(2, f.Messages.Count(m => m.Contains("Machine serial number changed successfully!")));
+                Assert.Equal(guid.ToByteArray(), File.ReadAllBytes(SettingsSector(f)).Skip(12).Take(16)); // past the sector header and the record's count and index
                 Assert.Equal(log, Mk5FtpSender.GetStreamFromSectorBlock(f.MemoryMap, eSectorBlockType.eventlog, 100).ToArray());
             });
         }

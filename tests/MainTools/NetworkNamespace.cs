@@ -36,6 +36,16 @@ namespace Telvedor.Tests.MainTools
             }
         }
 
+        /// <summary>The main form behind its licence check (MainJobsFixture) on the namespace's card, with the other program settings given.</summary>
+        public static void WithForm(Action<MainJobs.MainJobsFixture> test, Action<global::Main.ClsSettings> settings = null) => Run(() =>
+        {
+            using (var f = Answered(() => new MainJobs.MainJobsFixture()))
+            {
+                f.Prepare(s => { s.CardName = Card; settings?.Invoke(s); });
+                test(f);
+            }
+        });
+
         /// <summary>
         /// Set (TESTS_NETWORK_NAMESPACE=process) where the whole test process runs in a namespace of its
         /// own (unshare -n): the card is made there once, and the thread pool's sockets (async UDP) see it too.

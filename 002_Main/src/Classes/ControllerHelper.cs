@@ -18,7 +18,7 @@ namespace Main.Classes
             {
                 fBusy.Show();
                 // Mk5FtpSender.pbar is a static field, so this dialog's bar is what that class
-                // reports progress to until another caller replaces it.
+                // reports progress to until the dialog is closed.
                 Mk5FtpSender.pbar = fBusy.progressBar1;
                 fBusy.progressBar1.Style = ProgressBarStyle.Continuous;
                 // The busy form stays open only while the await runs; it is closed before the
@@ -26,6 +26,7 @@ namespace Main.Classes
                 // closes it on every path.
                 bool res = await udpSender.MakeOperativeAsync(false);
                 fBusy.Close();
+                Mk5FtpSender.pbar = null;
                 if (res)
                 {
                     return (true, "Controller succesfully set into operative state!");
@@ -43,6 +44,7 @@ namespace Main.Classes
                 fBusy.progressBar1.Style = ProgressBarStyle.Continuous;
                 bool res = await udpSender.MakePreOperativeAsync();
                 fBusy.Close();
+                Mk5FtpSender.pbar = null;
                 if (res)
                 {
                     return (true, "Controller succesfully set into pre operative state!");
@@ -55,8 +57,7 @@ namespace Main.Classes
         {
             using (FrmBusy fBusy = new FrmBusy("Busy", "Setting controller inoperative..."))
             {
-                // Unlike the other two switches, this one does not set Mk5FtpSender.pbar, so that
-                // field keeps whatever bar it held before.
+                // Unlike the other two switches, this one does not set Mk5FtpSender.pbar.
                 fBusy.Show();
                 // Stop is sent until the main loop reports Inoperative; any other returned loop state is
                 // reported as a refusal.
