@@ -103,7 +103,10 @@ namespace Main
             switch (update)
             {
                 case COPUpdate.Required:
+                    fWait = new("COP Update", "Updating..", false, true);
+                    fWait.Show(this);
                     (bool success, string updateMessage) = await UpdateCOPVersionAsync(copVersion);
+                    fWait.Close();
                     return (success, success, updateMessage);
                 case COPUpdate.NotRequired:
                     return (true, false, manual ? message : string.Empty);
