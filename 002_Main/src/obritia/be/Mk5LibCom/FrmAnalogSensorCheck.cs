@@ -8,7 +8,7 @@ using telvedor;
 namespace obritia.be.Mk5LibCom
 {
     /// <summary>
-    /// Before the sensor test: the analog sensors that may be disconnected must read as
+    /// Before the sensor test: the analog sensors of the passport's test inputs must read as
     /// disconnected, a value outside their test range. The list shows those that still read
     /// within it; the check passes once none does, and fails when the user aborts.
     /// </summary>
@@ -55,7 +55,7 @@ namespace obritia.be.Mk5LibCom
 
         public static async Task<bool> DoAnalogInputCheckAsync(Mk5UdpSender udpSender, List<ClsTestInput> testIOs)
         {
-            var inputs = testIOs.Where(io => io.Type == eTestInputType.Analog && io.DisconnectBeforePossible == eTestDisconnectPossible.Yes).ToList();
+            var inputs = testIOs.Where(io => io.Type == eTestInputType.Analog).ToList();
             if (inputs.Count == 0) return true;
             using (var frm = new FrmAnalogSensorCheck(udpSender, inputs))
             {
