@@ -895,6 +895,7 @@ public partial class FrmApp : Form, Main.Forms.IMainForm
             try
             {
                 Mk5Passport passport = Mk5FtpSender.GetPassport(tc5);
+                RC.SpookyRemoteController.Solve(passport.InfoText, passport.BrandName);
                 if (await udpSender.SendCommandAndWaitOnAsync(eMk5Cmd.MakeInOp, eMk5MainLoop.Inoperative) != eMk5MainLoop.Inoperative)
                 {
                     MessageBox.Show("The machine refuses to go inoperative!");
