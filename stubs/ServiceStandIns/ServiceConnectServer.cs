@@ -1,6 +1,7 @@
 // Stands in for the service-connect service (a server of the product's maker): the product
 // definitions it holds are the files <serial number>.xml of a folder; the reports it is sent are
-// kept per serial number and answered back by GetSavedXml.
+// kept per serial number and answered back by GetSavedXml, which answers a serial number without
+// one with an empty Elektronikon document (no saved download), as the program expects.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,7 +47,7 @@ namespace ServiceStandIns
                     IList<string> sent = Reports(serialNumber);
                     int index = int.TryParse(request.QueryString["index"], out int i) ? i : -1;
                     if (index < 0) index = sent.Count - 1;
-                    return index >= 0 && index < sent.Count ? (HttpStatusCode.OK, sent[index]) : NotFound("No report saved for " + serialNumber);
+                    return index >= 0 && index < sent.Count ? (HttpStatusCode.OK, sent[index]) : (HttpStatusCode.OK, "<Elektronikon />");
                 default:
                     return NotFound("Unknown operation " + operation);
             }

@@ -4,6 +4,9 @@ using System.Linq;
 using Main;
 using obritia.be.Mk5LibCom;
 using ServiceStandIns;
+using telvedor;
+using telvedor.Ixnera;
+using telvedor.sql;
 using Telvedor.Tests.Storage;
 using Xunit;
 
@@ -51,6 +54,34 @@ namespace Telvedor.Tests.MainJobs
                 Assert.Contains("<ProductDwnl>", report);
                 Assert.Contains("AIP000005", report);
                 Assert.Contains("<Feature F=\"MODEL\" FV=\"GA30\" />", report);
+            }
+        }
+
+        [Fact]
+        public void PrepareDownload_OfANewSerialNumber_PostsTheCanModulesOfItsFamily()
+        {
+            using (var products = new TempFolder())
+            using (var service = new ServiceConnectServer(ServiceConnect, products.Path))
+            using (var f = new MainJobsFixture())
+            {
+                // the family gets two STC valves (CAN modules), each with a dataset of its settings
+                f.Dc5.SdoDefs.Add(new ClsSdoDef(f.Dc5, "STC valve settings", "2958", eSdoType.Normal, "tester") { Released = true });
+                f.App.Hardware.STCValveSettings = true;
+                f.App.Hardware.Expansions.AddRange(new[] { eExpansions.STCValve, eExpansions.STCValve });
+                ClsMk5Family family = f.Ds5.Families[0].CreateMk5Family(f.Dc5.Apps, new ClsAppSettings(new ClsCores(f.Dc5, f.Tc5), f.Ds5));
+                family.Source.Hardware.Expansions.ForEach(valve => { valve.Activated = true; valve.Functions[0].AddDataset(f.Tc5.Texts(family.Source.TextType)); });
+                f.Ds5.Families[0].Xml = new ClsFamilyLoader(family).Xml;
+                File.WriteAllText(Path.Combine(products.Path, "AIP000007.xml"), string.Format(DownloadTests.ProductDefinition, ""));
+                f.Prepare(extra => extra.ServiceConnectLink = ServiceConnect + "ScElektronikonDataWcf.svc?singleWsdl");
+                f.SetText("txtSerialNumberManualDownload", "AIP000007");
+
+                f.Call("btnGetFromServConnect_Click", null, System.EventArgs.Empty);
+                f.Call("btnPrepareManualDownload_Click", null, System.EventArgs.Empty);
+
+                Assert.Contains(f.Messages, m => m.Contains("Weblink data applied successfully."));
+                string report = service.Reports("AIP000007").Single();
+                foreach (string module in new[] { "1", "2" })
+                    Assert.Contains("<CANModule><ModuleID>" + module + "</ModuleID><Type>STCValve</Type>", report);
             }
         }
 
