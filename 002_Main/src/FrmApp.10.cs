@@ -495,9 +495,7 @@ public partial class FrmApp : Form, Main.Forms.IMainForm
                 {
                     tabControlMain.Enabled = true;
                     fBusy.Close();
-                    // fBusy is already closed here but is still passed as the dialog owner;
-                    // finally closes it again as well.
-                    MessageBox.Show(fBusy, "You are not allowed to edit other brand machines!", "Restricted", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(this, "You are not allowed to edit other brand machines!", "Restricted", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return;
                 }
 
