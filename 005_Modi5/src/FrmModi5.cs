@@ -207,7 +207,6 @@ namespace Modi5
                 if (frmConnection.ShowDialog(this) != DialogResult.OK) return false;
             }
             Mk5FtpSender.ControllerIPAddress = Settings.Default.ContIp;
-            Mk5FtpSender.NetworkCardIPAddress = Settings.Default.NetworkCard;
             if (Settings.Default.COPCheckLevel == COPCheckLevel.None) return true;
 
             var (update, copVersion, _) = COPVersion.COPVersionUpdatedRequired(this, Settings.Default.ContIp, Settings.Default.NetworkCard);

@@ -399,7 +399,7 @@ namespace Modi5
 				try
 				{
 					originalProgStream = ((MemoryStream)this.dlBlocks.block[sectorTypes.resources].stream);
-					if(this.dlBlocks.block.ContainsKey(sectorTypes.od2000_backup))
+					if(this.dlBlocks.block.ContainsKey(sectorTypes.od2000_backup) && this.dlBlocks.block[sectorTypes.od2000_backup].stream != null)
 					{
 						// The original comparison reads ConfigurationBlock, the custom design
 						// comparison reads SpecialSettingsBlock.

@@ -117,9 +117,10 @@ namespace Telvedor.Tests.Modi5
 
         /// <summary>
         /// Saves a .cs5 of a controller with an English resource memory, a free CSI, and digital
-        /// inputs on the first two inputs of its master, the first with a protection.
+        /// inputs on the first two inputs of its master, the first with a protection; with original,
+        /// these settings are also its original settings (as a production download leaves them).
         /// </summary>
-        public string NewCs5(string name)
+        public string NewCs5(string name, bool original = false)
         {
             var settings = new ClsAppSettings(Form.Cores);
             var resMem = new ClsMk5ResMem(eResMemFormat.v1, eTextResFormat.TRF_02, Form.Cores);
@@ -158,6 +159,7 @@ namespace Telvedor.Tests.Modi5
             blocks.block[sectorTypes.od2000].stream = controller.GetODData("no brand");
             blocks.block[sectorTypes.resources].stream = controller.ResMem.RawData;
             blocks.block[sectorTypes.passport].stream = blocks.passport.ToStream();
+            if (original) blocks.block[sectorTypes.od2000_backup].stream = controller.GetODData("no brand");
             string path = Temp.File(name);
             blocks.SaveToFile(path, "test");
             return path;

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Mk5Common.UI.UserControls;
 using Mk5LibCom.COP;
@@ -33,6 +34,9 @@ namespace Telvedor.Tests.Modi5
 
         private ClsBFDigIn DigitalInput(int io) => (ClsBFDigIn)Controller.Source.Hardware.Master.IOs.OfType<ClsIoDI>().ElementAt(io).Nodes[0];
 
+        private void AddDigitalInput(int io) =>
+            Controller.Source.Hardware.Master.IOs.OfType<ClsIoDI>().ElementAt(io).AddBaseFunction(new ClsBFDigIn(Controller.Source, Controller.ResMem, Controller.FreeCSIs));
+
         /// <summary>The master module's digital input tree, as the editor shows it.</summary>
         private TreeView DigitalInputs()
         {
@@ -43,6 +47,31 @@ namespace Telvedor.Tests.Modi5
 
         private void Menu(string text) =>
             modi5.Form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>().Prepend(m)).First(i => i.Text == text).PerformClick();
+
+        /// <summary>
+        /// Clicks the item of the passport's compare menu, answers the dialogs it opens (the
+        /// connection and message boxes with OK, the upload when it is done), and gives the text of
+        /// the report it shows, else the messages.
+        /// </summary>
+        private string Compare(string item)
+        {
+            string messages = "";
+            bool done = false;
+            User.Every<Form>(frm =>
+            {
+                if (done) return true;
+                if (frm.GetType().Name == "MessageBoxForm")
+                    messages += string.Join(" ", frm.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(frm)));
+                if (frm.GetType().Name == "MessageBoxForm" || frm is FrmConnection) User.Click(frm, "OK");
+                else if (frm is Mk5LibCom.FrmUpload && frm.Controls.Find("btnAbortClose", true).Single().Text == "Close") User.Click(frm, "Close");
+                return false;
+            });
+            ((ToolStripMenuItem)typeof(UcPassport).GetField(item, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(User.Find<UcPassport>(modi5.Form))).PerformClick();
+            done = true;
+            FrmReport report = Application.OpenForms.OfType<FrmReport>().SingleOrDefault();
+            if (report == null) return messages;
+            using (report) return User.Find<TextBox>(report).Text;
+        }
 
         [Fact]
         public void Cs5_IsOpened_WithItsPassportAndModules()
@@ -300,6 +329,37 @@ namespace Telvedor.Tests.Modi5
             var history = User.Find<FlexCell.Grid>(User.Find<UcPassport>(modi5.Form), "HistGrid");
             Assert.StartsWith("Modi5", history.Cell(1, 1).Text);
             Assert.StartsWith("Download", history.Cell(1, 2).Text);
+        }
+
+        [Fact]
+        public void Configuration_IsComparedToTheController_InAFreshSession()
+        {
+            using (var flash = new ControllerFlash(modi5.MemoryMap))
+            {
+                modi5.Form.OpenCs5(modi5.NewCs5("controller.cs5"));
+                User.WhenShown<FrmConnection>(frm =>
+                {
+                    User.Find<TextBox>(frm, "txtControllerIp").Text = ControllerFlash.Ip;
+                    User.Find<ComboBox>(frm, "cboNetworkCard").Text = ControllerFlash.CardIp;
+                    User.Click(frm, "OK");
+                });
+                Assert.True(modi5.Form.DownloadToController());
+                Mk5FtpSender.NetworkCardIPAddress = null; // a new session: the sender knows no card yet
+                AddDigitalInput(2);
+
+                Assert.Contains("Added basefunction 'Master module: Mk5_Standard > Digital Input 3", Compare("mnuCompareToCont"));
+            }
+        }
+
+        [Fact]
+        public void Configuration_IsComparedToTheOriginalDownload_OfAFileThatHasOne()
+        {
+            modi5.Form.OpenCs5(modi5.NewCs5("plain.cs5"));
+            Assert.Contains("no original settings found", Compare("mnuCompareToOrigDl"));
+
+            modi5.Form.OpenCs5(modi5.NewCs5("original.cs5", original: true));
+            AddDigitalInput(2);
+            Assert.Contains("Added basefunction 'Master module: Mk5_Standard > Digital Input 3", Compare("mnuCompareToOrigDl"));
         }
 
         [Fact]

@@ -10,7 +10,8 @@ namespace Modi5.Forms
 {
     /// <summary>
     /// Asks for the controller's address and the address of the network card it is reached
-    /// through; OK keeps both in the settings (ContIp, NetworkCard).
+    /// through; OK keeps both in the settings (ContIp, NetworkCard) and gives the card's address
+    /// to the FTP sender.
     /// </summary>
     public class FrmConnection : Form
     {
@@ -52,6 +53,7 @@ namespace Modi5.Forms
             Properties.Settings.Default.ContIp = txtControllerIp.Text.Trim();
             Properties.Settings.Default.NetworkCard = cboNetworkCard.Text.Trim();
             Properties.Settings.Default.Save();
+            Mk5FtpSender.NetworkCardIPAddress = Properties.Settings.Default.NetworkCard;
             DialogResult = DialogResult.OK;
         }
     }
