@@ -724,7 +724,9 @@ namespace Main
                 Mk5FtpSender.eraseOnwrite = true;
                 // Resources are written before the passport, so the passport and its new log entry
                 // land only after the resource write returns without throwing.
-                Mk5FtpSender.WriteStreamToSectorBlock(Cont.ResMem.RawData, MemMap, eSectorBlockType.resources);
+                MemoryStream resources = Cont.ResMem.RawData;
+                DlBlocks.passport.ResourcesDataLength = (uint)resources.Length;
+                Mk5FtpSender.WriteStreamToSectorBlock(resources, MemMap, eSectorBlockType.resources);
                 Mk5FtpSender.WriteStreamToSectorBlock(DlBlocks.passport.ToStream(), MemMap, eSectorBlockType.passport);
 
                 fBusy.progressBar1.Style = ProgressBarStyle.Marquee;
