@@ -191,9 +191,7 @@ namespace Telvedor.Tests.MainJobs
                 DialogResult? answer = Answer(open);
                 if (open.GetType().Name == "MessageBoxForm")
                 {
-                    string text = open.Text + ": " + string.Join(" ", open.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
-                        .Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(open)));
-                    Messages.Add(text);
+                    Messages.Add(open.Text + ": " + Modi5.User.MessageText(open));
                     answer = answer ?? (open.Controls.OfType<Button>().Any(b => b.Text.Replace("&", "") == "Yes") ? DialogResult.Yes : DialogResult.OK);
                 }
                 if (answer != null) open.DialogResult = answer.Value;

@@ -258,6 +258,10 @@ namespace Telvedor.Tests.Modi5
             timer.Start();
         }
 
+        /// <summary>What a message box says: the text fields of Mono's MessageBoxForm, joined.</summary>
+        public static string MessageText(Form box) =>
+            string.Join(" ", box.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(box)));
+
         /// <summary>Answers the next message box with the button of that text.</summary>
         public static void Answer(string button) => WhenShown<Form>(form => Click(form, button), form => form.GetType().Name == "MessageBoxForm");
 

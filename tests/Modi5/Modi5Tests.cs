@@ -61,7 +61,7 @@ namespace Telvedor.Tests.Modi5
             {
                 if (done) return true;
                 if (frm.GetType().Name == "MessageBoxForm")
-                    messages += string.Join(" ", frm.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(frm)));
+                    messages += User.MessageText(frm);
                 if (frm.GetType().Name == "MessageBoxForm" || frm is FrmConnection) User.Click(frm, "OK");
                 else if (frm is Mk5LibCom.FrmUpload && frm.Controls.Find("btnAbortClose", true).Single().Text == "Close") User.Click(frm, "Close");
                 return false;
