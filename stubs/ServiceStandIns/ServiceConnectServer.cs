@@ -1,7 +1,8 @@
 // Stands in for the service-connect service (a server of the product's maker): the product
 // definitions it holds are the files <serial number>.xml of a folder; the reports it is sent are
 // kept per serial number and answered back by GetSavedXml, which answers a serial number without
-// one with an empty Elektronikon document (no saved download), as the program expects.
+// one with an empty Elektronikon document (no saved download), as the program expects. A GET on
+// the service's own address (the link, ending in .svc) is answered with a plain document.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,6 +49,8 @@ namespace ServiceStandIns
                     int index = int.TryParse(request.QueryString["index"], out int i) ? i : -1;
                     if (index < 0) index = sent.Count - 1;
                     return index >= 0 && index < sent.Count ? (HttpStatusCode.OK, sent[index]) : (HttpStatusCode.OK, "<Elektronikon />");
+                case string service when service.EndsWith(".svc"):
+                    return (HttpStatusCode.OK, "<definitions name=\"" + service + "\" />");
                 default:
                     return NotFound("Unknown operation " + operation);
             }

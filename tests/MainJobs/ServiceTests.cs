@@ -86,6 +86,25 @@ namespace Telvedor.Tests.MainJobs
         }
 
         [Fact]
+        public void LinkCheck_SaysConnected_ToTheService_AndNotToAClosedPort()
+        {
+            using (var products = new TempFolder())
+            using (new ServiceConnectServer(ServiceConnect, products.Path))
+            using (var f = new MainJobsFixture())
+            {
+                f.Prepare();
+                foreach (string link in new[] { ServiceConnect, "http://127.0.0.1:50109/" })
+                {
+                    f.SetText("tbServiceConnectLink", link + "ScElektronikonDataWcf.svc?singleWsdl");
+                    f.Call("button3_Click", null, System.EventArgs.Empty);
+                }
+
+                Assert.Contains(f.Messages, m => m.Contains("Connected successfully to " + ServiceConnect + "ScElektronikonDataWcf.svc?singleWsdl"));
+                Assert.Contains(f.Messages, m => m.Contains("Cannot connect to http://127.0.0.1:50109/ScElektronikonDataWcf.svc?singleWsdl"));
+            }
+        }
+
+        [Fact]
         public void VsdLicence_IsRefusedByTheLicenceService_AndTheDownloadSaysSo()
         {
             var settings = (SettingsBase)typeof(FrmApp).Assembly.GetType("Main.Properties.Settings").GetProperty("Default").GetValue(null);
