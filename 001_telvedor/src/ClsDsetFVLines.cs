@@ -52,8 +52,7 @@ namespace telvedor
         }
 
         /// <summary>
-        /// True as soon as any pair of lines matches, so two sets with equal counts that share one
-        /// line count as equal.
+        /// True when each line matches a distinct line of the other set, in any order.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -70,17 +69,17 @@ namespace telvedor
             {
                 return true;
             }
+            var rest = new List<ClsDsetFVLine>(dsetFVLines.Lines);
             foreach (var line in Lines)
             {
-                foreach (var dsetFVLine in dsetFVLines.Lines)
+                int index = rest.FindIndex(dsetFVLine => line.IsSame(dsetFVLine));
+                if (index < 0)
                 {
-                    if (line.IsSame(dsetFVLine))
-                    {
-                        return true;
-                    }
+                    return false;
                 }
+                rest.RemoveAt(index);
             }
-            return false;
+            return true;
         }
 
         /// <summary>
