@@ -111,7 +111,7 @@ namespace telvedor
                     return new ClsBFCANNoUnit(Child, Mk5Src, Text, ResMem, FreeCSIs);
                 case Percentage:
                     Type = AnalogInputTypes.Percentage;
-                    return new ClsBFCANPercentage_0_01(Child, Mk5Src, Text, ResMem, FreeCSIs);
+                    return new ClsBFCANPercentage(Child, Mk5Src, Text, ResMem, FreeCSIs);
                 case Percentage_0_1:
                     Type = AnalogInputTypes.Percentage_0_1;
                     return new ClsBFCANPercentage_0_1(Child, Mk5Src, Text, ResMem, FreeCSIs);
