@@ -144,10 +144,10 @@ namespace telvedor
                     return false;
                 }
             }
-            ClsAs5 As5 = Source.AppSettings.Ds5.Applications[DLC.As5];
-            ClsBs5 Bs5 = Source.AppSettings.Ds5.OperatingSystems[DLC.Bs5];
+            ClsAs5 As5 = DLC == null ? null : Source.AppSettings.Ds5.Applications[DLC.As5];
+            ClsBs5 Bs5 = DLC == null ? null : Source.AppSettings.Ds5.OperatingSystems[DLC.Bs5];
             ClsWs5 Ws5 = null;
-            if (!DLC.HasNoWs5)
+            if (DLC != null && !DLC.HasNoWs5)
             {
                 Ws5 = Source.AppSettings.Ds5.WebApps[DLC.Ws5];
                 if (Ws5 == null)
@@ -159,7 +159,7 @@ namespace telvedor
                 }
                 // Package files are only parsed when the solution does not skip them. The database
                 // records are still looked up and checked either way.
-                if (!_Solution.xSkipXs5Files)
+                if (!_Solution.xSkipXs5Files && Ws5 != null)
                     Ws5File = Xs5.ClsWs5File.FromBytes(Ws5.File);
             }
             if (As5 == null)
@@ -178,8 +178,10 @@ namespace telvedor
             }
             if (!_Solution.xSkipXs5Files)
             {
-                As5File = Xs5.ClsAs5File.FromBytes(As5.File);
-                Bs5File = Xs5.ClsBs5File.FromBytes(Bs5.File);
+                if (As5 != null)
+                    As5File = Xs5.ClsAs5File.FromBytes(As5.File);
+                if (Bs5 != null)
+                    Bs5File = Xs5.ClsBs5File.FromBytes(Bs5.File);
             }
 
             // A fresh resource memory is made on each solve, so texts and images from an earlier
@@ -237,7 +239,7 @@ namespace telvedor
                         return false;
                     }
                 }
-                Dictionary<string, aClsField> fields = ((ClsSdo)fgs.Nodes[0]).GetFields();
+                Dictionary<string, aClsField> fields = fgs.Nodes.Count > 0 ? ((ClsSdo)fgs.Nodes[0]).GetFields() : new Dictionary<string, aClsField>();
                 if (fields.ContainsKey("AppNr_1"))
                     for (int k = 0; k < 5; k++)
                         fields[string.Format("AppNr_{0}", (k + 1))].Value = Convert.ToByte(Source.App.FileName.Substring(k * 2, 2));
@@ -339,13 +341,13 @@ namespace telvedor
                     ResourceMemory.AddWebMplText(tr.DestType, tr.DestSeq, digsnOpen, digsnClosed);
             }
 
-            // Skipping texts ends the solve as solved and returns true at once, before the brand
-            // type is filled and before languages are compiled. Failures recorded under
-            // continueOnError up to here do not change that result.
+            // Skipping texts ends the solve as solved at once, before the brand type is filled and
+            // before languages are compiled. Failures recorded under continueOnError up to here
+            // still make it return false.
             if (_Solution.xSkipTexts)
             {
                 Source.State = eFamilyState.solved;
-                return true;
+                return !returnErrorPointer;
             }
 
             //Fill in BrandType GenSett - MUST be after calling AddWebApTexts
@@ -365,7 +367,7 @@ namespace telvedor
                 }
                 // The brand type is the brand's index in the application's brand list. It must be
                 // written after the web texts are added.
-                Dictionary<string, aClsField> fields = ((ClsSdo)fgs.Nodes[0]).GetFields();
+                Dictionary<string, aClsField> fields = fgs.Nodes.Count > 0 ? ((ClsSdo)fgs.Nodes[0]).GetFields() : new Dictionary<string, aClsField>();
                 if (fields.ContainsKey("Brand Type"))
                     fields["Brand Type"].Value = Source.App.Dc5.Brands.IndexOf(Source.App.Dc5.Brands[SolvedModel.Brand.Name]);
             }
@@ -374,7 +376,7 @@ namespace telvedor
                 ResourceMemory.AddLanguage(l, false);
             // TestSettings was checked at the start to require a test language, so TestLanguage is
             // set here unless an earlier failure was skipped under continueOnError.
-            if (Source.App.Hardware.TestSettings)
+            if (Source.App.Hardware.TestSettings && _Solution.TestLanguage != null)
                 ResourceMemory.AddLanguage(_Solution.TestLanguage.Code, true);
 
             ResourceMemory.AddLanguage("XX", false);
