@@ -649,7 +649,7 @@ namespace telvedor
                     memStream.Position = 4 + 4 * ix;
                     // Each pointer gets the current end of the stream as the record start, the
                     // same form GetUsedImages subtracts from.
-                    memStream.Write(BitConverter.GetBytes((uint)(memStream.Length - ImageHeaderStart)), 0, 4);
+                    memStream.Write(BitConverter.GetBytes((uint)(memStream.Length + ImageHeaderStart)), 0, 4);
 
                     memStream.Position = memStream.Length;
                     memStream.Write(BitConverter.GetBytes(1), 0, 4); //type of fixed resource? Image
