@@ -176,11 +176,11 @@ namespace telvedor
                 }
             }
 
-            // When continueOnError is set and DLC is null, these lookups dereference it and throw.
-            ClsAs5 as5 = Source.AppSettings.Ds5.Applications[DLC.As5];
-            ClsBs5 bs5 = Source.AppSettings.Ds5.OperatingSystems[DLC.Bs5];
+            // When continueOnError is set and DLC is null, these lookups are skipped and the packages stay null.
+            ClsAs5 as5 = DLC == null ? null : Source.AppSettings.Ds5.Applications[DLC.As5];
+            ClsBs5 bs5 = DLC == null ? null : Source.AppSettings.Ds5.OperatingSystems[DLC.Bs5];
             ClsWs5 ws5 = null;
-            if (DLC.HasNoWs5 == false)
+            if (DLC != null && DLC.HasNoWs5 == false)
             {
                 ws5 = Source.AppSettings.Ds5.WebApps[DLC.Ws5];
 
@@ -197,7 +197,7 @@ namespace telvedor
                 }
                 // Package files are parsed only when xSkipXs5Files is off; with it on, only the
                 // database entries are checked.
-                if (_Solution.xSkipXs5Files == false)
+                if (_Solution.xSkipXs5Files == false && ws5 != null)
                 {
                     Ws5File = ClsWs5File.FromBytes(ws5.File);
                 }
@@ -227,12 +227,12 @@ namespace telvedor
                 }
             }
 
-            // Reached with a null as5 or bs5 only in continue mode, in which case FromBytes is
-            // called on a null entry.
+            // Reached with a null as5 or bs5 only in continue mode, in which case that file is
+            // not read.
             if (_Solution.xSkipXs5Files == false)
             {
-                As5File = ClsAs5File.FromBytes(as5.File);
-                Bs5File = ClsBs5File.FromBytes(bs5.File);
+                if (as5 != null) As5File = ClsAs5File.FromBytes(as5.File);
+                if (bs5 != null) Bs5File = ClsBs5File.FromBytes(bs5.File);
             }
 
             // A fresh resource memory is built on every solve, so texts from an earlier solve are
@@ -275,7 +275,11 @@ namespace telvedor
             // has none, this block is skipped.
             ClsFuncGenSett MachineDef = Source.GenSettings.GetGenSettIx("2601");
 
-            if (MachineDef != null)
+            if (MachineDef != null && MachineDef.Nodes.Count == 0 && continueOnError)
+            {
+                localContinueOnError = true;
+            }
+            else if (MachineDef != null)
             {
                 if (MachineDef.Nodes.Count != 1)
                 {
@@ -290,7 +294,7 @@ namespace telvedor
                     }
                 }
 
-                // In continue mode with zero nodes, this index throws.
+                // Zero nodes never reach this index.
                 ClsSdo MD = (ClsSdo)MachineDef.Nodes[0];
 
                 var dict = MD.GetFields();
@@ -494,16 +498,16 @@ namespace telvedor
                 }
             }
 
-            // With xSkipTexts set, solving stops before languages are compiled and ends as solved
-            // even if an error was recorded in continue mode.
+            // With xSkipTexts set, solving stops before languages are compiled and ends as solved;
+            // an error recorded in continue mode still makes it return false.
             if (_Solution.xSkipTexts)
             {
                 Source.State = eFamilyState.solved;
                 // Dit is de xs5maker
-                return true;
+                return !localContinueOnError;
             }
 
-            if (MachineDef != null)
+            if (MachineDef != null && MachineDef.Nodes.Count > 0)
             {
                 // Practical for DEV-Studio -> Displaying brand in machine definition
                 if (MachineDef.Nodes.Count != 1)
@@ -537,10 +541,10 @@ namespace telvedor
             }
 
             // Special for DEV studio, test lang has to be added too for the 'last used texts'
-            if (Source.App.Hardware.TestSettings)
+            if (Source.App.Hardware.TestSettings && _Solution.TestLanguage != null)
             {
-                // TestLanguage was checked above only in strict mode; in continue mode it can be
-                // null here.
+                // TestLanguage was checked above only in strict mode; in continue mode a missing
+                // one is skipped here.
                 ResourceMemory.AddLanguage(_Solution.TestLanguage.Code, true);
             }
 
