@@ -64,8 +64,8 @@ namespace telvedor
             string name = field.Visual == null ? field.Name : field.Visual.Name;
             if (field is IFieldSl)
             {
-                return name + "' = " + ((IFieldSl)field).Listing.GetListingItem(Value)
-                           .Text;
+                Ixnera.ClsListingItem item = ((IFieldSl)field).Listing.GetListingItem(Value);
+                return name + "' = " + (item == null ? Value.ToString() : item.Text);
             }
             if (field is IFieldBc)
             {
