@@ -1744,10 +1744,10 @@ namespace telvedor
             foreach (KeyValuePair<string, byte[]> valueBytes in fieldValueBytes)
             {
                 // Fields are matched by their Name property; a key that matches no field is
-                // ignored, and locked visuals keep their value. A field without a visual makes
-                // this line throw.
+                // ignored, and locked visuals keep their value. A field without a visual is
+                // treated as unlocked.
                 aClsField field = Fields.FirstOrDefault(f => f.Value.Name == valueBytes.Key).Value;
-                if (field != null && !field.Visual.IsLocked)
+                if (field != null && !(field.Visual?.IsLocked ?? false))
                     field.BytesValue = valueBytes.Value;
             }
 
@@ -2075,7 +2075,7 @@ namespace telvedor
                         this.RemoveMe();
                         this.Mk5Src.State = eFamilyState.modified;
                     }
-                    else if (result.Item1 == DialogResult.Yes || result.Item1 == DialogResult.Cancel)
+                    else if (result.Item1 == DialogResult.Yes)
                     {
                         this.LoadSdo();
                         this.Mk5Src.State = eFamilyState.modified;
