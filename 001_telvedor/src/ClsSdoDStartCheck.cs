@@ -35,9 +35,9 @@ namespace telvedor
 
         public override void Init()
         {
-            // ParentFunction is not null-checked here, so a start check without a parent function
-            // throws on this cast.
-            if (((aClsFuncPSS)ParentFunction).Parent == null)
+            // A start check without a parent function, or whose function has no parent yet, is
+            // initialized later.
+            if (ParentFunction == null || ((aClsFuncPSS)ParentFunction).Parent == null)
                 return;
             if (IsInited)
                 return;
