@@ -20,9 +20,9 @@ namespace telvedor
 
             List<(int Index, int Version)> applicationSdos = GetApplicationSdoInfo();
 
-            // Windows of 255 entries: offset 0 starts at entry 0, offset 1 at 255 (256-1), offset
-            // 2 at 511, so each later window begins one entry before its 256 boundary.
-            int startIndex = Math.Max(0, (Indexoffset * 256) - 1);
+            // Windows of 255 entries: offset 0 starts at entry 0, offset 1 at 255, offset
+            // 2 at 510, so each window begins right after the previous one ends.
+            int startIndex = Math.Max(0, Indexoffset * 255);
             applicationSdos = applicationSdos.Skip(startIndex).Take(255).ToList();
 
             try
