@@ -157,6 +157,10 @@ namespace telvedor
                     case 4:
                         extWidths = Properties.Resources.Font_16;
                         break;
+
+                    default:
+                        extWidths = fonts.GetFont(charSetExt.FontSize[fontSize - 1]).FileWidth;
+                        break;
                 }
             }
 
@@ -176,7 +180,7 @@ namespace telvedor
                         throw new Exception(String.Format("Unicode character {0} not found in basic font file.", unicodeNr));
                     }
                 }
-                else if (charSetBasic.Unicodes.Contains(unicodeNr) && !LanguageCharacters.Contains(unicodeNr))
+                else if (charSetBasic != null && charSetBasic.Unicodes.Contains(unicodeNr) && !LanguageCharacters.Contains(unicodeNr))
                 {
                     if (unicodeNr < basicWidths.Length)
                     {
