@@ -59,11 +59,14 @@ namespace telvedor
                 }
                 catch (Exception)
                 {
+                    dsetStream.Close();
+                    File.Delete(pathOriginal);
+                    throw;
                 }
                 finally
                 {
-                    // Both streams are always closed, even though read errors are swallowed above,
-                    // so the output may be partial.
+                    // Both streams are always closed, also when a read error removes the partial
+                    // output and is passed on above.
                     dsetStream.Close();
                     sourceStream.Close();
                 }
