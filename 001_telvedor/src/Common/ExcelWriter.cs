@@ -302,6 +302,7 @@ namespace telvedor.Common
 			                cellStyle = SetErrorStyle(sheet, row, i, isBold, isUnderlined);
                         }
                     } else {
+			            CreateRow(sheet, row, highlightedIndex, highlightedIndex);
 			            cellStyle = SetErrorStyle(sheet, row, highlightedIndex, isBold, isUnderlined);
                     }
                     break;
@@ -597,9 +598,10 @@ namespace telvedor.Common
 
         private XSSFCellStyle SetErrorStyle(ISheet sheet, int row, int column, bool isBold = false, bool isUnderlined = false)
         {
-            // This takes the cell's current style object and changes its fill and font in place,
-            // without making a copy.
-            XSSFCellStyle cellStyle = (XSSFCellStyle)sheet.GetRow(row).GetCell(column).CellStyle;
+            // This clones the cell's current style and changes the fill and font of the copy, so
+            // other cells sharing the original style are left untouched.
+            XSSFCellStyle cellStyle = (XSSFCellStyle)workbook.CreateCellStyle();
+            cellStyle.CloneStyleFrom((XSSFCellStyle)sheet.GetRow(row).GetCell(column).CellStyle);
             cellStyle.FillForegroundXSSFColor = Cyan;
             cellStyle.FillPattern = FillPattern.SolidForeground;
             SetFont(cellStyle, FontSize, Black, isBold, isUnderlined);
