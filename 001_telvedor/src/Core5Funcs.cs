@@ -362,7 +362,7 @@ namespace telvedor
                 RegistryKey key = Registry.ClassesRoot.OpenSubKey(Extension);
                 if (key != null)
                 {
-                    string value = key.GetValue("").ToString();
+                    string value = Convert.ToString(key.GetValue(""));
                     key.Close();
                     if (value != null && value.Length > 0)
                     {
