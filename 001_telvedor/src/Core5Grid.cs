@@ -146,7 +146,7 @@ namespace telvedor
 				// type is read from the cell that is drawn there.
 				cell = GetLeftOverLayCell(cell);
 
-				if (cell.CellType == CellTypeEnum.Button)
+				if (cell.CellType == CellTypeEnum.Button || this.Column(cell.Col).CellType == CellTypeEnum.Button)
 				{
 					// Invoked directly; the read-only check is done at the start of this handler.
 					this.Button2Click?.Invoke(cell);
