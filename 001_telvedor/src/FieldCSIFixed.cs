@@ -17,7 +17,6 @@ namespace telvedor
             set
             {
                 m_value = Convert.ToUInt16(value);
-                System.Windows.Forms.MessageBox.Show(value.ToString());
                 if (ValueChanged != null)
                 {
                     ValueChanged(this, new EventArgs());
