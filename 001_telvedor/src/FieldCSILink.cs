@@ -85,9 +85,14 @@ namespace telvedor
                     return INVALID_VALUE_;
                 }
                 // Matches on the prefix "[" plus the index, e.g. index 7 looks for a text starting
-                // "[7". The first entry in list order wins, and that order differs between the two
+                // "[7" not followed by another digit. The first entry in list order wins, and that order differs between the two
                 // sources.
-                object val = vals.FirstOrDefault(v => v.ToString().StartsWith(string.Format("[{0}", m_Value)));
+                string prefix = string.Format("[{0}", m_Value);
+                object val = vals.FirstOrDefault(v =>
+                {
+                    string text = v.ToString();
+                    return text.StartsWith(prefix) && (text.Length == prefix.Length || !char.IsDigit(text[prefix.Length]));
+                });
                 if (val != null)
                 {
                     return val;
