@@ -55,8 +55,12 @@ internal class FrmEditBc : Form
 		{
 			for (var j = 0; j < array.Length; j++)
 			{
-				// Any text other than FalseValue sets the bit, including the empty text of locked
-				// unnamed rows.
+				// Locked unnamed rows keep their value; on other rows any text other than FalseValue
+				// sets the bit.
+				if (array[j].Name == "")
+				{
+					continue;
+				}
 				array[j].Value = formEditBc.grid1.Cell(j + 1, 1).Text != array[j].FalseValue;
 			}
 			return true;
