@@ -273,7 +273,7 @@ namespace telvedor.Fsp
 					}
 
 					//io2 plus
-					if (sdoOD.IndexWithOffset == 0x2930) {
+					if (sdoOD.IndexWithOffset == 0x2930 || sdoOD.IndexWithOffset == 0x25F1) {
 						sdoOD.CreateAndAddSdo(resMem, freeCSIs);
 						InterpreteModuleInfo(sdoOD);
 					}
