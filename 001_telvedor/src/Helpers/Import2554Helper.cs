@@ -108,13 +108,18 @@ namespace telvedor.Helpers
         private static bool TryConvertToUInt(string excelValue, out uint value)
         {
             // Any '.' or ',' makes the text a float, and a comma becomes a decimal point. "1,5"
-            // and "1.5" both give 1.5, and "1,000" gives 1. Text that is not a number throws here
-            // instead of returning false.
+            // and "1.5" both give 1.5, and "1,000" gives 1. Text that is not a number returns
+            // false.
             if (excelValue.Contains('.') || excelValue.Contains(','))
             {
                 excelValue = excelValue.Replace(',', '.');
                 Union valueFloat = new Union();
-                valueFloat.Float1 = Convert.ToSingle(excelValue, System.Globalization.CultureInfo.InvariantCulture);
+                if (!float.TryParse(excelValue, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out float parsedFloat))
+                {
+                    value = 0;
+                    return false;
+                }
+                valueFloat.Float1 = parsedFloat;
 
                 value = valueFloat.UInt1;
                 return true;
