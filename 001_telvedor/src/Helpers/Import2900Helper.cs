@@ -93,12 +93,18 @@ namespace telvedor.Helpers
         private static bool TryConvertToUInt(string excelValue, out uint value)
         {
             // A comma counts as a decimal point, so "2,5" and "2.5" both give 2.5. Unparsable text
-            // such as "1.2.3" throws instead of returning false.
+            // such as "1.2.3" returns false.
             if (excelValue.Contains('.') || excelValue.Contains(','))
             {
                 excelValue = excelValue.Replace(',', '.');
                 Union valueFloat = new Union();
-                valueFloat.Float1 = Convert.ToSingle(excelValue, System.Globalization.CultureInfo.InvariantCulture);
+                if (!float.TryParse(excelValue, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out float parsedFloat))
+                {
+                    value = 0;
+                    return false;
+                }
+
+                valueFloat.Float1 = parsedFloat;
 
                 value = valueFloat.UInt1;
                 return true;
