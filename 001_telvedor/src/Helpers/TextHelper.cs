@@ -15,7 +15,8 @@ namespace telvedor.Helpers
         /// </summary>
         public static SizeF GetTextSize(string text, Font font)
         {
-            using (Graphics g = new Form().CreateGraphics())
+            using (Form form = new Form())
+            using (Graphics g = form.CreateGraphics())
             {
                 SizeF size = g.MeasureString(text, font, new PointF(000, 000),
                               StringFormat.GenericTypographic);
