@@ -343,10 +343,9 @@ namespace telvedor.Ixnera
                     System.Windows.Forms.MessageBox.Show("Information about Internal data is lost. Data_Core format 7 is needed!");
             }
 
-            // The format check here uses Dc5.Dc5_Format, not the dc5Format argument, so the
-            // written ControllerType follows the loaded file's format even when writing another
-            // format.
-            if(Dc5.Dc5_Format >= 16)
+            // The format check here uses the dc5Format argument, so the written ControllerType
+            // follows the requested output format.
+            if(dc5Format >= 16)
                 Core5Funcs.AppendAtt(xmlDoc1, appNode, "ControllerType", ControllerType.ToString());
             else
                 Core5Funcs.AppendAtt(xmlDoc1, appNode, "ControllerType", eControllerType.Mk5.ToString());
