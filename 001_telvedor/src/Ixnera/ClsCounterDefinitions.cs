@@ -172,6 +172,8 @@ namespace telvedor.Ixnera {
           return (float)internalValue / 10;
         case eCtrDispUnit.hh_mm_ss:
           return internalValue;
+        case eCtrDispUnit.Percent_Day:
+          return internalValue;
         default:
           throw new Core5Exception("Invalid displayunit: " + this.DisplayUnit.ToString());
       }
@@ -208,6 +210,8 @@ namespace telvedor.Ixnera {
         case eCtrDispUnit.PerHour:
           return dispValue * 10;
         case eCtrDispUnit.hh_mm_ss:
+          return dispValue;
+        case eCtrDispUnit.Percent_Day:
           return dispValue;
         default:
           throw new Core5Exception("Invalid displayunit: " + this.DisplayUnit.ToString());
