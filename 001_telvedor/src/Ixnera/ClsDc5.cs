@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -114,19 +115,25 @@ namespace telvedor.Ixnera
         public ClsDc5(UcListings listings, string user, string path, bool imIxnera) : this(listings, user, path, imIxnera, true) { }
         /// <summary>
         /// This overload does not chain to the private constructor. The worker thread gets
-        /// InvariantCulture on its own, and PercentageGroups stays null unless Load reads the
-        /// counter groups file.
+        /// InvariantCulture on its own, and parts that Load does not read keep empty defaults.
         /// </summary>
         public ClsDc5(UcListings listings, string user, string path, bool imIxnera, bool loadAllApplications)
         {
             this.imIxnera = imIxnera;
 
             Listings = listings;
+            PercentageGroups = new ClsPercentageGroupList(this);
+            AdditionalUnits = new ClsAdditionalUnits();
+            UnitDefs = new ClsUnitDefs2();
+            BitCodings = new ClsBitCodings();
+            MasterModuleTypes = new ClsMasterModuleTypes();
+            Brands = new ClsBrands();
 
             // Loading runs on a worker thread while this thread pumps Windows messages below, so
             // the UI keeps repainting and LoadingItem progress handlers can update during a long
             // decrypt and unzip.
-            Thread loadThread = new Thread(Load);
+            Exception loadError = null;
+            Thread loadThread = new Thread(p => { try { Load(p); } catch (Exception ex) { loadError = ex; } });
             // Load parses the XML on this thread, so the worker thread needs the invariant culture
             // as well as the caller.
             loadThread.CurrentCulture = CultureInfo.InvariantCulture;
@@ -134,11 +141,13 @@ namespace telvedor.Ixnera
             loadThread.Start(new StrucLoadParams() { Applications = loadAllApplications, Path = path, User = user, ImIxnera = imIxnera });
 
             // This busy loop returns only when Load finishes. Any exception thrown inside Load
-            // ends the worker thread rather than reaching this caller.
+            // is caught on the worker thread and thrown again here to this caller.
             while (loadThread.IsAlive)
             {
                 System.Windows.Forms.Application.DoEvents();
             }
+            if (loadError != null)
+                ExceptionDispatchInfo.Capture(loadError).Throw();
             // FileName is set only after the load thread has ended. Load also sets it, so both
             // paths leave it equal to the path that was opened.
             FileName = path;
