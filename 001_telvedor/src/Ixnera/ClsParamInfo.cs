@@ -77,16 +77,15 @@ namespace telvedor.Ixnera
       }
       set
       {
-        // Fixed types get "0" up front, so a number too large for the type leaves the name as "0"
-        // rather than keeping the old value. Example: FixedU8 with "300" ends up as "0".
+        // For fixed types a number too large for the type sets the name to "0" rather than keeping
+        // the old value. Example: FixedU8 with "300" ends up as "0".
         if (IsFixed)
         {
-          m_Name = "0";
           if (Int64.TryParse(value, out long value_int))
           {
-            if (Type == eParamType.FixedU8 && value_int > 0xFF) return;
-            if (IsFixedCSI && value_int > 0xFFFF) return;
-            if (IsAlarmOrDatapoint && value_int > 0xFFFFFFFF) return;
+            if (Type == eParamType.FixedU8 && value_int > 0xFF) { m_Name = "0"; return; }
+            if (IsFixedCSI && value_int > 0xFFFF) { m_Name = "0"; return; }
+            if (IsAlarmOrDatapoint && value_int > 0xFFFFFFFF) { m_Name = "0"; return; }
           }
         }
 
@@ -657,7 +656,7 @@ namespace telvedor.Ixnera
       int subIndex = (dlAddress / 4) + 1;
       telvedor.Core5Funcs.AppendAtt(xmlDocument, node, "subIndex", $"{subIndex}");
 
-      int bytePosition = ((Width > 1 ? (dlAddress - 1) : dlAddress) % 4);
+      int bytePosition = ((Width > 1 ? (dlAddress - (Width - 1)) : dlAddress) % 4);
       telvedor.Core5Funcs.AppendAtt(xmlDocument, node, "bytePosition", $"{bytePosition}");
 
       if (IsSL || (IsDataPoint && DatapointFormat == DatapointFormatType.Enumeration))
