@@ -151,8 +151,8 @@ namespace telvedor.Ixnera
                 ReleasedBy = sdoNode.Attributes.GetNamedItem("ReleasedBy").Value;
                 
                 // The dates are read day-first in these fixed formats. On save they are written
-                // with the current culture's DateTime.ToString(), so only cultures that produce
-                // one of these forms round-trip, and otherwise the date loads as null.
+                // in the first of these formats with the invariant culture, so they round-trip in
+                // any culture; text in any other form loads as null.
                 string[] formats = { "dd/MM/yyyy H:mm:ss", "dd/M/yyyy H:mm:ss",
                     "d/M/yyyy H:mm:ss", "d/MM/yyyy H:mm:ss"
                 };
@@ -226,11 +226,11 @@ namespace telvedor.Ixnera
                             // attributes.
                             if (Dc5.Dc5_Format <= 12) continue;
 
-                            string sdoIndAttVal = relNode.Attributes["sdo_ext"].Value;
+                            string sdoIndAttVal = relNode.Attributes["sdo_ext"]?.Value;
 
                             int sdoVr;
                             // A missing or unparsable version leaves sdoVr at 0.
-                            int.TryParse(relNode.Attributes["sdo_ext_ver"].InnerText, out sdoVr);
+                            int.TryParse(relNode.Attributes["sdo_ext_ver"]?.InnerText, out sdoVr);
 
                             relInfo = new ClsRelInfoLowHighext(Dc5, sdoIndAttVal, sdoVr);
                             break;
@@ -262,7 +262,7 @@ namespace telvedor.Ixnera
                         if (relChild.Name == "param")
                             sdoIndexes.Add(Convert.ToInt32(relChild.Attributes["sdoaddress"].Value));
                         else if (relChild.Name == "condition")
-                            relInfo.Conditions.Add(new ClsConditionsInfo(Convert.ToInt32(relChild.GetAttribute("sdoaddress"), System.Globalization.CultureInfo.InvariantCulture), relChild.GetAttribute("BcBit") == null ? 0 : Convert.ToInt32(relChild.GetAttribute("BcBit"), System.Globalization.CultureInfo.InvariantCulture),Convert.ToInt64(relChild.GetAttribute("value"), System.Globalization.CultureInfo.InvariantCulture)));
+                            relInfo.Conditions.Add(new ClsConditionsInfo(Convert.ToInt32(relChild.GetAttribute("sdoaddress"), System.Globalization.CultureInfo.InvariantCulture), string.IsNullOrEmpty(relChild.GetAttribute("BcBit")) ? 0 : Convert.ToInt32(relChild.GetAttribute("BcBit"), System.Globalization.CultureInfo.InvariantCulture),Convert.ToInt64(relChild.GetAttribute("value"), System.Globalization.CultureInfo.InvariantCulture)));
                         else
                             MessageBox.Show("strange kind of relationparameter" + relChild.Name);
 
@@ -317,9 +317,9 @@ namespace telvedor.Ixnera
             c.Value = publish && this.IndexAsString != "2000" ? string.Empty : this.Comments;
             s.Value = SmartHelp;
             cb.Value = CreatedBy;
-            co.Value = CreatedOn.ToString();
+            co.Value = CreatedOn.HasValue ? CreatedOn.Value.ToString("dd/MM/yyyy H:mm:ss", CultureInfo.InvariantCulture) : string.Empty;
             rb.Value = ReleasedBy;
-            ro.Value = ReleasedOn.ToString();
+            ro.Value = ReleasedOn.HasValue ? ReleasedOn.Value.ToString("dd/MM/yyyy H:mm:ss", CultureInfo.InvariantCulture) : string.Empty;
 
             sdoNode.Attributes.Append(a);
             sdoNode.Attributes.Append(i);
@@ -688,7 +688,7 @@ namespace telvedor.Ixnera
             // A row with no exact starting parameter maps to Count. The insert loop then returns
             // at once, so nothing is inserted, yet the address shift further down is still skipped
             // only because of that early return.
-            i = i == -1 ? ParamInfos.Count : i;
+            i = i < 0 ? ParamInfos.Count : i;
             int lowestAddress = GetParamInfoAddress(i);
             for (int j = 0; j < 4; j++)
             {
