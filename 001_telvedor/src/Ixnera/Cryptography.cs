@@ -92,7 +92,8 @@ namespace telvedor.Ixnera
 
                         //Read the data
                         byte[] newdata = new byte[length];
-                        encryptionStream.Read(newdata, 0, newdata.Length);
+                        int offset = 0, read;
+                        while (offset < newdata.Length && (read = encryptionStream.Read(newdata, offset, newdata.Length - offset)) > 0) { offset += read; }
 
                         return newdata;
                     }
