@@ -188,7 +188,7 @@ namespace telvedor.Ixnera {
 				Core5Funcs.AppendAtt(xmlDoc1, nd, "Unit", UnitOrType);
 			if (extraAttributes) {
 				Core5Funcs.AppendAtt(xmlDoc1, nd, "name", Name);
-				ParamInfo.AddExtraSdoAttributes(xmlDoc1, nd);
+				if (ParamInfo != null) ParamInfo.AddExtraSdoAttributes(xmlDoc1, nd);
 			}
 			if ((SdoDef.Dc5.Dc5_Format < 7) || (Alternative_Name != ""))
 				Core5Funcs.AppendAtt(xmlDoc1, nd, "Alternative_Name", Alternative_Name);
