@@ -39,9 +39,9 @@ namespace telvedor.Ixnera {
             openMethod = shell.CreateSubKey("Open");
             openMethod.SetValue("", "&Open Document");
             RegistryKey sk = openMethod.CreateSubKey("command");
-            // The path is not quoted, so an executable path containing spaces splits into several
-            // arguments when the shell runs this command.
-            sk.SetValue("", Application.ExecutablePath + " %1");
+            // The executable path and the document argument are quoted so that paths containing
+            // spaces stay whole when the shell runs this command.
+            sk.SetValue("", "\"" + Application.ExecutablePath + "\" \"%1\"");
             RegistryKey iconKey = FileKey.CreateSubKey("DefaultIcon");
             // ",0" selects the first icon resource of the executable.
             iconKey.SetValue("", Application.ExecutablePath + ",0");
@@ -67,7 +67,7 @@ namespace telvedor.Ixnera {
             openMethod = shell.CreateSubKey("Open");
             openMethod.SetValue("", "&Open Document");
             RegistryKey sk = openMethod.CreateSubKey("command");
-            sk.SetValue("", _PathOpenWithApp + " %1");
+            sk.SetValue("", "\"" + _PathOpenWithApp + "\" \"%1\"");
             RegistryKey iconKey = FileKey.CreateSubKey("DefaultIcon");
             iconKey.SetValue("", _IconPath);
         }
