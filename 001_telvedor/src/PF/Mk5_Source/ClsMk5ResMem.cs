@@ -439,7 +439,8 @@ public class ClsMk5ResMem : aClsResMem
                                 rl.Texts.Add((string)null);
                             if (rl.Texts[MplOti.OTI - 1] == null)
                             {
-                                rl.Texts[MplOti.OTI - 1] = Tc5.Texts(eTextType.Mk5)[rl.Language.Code, kvp.Key, (int)MplOti.MPL, 1].Text;
+                                var tcText = Tc5.Texts(eTextType.Mk5)[rl.Language.Code, kvp.Key, (int)MplOti.MPL, 1];
+                                rl.Texts[MplOti.OTI - 1] = tcText != null ? tcText.Text : null;
                                 System.Windows.Forms.MessageBox.Show("Text added: " + rl.Texts[MplOti.OTI - 1]);
                             }
                         }
