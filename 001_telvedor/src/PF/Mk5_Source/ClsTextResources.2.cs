@@ -209,7 +209,7 @@ namespace telvedor.PF.Mk5_Source
                 // MK5s IDs start at 0. Example: a first block of 4 texts covers 0..3, and the next
                 // one starts at 4. Adding a text to an earlier block therefore moves the IDs
                 // already given out from the blocks after it.
-                return Convert.ToUInt16(Previous == null ? 0 : Previous.BlockEndPos + 1);
+                return Convert.ToUInt16(Previous == null ? 0 : (Previous.BlockStartPos + Previous.BlockSize));
             }
         }
 
