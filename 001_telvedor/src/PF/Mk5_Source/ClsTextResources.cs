@@ -245,14 +245,14 @@ namespace telvedor.PF.Mk5_Source
 
         /// <summary>
         /// Scans the blocks in dictionary order and gives an answer at the first block whose
-        /// BlockEndPos the index reaches: that block if the offset from its start is within its
-        /// count, otherwise null.
+        /// positions, BlockStartPos to BlockEndPos inclusive, hold the index: that block if the
+        /// offset from its start is within its count, otherwise null.
         /// </summary>
         public override aClsTextResBlock GetTextResBlock(int _OTI)
         {
             foreach (ClsMk5TextResBlock TRB in Values)
             {
-                if (_OTI >= TRB.BlockEndPos)
+                if (_OTI >= TRB.BlockStartPos && _OTI <= TRB.BlockEndPos)
                 {
                     if ((_OTI - TRB.BlockStartPos) < TRB.Count)
                         return TRB;
@@ -272,7 +272,7 @@ namespace telvedor.PF.Mk5_Source
         {
             foreach (ClsMk5TextResBlock TRB in Values)
             {
-                if (_OTI >= TRB.BlockEndPos)
+                if (_OTI >= TRB.BlockStartPos && _OTI <= TRB.BlockEndPos)
                 {
                     if ((_OTI - TRB.BlockStartPos) < TRB.Count)
                         return TRB[_OTI - TRB.BlockStartPos];
