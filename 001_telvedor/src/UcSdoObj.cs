@@ -346,7 +346,7 @@ public class UcSdoObj : Core5Grid, IUcSdo
                         }
                         else
                         {
-                            editable = !Sdo.Mk5Src.AppSettings.ControllerIsRunning;
+                            editable = Sdo.Mk5Src?.AppSettings?.ControllerIsRunning != true;
                         }
                         break;
                 }
