@@ -71,6 +71,7 @@ public class UcUnitSettings : Core5Grid
 		{
 			return;
 		}
+		ComboBox(0).Items.Clear();
 		if (AcceptEmptyUnits)
 		{
 			// The empty choice is offered first, and only when empty units are accepted.
