@@ -43,7 +43,7 @@ namespace telvedor.Xs5
                 // A part that is not a number gives 0 instead of throwing.
                 return (int.TryParse(dots[0], out res)) ? res : 0;
             }
-            set { MajorVersion = value; }
+            set { SetVersionPart(0, value); }
         }
 
         [XmlIgnore]
@@ -64,7 +64,7 @@ namespace telvedor.Xs5
                 int res;
                 return (int.TryParse(dots[1], out res)) ? res : 0;
             }
-            set { MinorVersion = value; }
+            set { SetVersionPart(1, value); }
         }
 
         [XmlIgnore]
@@ -84,7 +84,7 @@ namespace telvedor.Xs5
                 int res;
                 return (int.TryParse(dots[2], out res)) ? res : 0;
             }
-            set { RevisionVersion = value; }
+            set { SetVersionPart(2, value); }
         }
 
         [XmlIgnore]
@@ -104,7 +104,7 @@ namespace telvedor.Xs5
                 int res;
                 return (int.TryParse(dots[3], out res)) ? res : 0;
             }
-            set { PatchVersion = value; }
+            set { SetVersionPart(3, value); }
         }
 
         [XmlAttribute]
@@ -126,6 +126,17 @@ namespace telvedor.Xs5
         public ClsAs5File()
         {
             Format = eType.v00;
+        }
+
+        private void SetVersionPart(int _Index, int _Value)
+        {
+            var dots = (Version ?? "").Split('.');
+            if (dots.Length != 4)
+            {
+                dots = new[] { "0", "0", "0", "0" };
+            }
+            dots[_Index] = _Value.ToString();
+            Version = string.Join(".", dots);
         }
 
         public static ClsAs5File FromFile(string _Path)
