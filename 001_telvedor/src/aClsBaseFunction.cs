@@ -710,7 +710,7 @@ namespace telvedor
 			if ((excludes & eXmlExcludes.FuncFeatOptions) == 0)
 			{
 				XmlNode FeatOpts = doc.CreateElement("FeatOpts");
-				foreach (string S in this.FeatAndOptions)
+				foreach (string S in this.FeatAndOptions ?? new List<string>())
 				{
 					XmlNode FO = doc.CreateElement("FO");
 					XmlAttribute Attr_FO = doc.CreateAttribute("FO");
