@@ -18,6 +18,7 @@ namespace telvedor
     public abstract class aClsController
     {
         private readonly Stream sector0Stream;
+        private readonly long sector0StreamStart;
 
         public eControllerType ControllerType { get; private set; }
         public aClsMk5Source Source { get; private set; }
@@ -45,6 +46,7 @@ namespace telvedor
             };
             SetFreeCSIs(freeCSIs);
             this.sector0Stream = sector0Stream;
+            this.sector0StreamStart = sector0Stream != null && sector0Stream.CanSeek ? sector0Stream.Position : 0;
         }
 
         public void SetFreeCSIs(List<ClsFreeCSI> freeCSIs)
@@ -260,10 +262,12 @@ namespace telvedor
             Func<ClsParamInfo, int> paramInfoWidthAccessor = (ClsParamInfo info) => info == null ? 0 : info.Is8Bit ? 8 : info.Is16Bit ? 16 : info.Is32Bit ? 32 : 0;
 
             // When sector 0 data was supplied, its entries are emitted first as bare values with
-            // no names or parameters. They are read from the stream's current position, so a
-            // second call reuses the same stream object.
+            // no names or parameters. A seekable stream is read from the position it had when the
+            // controller was built, so every call sees the same data.
             if (sector0Stream != null)
             {
+                if (sector0Stream.CanSeek)
+                    sector0Stream.Position = sector0StreamStart;
                 Sector0 sector = new Sector0();
                 sector.readStream(sector0Stream);
 
