@@ -441,10 +441,11 @@ namespace telvedor
                                     _Result += "Logic of model " + this[_I1].Model + " [" + this[_I1].Generation.ToString() + "] is not unique.\r\n";
                                     break;
                                 }
-                                // Two active rows of one model with the same description are
-                                // reported, whatever their generations. This check also ends the
+                                // Two active rows of one model in different generations with the
+                                // same description are reported. This check also ends the
                                 // inner scan.
                                 if (this[_I1].Model == this[_I2].Model &&
+                                    this[_I1].Generation != this[_I2].Generation &&
                                     this[_I1].Description == this[_I2].Description)
                                 {
                                     _Result += "Description of Model " + this[_I1].Model +
