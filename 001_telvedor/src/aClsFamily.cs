@@ -759,7 +759,7 @@ namespace telvedor
                     }
 
                     // A feature with no used values yields a single "### Unknown ###" placeholder.
-                    // Its digit is reset on every step, so it never multiplies the number of
+                    // Its digit counts as a single value, so it never multiplies the number of
                     // lines.
                     if (usedValues.Any())
                     {
@@ -801,8 +801,9 @@ namespace telvedor
                 pos = 0;
                 foreach (string featureOption in functionFeatures)
                 {
-                    if (!usedFeatureOptions.FOs.ContainsKey(featureOption) ||
-                        idx[pos] >= usedFeatureOptions.FOs[featureOption].FeatureValues.Count)
+                    if (idx[pos] >= (usedFeatureOptions.FOs.ContainsKey(featureOption)
+                                         ? Math.Max(1, usedFeatureOptions.FOs[featureOption].FeatureValues.Count)
+                                         : 1))
                     {
                         idx[pos] = 0;
 
@@ -1270,7 +1271,7 @@ namespace telvedor
                 {
                     foreach (ClsSdo sdo in function.GetAllDatasets())
                     {
-                        if (sdo.FVLines.Lines.Count == 0)
+                        if (sdo.FVLines.Lines.Count == 0 && function.FeatAndOptions != null)
                         {
                             problems.Add(new Problem(string.Format("{0} depends on {1} feature(s), but no value(s) assigned!",
                                                                    sdo.Text, function.FeatAndOptions.Count),
