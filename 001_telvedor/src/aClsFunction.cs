@@ -53,11 +53,10 @@ namespace telvedor
           ClsSdo SdoFromFile = mk5Src.App.Dc5.CreateSdo( childNode, mk5Src, _textType, this, Texts );                 // create an instance of sdo with the values of the correct definetion version
           telvedor.Ixnera.ClsAppDefCheckArea areaDef_Org = SdoFromFile.GetCheckAreaAppDef();
           int nrOfCheckareaItems_Org = areaDef_Org == null ? 0 : areaDef_Org.Count(x => x.Description != "");
-          // When no definition exists for this index at the requested version, the whole
-          // constructor returns here, so later Sdo children are not loaded, the upgrade message
-          // boxes are skipped and the image keys stay unset.
+          // When no definition exists for this index at the requested version, this Sdo child is
+          // skipped and loading continues with the next child.
           if ( mk5Src.App.Dc5.SdoDefs[SdoFromFile.SdoDef.Index, SdoVersion] == null )
-            return; // if the gerenic interface is misconfigured ignore the sdo
+            continue; // if the gerenic interface is misconfigured ignore the sdo
 
           ClsSdo SdoLatest_Org = mk5Src.App.Dc5.SdoDefs[SdoFromFile.SdoDef.Index,SdoVersion].CreateNewSdo( SdoFromFile.Indexoffset, mk5Src, _textType, this, Texts );            // convert to the current version
           telvedor.Ixnera.ClsAppDefCheckArea areaDef_New = SdoLatest_Org.GetCheckAreaAppDef();
@@ -170,8 +169,9 @@ namespace telvedor
                 telvedor.Ixnera.ClsAppDefCheckArea areaDef_Org = SdoFromFile.GetCheckAreaAppDef();
                 int nrOfCheckareaItems_Org = areaDef_Org == null ? 0 : areaDef_Org.Count(x => x.Description != "");
           
-                // Unlike the database constructor, this path does not check for a missing
-                // definition, so the indexer result is used directly.
+                // As in the database constructor, a missing definition skips this Sdo child.
+                if (mk5Src.App.Dc5.SdoDefs[SdoFromFile.SdoDef.Index, SdoVersion] == null)
+                    continue; // if the gerenic interface is misconfigured ignore the sdo
                 ClsSdo SdoLatest = mk5Src.App.Dc5.SdoDefs[SdoFromFile.SdoDef.Index, SdoVersion].CreateNewSdo(SdoFromFile.Indexoffset, mk5Src, _textType, this, ResMem, FreeCSIs);            // convert to the current version
                 telvedor.Ixnera.ClsAppDefCheckArea areaDef_New = SdoLatest.GetCheckAreaAppDef();
                 int nrOfCheckareaItems_New = areaDef_New == null ? 0 : areaDef_New.Count(x=>x.Description != "");
