@@ -140,10 +140,10 @@ namespace core.Handlers
 						// channel on either side shows as added or removed.
 						for (int j=0; j < Math.Max(oldBaseFunction.Nodes.Count, newBaseFunction.Nodes.Count); j++)
 						{
-							// The null check looks at the first channel, not channel j, so every
-							// channel counts as empty when the first one has no dataset.
-							ClsSdo sdoOld = j >= oldBaseFunction.Nodes.Count || oldBaseFunction.Nodes[0].Nodes.Count < 1 ? null : (ClsSdo)oldBaseFunction.Nodes[j].Nodes[0];
-							ClsSdo sdoModule = j >= newBaseFunction.Nodes.Count || newBaseFunction.Nodes[0].Nodes.Count < 1 ? null : (ClsSdo)newBaseFunction.Nodes[j].Nodes[0];
+							// The null check looks at channel j, so a channel counts as empty
+							// when it has no dataset.
+							ClsSdo sdoOld = j >= oldBaseFunction.Nodes.Count || oldBaseFunction.Nodes[j].Nodes.Count < 1 ? null : (ClsSdo)oldBaseFunction.Nodes[j].Nodes[0];
+							ClsSdo sdoModule = j >= newBaseFunction.Nodes.Count || newBaseFunction.Nodes[j].Nodes.Count < 1 ? null : (ClsSdo)newBaseFunction.Nodes[j].Nodes[0];
 
 							if (sdoOld == null && sdoModule != null)
 							{
