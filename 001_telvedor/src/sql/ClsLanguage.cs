@@ -234,10 +234,10 @@ namespace telvedor.sql
                         case Mk5_Source.eTextResFormat.TRF_00:
                             if (j1 == 0) return ResultText.ToString();
                             // Mk4 form: a following byte of 1 to 3 is taken as a high part added
-                            // as 256 to that power; otherwise the byte is pushed back.
+                            // as that value times 256; otherwise the byte is pushed back.
                             var dummy = (byte)_ResMemStream.ReadByte();
                             if (dummy >= 1 && dummy <= 3)
-                                j1 += (ushort)Math.Pow(256, dummy);
+                                j1 += dummy * 256;
                             else
                                 _ResMemStream.Position -= 1;
                             break;
@@ -250,7 +250,7 @@ namespace telvedor.sql
                             // the next byte; 4 and up is a single-byte index.
                             if (j1 > 3) break;
                             var dum = (byte)_ResMemStream.ReadByte();
-                            j1 = (ushort)(Math.Pow(256, j1) + dum);
+                            j1 = (ushort)(j1 * 256 + dum);
                             break;
                         default:
                             throw new Core5Exception("Not supported text resource format: " + TRF.ToString() + "\nFunction: ClsLanguage.GetTextFromRawData");
