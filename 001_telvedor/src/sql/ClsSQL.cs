@@ -54,18 +54,20 @@ namespace telvedor.sql
                     else return;
                 }
 
-                // DB_NAME is set before Open, so if Open fails the message is shown but DB_NAME
-                // still holds the path and later calls treat the database as open.
+                // DB_NAME is set before Open because the connection string reads it; if Open fails
+                // the message is shown and DB_NAME is cleared again.
                 DB_NAME = strPath;
                 SqlConnection = new SQLiteConnection(CreateConnString);
                 SqlConnection.Open();
             }
             catch (SQLiteException ex)
             {
+                DB_NAME = null;
                 MessageBox.Show(ex.Message);
             }
             catch (Exception ex)
             {
+                DB_NAME = null;
                 MessageBox.Show(ex.Message);
             }
         }
@@ -95,10 +97,12 @@ namespace telvedor.sql
             }
             catch (SQLiteException ex)
             {
+                DB_NAME = null;
                 MessageBox.Show(ex.Message);
             }
             catch (Exception ex)
             {
+                DB_NAME = null;
                 MessageBox.Show(ex.Message);
             }
         }
@@ -130,9 +134,10 @@ namespace telvedor.sql
         /// </summary>
         public void Transaction_Rollback()
         {
-            // MyTransaction is not cleared here, so a later TransAction_StartNew will try to
-            // commit this same rolled-back transaction.
+            // Rollback with no running transaction does nothing; MyTransaction is cleared after.
+            if (MyTransaction == null) return;
             MyTransaction.Rollback();
+            MyTransaction = null;
         }
 
         #endregion
@@ -181,9 +186,11 @@ namespace telvedor.sql
                 if (success) myCommand.Dispose();
                 return success;
             }
-            catch
-            { }
-            // Any failure, including a failing statement, is swallowed here and reported only as
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+            // Any failure, including a failing statement, is shown as a message and reported as
             // false.
             return false;
         }
@@ -514,7 +521,7 @@ namespace telvedor.sql
         {
             using (var dataSet = GetDataSet(tableName, query))
             {
-                DataTable table = dataSet.Tables[tableName];
+                DataTable table = dataSet?.Tables[tableName];
                 // An empty result gives null instead of throwing.
                 if (table == null || table.Rows.Count < 1 || table.Rows[0].ItemArray.Length < 1)
                     return null;
@@ -663,16 +670,13 @@ namespace telvedor.sql
                 parameters[i] = userDataGridview.Columns[i].HeaderText;              
             }
 
-            // AddTable with isNewTable already drops the table, so this drop is repeated.
-            ExecuteQuery("DROP TABLE IF EXISTS Settings");
-            AddTable("Settings", true, parameters);
             // Rows.Count - 1 leaves out the last grid row, taken as the empty new-row line.
             for (int i = 0; i < (userDataGridview.Rows.Count - 1); i++)
             {
                 for (int j = i + 1; j < userDataGridview.Rows.Count - 1; j++)
                 {
-                    // The duplicate check runs after the table is already dropped and recreated,
-                    // so a duplicate leaves Settings empty.
+                    // The duplicate check runs before the table is dropped and recreated,
+                    // so a duplicate leaves Settings as it was.
                     if (userDataGridview.Rows[i].Cells[0].Value.ToString() == userDataGridview.Rows[j].Cells[0].Value.ToString())
                     {
                         MessageBox.Show("Primary key is not unique at position " + i);
@@ -681,6 +685,9 @@ namespace telvedor.sql
                 }
                                 
             }
+            // AddTable with isNewTable already drops the table, so this drop is repeated.
+            ExecuteQuery("DROP TABLE IF EXISTS Settings");
+            AddTable("Settings", true, parameters);
             for (int i = 0; i < (userDataGridview.Rows.Count - 1); i++)
             {
                 DataGridViewRow row = userDataGridview.Rows[i];
