@@ -199,12 +199,9 @@ namespace telvedor.sql
             {
                 var row = rows[i];
                 var item = (T)Activator.CreateInstance(typeof(T));
-                if (!Array.Exists(
-                                  row.ItemArray,
-                                  rowItem => rowItem == DBNull.Value))
                 {
-                    // Cast<string> throws if a column holds a non-text value such as a blob.
-                    item.Parameters = row.ItemArray.Cast<string>().ToArray();
+                    // The cast throws if a column holds a non-text value such as a blob.
+                    item.Parameters = row.ItemArray.Select(rowItem => rowItem == DBNull.Value ? null : (string)rowItem).ToArray();
                     item.Parent = this;
                     item.RowNr = i;
                     rowCollection.Add(item);
@@ -244,9 +241,10 @@ namespace telvedor.sql
 
         public void SaveRow(int index)
         {
-            // The indexer may reload every row when some are still unloaded.
-            string[] parameters = this[index].Parameters;
-            string[] paramNames = this[index].ParamNames;
+            // The indexer may reload every row only when this row is still unloaded.
+            T row = rowCollection.ElementAtOrDefault(index) ?? this[index];
+            string[] parameters = row.Parameters;
+            string[] paramNames = row.ParamNames;
             for (int j = 0; j < paramNames.Length; j++)
             {
                 // Columns named "bin_" are never saved here; binary data is written through its
@@ -292,12 +290,12 @@ namespace telvedor.sql
                 rowCollection[i] = (T)Activator.CreateInstance(typeof(T));
                 rowCollection[i].Parent = this;
                 rowCollection[i].RowNr = i;
-                var t = allRows[i].ItemArray.Select(item =>
+                var names = rowCollection[i].ParamNames;
+                var t = allRows[i].ItemArray.Select((item, j) =>
                         {
                             string str = item.ToString();
-                            // Binary columns are skipped only when the stored text itself starts
-                            // with "bin_"; this checks values, not column names.
-                            if (str.StartsWith("bin_")) str = null;
+                            // Binary columns, named "bin_", are left null.
+                            if (j < names.Length && names[j].StartsWith("bin_")) str = null;
                             return str;
                         });
                 rowCollection[i].Parameters = t.ToArray();
