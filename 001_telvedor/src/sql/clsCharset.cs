@@ -192,8 +192,7 @@ namespace telvedor.sql
         }
 
         /// <summary>
-        /// The number of leading slots with a non-zero size. When all four are used, this returns 0
-        /// rather than 4.
+        /// The number of leading slots with a non-zero size. When all four are used, this returns 4.
         /// </summary>
         public Byte FontCount
         {
@@ -204,7 +203,7 @@ namespace telvedor.sql
                     if (FontSize[i] == 0)
                         return (byte)i;
                 }
-                return 0;
+                return 4;
             }
         }
     }
