@@ -30,7 +30,7 @@ namespace telvedor.sql
         #region Internal Variables
 
 
-        public ClsDs5History History;
+        public ClsDs5History History = new ClsDs5History();
 
         #endregion
 
