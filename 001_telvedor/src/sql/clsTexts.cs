@@ -53,6 +53,7 @@ namespace telvedor.sql
             {
                 TryToSaveParam("Language", value);
                 m_LangCode = value;
+                m_Language = null;
             }
         }
 
@@ -594,8 +595,8 @@ namespace telvedor.sql
             attr_IsBasicText.Value = this.IsBasicText.ToString();
             attr_IncludeForTest.Value = this.IncludeForTest.ToString();
             attr_HasWildCards.Value = this.HasWildCards.ToString();
-            // Throws if BasedOnMk5Type is null.
-            attr_BasedOnMk5Type.Value = this.BasedOnMk5Type.ToString();
+            // A null BasedOnMk5Type is written as an empty value.
+            attr_BasedOnMk5Type.Value = this.BasedOnMk5Type;
             attr_BasedOnMk5Seq.Value = this.BasedOnMk5Seq.ToString();
             attr_BasedOnMk5FontSize.Value = this.BasedOnMk5FontSize.ToString();
             attr_BasicTextOTI.Value = this.BasicTextOTI.ToString();
