@@ -40,6 +40,7 @@ namespace telvedor
             {
                 zos = new ZipOutputStream(File.Create(outputPathAndFile));
                 zos.SetLevel(9);
+                zos.Password = password;
                 // StartPath is stripped from each file path to form entry names, so a trailing
                 // slash in the input yields a doubled separator and full paths in entries.
                 StartPath = inputFolderPath + @"\";
@@ -70,12 +71,12 @@ namespace telvedor
         /// <param name="password"> Password</param>
         public static MemoryStream Zip(string inputFolderPath, string password)
         {
-            // The password argument is never applied to the stream.
             try
             {
                 MemoryStream mem = new MemoryStream();
                 zos = new ZipOutputStream(mem);
                 zos.SetLevel(9);
+                zos.Password = password;
                 StartPath = inputFolderPath + @"\";
                 RecursiveZip(StartPath);
                 // Close in the finally block also closes mem, so the returned stream's data must
@@ -225,6 +226,12 @@ namespace telvedor
                         fs.Close();
                         throw new Exception("The entry (" + ent.Name + ") is outside the output folder");
                     }
+                    if (ent.IsDirectory)
+                    {
+                        Directory.CreateDirectory(pt);
+                        ent = zf.GetNextEntry();
+                        continue;
+                    }
                     string folder = Path.GetDirectoryName(pt);
                     if (!Directory.Exists(folder))
                     {
@@ -232,13 +239,14 @@ namespace telvedor
                     }
                     FileStream wr = File.Create(pt);
                     byte[] dt = new byte[1048576];
-                    // Copies until the file reaches the declared entry size; an entry with unknown
-                    // size (-1) writes nothing, and a short stream would loop forever.
-                    while (ent.Size > wr.Length)
+                    // Copies until the file reaches the declared entry size, or to the end of the
+                    // entry when its size is unknown (-1).
+                    while (ent.Size < 0 || ent.Size > wr.Length)
                     {
                         // 1 MB buffer; the cast is safe because the minimum never exceeds
                         // dt.Length.
-                        int bR = zf.Read(dt, 0, (int)Math.Min(dt.Length, ent.Size - wr.Length));
+                        int bR = zf.Read(dt, 0, ent.Size < 0 ? dt.Length : (int)Math.Min(dt.Length, ent.Size - wr.Length));
+                        if (bR <= 0) break;
                         wr.Write(dt, 0, bR);
                         pos += bR;
                         if (eProcessed != null) eProcessed("Unzipping: " + FormatSize(pos) + " / " + FormatSize(len));
