@@ -1053,9 +1053,9 @@ namespace Main.Classes
                             {
                                 Convert2.ToCoreFD((string)function.Dataset["DIGSN_Seq_Open"].Value) + @" / " + Convert2.ToCoreFD((string)function.Dataset["DIGSN_Seq_Closed"].Value)
                             }, eTableEntryType.normal, profibus ? eColumn.extra1 : eColumn.info, eColumn.extra1, false, true, true);
-                        }
 
-                        result++;
+                            result++;
+                        }
                     }
                 }
             }
@@ -1325,7 +1325,7 @@ namespace Main.Classes
                         if (function.Status == 1)
                         {
                             if ((canProfile == eCANProfile.Mk5 && result < 32) ||
-                                (canProfile == eCANProfile.Mk4 && result < 2 && rt.Int64Value == 1 &&
+                                (canProfile == eCANProfile.Mk4 && result < 2 && rt != null && mt != null && rt.Int64Value == 1 &&
                                  (mt.Int64Value == 3 || mt.Int64Value == 4)))
                             {
                                 var registers = new[] { string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty };
@@ -1621,7 +1621,7 @@ namespace Main.Classes
         /// </summary>
         private void AddIData(ISheet sheet, ref int row, aClsMk5Source mk5Source, eCANProfile canProfile, bool profibus, ClsAppSettings appSettings, ClsTc5 tc5, ClsDc5 dc5, aClsField rt, aClsField mt)
         {
-            if (canProfile == eCANProfile.Mk5)
+            if (canProfile == eCANProfile.Mk5 && rt != null && mt != null)
             {
                 if (((rt.Int64Value == 75) && ((mt.Int64Value == 28) || (mt.Int64Value == 29))) || ((rt.Int64Value == 78) || (mt.Int64Value == 22)))
                 {
@@ -1896,7 +1896,7 @@ namespace Main.Classes
         /// </summary>
         private void AddMainMotorSpeed(ISheet sheet, ref int row, aClsMk5Source mk5Source, eCANProfile canProfile, bool profibus, aClsField rt)
         {
-            if ((canProfile == eCANProfile.Mk4) || (canProfile == eCANProfile.Mk5 && (rt.Int64Value == 11 || rt.Int64Value == 12)))
+            if ((canProfile == eCANProfile.Mk4) || (canProfile == eCANProfile.Mk5 && rt != null && (rt.Int64Value == 11 || rt.Int64Value == 12)))
             {
                 var backupRow = row;
                 var result = 0;
@@ -2497,7 +2497,7 @@ namespace Main.Classes
                         {
                             $@"Pressure Band 2 -{(((i == 0) || (i == 2)) ? string.Empty : @" 50%")} " +
                             (i <= 1 ? @"Load" : @"Unload"),
-                            $@"1{(((profibus ? 96 : 97) + i) < 100 ? "0" : string.Empty)}{97 + i}", @"mBar", @"n/a"
+                            $@"1{(((profibus ? 96 : 97) + i) < 100 ? "0" : string.Empty)}{(profibus ? 96 : 97) + i}", @"mBar", @"n/a"
                         }, eTableEntryType.normal, eColumn.name, eColumn.extra1, false, true, true, false, false, -1, 1);
                     }
                     
@@ -2533,7 +2533,7 @@ namespace Main.Classes
                         var listingTurboReg = FindHighestVersion("Registers Turbo " + (profibus ? "[Profibus]" : "[Modbus]"), dc5);
                         if (listingTurboReg != null && listingTurboReg.Count > 0)
                         {
-                            var listingTurboRegFiltered = FilterTurboRegulationParameters((ClsBitCodingBitObj[])activeRegultionDisplay.Value, listingTurboReg);
+                            var listingTurboRegFiltered = FilterTurboRegulationParameters((ClsBitCodingBitObj[])activeRegultionDisplay.Value, listingTurboReg.Clone());
 
                             FillInListData(sheet, listingTurboRegFiltered, ref row,
                                 profibus ? FrmApp.eInterfaceProtocol.Profibus : FrmApp.eInterfaceProtocol.Modbus);
@@ -2742,8 +2742,8 @@ namespace Main.Classes
                 {
                     if (bits[graphId].Value)
                     {
-                        // This changes the comment on the shared listing item itself, not only on
-                        // the returned copy.
+                        // This changes the comment on the listing item itself, so the caller passes a
+                        // copy of the listing.
                         listings[i].Comment = comments[0];
                     }
                     else
