@@ -264,13 +264,13 @@ namespace Main.Classes
 
                         if (!string.IsNullOrEmpty(value))
                         {
-                            var regex = new Regex("\\((\\d.+){4}\\)$");
+                            var regex = new Regex("\\((\\d+\\.){3}\\d+\\)$");
                             
                             var match = regex.Match(value);
                             if (match.Success)
                             {
-                                // A match with fewer than two parts or non-numeric parts makes
-                                // Version throw, which is caught below.
+                                // A part too large for an int makes Version throw, which is caught
+                                // below.
                                 return new System.Version(match.Value.Trim(new char[] { '(', ')' }));
                             }
                         }
