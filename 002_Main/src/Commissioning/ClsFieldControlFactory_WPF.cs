@@ -23,8 +23,8 @@ namespace Main.Commissioning
 		#region Methods
 		public object CreateControl(IField field, bool showUnit, aClsResMem resourceMemory, List<ClsFreeCSI> freeCSIs)
 		{
-			// Kept on the factory, so every picker uses the memory and free CSIs from the most
-			// recent CreateControl call, not from the call that made its button.
+			// Kept on the factory; each picker button sets them again from the call that made it
+			// before the picker opens.
 			this.resourceMemory = resourceMemory;
 			this.freeCSIs = freeCSIs;
 			aClsFieldUserControl fieldControl;
@@ -45,7 +45,7 @@ namespace Main.Commissioning
 					};
 					// The handler gets the field back from the button's Tag, so Tag must stay set
 					// to the field.
-					btn.Click += OpenFrmComboBox;
+					btn.Click += (s, e) => { this.resourceMemory = resourceMemory; this.freeCSIs = freeCSIs; OpenFrmComboBox(s, e); };
 					((UcFieldNumber)fieldControl).spGeneral.Children.Insert(1, btn);
 					((UcFieldNumber)fieldControl).tbValue.MaxWidth = 135;
 					((UcFieldNumber)fieldControl).tbValue.IsReadOnlyCaretVisible = true;
