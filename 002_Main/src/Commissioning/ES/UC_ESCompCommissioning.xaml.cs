@@ -255,7 +255,8 @@ namespace Main.Commissioning.ES
                 // top of Unload Region 1 to the bottom of Load Region 3 equals Dp. Example: values
                 // 20 and 20 give heights of 50 and 50, so the gap is 100 - 50 - 50 = 0. Values 40
                 // and 20 give heights of 25 and 50, so the gap is 25.
-                top += Dp - (Dp / (((ushort)UnloadRegion1.Field.Value) * 0.1)) - (Dp / (((ushort)LoadRegion3.Field.Value) * 0.1));
+                ushort lr3Int = (ushort)LoadRegion3.Field.Value;
+                top += Dp - unloadRegion1.Height - (lr3Int == 0 ? 0 : Dp / (lr3Int * 0.1));
 
                 top += DrawLoadRegion3(top);
                 top += DrawLoadRegion2(top);
