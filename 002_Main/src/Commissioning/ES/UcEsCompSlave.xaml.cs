@@ -63,7 +63,7 @@ namespace Main.Commissioning.ES
 
             lblCommType.Visibility = UcCommType.Visibility = UcCommType.Field == null ? Visibility.Collapsed : Visibility.Visible;
             lblFlow.Visibility = UcFlow.Visibility = UcFlow.Field == null ? Visibility.Collapsed : Visibility.Visible;
-            lblManSeq.Visibility = UcManSeq.Visibility = UcManSeq.Field == null ? Visibility.Collapsed : Visibility.Visible;
+            lblManSeq.Visibility = UcManSeq.Visibility = UcManSeq.Field == null ? Visibility.Collapsed : UcManSeq.Visibility;
 
             int offs = Offset;
             // Offsets up to 36 index the running-hours array directly; above that, 31 is
