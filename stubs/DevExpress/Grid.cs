@@ -48,6 +48,8 @@ namespace DevExpress.XtraGrid
                 base.DataSource = value;
             }
         }
+
+        public void RefreshDataSource() => DataSource = DataSource;
     }
 }
 

@@ -157,6 +157,7 @@ namespace Main.Forms
             // The New columns are editable. Edits land in these shared rows and are the values
             // written to the modules.
             gridControl.DataSource = FrmCANModule.gridData;
+            gridControl.RefreshDataSource();
             mainSensorName.BestFit();
         }
 
