@@ -142,6 +142,7 @@ namespace Main.Forms
             }
 
             gridControl.DataSource = gridData;
+            gridControl.RefreshDataSource();
             // Runs after binding so the name column width fits the bracketed names.
             this.name.BestFit();
         }
