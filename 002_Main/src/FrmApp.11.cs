@@ -671,6 +671,7 @@ namespace Main
             }
 
             aClsController Cont = DlBlocks.CreateController(set, false, DlBlocks.passport.IsMk5s ? eControllerType.Mk5s : eControllerType.Mk5);
+            if (Cont == null) { return; }
             // The chooser also writes the chosen info text straight into the passport through the
             // out argument.
             string InfoText = telvedor.Tc5.FrmChooseInfoText.getInfoText(tc5, Cont.Source.TextType,
