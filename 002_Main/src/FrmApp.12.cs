@@ -724,7 +724,15 @@ public partial class FrmApp : Form, IMainForm
         DocPost = new XmlDocument();
         // The file path is built by plain concatenation, so PathLocReport must end with a
         // directory separator.
-        DocPost.Load(PathLocReport + lbLocalReports.Text + ".xml");
+        try
+        {
+            DocPost.Load(PathLocReport + lbLocalReports.Text + ".xml");
+        }
+        catch
+        {
+            tabControlMain.Enabled = true;
+            throw;
+        }
 
         var productInfo = DocPost.SelectSingleNode("Elektronikon/Product");
         if (productInfo == null)
