@@ -298,6 +298,8 @@ namespace Main
                 else
                 {
                     aClsController controller = downloadBlocks.CreateController(GetAppSettings(), false, downloadBlocks.passport.IsMk5s ? telvedor.eControllerType.Mk5s : telvedor.eControllerType.Mk5, false);
+                    if (controller == null)
+                        return;
                     // Reads the first node of general setting "2601". The regulation type and
                     // machine type checks depend on its field names.
                     ClsFuncGenSett generalSettings = (ClsFuncGenSett)controller.Source.GenSettings.GetGenSettIx("2601");
@@ -374,7 +376,7 @@ namespace Main
         }
         /// <summary>
         /// Returns true only when the controller is ready and reports test mode, false when it is
-        /// not ready or not in test mode, and null when the read gets no answer. Callers go on only
+        /// not ready or not in test mode, and null when the read gets no usable answer. Callers go on only
         /// on true, so null and false both block commands.
         /// </summary>
         private async Task<bool?> IsSpecialTestModeAsync()
@@ -391,7 +393,7 @@ namespace Main
                 return false;
             }
             UdpAnswer = await GetSpecialModeTask;
-            if (UdpAnswer == null)
+            if (UdpAnswer == null || !UdpAnswer.RecordsAreUsable)
             {
                 lblDDTest.ForeColor = Color.Red;
                 lblDDTest.Text = "readout of controller status failed";
