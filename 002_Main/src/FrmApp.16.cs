@@ -172,9 +172,22 @@ namespace Main
                     // request was sent; the callback reports the server's answer.
                     WebRequest.BeginGetResponse((Result) =>
                     {
-                        // The response is disposed right after the callback returns, so the
-                        // callback must not keep it.
-                        using (HttpWebResponse response = (HttpWebResponse)WebRequest.EndGetResponse(Result))
+                        // The response (null when no answer came) is disposed right after the
+                        // callback returns, so the callback must not keep it.
+                        HttpWebResponse response;
+                        try
+                        {
+                            response = (HttpWebResponse)WebRequest.EndGetResponse(Result);
+                        }
+                        catch (WebException ex) when (ex.Response is HttpWebResponse)
+                        {
+                            response = (HttpWebResponse)ex.Response;
+                        }
+                        catch (Exception)
+                        {
+                            response = null;
+                        }
+                        using (response)
                         {
                             callback?.Invoke(response);
                         }
@@ -198,7 +211,7 @@ namespace Main
 
         private async Task UploadPnvFileCallbackAsync(HttpWebResponse Response)
         {
-            if (Response.StatusCode == HttpStatusCode.OK)
+            if (Response?.StatusCode == HttpStatusCode.OK)
             {
                 MessageBox.Show("PNV file successfully uploaded.", "Upload PNV File", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
@@ -480,7 +493,10 @@ namespace Main
                 return (false, "Can't set the controller operative!");
             }
 
-            await udpSender.MakeOperativeAsync(true);
+            if (!await udpSender.MakeOperativeAsync(true))
+            {
+                return (false, "Can't set the controller operative!");
+            }
             // All ldr files go back to their backups once the controller is operative again, so
             // the next boot to run loads the standard files and not the sector copy.
             Classes.LdrFiles.RestoreAllFiles(ldrFolderPath, ldrFolderBuPath);
