@@ -123,9 +123,9 @@ namespace Main
 
             //Enable all buttons from current tab
             TabPageHelper.EnableControlsByType(tabHardwareTest, true, typeof(SimpleButton));
-            // Only the Tools tab is re-enabled here, while the expansions handler re-enables every
-            // tab page of the main tab control.
-            TabPageHelper.EnableControlsByType(tabTools, true, typeof(TabPage));
+            // Every tab page of the main tab control is re-enabled here, as in the expansions
+            // handler.
+            TabPageHelper.EnableControlsByType(tabControlMain, true, typeof(TabPage));
         }
 
         /// <summary>
