@@ -247,8 +247,8 @@ namespace Main
 
         /// <summary>
         /// Steps run in this order. Settings are loaded first because the FTP and scan timeouts
-        /// below read settingsHandler. If loading them fails, only a message is shown, and the
-        /// later block that reads settingsHandler swallows its own error.
+        /// below read settingsHandler. If loading them fails, a message is shown and the
+        /// application exits. The later block that reads settingsHandler swallows its own error.
         /// </summary>
         public FrmApp(string productName, string productVersion, string productDescription, bool isPdp,
             params string[] databases)
@@ -272,6 +272,8 @@ namespace Main
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                Application.Exit();
+                return;
             }
 
             InitializeComponent();
