@@ -779,7 +779,7 @@ namespace Main
                     if (File.Exists(filename))
                     {
                         // When the file exists but GetElektronikonInfo returns false, no download
-                        // runs and the method still returns true.
+                        // runs and the method returns false.
                         if (this.GetElektronikonInfo(true, true, sn, filename))
                         {
                             var resultTuple = await this.StartDownloadAsync(true, false, sn);
@@ -788,6 +788,10 @@ namespace Main
                                 MessageBox.Show("Download failed! " + resultTuple.Item2, "Download", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 return false;
                             }
+                        }
+                        else
+                        {
+                            return false;
                         }
                     }
                     else
