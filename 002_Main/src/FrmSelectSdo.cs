@@ -347,7 +347,7 @@ namespace Main
             // then does nothing.
             if(FactoryFields != null)
             {
-                ClsSdo _NewSdo = ((UcSdoObj)NewUcSdo).Sdo;
+                ClsSdo _NewSdo = NewUcSdo is UcWeekTimer ? ((UcWeekTimer)NewUcSdo).Sdo : ((UcSdoObj)NewUcSdo).Sdo;
 
                 foreach(var _Item in FactoryFields)
                 {
