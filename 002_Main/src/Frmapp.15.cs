@@ -52,16 +52,17 @@ namespace Main
                             string oldFeatureValue = string.Empty;
 
                             // For GENERATION and MODEL, the old passport may hold both values in
-                            // MODEL, joined by SeparatorGen. A mismatch on that split value ends
-                            // the inner loop with lineFound still true, so that line is accepted
-                            // even though it differs. When the old syntax is absent or the value
-                            // matches, the normal lookup below runs instead.
-                            if ((Function.FeatAndOptions[i] == "GENERATION" && GetGenerationValueOldSyntax(dlBlocks_Old.passport.FFvDic, out oldFeatureValue) 
-                                && featureValue != oldFeatureValue) ||
-                                (Function.FeatAndOptions[i] == "MODEL" && GetModelValueOldSyntax(dlBlocks_Old.passport.FFvDic, out oldFeatureValue) 
-                                && featureValue != oldFeatureValue))
+                            // MODEL, joined by SeparatorGen. Then the split value decides: a
+                            // mismatch rejects the line. When the old syntax is absent, the normal
+                            // lookup below runs instead.
+                            if ((Function.FeatAndOptions[i] == "GENERATION" && GetGenerationValueOldSyntax(dlBlocks_Old.passport.FFvDic, out oldFeatureValue)) ||
+                                (Function.FeatAndOptions[i] == "MODEL" && GetModelValueOldSyntax(dlBlocks_Old.passport.FFvDic, out oldFeatureValue)))
                             {
-                                break;
+                                if (featureValue != oldFeatureValue)
+                                {
+                                    lineFound = false;
+                                    break;
+                                }
                             }
                             else
                             {
@@ -601,10 +602,9 @@ namespace Main
                             }
                             string sErrSect = "";
 
-                            // The progress value is set to each sector index, so a map with more
-                            // than 256 sectors, or a start above 255, would throw. That exception
-                            // is caught per sector and reported as a sector error.
-                            fBusy.progressBar1.Maximum = 255;
+                            // The progress value is set to each sector index, so the maximum
+                            // follows the number of sectors in the map.
+                            fBusy.progressBar1.Maximum = Math.Max(255, memoryMap.Sectors);
 
                             File.Copy(ofd.FileName, Cte.TempPath + Path.GetFileName(ofd.FileName), true);
                             int codeStart = memoryMap.GetSectorBlock(eSectorBlockType.http_source).StartPos;
