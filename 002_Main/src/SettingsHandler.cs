@@ -49,6 +49,7 @@ namespace Main
 
             // A missing or unreadable file leaves the variant defaults in place and is never
             // treated as an error.
+            bool fileReadFailed = false;
             if (File.Exists(FilePath))
             {
                 try
@@ -60,6 +61,7 @@ namespace Main
                 catch (Exception ex)
                 {
                     CustomTrace.WriteLine("Unable to read extra settings from file: " + ex.Message);
+                    fileReadFailed = true;
                 }
             }
             else
@@ -76,7 +78,8 @@ namespace Main
                 CustomTrace.WriteLine($"Migrating settings from version {this.ExtraSettings.SettingsVersion} to {this.CurrentSettingsVersion}.");
                 this.ExtraSettings = MigrateSettings(this.ExtraSettings);
                 ExtraSettings.SettingsVersion = this.CurrentSettingsVersion;
-                this.SaveExtraSettings();
+                if (!fileReadFailed)
+                    this.SaveExtraSettings();
                 CustomTrace.WriteLine("Settings migrated and saved.");
             }
         }
@@ -209,13 +212,12 @@ namespace Main
 
         /// <summary>
         /// Raised for XML elements that ClsSettings does not map. A "TestUpdate" element found here
-        /// sets the flag on the current ExtraSettings. During loading, that object is the default
-        /// set, which is replaced by the deserialized one right after.
+        /// sets the flag on the settings object being deserialized.
         /// </summary>
         private void Serializer_UnknownElement(object sender, XmlElementEventArgs e)
         {
             if (e.Element.Name.ToString() == "TestUpdate")
-                ExtraSettings.TestUpdate = true;
+                ((e.ObjectBeingDeserialized as ClsSettings) ?? ExtraSettings).TestUpdate = true;
         }
 
         private void SaveProjectSettings()
