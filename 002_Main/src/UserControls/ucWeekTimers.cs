@@ -163,6 +163,7 @@ namespace Main.UserControls
             }
 
             var node = e.Node;
+            treeWeekTimers.SelectedNode = node;
 
             if (node is ClsFuncWeekTimer funcWeekTimer)
             {
