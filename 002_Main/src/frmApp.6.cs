@@ -267,15 +267,16 @@ public partial class FrmApp : Form, IMainForm
                 }
             }
             datasetUnits.FromString(tbUnits.Text);
-            // The test units, when enabled, replace datasetUnits, so the units just parsed from
-            // tbUnits are dropped.
+            // The test units, when enabled, replace datasetUnits for this solution, so the units
+            // just parsed from tbUnits are not used here.
+            var solveUnits = datasetUnits;
             if (cbUseTestUnits.Checked && datasetTestUnits != null)
             {
-                datasetUnits = datasetTestUnits;
+                solveUnits = datasetTestUnits;
             }
-            if (datasetUnits != null)
+            if (solveUnits != null)
             {
-                solution.SetAnalUnits(datasetUnits);
+                solution.SetAnalUnits(solveUnits);
             }
             else if (Family.Source.App.Hardware.AnalInputUnits)
             {
@@ -363,7 +364,8 @@ public partial class FrmApp : Form, IMainForm
                         ServiceConnectXml.languages.Add(dLang);
                     }
                 }
-                ServiceConnectXml.selectedUnitCodes = datasetUnits.ToProdConnString();
+                // The units recorded are those the solve used: the test units when enabled.
+                ServiceConnectXml.selectedUnitCodes = (cbUseTestUnits.Checked && datasetTestUnits != null ? datasetTestUnits : datasetUnits).ToProdConnString();
                 // The MAC address is read from the controller only for a real download; otherwise
                 // "N/A" is recorded.
                 ServiceConnectXml.MacAddress = (download ? Mk5FtpSender.GetSector0().MAC_address : "N/A");
