@@ -171,7 +171,7 @@ public partial class UcModuleBase : UserControl
         // in the module's collections.
         this.treeKavlico.Nodes.Clear();
         this.treePT1000.Nodes.Clear();
-        this.treePT1000.Nodes.Clear();
+        this.tvIO2PlusSettings.Nodes.Clear();
         this.treeTransmitterInputs.Nodes.Clear();
         this.treeTransmitterOutput.Nodes.Clear();
         this.treeCalcInput.Nodes.Clear();
@@ -194,6 +194,7 @@ public partial class UcModuleBase : UserControl
         this.treeStepperMotor.Dispose();
         this.treeCANInputs.Dispose();
         this.treeModuleSettings.Dispose();
+        this.tvIO2PlusSettings.Dispose();
         this.Dispose();
     }
 
