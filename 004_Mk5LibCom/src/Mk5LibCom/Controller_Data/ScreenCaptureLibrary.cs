@@ -279,7 +279,10 @@ namespace Mk5LibCom.Controller_Data
 
                 using (ftpStream = ftpWebRequestDownload.GetResponse().GetResponseStream())
                 {
-                    return new Bitmap(ftpStream);
+                    using (Bitmap streamBitmap = new Bitmap(ftpStream))
+                    {
+                        return new Bitmap(streamBitmap);
+                    }
                 }
             }
             catch (WebException ex)
