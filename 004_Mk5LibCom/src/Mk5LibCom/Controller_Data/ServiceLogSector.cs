@@ -64,9 +64,9 @@ namespace Mk5LibCom.Controller_Data
                 for (int j = 0; j < 10; ++j)
                     sample.ResetLevels.Add((eServiceHourType)br.ReadByte());
                 br.BaseStream.Position += 2;
-                // The dump ends where parsing ended, so each record still advances the stream by
-                // 121 bytes whatever SampleLength is.
-                br.BaseStream.Position -= SampleLength;
+                // The dump starts at the record address, so each record advances the stream by
+                // SampleLength bytes.
+                br.BaseStream.Position = sample.Address;
                 sample.Bytes = "";
                 for (int j = 0; j < SampleLength; ++j)
                 {
