@@ -136,10 +136,13 @@ namespace Mk5LibCom.Driver
             }
             // StartLine runs on every Open, even when the socket was already initialised.
             control.StartLine();
+            cancellationTokenSource?.Cancel();
+            receiveEvent?.Set();
             cancellationTokenSource = new();
+            var token = cancellationTokenSource.Token;
             // Each Open starts a new receive loop with a new token source; calling Open twice
-            // without Close leaves the earlier loop running.
-            Task.Run(() => { ReceiveData(cancellationTokenSource.Token); }, cancellationTokenSource.Token );
+            // without Close cancels the earlier loop first.
+            Task.Run(() => { ReceiveData(token); }, token );
         }
 
         public void Close()
