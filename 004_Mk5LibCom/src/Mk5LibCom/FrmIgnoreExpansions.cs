@@ -195,6 +195,7 @@ namespace Mk5LibCom
             await ExecuteAsync();
             // The dialog closes after the sequence whatever the outcome; failures have already
             // been reported.
+            this.DialogResult = DialogResult.OK;
             Close();
         }
 
