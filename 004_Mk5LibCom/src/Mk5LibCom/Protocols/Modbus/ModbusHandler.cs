@@ -156,8 +156,18 @@ namespace Mk5LibCom.Protocols.Modbus
                     if (this.IsSubscribed(receivedMessage.SlaveAddress) && this.IsReadFunction(receivedMessage.Function))
                     {
                         var device = this.GetModbusDevice(receivedMessage.SlaveAddress);
-                        var registers = this.GetModbusRegisters(device, receivedMessage.RegisterAddress, receivedMessage.NumberOfWords);
-                        var response = this.CreateResponseMessage(receivedMessage.SlaveAddress, receivedMessage.Function, registers);
+                        List<byte> response;
+                        try
+                        {
+                            var registers = this.GetModbusRegisters(device, receivedMessage.RegisterAddress, receivedMessage.NumberOfWords);
+                            response = this.CreateResponseMessage(receivedMessage.SlaveAddress, receivedMessage.Function, registers);
+                        }
+                        catch (Exception ex)
+                        {
+                            Trace.TraceError("Modbus read request rejected: " + ex.Message);
+                            // Exception code 2: illegal data address.
+                            response = this.CreateExceptionMessage(receivedMessage.SlaveAddress, receivedMessage.Function, 0x02);
+                        }
                         await this.SerialPortHandler.WriteAsync(response.ToArray(), cancellationToken);
                     }
                 }
@@ -276,6 +286,14 @@ namespace Mk5LibCom.Protocols.Modbus
             // frames.
             response.AddRange(ToBigEndianArray(crc16));
 
+            return response;
+        }
+
+        private List<byte> CreateExceptionMessage(byte slaveAddress, byte function, byte exceptionCode)
+        {
+            var response = new List<byte>() { slaveAddress, (byte)(function | 0x80), exceptionCode };
+            var crc16 = Checksum.CalculateCrc16(response.ToArray());
+            response.AddRange(ToBigEndianArray(crc16));
             return response;
         }
 
