@@ -18,6 +18,8 @@ namespace Mk5LibCom.Protocols.Modbus
         private readonly ISerialPortService serialPortService = new SerialPortService();
         private ISerialPortSettings settings;
         private readonly object lockPort;
+        private Task<int> pendingRead;
+        private byte[] pendingBuffer;
 
         #endregion
 
@@ -153,6 +155,8 @@ namespace Mk5LibCom.Protocols.Modbus
             lock (lockPort)
             {
                 this.serialPort.Close();
+                this.pendingRead = null;
+                this.pendingBuffer = null;
             }
         }
 
@@ -183,16 +187,30 @@ namespace Mk5LibCom.Protocols.Modbus
 
         private async Task<int> DoReadAsync(byte[] buffer, CancellationToken cancellationToken)
         {
-            Task<int> task = serialPort.BaseStream.ReadAsync(buffer, 0, buffer.Length, cancellationToken);
+            // A read left pending by an earlier timeout is awaited again instead of starting a
+            // second read on the same stream.
+            byte[] readBuffer = this.pendingRead != null ? this.pendingBuffer : buffer;
+            Task<int> task = this.pendingRead ?? serialPort.BaseStream.ReadAsync(buffer, 0, buffer.Length, cancellationToken);
+            this.pendingRead = null;
+            this.pendingBuffer = null;
 
-            // On a timeout, 0 is returned, while the pending read keeps running in the background.
+            // On a timeout, 0 is returned, while the pending read keeps running and is picked up
+            // by the next read.
             if (await Task.WhenAny(task, Task.Delay(serialPort.ReadTimeout)) != task)
             {
+                this.pendingRead = task;
+                this.pendingBuffer = readBuffer;
                 return 0;
             }
             else
             {
-                return task.Result;
+                int bytesRead = task.Result;
+                if (readBuffer != buffer)
+                {
+                    bytesRead = Math.Min(bytesRead, buffer.Length);
+                    Array.Copy(readBuffer, buffer, bytesRead);
+                }
+                return bytesRead;
             }
         }
 
