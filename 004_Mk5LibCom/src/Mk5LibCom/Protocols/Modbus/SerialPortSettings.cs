@@ -37,5 +37,17 @@ namespace Mk5LibCom.Protocols.Modbus
         public SerialPortSettings()
         {
         }
+
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            EnableCommunication = true;
+            PortName = "COM1";
+            BaudRate = 9600;
+            Parity = Parity.Even;
+            StopBits = StopBits.One;
+            WriteTimeout = 500;
+            ReadTimeout = 1000;
+        }
     }
 }
