@@ -41,9 +41,12 @@ namespace Mk5LibCom.Protocols.UDP
 
 		public async Task<byte[]> SendReceiveDataAsync(IPEndPoint controllerEndPoint, IPEndPoint networkcardEndPoint, byte[] data)
 		{
-			// The wait result is not checked: after 6 seconds the call goes ahead and Release
-			// still runs in finally.
-			semaphore.WaitOne(6000);
+			// When the semaphore is not acquired within 6 seconds, a TimeoutException is thrown
+			// before the try block, so Release only runs for a held semaphore.
+			if (!semaphore.WaitOne(6000))
+			{
+				throw new TimeoutException();
+			}
 
 			try
 			{
