@@ -350,7 +350,7 @@ namespace Mk5LibCom.Protocols.UDP
                             await Task.Delay(1000);
                             i += 2;
                         }
-                        return UdpResult != null && UdpResult.Records[0].byteValues[1] == 1;
+                        return UdpResult != null && UdpResult.RecordsAreUsable && UdpResult.Records[0].byteValues[1] == 1;
                     }
                 default:
                     return true;
@@ -364,7 +364,7 @@ namespace Mk5LibCom.Protocols.UDP
                                                    networkCardEndPoint,
                                                    0x3400, 0x01);
 
-            if (UdpAnswer != null && UdpAnswer.Records[0].byteValues != null)
+            if (UdpAnswer != null && UdpAnswer.RecordsAreUsable && UdpAnswer.Records[0].byteValues != null)
             {
                 // The controller is under local control when the low four bits of byte 2 are all
                 // zero. The method returns null when there is no answer.
