@@ -83,7 +83,8 @@ namespace Mk5LibCom.Settings
             {
                 // All matching files are deleted before writing, so keys removed from the
                 // dictionary disappear on disk; a failure while writing can leave files missing. A
-                // missing folder is not created.
+                // missing folder is created first.
+                Directory.CreateDirectory(folderPath);
                 foreach (var file in new DirectoryInfo(folderPath).GetFiles())
                 {
                     if (file.Name.Contains(filePrefix))
