@@ -880,7 +880,7 @@ namespace obritia.be.Mk5LibCom.CanOpen
                         var val = ObjectDictionary.Keys.Where(a => a >= 0x2000 && a < 0x6000).OrderByDescending(b => b).FirstOrDefault();
                         if (val != 0)
                         {
-                            index = val;
+                            index = (ushort)(val + 1);
                         }
                         var objectIndex = (ushort)(Convert.ToUInt32(entry.SubEntry[i].Value) >> 16);
                         var objectEntry = source.ObjectDictionary[objectIndex];
@@ -1061,7 +1061,7 @@ namespace obritia.be.Mk5LibCom.CanOpen
             if (device.ObjectDictionary.ContainsKey(0x1017))
             {
                 var subEntry = device.ObjectDictionary[0x1017].SubEntry;
-                if (subEntry.Count >= 1)
+                if (subEntry.Count >= 1 && !subEntry[0].Callbacks.Contains(OnHeartbeatProducerUpdate))
                 {
                     subEntry[0].Callbacks.Add(OnHeartbeatProducerUpdate);
                 }
@@ -1151,6 +1151,7 @@ namespace obritia.be.Mk5LibCom.CanOpen
         private UInt32 OnHeartbeatProducerUpdate(CanOpenDev device, ushort index, byte subindex)
         {
             HeartbeatStop(device);
+            device.ProducerHeartbeatTime = Convert.ToUInt32(device.ObjectDictionary[index].SubEntry[subindex].Value);
             HeartbeatInit(device);
             return 0;
         }
@@ -2274,7 +2275,7 @@ namespace obritia.be.Mk5LibCom.CanOpen
                         {
                             case StateMachine.CheckCobId:
                                 {
-                                    if (Convert.ToUInt16(device.ObjectDictionary[PDO_Entry].SubEntry[1].Value) == canMsg.ID)
+                                    if (Convert.ToUInt32(device.ObjectDictionary[PDO_Entry].SubEntry[1].Value) == canMsg.ID)
                                     {
                                         state = StateMachine.GetMappedObjectNumber;
                                     }
@@ -2321,7 +2322,7 @@ namespace obritia.be.Mk5LibCom.CanOpen
                                     //setup RX Event timer!
                                     if (device.RxPDO_EventTimers.Count > pdoNum)
                                     {
-                                        var EventTime = Convert.ToUInt16(device.ObjectDictionary[PDO_Entry].SubEntry[5].Value);
+                                        var EventTime = Convert.ToUInt16(device.ObjectDictionary[(ushort)(device.quickIndexFirst.PDO_RCV + pdoNum)].SubEntry[5].Value);
                                         if (EventTime > 0)
                                         {
                                             if (device.RxPDO_EventTimers[pdoNum] == null)
@@ -4814,7 +4815,7 @@ namespace obritia.be.Mk5LibCom.CanOpen
         private byte sendSYNCMessage(CanOpenDev device)
         {
             CanMsg canMsg = new CanMsg();
-            canMsg.ID = device.COB_ID_Sync;
+            canMsg.ID = device.COB_ID_Sync & 0x7FF;
 
             canMsg.MsgType = MsgTypes.MSGTYPE_STANDARD;
             canMsg.MsgLen = 0;
@@ -4854,7 +4855,27 @@ namespace obritia.be.Mk5LibCom.CanOpen
 
         private UInt32 OnCOB_ID_SyncUpdate(CanOpenDev device, ushort index, byte subindex)
         {
-            startSYNC(device);
+            if (index == 0x1005)
+            {
+                device.COB_ID_Sync = Convert.ToUInt32(device.ObjectDictionary[index].SubEntry[subindex].Value);
+            }
+            else
+            {
+                device.Sync_Cycle_Period = Convert.ToUInt32(device.ObjectDictionary[index].SubEntry[subindex].Value);
+            }
+            device.syncTimer?.Stop();
+            if ((device.COB_ID_Sync & 0x40000000) > 0 && device.Sync_Cycle_Period > 0)
+            {
+                if (device.syncTimer == null)
+                {
+                    device.syncTimer = new Timer();
+                    //on each elapsed trigger send sync
+                    device.syncTimer.Elapsed += syncTimer_Elapsed;
+                }
+                device.syncTimer.AutoReset = true;
+                device.syncTimer.Interval = device.Sync_Cycle_Period;
+                device.syncTimer.Start();
+            }
             return 0;
         }
 
