@@ -1586,7 +1586,7 @@ namespace obritia.be.Mk5LibCom
                 else
                 {
                     workSheet.GetRow(currentRow).GetCell(3).SetCellValue(sample.TimeShifted.ToString("dd / MM / yyyy HH: mm:ss"));
-                    SetErrorStyle(workSheet, currentRow, 2, 3, 4, 5);
+                    SetErrorStyle(workSheet, currentRow, 2, 3, 4);
                 }
 
                 // Divides the running hours value by 3600 before writing it to column 4.
