@@ -731,7 +731,7 @@ namespace obritia.be.Mk5LibCom
         
         /// <summary>
         /// Reads two sub indexes per SPM, status first and schedule second, in one message. Each
-        /// SPM adds four or five header columns and five row cells.
+        /// SPM adds four or five header columns and as many row cells.
         /// </summary>
         public async Task LogSPMAsync(Mk5UdpSender udpSender, StringBuilder header, StringBuilder row, bool logStatus)
         {
@@ -756,11 +756,13 @@ namespace obritia.be.Mk5LibCom
                 header.Append($"      - Carpet (dBcsv)\t");
                 header.Append($"      - Date\t");
                 header.Append($"      - Time\t");
-                // When either record is missing, five "/" placeholders keep the row aligned with
-                // the header.
+                // When either record is missing, one "/" placeholder per header column keeps the
+                // row aligned with the header.
                 if (record == null || schedule == null)
                 {
-                    row.Append($@"/	/	/	/	/	");
+                    if (logStatus)
+                        row.Append("/\t");
+                    row.Append($@"/	/	/	/	");
                 }
                 else
                 {
@@ -850,16 +852,15 @@ namespace obritia.be.Mk5LibCom
             foreach (ClsLogSPMAdditionalInfo logSPMAdditionalInfo in SPMAdditionalInfos.UsedSPMAdditionalInfos)
             {
                 Mk5SDORecord record = answer?.Records?.FirstOrDefault(r => r.wIndex == SPMAdditionalInfos.Index && r.SubIndex == logSPMAdditionalInfo.SubIndex);
+                header.Append($"{logSPMAdditionalInfo.Text}\t");
+                header.Append($"      - Carpet Initial Value (dBcsv)\t");
+                header.Append($"      - Peak Initial Value (dBmsv)\t");
                 if (record == null)
                 {
                     row.Append($@"/	/	/	");
                 }
                 else
                 {
-                    header.Append($"{logSPMAdditionalInfo.Text}\t");
-                    header.Append($"      - Carpet Initial Value (dBcsv)\t");
-                    header.Append($"      - Peak Initial Value (dBmsv)\t");
-
                     logSPMAdditionalInfo.CarpetInitialValue = (byte)record.UInt16Data;
                     logSPMAdditionalInfo.PeakInitialValue = (byte)record.UInt16DataLeft;
 
@@ -887,10 +888,10 @@ namespace obritia.be.Mk5LibCom
 
             for (var i = 0; i < activeParticipants; i++)
             {
-                string append = string.IsNullOrEmpty(allVisPars[i].GetDispUnit()) ? string.Empty : " (" + ClsUnitDef2.GetShortType(allVisPars[i].GetDispUnit()) + ")";
+                string append = string.IsNullOrEmpty(busyVisPars[i].GetDispUnit()) ? string.Empty : " (" + ClsUnitDef2.GetShortType(busyVisPars[i].GetDispUnit()) + ")";
 
                 header.Append($"{logRTD.Text} > {busyVisPars[i].Name}{append}\t");
-                row.Append($"{allVisPars[i].GetDispText()}\t");
+                row.Append($"{busyVisPars[i].GetDispText()}\t");
             }
 
             var activeCompressors = logRTD.Sdo.Visuals.GetAllVisPars()
@@ -899,10 +900,10 @@ namespace obritia.be.Mk5LibCom
 
             for (var i = 0; i < maxParticipants; i++)
             {
-                string append = string.IsNullOrEmpty(allVisPars[i].GetDispUnit()) ? string.Empty : " (" + ClsUnitDef2.GetShortType(allVisPars[i].GetDispUnit()) + ")";
+                string append = string.IsNullOrEmpty(activeCompressors[i].GetDispUnit()) ? string.Empty : " (" + ClsUnitDef2.GetShortType(activeCompressors[i].GetDispUnit()) + ")";
 
                 header.Append($"{logRTD.Text} > {activeCompressors[i].Name}{append}\t");
-                row.Append($"{allVisPars[i].GetDispText()}\t");
+                row.Append($"{activeCompressors[i].GetDispText()}\t");
             }
         }
 
@@ -1014,6 +1015,13 @@ namespace obritia.be.Mk5LibCom
         /// </summary>
         public async Task<List<ClsLoggedIO>> LogAllIOsAsync(ClsUnitSettings unitSettings, ushort indexOffset = 0, Mk5UdpSender udpSender = null)
         {
+            if (udpSender == null)
+            {
+                udpSender = new Mk5UdpSender();
+                udpSender.ControllerIP = IpAddress;
+                udpSender.NetworkCardIP = NetworkCardIp;
+            }
+
             var loggedIOs = new List<ClsLoggedIO>();
             foreach (ClsLogInputList logInputList in IOs)
             {
