@@ -481,6 +481,11 @@ namespace obritia.be.Mk5LibCom
                                 returnMessage = "Ping failed: Timed out";
                                 return;
                             }
+                            else if (reply.Reply?.Status != IPStatus.Success)
+                            {
+                                returnMessage = "Ping failed: " + reply.Reply?.Status.ToString();
+                                return;
+                            }
                             else
                             {
                                 replyStatus = true;
@@ -911,6 +916,7 @@ namespace obritia.be.Mk5LibCom
                                     i++;
                                     eSectorHandled(paths.Count, i);
                                 }
+                                raisedException = null;
                                 break;
                             }
                             catch (Exception ex) { if (!greedy) { raisedException = ex; } }
@@ -1358,7 +1364,9 @@ namespace obritia.be.Mk5LibCom
                     files = new List<string>();
                     // Rounds up. A file one byte over a sector boundary needs another sector.
                     // Example: 5000 bytes with SectorSize 4 (4096 bytes per sector) gives 2.
-                    double sectors = Math.Ceiling((double)new FileInfo(path).Length / (MemoryMap.SectorSize * 1024));
+                    // For non-.dat input the header that is added later in the first sector also counts.
+                    long headerBytes = ((Path.GetExtension(path) != cDatExtension) && ContainsHeader(MemoryMap, sector)) ? GetHeaderAfterWrite(GetSectorBlockType(MemoryMap, sector)).Length : 0;
+                    double sectors = Math.Ceiling((double)(new FileInfo(path).Length + headerBytes) / (MemoryMap.SectorSize * 1024));
                     if (sectors <= numberOfSectors)
                     {
                         // A file that fits in one sector is passed through unchanged. No SECTnnnn
