@@ -440,9 +440,9 @@ namespace obritia.be.Mk5LibCom
                     objUDPClient.Close();
 
                     //ADDITIONAL INFORMATION:
-                    //retrieve the actual Program Info message (starting from the 13th byte), retrieved by means of previous answer: this information is the last in the returned frame and there is no terminating character at the end of the information, so the loop must end at the end of the received frame, therefore also decrement the length (-1), since indexes start at 0
-                    Byte[] bProgramInfo = new Byte[bReadSdoByteFrame.Length - 12 - 1];
-                    for (int i = 0; i < bReadSdoByteFrame.Length - 12 - 1; i++)
+                    //retrieve the actual Program Info message (starting from the 13th byte), retrieved by means of previous answer: this information is the last in the returned frame and there is no terminating character at the end of the information, so the loop must end at the end of the received frame
+                    Byte[] bProgramInfo = new Byte[bReadSdoByteFrame.Length - 12];
+                    for (int i = 0; i < bReadSdoByteFrame.Length - 12; i++)
                     {
                         bProgramInfo[i] = bReadSdoByteFrame[12 + i];
                     }
