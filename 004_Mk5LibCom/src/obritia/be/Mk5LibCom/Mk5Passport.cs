@@ -553,6 +553,7 @@ namespace obritia.be.Mk5LibCom
                     {
                         // Log //Not read by format
                         int logCount = reader.ReadInt32();
+                        this.Log.Clear();
                         for (int i = 0; i < logCount; i++)
                         {
                             this.Log.Add(new Mk5PassportLog(reader));
