@@ -52,13 +52,11 @@ namespace obritia.be.Mk5LibCom
                     {
                         iUdpClient.Send(iAdaptedFormat[i][j].GetUdpPayload(), iAdaptedFormat[i][j].GetUdpPayload().Length, new System.Net.IPEndPoint(System.Net.IPAddress.Parse(iAdaptedFormat[i][j].GetIpAddress()), 1800));  //dit is de verzendding
                     }
-                    // Gives the controllers time to answer before Available is checked at the end
-                    // of the loop. If no reply has come in by then, the loop stops after one
-                    // receive and the remaining replies are read in the next round.
+                    // Gives the controllers time to answer before the replies are read.
                     System.Threading.Thread.Sleep(60);
-                    // Reads at least one reply per round. A missing reply makes Receive throw
+                    // Reads one reply per controller in this round. A missing reply makes Receive throw
                     // after the 10 s timeout.
-                    do
+                    for (int r = 0; r < iAdaptedFormat[i].GetLength(0); r++)
                     {
                         byte[] iFRAME = iUdpClient.Receive(ref iIP_PORT);         // this actually receives a response
                         byte[] iUDP = null;
@@ -119,7 +117,7 @@ namespace obritia.be.Mk5LibCom
                         // Each reply is added separately, so a controller with several frames gets
                         // one entry per frame. The duplicate handling is inside ReadSdoAnswersMC.
                         iReadSdoAnswersMC.AddReadSdoAnswersOneController(new ReadSdoAnswersC(iIP_PORT.Address.ToString(), iReadSdoAnswers));
-                    } while (iUdpClient.Available > 0);    //this for program of reading all the received packets is needed, because we have an array .
+                    }    //this for program of reading all the received packets is needed, because we have an array .
                 }              // for-lus over i
             } // try 
             catch (System.Exception ex)
