@@ -88,9 +88,11 @@ namespace obritia.be.Mk5LibCom
                         if (IpInformation != null)
                         {
                             // Each pass overwrites the last, so the adapter keeps only its final
-                            // unicast address, which may be IPv6 with a zero IPv4 mask.
+                            // IPv4 unicast address; other address families are skipped.
                             foreach (var _Info in IpInformation)
                             {
+                                if (_Info.Address.AddressFamily != AddressFamily.InterNetwork)
+                                    continue;
                                 detail.IpAddress = _Info.Address;
                                 detail.SubnetMask = _Info.IPv4Mask;
                             }
@@ -384,6 +386,11 @@ namespace obritia.be.Mk5LibCom
                 // Looked up by name, while the bind uses CardIp, so both settings must describe
                 // the same adapter.
                 IPAddress BroadCastIp = ScanListener.GetBroadCastIpOfNetworkCard(_con.CardName);
+                if (BroadCastIp == null)
+                {
+                    ScanDone?.Invoke(_con, cancellationToken);
+                    return;
+                }
 
                 socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
                 try
