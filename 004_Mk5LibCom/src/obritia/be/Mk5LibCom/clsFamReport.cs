@@ -155,13 +155,13 @@ namespace obritia.be.Mk5LibCom
                     DrawSdoOnly(sheet, ref row, 1, Bf.Dataset);
                     foreach (aClsFuncPSS  Psf in Bf.Nodes)
                     {
-                        PopulateRow(sheet, row, Bf.Text, 2);
+                        PopulateRow(sheet, row, Psf.Text, 2);
                         SetFont((XSSFCellStyle)sheet.GetRow(row).GetCell(2).CellStyle, 12, Black, true, true);
                         row++;
 
                         foreach (ClsSdo F in Psf.Nodes)
                         {
-                            PopulateRow(sheet, ++row, Bf.Text, 3);
+                            PopulateRow(sheet, ++row, F.Text, 3);
                             SetFont((XSSFCellStyle)sheet.GetRow(row).GetCell(3).CellStyle, 12, Black, true, true);
 
                             // These parameter types are refreshed from their parent function
@@ -412,6 +412,7 @@ namespace obritia.be.Mk5LibCom
                     {
                         string[] temp = new string[] { "", Bits[0].Group, "" };
                         bool? bit = null;
+                        bool mixed = false;
 
                         foreach (var B in Bits)
                         {
@@ -424,6 +425,7 @@ namespace obritia.be.Mk5LibCom
                                 if (value is null)
                                 {
                                     bit = null;
+                                    mixed = true;
                                     break;
                                 }
 
@@ -436,11 +438,13 @@ namespace obritia.be.Mk5LibCom
                                     else
                                     {
                                         bit = null;
+                                        mixed = true;
                                         break;
                                     }
                                 }
                                 bit = (bool)value;
                             }
+                            if (mixed) break;
                         }
 
                         // When the whole group has one common value it gets one row, and its
