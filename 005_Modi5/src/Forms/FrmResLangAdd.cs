@@ -83,12 +83,15 @@ namespace Modi5.Forms
                     return;
                 }
 
-                // Only newResLang is passed to AddLanguage and AssembleTexts. That is the language
-                // built last, even when several were checked.
+                // Every checked language is passed to AddLanguage and AssembleTexts.
                 if (Frm.ShowDialog() == DialogResult.OK)
                 {
-                    _ResMem.AddLanguage(Frm.newResLang.Language.Code, false);
-                    _ResMem.UniqueLanguages[Frm.newResLang.Language.Code].AssembleTexts(_Brand);
+                    foreach (int Index in Frm.clbLanguage.CheckedIndices)
+                    {
+                        ClsLanguage Lang = (ClsLanguage)Frm.clbLanguage.GetItemValue(Index);
+                        _ResMem.AddLanguage(Lang.Code, false);
+                        _ResMem.UniqueLanguages[Lang.Code].AssembleTexts(_Brand);
+                    }
                 }
             }
         }
@@ -118,9 +121,9 @@ namespace Modi5.Forms
                     }
                     
                     string TextWithError;
-                    // Until a language has been built, newResLang is null and only emptiness is
-                    // checked. Afterwards every column is validated against that one language.
-                    if (newResLang != null && !newResLang.Language.StringIsValid(cell.Text, out TextWithError))
+                    // Each column is validated against the checked language it belongs to.
+                    ClsLanguage colLang = (ClsLanguage)clbLanguage.GetItemValue(clbLanguage.CheckedIndices.ElementAt(Col - 1));
+                    if (!colLang.StringIsValid(cell.Text, out TextWithError))
                     {
                         CheckOK = false; 
                         cell.BackColor = Color.Red;
@@ -146,22 +149,28 @@ namespace Modi5.Forms
             FrmBusy FrmB = new FrmBusy();
             FrmB.Show();
 
-            foreach (int Index in clbLanguage.CheckedIndices)
+            try
             {
-                ClsLanguage Lang = (ClsLanguage)clbLanguage.GetItemValue(Index);
-                if (isMk5s)
+                foreach (int Index in clbLanguage.CheckedIndices)
                 {
-                    AddMk5sTexts(Lang);
+                    ClsLanguage Lang = (ClsLanguage)clbLanguage.GetItemValue(Index);
+                    if (isMk5s)
+                    {
+                        AddMk5sTexts(Lang);
+                    }
+                    else
+                    {
+                        AddMk5Texts(Lang);
+                    }
                 }
-                else
-                {
-                    AddMk5Texts(Lang);
-                }
-            }
 
-            Rebuild();
-            this.Enabled = true;
-            FrmB.Close();
+                Rebuild();
+            }
+            finally
+            {
+                this.Enabled = true;
+                FrmB.Close();
+            }
         }
 
         /// <summary>
@@ -172,6 +181,7 @@ namespace Modi5.Forms
         {
             int         RowField = 0;
             grid1.Cols = clbLanguage.CheckedItemsCount + 1;
+            grid1.Rows = 1;
 
             if (clbLanguage.CheckedIndices.Count == 0) return;
 
@@ -269,9 +279,9 @@ namespace Modi5.Forms
             int col = 1;
             for (int c = 1; c < grid1.Cols; c++)
             {
-                if (grid1.Cell(1, c) != null)
+                if (grid1.Cell(0, c) != null)
                 {
-                    if (grid1.Cell(1, c).Text.Contains(customerLang))
+                    if (grid1.Cell(0, c).Text.Contains(customerLang))
                     {
                         col = c;
                     }
@@ -346,9 +356,9 @@ namespace Modi5.Forms
                 int col = 1;
                 for (int c = 1; c < grid1.Cols; c++)
                 {
-                    if (grid1.Cell(1, c) != null)
+                    if (grid1.Cell(0, c) != null)
                     {
-                        if (grid1.Cell(1, c).Text.Contains(customerLang))
+                        if (grid1.Cell(0, c).Text.Contains(customerLang))
                         {
                             col = c;
                         }
@@ -372,6 +382,7 @@ namespace Modi5.Forms
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+                this.DialogResult = DialogResult.Cancel;
             }
         }
 
