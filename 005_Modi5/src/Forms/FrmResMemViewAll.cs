@@ -20,6 +20,8 @@ namespace Modi5.Forms
             grid1.Cols = ResMem.UniqueLanguages.Count + 1;
             // Hidden, so the pre-increment below puts the first language in column 1.
             grid1.Column(0).Visible = false;
+            foreach (aClsResLang U in ResMem.UniqueLanguages.Values)
+                grid1.Rows = Math.Max(grid1.Rows, U.Texts.Count + 1);
             int CntLanguage = 0;
             foreach (aClsResLang U in ResMem.UniqueLanguages.Values)
             {
