@@ -200,7 +200,7 @@ public class FrmTextFromTc5 : Form
 				{
 					// The match ignores case and checks every column, including Seq and the
 					// "0"/"1" check text.
-					if (grid1.Cell(iRow, iCol).Text.ToLower().Contains(findText.ToLower()))
+					if (grid1.Cell(iRow, iCol).Text.ToLower().Contains(findText.ToLower()) && !IsSeqInResources(iRow))
 					{
 						grid1.Range(iRow, (int)Col.Chk, iRow, grid1.Cols - 1).FontBold = true;
 						grid1.Row(iRow).Visible = true;
@@ -230,11 +230,19 @@ public class FrmTextFromTc5 : Form
 			// find text is empty, just unbold and show all cases
 			tbFind.BackColor = SystemColors.ControlLightLight;
 			for (int iRow = 1; iRow < grid1.Rows; iRow++)
+			{
 				grid1.Range(iRow, (int)Col.Chk, iRow, grid1.Cols - 1).FontBold = false;
+				grid1.Row(iRow).Visible = !IsSeqInResources(iRow);
+			}
 		}
 
 		grid1.AutoRedraw = true;
 		grid1.Refresh();
+	}
+
+	private bool IsSeqInResources(int iRow)
+	{
+		return resMem.TextSeqExistsInVarResources((ushort)Convert.ToInt32(grid1.Cell(iRow, (int)Col.Seq).Text));
 	}
 
 	private async Task RetrieveLanguages(string textType, IProgress<string> progressFeedback, CancellationToken cancellationToken)
@@ -266,11 +274,10 @@ public class FrmTextFromTc5 : Form
 			}
 			else
 			{
-				await Task.Run(() =>
 				{
 					try
 					{
-						var texts = resMem.Tc5.Texts(this.textType).SoftGetItems(textType, resLang.Language);
+						var texts = await Task.Run(() => resMem.Tc5.Texts(this.textType).SoftGetItems(textType, resLang.Language), cancellationToken);
 						// The row count grows to the longest language list plus the header, so
 						// shorter languages leave empty cells.
 						grid1.Rows = Math.Max(grid1.Rows, texts.Length + 1);
@@ -300,7 +307,7 @@ public class FrmTextFromTc5 : Form
 					{
 						MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					}
-				});
+				}
 			}
 		}
 
