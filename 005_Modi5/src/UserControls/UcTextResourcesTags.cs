@@ -271,7 +271,9 @@ namespace Modi5.UserControls
                         {
                             // Trim keeps an empty cell from ending up as the tag plus a trailing
                             // space.
-                            string newText = (tempTagValue + " " + this.Cell(currentRowNumber, currentColumnNumber).Text).Trim();
+                            string cellText = this.Cell(currentRowNumber, currentColumnNumber).Text;
+                            if (cellText == "# MISSING #") cellText = string.Empty;
+                            string newText = (tempTagValue + " " + cellText).Trim();
 
                             ApplyTextToGridAndResMem(texttype, sequence, resLang, newText);
                             ((ClsMk5ResLang)resLang).UpdateText(texttype, sequence, newText);
@@ -326,13 +328,13 @@ namespace Modi5.UserControls
 
                     // A missing text on either side, or a remainder differing from the first
                     // language's, stops the comparison for this row.
-                    if (string.IsNullOrEmpty(blockCellValue) || string.IsNullOrEmpty(textCellValue)) break;
+                    if (string.IsNullOrEmpty(blockCellValue) || string.IsNullOrEmpty(textCellValue)) { tempTagValue = string.Empty; break; }
 
-                    if (resLang == UniqueLanguages.Values.First()) // extract the tag from the first language in the block
+                    if (resLang == uniqueLanguages[0]) // extract the tag from the first language in the block
                         tempTagValue = textCellValue.Replace(blockCellValue, string.Empty);
 
                     string cellTag = textCellValue.Replace(blockCellValue, string.Empty);
-                    if (tempTagValue != cellTag) break; // the tags mismatch -> thats not allowed
+                    if (tempTagValue != cellTag) { tempTagValue = string.Empty; break; } // the tags mismatch -> thats not allowed
 
                     currentColumnNumber++;
                 }
