@@ -58,10 +58,10 @@ namespace ServiceFileUploader.Client.Internal
 				return null;
 			}
 
-			// The sort is by string, so "10.0.0" sorts before "9.0.0" and may not pick the true
-			// highest version.
+			// Folders are sorted by parsed version number, with a string sort as tie-breaker.
 			var versionDirs = Directory.GetDirectories(nugetRoot)
-				.OrderByDescending(x => x) // prefer highest version lexicographically as fallback
+				.OrderByDescending(x => System.Version.TryParse(Path.GetFileName(x).Split('-')[0], out var v) ? v : null)
+				.ThenByDescending(x => x) // prefer highest version lexicographically as fallback
 				.ToArray();
 			
 			var highestVersion = versionDirs.FirstOrDefault();
