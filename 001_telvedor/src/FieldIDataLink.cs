@@ -77,8 +77,13 @@ namespace telvedor
                 else if (this.ResMem != null)
                 {// with devices files (MK5 UI)
                     // Matched by the prefix "[" plus the index, e.g. index 5 looks for a text
-                    // starting "[5". The first entry in list order wins.
-                    object retValue = PossibleValues(this.ResMem).FirstOrDefault(v => v.ToString().StartsWith(string.Format("[{0}", m_Value)));
+                    // starting "[5" not followed by another digit. The first entry in list order wins.
+                    string prefix = string.Format("[{0}", m_Value);
+                    object retValue = PossibleValues(this.ResMem).FirstOrDefault(v =>
+                    {
+                        string text = v.ToString();
+                        return text.StartsWith(prefix) && (text.Length == prefix.Length || !char.IsDigit(text[prefix.Length]));
+                    });
                     if (retValue != null)
                     {
                         return retValue;
