@@ -97,6 +97,26 @@ namespace Telvedor.Tests.DataCore
         }
 
         [Fact]
+        public void DatasetDates_LoadBackAsSaved()
+        {
+            ClsDc5 dc5 = NewDataCore();
+            ClsSdoDef setting = dc5.SdoDefs["2601", 1];
+            setting.CreatedOn = new DateTime(2024, 3, 25, 14, 5, 6);
+            setting.ReleasedOn = new DateTime(2024, 11, 2, 9, 30, 0);
+
+            ClsDc5 loaded = SaveAndLoad(dc5);
+            try
+            {
+                ClsSdoDef back = loaded.SdoDefs["2601", 1];
+                Assert.Equal(new DateTime?[] { setting.CreatedOn, setting.ReleasedOn }, new[] { back.CreatedOn, back.ReleasedOn });
+            }
+            finally
+            {
+                loaded.ClearTempFiles();
+            }
+        }
+
+        [Fact]
         public void DatasetDefinition_IsFoundWithItsParameterInfo()
         {
             ClsDc5 dc5 = NewDataCore();

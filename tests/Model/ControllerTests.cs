@@ -56,6 +56,9 @@ namespace Telvedor.Tests.Model
                 ClsMk5Standard controller = NewController(model, sector0);
 
                 var export = new ExportData { Name = "GA30", CanAttributes = controller.ToOdRecords(Od()) };
+                // a second export of the same controller gives the sector 0 records again
+                Assert.Equal(export.CanAttributes.Select(r => $"{r.Index}/{r.SubIndex}={r.Value}"),
+                    controller.ToOdRecords(Od()).Select(r => $"{r.Index}/{r.SubIndex}={r.Value}"));
                 JsonElement json = JsonDocument.Parse(JsonSerializer.Serialize(export)).RootElement;
 
                 JsonElement[] records = json.GetProperty("can_attributes").EnumerateArray().ToArray();
@@ -65,6 +68,28 @@ namespace Telvedor.Tests.Model
                 Assert.Equal(150, unload.GetProperty("data_value").GetInt64());
                 Assert.Equal(16, unload.GetProperty("data_bits").GetInt32());
                 Assert.Equal("Pressure settings", records[2].GetProperty("name").GetString());
+            }
+        }
+
+        [Fact]
+        public void Mk5GraphicImages_ReadFromTheController_AreSavedBackWithTheSameAddresses()
+        {
+            using (var model = new ModelFixture())
+            {
+                var controller = new ClsMk5Graphic(model.App, model.Settings, new List<ClsFreeCSI>(), "GA30", Od(), null,
+                    new Dictionary<string, List<aClsMk5Source.ClsResMem.ClsMplOti>>(), null, false);
+                // Two 1x1 images in a table at controller address 0x1000: the pointers are absolute
+                // (0x100C, 0x101A), each record is type 1, length 2 + 4, width, height and data.
+                byte[] images = { 0x0C, 0x10, 2, 0, 0x0C, 0x10, 0, 0, 0x1A, 0x10, 0, 0,
+                    1, 0, 0, 0, 6, 0, 0, 0, 1, 0, 1, 0, 0x00, 0xF8,
+                    1, 0, 0, 0, 6, 0, 0, 0, 1, 0, 1, 0, 0xE0, 0x07 };
+                controller.ResourceMemory.bsImages = images;
+
+                telvedor.Ixnera.ClsImageDefList read = controller.GetUsedImages();
+                Assert.Equal(new byte[] { 0xE0, 0x07 }, read[1].Data);
+                controller.SetUsedImages(read);
+
+                Assert.Equal(images, controller.ResourceMemory.bsImages);
             }
         }
     }

@@ -25,5 +25,29 @@ namespace Telvedor.Tests.Model
                 Assert.Equal(16, ClsMk5Unicode.GetTextSize("Ai\nAAi", basic, null, 1, model.Tc5.FontFiles));
             }
         }
+
+        [Fact]
+        public void TextWidth_MeasuresExtendedCharactersInTheExtendedCharsetsOwnFont()
+        {
+            using (var model = new ModelFixture())
+            {
+                byte[] basicWidths = new byte[256];
+                basicWidths['A'] = 7;
+                ClsFont basicFont = model.Tc5.FontFiles.Add(new ClsFont { Id = 3, Name = "Basic" });
+                basicFont.FileWidth = basicWidths;
+                byte[] extWidths = new byte[0x400];
+                extWidths[0x3A9] = 9;
+                ClsFont extFont = model.Tc5.FontFiles.Add(new ClsFont { Id = 5, Name = "Greek" });
+                extFont.FileWidth = extWidths;
+                ClsCharset basic = model.Tc5.CharSets.Add(new ClsCharset { ID = 1, Name = "Basic" });
+                basic.FontSize[0] = 3;
+                basic.Unicodes = new List<ushort> { 'A' };
+                ClsCharset extended = model.Tc5.CharSets.Add(new ClsCharset { ID = 2, Name = "Greek" });
+                extended.FontSize[0] = 5;
+                extended.Unicodes = new List<ushort> { 0x3A9 };
+
+                Assert.Equal(16, ClsMk5Unicode.GetTextSize("A\u03A9", basic, extended, 1, model.Tc5.FontFiles));
+            }
+        }
     }
 }

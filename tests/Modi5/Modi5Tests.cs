@@ -232,6 +232,25 @@ namespace Telvedor.Tests.Modi5
         }
 
         [Fact]
+        public void ViewAll_MarksTheTextsThatTheFirstLanguageLacks()
+        {
+            modi5.Form.OpenCs5(modi5.NewCs5("viewall.cs5"));
+            aClsResMem resMem = Controller.ResMem;
+            aClsResLang last = resMem.UniqueLanguages.Values.Last();
+            while (last.Texts.Count <= resMem.UniqueLanguages.Values.First().Texts.Count) last.Texts.Add("Extra");
+            string lastRowOfFirst = null;
+            User.WhenShown<FrmResMemViewAll>(frm =>
+            {
+                var grid = User.Find<FlexCell.Grid>(frm, "grid1");
+                lastRowOfFirst = grid.Cell(grid.Rows - 1, 1).Text;
+                frm.Close();
+            });
+            Menu("View all...");
+
+            Assert.Equal("### MISSING ###", lastRowOfFirst);
+        }
+
+        [Fact]
         public void Text_IsImportedFromTheTextCore()
         {
             modi5.Form.OpenCs5(modi5.NewCs5("import.cs5"));

@@ -51,9 +51,20 @@ namespace Telvedor.Tests.PF
                     Assert.Equal("Druck über", texts[oti - 1]);
                     Assert.Equal(new[] { "Hilfe", "Druck über" }, texts);
                     Assert.Equal("Druck über", resMem.GetTextFromResLang("PRES", "DE", 3, false, false));
+                    // a text field finds its text by the OTI, in the first block and in a later one
+                    Assert.Equal("HELP", resMem.GetTextParams(1).TextType);
+                    Assert.Equal(3, resMem.GetTextParams(oti).Seq);
                 }
                 finally { cores.Tc5.Close(); }
             }
+        }
+
+        [Fact]
+        public void Mk5sTextResources_ATextOfALaterBlock_IsNumberedWhileTheBlocksBeforeItAreEmpty()
+        {
+            var texts = new ClsMk5sTextResources(eTextResFormat.TRF_01);
+            Assert.Equal((ushort)0, texts[eTextResBlock.AnInTexts].AddText("PRES", 3, 0));
+            Assert.Equal((ushort)1, texts[eTextResBlock.DigInTexts].AddText("DIGIN", 1, 0));
         }
 
         /// <summary>

@@ -31,6 +31,9 @@ namespace Telvedor.Tests.Storage
                 Assert.Equal("1900071234", back.Application);
                 Assert.Equal(42, back.BuildCode);
                 Assert.Equal(new[] { 2, 5, 1, 7 }, new[] { back.MajorVersion, back.MinorVersion, back.RevisionVersion, back.PatchVersion });
+                back.MajorVersion = 3;
+                back.PatchVersion = 9;
+                Assert.Equal("3.5.1.9", back.Version);
                 Assert.Equal(new byte[] { 0xDE, 0xAD, 0x00, 0x01 }, back.App_File.Bin_Data);
                 Assert.Equal(temp.File("app.bin"), back.App_File.Path);
                 Assert.Null(back.CRC_File.Path);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Threading;
+using ICSharpCode.SharpZipLib.Zip;
 using telvedor;
 using telvedor.Ixnera;
 using telvedor.sql;
@@ -39,6 +40,32 @@ namespace Telvedor.Tests.Storage
                     cores.Tc5.Close();
                 }
                 finally { Environment.SetEnvironmentVariable("XDG_DATA_HOME", savedDataHome); }
+            }
+        }
+
+        /// <summary>A stream the zip writer cannot seek back in, so it writes each size after the data.</summary>
+        private sealed class ForwardOnlyStream : MemoryStream
+        {
+            public override bool CanSeek => false;
+        }
+
+        [Fact]
+        public void ZipFolder_EntryWhoseSizeFollowsItsData_IsUnzippedWhole()
+        {
+            using (var temp = new TempFolder())
+            {
+                byte[] content = new byte[3000];
+                for (int i = 0; i < content.Length; i++) content[i] = (byte)(i % 251);
+                var zip = new ForwardOnlyStream();
+                using (var zos = new ZipOutputStream(zip))
+                {
+                    zos.PutNextEntry(new ZipEntry("App/data.bin"));
+                    zos.Write(content, 0, content.Length);
+                }
+
+                ZipFolder.UnZipToFolder(zip.ToArray(), temp.Path);
+
+                Assert.Equal(content, File.ReadAllBytes(Path.Combine(temp.Path, "App", "data.bin")));
             }
         }
     }

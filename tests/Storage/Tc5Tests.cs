@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using telvedor;
 using telvedor.PF.Mk5_Source;
@@ -79,6 +80,19 @@ namespace Telvedor.Tests.Storage
             string character = ((char)(0x4E00 + 0x123)).ToString();
             Assert.Equal(new byte[] { 0x01, 0x23, 0 }, Encode(character, wide, null, eTextResFormat.TRF_01));
             Assert.Equal(new byte[] { 0x23, 0x01, 0 }, Encode(character, wide, null, eTextResFormat.TRF_00));
+        }
+
+        [Fact]
+        public void TextDecoding_IndexAbove511_IsReadBackAsWritten()
+        {
+            var wide = Charset(0, Enumerable.Range(0, 900).Select(i => (ushort)(0x4E00 + i)).ToArray());
+            string text = ((char)(0x4E00 + 0x234)).ToString() + (char)(0x4E00 + 0x334);
+            foreach (var format in new[] { eTextResFormat.TRF_00, eTextResFormat.TRF_01 })
+            {
+                int read = 0;
+                var raw = new MemoryStream(Encode(text, wide, null, format));
+                Assert.Equal(text, new ClsLanguage().GetTextFromRawData(raw, wide, null, ref read, format));
+            }
         }
 
         [Fact]
