@@ -147,6 +147,30 @@ namespace Telvedor.Tests.Comm
         }
     }
 
+    public class ServiceLogSectorTests
+    {
+        [Fact]
+        public void Records_LongerThanTheirFields_AreReadAtEachSampleLength()
+        {
+            var sector = new byte[256 + 2 * 128];
+            sector[0] = sector[1] = 0xA5;
+            BitConverter.GetBytes(128).CopyTo(sector, 10);
+            BitConverter.GetBytes(3).CopyTo(sector, 14);
+            for (int i = 0; i < 2; i++)
+            {
+                int address = 256 + i * 128;
+                sector[address] = 0xA5;
+                BitConverter.GetBytes(3600 * (i + 1)).CopyTo(sector, address + 9);
+            }
+
+            var log = new ServiceLogSector(new MemoryStream(sector));
+
+            Assert.Equal(new[] { 256, 384 }, log.Samples.Select(s => s.Address));
+            Assert.Equal(new[] { 3600, 7200 }, log.Samples.Select(s => s.RunningHours));
+            Assert.All(log.Samples, s => Assert.StartsWith(ServiceLogSector.To4Hex(s.Address) + "\t0000:\t| A5 ", s.Bytes));
+        }
+    }
+
     public class ModbusTests
     {
         /// <summary>A serial port that hands over the bytes a test queued and keeps what is written.</summary>
@@ -210,6 +234,24 @@ namespace Telvedor.Tests.Comm
 
             Assert.Same(port.Written.Task, finished);
             Assert.Equal(Frame(5, 3, 6, 0xFF, 0xFE, 0x01, 0x02, 0x03, 0x04), port.Written.Task.Result);
+        }
+
+        [Fact]
+        public async Task ReadRequest_ForARegisterTheDeviceLacks_IsAnsweredWithAnIllegalAddressException()
+        {
+            var port = new SerialPortStandIn();
+            var device = new ModbusDevice(5);
+            device.AddRegister(new Int16ModbusRegister(0x10, defaultValue: -2));
+            var handler = new ModbusHandler(port);
+            handler.SubscribeDevice(device);
+            port.ToRead.Enqueue(Frame(5, 3, 0x00, 0x20, 0x00, 0x01));
+
+            handler.StartCommunication();
+            Task finished = await Task.WhenAny(port.Written.Task, Task.Delay(5000));
+            handler.StopCommunication();
+
+            Assert.Same(port.Written.Task, finished);
+            Assert.Equal(Frame(5, 0x83, 2), port.Written.Task.Result);
         }
     }
 }
