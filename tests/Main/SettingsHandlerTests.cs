@@ -88,6 +88,7 @@ namespace Telvedor.Tests.Main
                 var defaults = new PdpSettingsHandler().ExtraSettings;
                 Assert.Equal("Special test", defaults.TestMode);
                 Assert.Empty(defaults.Databases);
+                Assert.Equal("not xml", File.ReadAllText(temp.File(Path.Combine("data", "PDP", "default.set")))); // the unreadable file is left as it is
             });
         }
     }

@@ -78,6 +78,21 @@ namespace Telvedor.Tests.MainJobs
             }
         }
 
+        [Fact]
+        public void AutomaticDownload_FailsWhenTheFileServersProductDefinitionCannotBeRead()
+        {
+            using (var f = new MainJobsFixture())
+            {
+                f.Prepare(settings => settings.RetrieveProductDef = "File Server");
+                File.WriteAllText(f.Temp.File("AIP000005.xml"), "not xml");
+
+                f.SetText("txtSerialNumberAutomaticDownload", "AIP000005");
+                f.Await(f.Form.StartAutomaticDownloadAsync("AIP000005"));
+
+                Assert.Equal(ActionStatus.Failed, StatusData.Statuses["AIP000005"]["automatic-download"]);
+            }
+        }
+
         [Fact, Trait("Network", "namespace")]
         public void PnvDownload_TurnsTheProductInIntoAProductOutThatIsPosted()
         {

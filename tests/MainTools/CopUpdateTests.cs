@@ -24,6 +24,8 @@ namespace Telvedor.Tests.MainTools
             {
                 File.AppendAllText(Path.Combine(f.Device.Folder, "version.dat"), "PSI_COP: 21113.1.5.0\n");
                 Assert.True(Mk5FtpSender.WriteStreamToSectorBlock(new MemoryStream(new byte[] { 1, 2, 3, 4 }), f.MemoryMap, eSectorBlockType.os) > 0);
+                // settings that load, so the controller goes operative again after the update
+                Assert.True(Mk5FtpSender.WriteStreamToSectorBlock(new MemoryStream(new byte[] { 0xFF, 0xFF }), f.MemoryMap, eSectorBlockType.od2000) > 0);
                 string ldrFolder = Path.Combine(Path.GetDirectoryName(typeof(FrmApp).Assembly.Location), "MkV");
                 bool made = !Directory.Exists(ldrFolder);
                 Directory.CreateDirectory(ldrFolder);

@@ -55,6 +55,8 @@ namespace Telvedor.Tests.MainTools
             {
                 File.WriteAllLines(version, new[] { "", "", "", "", "Mk5 OS (1.16.12.104)" });
                 Assert.Equal(new Version(1, 16, 12, 104), HardwareTest.GetSoftwareVersion(ip).Result);
+                File.WriteAllLines(version, new[] { "", "", "", "", "Mk5 OS (1.2.3.4)" });
+                Assert.Equal(new Version(1, 2, 3, 4), HardwareTest.GetSoftwareVersion(ip).Result);
                 File.WriteAllLines(version, new[] { "", "", "", "", "Mk5 OS 3.1" });
                 Assert.Equal(new Version(0, 0, 0, 0), HardwareTest.GetSoftwareVersion(ip).Result);
                 Assert.Equal(new Version(0, 0, 0, 0), HardwareTest.GetSoftwareVersion("127.0.0.254").Result); // nobody answers
