@@ -626,7 +626,7 @@ namespace Main
             // 
             this.cbGeneration.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.cbGeneration.DropDownHeight = timeoutHardwareTest;
+            this.cbGeneration.DropDownHeight = 300;
             this.cbGeneration.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbGeneration.FormattingEnabled = true;
             this.cbGeneration.IntegralHeight = false;

@@ -900,7 +900,7 @@ namespace Main
             this.label15.Size = new Size(63, 13);
             this.label15.TabIndex = 4;
             this.label15.Text = "Test mode: ";
-            this.cboTestMode.DropDownHeight = timeoutHardwareTest;
+            this.cboTestMode.DropDownHeight = 300;
             this.cboTestMode.DropDownStyle = ComboBoxStyle.DropDownList;
             this.cboTestMode.IntegralHeight = false;
             this.cboTestMode.Items.AddRange(new object[]

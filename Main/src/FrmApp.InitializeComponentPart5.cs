@@ -198,7 +198,7 @@ namespace Main
 			//
 			// btnDisableCyberSecurity
 			//
-			btnDisableCyberSecurity.Location = new Point(timeoutHardwareTest, 30);
+			btnDisableCyberSecurity.Location = new Point(300, 30);
 			btnDisableCyberSecurity.Name = "btnDisableCyberSecurity";
 			btnDisableCyberSecurity.Size = new Size(200, 35);
 			btnDisableCyberSecurity.TabIndex = 1;

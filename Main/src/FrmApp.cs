@@ -277,10 +277,6 @@ public partial class FrmApp : Form, IMainForm {
     /// changing it.
     /// </summary>
     private const int runintestDelay = 2000;
-    /// <summary>
-    /// This is the hardware test timeout value. Its unit is defined by the code that consumes it.
-    /// </summary>
-    private const int timeoutHardwareTest = 300;
 
     #endregion Hardware test
 
