@@ -119,12 +119,12 @@ namespace telvedor
                 throw new ArgumentNullException(nameof(doc));
             }
             XmlElement xmlElement = doc.CreateElement("FV");
-            XmlAttribute xmlAttribute = doc.CreateAttribute("FV");
-            XmlAttribute xmlAttribute2 = doc.CreateAttribute("FVD");
-            xmlAttribute.Value = FV;
-            xmlAttribute2.Value = Description;
-            xmlElement.Attributes.Append(xmlAttribute);
-            xmlElement.Attributes.Append(xmlAttribute2);
+            XmlAttribute fvAttribute = doc.CreateAttribute("FV");
+            XmlAttribute fvdAttribute = doc.CreateAttribute("FVD");
+            fvAttribute.Value = FV;
+            fvdAttribute.Value = Description;
+            xmlElement.Attributes.Append(fvAttribute);
+            xmlElement.Attributes.Append(fvdAttribute);
             return xmlElement;
         }
 

@@ -27,25 +27,25 @@ namespace telvedor
             {
                 throw new Core5Exception("wrong node name");
             }
-            foreach (XmlNode node2 in node.ChildNodes)
+            foreach (XmlNode lineNode in node.ChildNodes)
             {
                 ClsDsetFVLine dsetFVLine = new ClsDsetFVLine();
-                foreach (XmlNode node3 in node2.ChildNodes)
+                foreach (XmlNode valueNode in lineNode.ChildNodes)
                 {
-                    string text = node3.Attributes["FV"].Value;
+                    string featureValue = valueNode.Attributes["FV"].Value;
                     // A value of the form "a gen. b" becomes two values. Any other number of parts
                     // adds nothing, and the later positions shift.
-                    if (text.Contains("gen."))
+                    if (featureValue.Contains("gen."))
                     {
-                        string[] array = text.Split(new string[1] { " gen. " }, StringSplitOptions.RemoveEmptyEntries);
-                        if (array.Length == 2)
+                        string[] parts = featureValue.Split(new string[1] { " gen. " }, StringSplitOptions.RemoveEmptyEntries);
+                        if (parts.Length == 2)
                         {
-                            dsetFVLine.Add(new ClsDsetFV(array[0], string.Empty));
-                            dsetFVLine.Add(new ClsDsetFV(array[1], string.Empty));
+                            dsetFVLine.Add(new ClsDsetFV(parts[0], string.Empty));
+                            dsetFVLine.Add(new ClsDsetFV(parts[1], string.Empty));
                         }
                         continue;
                     }
-                    dsetFVLine.Add(new ClsDsetFV(node3));
+                    dsetFVLine.Add(new ClsDsetFV(valueNode));
                 }
                 Lines.Add(dsetFVLine);
             }
@@ -88,12 +88,12 @@ namespace telvedor
         /// </summary>
         public override int GetHashCode()
         {
-            int num = 17;
+            int hash = 17;
             foreach (ClsDsetFVLine line in Lines)
             {
-                num = num * 23 + line.GetHashCode();
+                hash = hash * 23 + line.GetHashCode();
             }
-            return num;
+            return hash;
         }
 
         public XmlNode ToXml(XmlDocument doc)

@@ -78,12 +78,12 @@ namespace telvedor
             {
                 xmlNode.AppendChild(clsFeatureValue.ToXml(doc));
             }
-            XmlAttribute xmlAttribute = doc.CreateAttribute("F");
-            XmlAttribute xmlAttribute2 = doc.CreateAttribute("FD");
-            xmlAttribute.Value = F;
-            xmlAttribute2.Value = Description;
-            xmlNode.Attributes.Append(xmlAttribute);
-            xmlNode.Attributes.Append(xmlAttribute2);
+            XmlAttribute fAttribute = doc.CreateAttribute("F");
+            XmlAttribute fdAttribute = doc.CreateAttribute("FD");
+            fAttribute.Value = F;
+            fdAttribute.Value = Description;
+            xmlNode.Attributes.Append(fAttribute);
+            xmlNode.Attributes.Append(fdAttribute);
             return xmlNode;
         }
 

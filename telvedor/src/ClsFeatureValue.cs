@@ -50,12 +50,12 @@ namespace telvedor
                 throw new ArgumentNullException(nameof(doc));
             }
             XmlElement xmlElement = doc.CreateElement("FV");
-            XmlAttribute xmlAttribute = doc.CreateAttribute("FV");
-            XmlAttribute xmlAttribute2 = doc.CreateAttribute("FVD");
-            xmlAttribute.Value = FV;
-            xmlAttribute2.Value = FVDescription;
-            _ = xmlElement.Attributes.Append(xmlAttribute);
-            _ = xmlElement.Attributes.Append(xmlAttribute2);
+            XmlAttribute fvAttribute = doc.CreateAttribute("FV");
+            XmlAttribute fvdAttribute = doc.CreateAttribute("FVD");
+            fvAttribute.Value = FV;
+            fvdAttribute.Value = FVDescription;
+            _ = xmlElement.Attributes.Append(fvAttribute);
+            _ = xmlElement.Attributes.Append(fvdAttribute);
             return xmlElement;
         }
 

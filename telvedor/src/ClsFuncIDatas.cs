@@ -192,18 +192,18 @@ namespace telvedor
             }
             if ((Excludes & eXmlExcludes.FuncFeatOptions) == 0)
             {
-                XmlNode node2 = Doc.CreateElement("FeatOpts");
+                XmlNode featOptsNode = Doc.CreateElement("FeatOpts");
 
 
                 foreach (string Line in FeatAndOptions)
                 {
-                    XmlNode node3 = Doc.CreateElement("FO");
+                    XmlNode foNode = Doc.CreateElement("FO");
                     XmlAttribute attr = Doc.CreateAttribute("FO");
                     attr.Value = Line;
-                    node3.Attributes.Append(attr);
-                    node2.AppendChild(node3);
+                    foNode.Attributes.Append(attr);
+                    featOptsNode.AppendChild(foNode);
                 }
-                node.AppendChild(node2);
+                node.AppendChild(featOptsNode);
             }
             return node;
         }

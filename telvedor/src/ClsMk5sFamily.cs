@@ -551,7 +551,7 @@ namespace telvedor
             List<string> baseTexts = new List<string>();
             pBar.Style = ProgressBarStyle.Continuous;
             pBar.Value = 0;
-            pBar.Maximum = (int)ResourceMemory.UniqueLanguages.Values.Count;
+            pBar.Maximum = ResourceMemory.UniqueLanguages.Values.Count;
             foreach (aClsResLang resLang in ResourceMemory.UniqueLanguages.Values)
             {
                 // "XX" receives copies of the first text of each language compiled before it, so

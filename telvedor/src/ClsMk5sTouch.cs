@@ -628,8 +628,8 @@ namespace telvedor
         private void BrandColors(string brand, MemoryStream stream)
         {
             // Nothing is written when the brand is unknown or has no Mk5s colour schemes.
-            ClsBrand brand2 = this.Source.App.Dc5.Brands[brand];
-            if (brand2 != null && brand2.SpecificMk5sColorSchemes.Count > 0)
+            ClsBrand clsBrand = this.Source.App.Dc5.Brands[brand];
+            if (clsBrand != null && clsBrand.SpecificMk5sColorSchemes.Count > 0)
             {
                 // The 27F3 definition's parameter list is cleared and rebuilt for each brand. Four
                 // U8 fields go in per scheme, in the order opacity, blue, green, red.
@@ -638,20 +638,20 @@ namespace telvedor
                 sDef.ParamInfos.Clear();
 
                 ClsSdo brand_settings = sDef.CreateNewSdo(0, this.Source, null, null, this.ResourceMemory, this.FreeCSIs);
-                for (int i = 0; i < brand2.SpecificMk5sColorSchemes.Count; i++)
+                for (int i = 0; i < clsBrand.SpecificMk5sColorSchemes.Count; i++)
                 {
                     brand_settings.AddField(
-                        brand2.SpecificMk5sColorSchemes[i].Name + "_Opacity",
-                        new FieldU8() { Value = brand2.SpecificMk5sColorSchemes[i].Opacity });
+                        clsBrand.SpecificMk5sColorSchemes[i].Name + "_Opacity",
+                        new FieldU8() { Value = clsBrand.SpecificMk5sColorSchemes[i].Opacity });
                     brand_settings.AddField(
-                        brand2.SpecificMk5sColorSchemes[i].Name + "_Blue",
-                        new FieldU8() { Value = brand2.SpecificMk5sColorSchemes[i].Blue });
+                        clsBrand.SpecificMk5sColorSchemes[i].Name + "_Blue",
+                        new FieldU8() { Value = clsBrand.SpecificMk5sColorSchemes[i].Blue });
                     brand_settings.AddField(
-                        brand2.SpecificMk5sColorSchemes[i].Name + "_Green",
-                        new FieldU8() { Value = brand2.SpecificMk5sColorSchemes[i].Green });
+                        clsBrand.SpecificMk5sColorSchemes[i].Name + "_Green",
+                        new FieldU8() { Value = clsBrand.SpecificMk5sColorSchemes[i].Green });
                     brand_settings.AddField(
-                        brand2.SpecificMk5sColorSchemes[i].Name + "_Red",
-                        new FieldU8() { Value = brand2.SpecificMk5sColorSchemes[i].Red });
+                        clsBrand.SpecificMk5sColorSchemes[i].Name + "_Red",
+                        new FieldU8() { Value = clsBrand.SpecificMk5sColorSchemes[i].Red });
                 }
                 brand_settings.ToStream(stream);
             }

@@ -237,44 +237,44 @@ namespace telvedor
                 return;
             }
             base.Init();
-            string str = "** error **";
+            string unit = "** error **";
             FieldMPLink link = (FieldMPLink)this[InputReference, true];
             // Level units follow the linked analog input, so all five level fields show the same
             // unit as that input.
             if (MyBaseFunction is aClsBFAI)
             {
-                aClsBFAI link2 = (aClsBFAI)((aClsFuncPSS)base.ParentFunction).Parent;
-                str = link2.SpecialUnit;
-                link.SpecialTextType = ((FieldMPL)link2.Dataset[MPLField, true]).TextType;
+                aClsBFAI analogInput = (aClsBFAI)((aClsFuncPSS)base.ParentFunction).Parent;
+                unit = analogInput.SpecialUnit;
+                link.SpecialTextType = ((FieldMPL)analogInput.Dataset[MPLField, true]).TextType;
             }
             else if (MyBaseFunction is aClsBFCAI)
             {
-                aClsBFCAI link3 = (aClsBFCAI)MyBaseFunction;
+                aClsBFCAI calcInput = (aClsBFCAI)MyBaseFunction;
                 // An input type of 1 with a subtraction calculation shows the level as a
                 // temperature difference rather than the input's own unit.
-                if ((Convert.ToInt32(link3.Dataset[InputType, true].Value) == 1) && (link3.CalcType == eCalculation.Difference))
+                if ((Convert.ToInt32(calcInput.Dataset[InputType, true].Value) == 1) && (calcInput.CalcType == eCalculation.Difference))
                 {
-                    str = "dT - 0.1 �C";
+                    unit = "dT - 0.1 �C";
                 }
-                else if (link3.CalcType == eCalculation.Ratio)
+                else if (calcInput.CalcType == eCalculation.Ratio)
                 {
-                    str = "0.001";
+                    unit = "0.001";
                 }
                 else
                 {
-                    str = link3.SpecialUnit;
+                    unit = calcInput.SpecialUnit;
                 }
                 // Unlike the analog input branch, this drops the first character of the text type
                 // before passing it to the link.
-                link.SpecialTextType = ((FieldMPL)link3.Dataset[MPLField, true]).TextType.Substring(1);
+                link.SpecialTextType = ((FieldMPL)calcInput.Dataset[MPLField, true]).TextType.Substring(1);
             }
             // If the base function is neither analog input kind, the levels keep the "** error **"
             // unit text.
-            this["Minimum Level", true].SpecialUnit = str;
-            this["Maximum Level", true].SpecialUnit = str;
-            this["Warning Level", true].SpecialUnit = str;
-            this["Shutdown Level", true].SpecialUnit = str;
-            this["PreWarning Level", true].SpecialUnit = str;
+            this["Minimum Level", true].SpecialUnit = unit;
+            this["Maximum Level", true].SpecialUnit = unit;
+            this["Warning Level", true].SpecialUnit = unit;
+            this["Shutdown Level", true].SpecialUnit = unit;
+            this["PreWarning Level", true].SpecialUnit = unit;
             // The control type is locked, so the user cannot change it; its value comes only from
             // the parent function kind.
             ControlType.SpecialLocked = true;
@@ -316,36 +316,36 @@ namespace telvedor
                 return;
             }
             base.Init();
-            string str = "** error **";
+            string unit = "** error **";
             FieldMPLink link = (FieldMPLink)this[InputReference, true];
             // Same unit rules as the monitoring record, but here they apply to the minimum,
             // maximum and actual level fields.
             if (((aClsFunction)ParentFunction).Parent is aClsBFAI)
             {
-                aClsBFAI link2 = (aClsBFAI)((aClsFuncPSS)ParentFunction).Parent;
-                str = link2.SpecialUnit;
-                link.SpecialTextType = ((FieldMPL)link2.Dataset[MPLField, true]).TextType;
+                aClsBFAI analogInput = (aClsBFAI)((aClsFuncPSS)ParentFunction).Parent;
+                unit = analogInput.SpecialUnit;
+                link.SpecialTextType = ((FieldMPL)analogInput.Dataset[MPLField, true]).TextType;
             }
             else if (((aClsFuncPSS)ParentFunction).Parent is aClsBFCAI)
             {
-                aClsBFCAI link3 = (aClsBFCAI)((aClsFuncPSS)ParentFunction).Parent;
-                if ((Convert.ToInt32(link3.Dataset[InputType, true].Value) == 1) && (link3.CalcType == eCalculation.Difference))
+                aClsBFCAI calcInput = (aClsBFCAI)((aClsFuncPSS)ParentFunction).Parent;
+                if ((Convert.ToInt32(calcInput.Dataset[InputType, true].Value) == 1) && (calcInput.CalcType == eCalculation.Difference))
                 {
-                    str = "dT - 0.1 �C";
+                    unit = "dT - 0.1 �C";
                 }
-                else if (link3.CalcType == eCalculation.Ratio)
+                else if (calcInput.CalcType == eCalculation.Ratio)
                 {
-                    str = "0.001";
+                    unit = "0.001";
                 }
                 else
                 {
-                    str = ((aClsBFCAI)((aClsFuncPSS)ParentFunction).Parent).SpecialUnit;
+                    unit = calcInput.SpecialUnit;
                 }
-                link.SpecialTextType = ((FieldMPL)link3.Dataset[MPLField, true]).TextType.Substring(1);
+                link.SpecialTextType = ((FieldMPL)calcInput.Dataset[MPLField, true]).TextType.Substring(1);
             }
-            this["Minimum Level", true].SpecialUnit = str;
-            this["Maximum Level", true].SpecialUnit = str;
-            this["Actual Level", true].SpecialUnit = str;
+            this["Minimum Level", true].SpecialUnit = unit;
+            this["Maximum Level", true].SpecialUnit = unit;
+            this["Actual Level", true].SpecialUnit = unit;
         }
     }
 }

@@ -90,18 +90,18 @@ namespace telvedor
         {
             foreach (ClsDsetFVLine FVLine in _FVLines.Lines)
             {
-                bool b = true;
+                bool matches = true;
                 for (int i = 0; i < _FeatAndOptions.Count; i++)
                 {
                     string Answer = GetAnswer(_FeatAndOptions[i]);
                     if (Answer != null &&
                         FVLine[i].FV != Answer)
                     {
-                        b = false;
+                        matches = false;
                         break;
                     }
                 }
-                if (b) return true;
+                if (matches) return true;
             }
             // An empty line set places no constraint, so it counts as satisfied.
             if (_FVLines.Lines.Count == 0) return true;

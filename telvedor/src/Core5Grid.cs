@@ -181,18 +181,18 @@ namespace telvedor
 			// at 255, so tall cells saturate.
 			for (int i = 0; i < e.Bounds.Height; i++)
 			{
-				int num = e.Bounds.Height;
+				int shade = e.Bounds.Height;
 				
 				if (direction == -1)
 				{
-					num = i;
+					shade = i;
 				}
 				else if (direction == 1)
 				{
-					num = e.Bounds.Height - i;
+					shade = e.Bounds.Height - i;
 				}
 
-				Pen pen = new Pen(Color.FromArgb(90, Math.Min(255, 100 + num * 2), Math.Min(255, 110 + num * 3)));
+				Pen pen = new Pen(Color.FromArgb(90, Math.Min(255, 100 + shade * 2), Math.Min(255, 110 + shade * 3)));
 				e.Graphics.DrawLine(pen, e.Bounds.X, e.Bounds.Y + i, e.Bounds.Right, e.Bounds.Y + i);
 			}
 		}
@@ -205,8 +205,8 @@ namespace telvedor
 			{
 				// Brightest at the top: at height 20 the first line has red and green at min(255,
 				// 220 + 40) = 255.
-				int num = e.Bounds.Height - i;
-				Pen pen = new Pen(Color.FromArgb(Math.Min(255, 220 + num * 2), Math.Min(255, 220 + num * 2), 200));
+				int shade = e.Bounds.Height - i;
+				Pen pen = new Pen(Color.FromArgb(Math.Min(255, 220 + shade * 2), Math.Min(255, 220 + shade * 2), 200));
 				e.Graphics.DrawLine(pen, e.Bounds.X, e.Bounds.Y + i, e.Bounds.Right, e.Bounds.Y + i);
 			}
 		}

@@ -35,33 +35,33 @@ internal class FrmEditBc : Form
 	/// </summary>
 	public static bool EditBc(IFieldBc _Bc)
 	{
-		var array = (ClsBitCodingBitObj[])_Bc.Value;
-		var formEditBc = new FrmEditBc(array);
-		formEditBc.grid1.Rows = array.Length + 1;
+		var bits = (ClsBitCodingBitObj[])_Bc.Value;
+		var formEditBc = new FrmEditBc(bits);
+		formEditBc.grid1.Rows = bits.Length + 1;
 		formEditBc.grid1.ComboBox(0).Locked = true;
-		for (var i = 0; i < array.Length; i++)
+		for (var i = 0; i < bits.Length; i++)
 		{
-			formEditBc.grid1.Cell(i + 1, 0).Text = array[i].Name;
-			if (array[i].Name == "")
+			formEditBc.grid1.Cell(i + 1, 0).Text = bits[i].Name;
+			if (bits[i].Name == "")
 			{
 				formEditBc.grid1.Cell(i + 1, 1).BackColor = SystemColors.Control;
 				formEditBc.grid1.Cell(i + 1, 1).Locked = true;
 				continue;
 			}
-			formEditBc.grid1.Cell(i + 1, 1).Text = (array[i].Value ? array[i].TrueValue : array[i].FalseValue);
+			formEditBc.grid1.Cell(i + 1, 1).Text = (bits[i].Value ? bits[i].TrueValue : bits[i].FalseValue);
 			formEditBc.grid1.Cell(i + 1, 1).CellType = CellTypeEnum.ComboBox;
 		}
 		if (formEditBc.ShowDialog() == DialogResult.OK)
 		{
-			for (var j = 0; j < array.Length; j++)
+			for (var j = 0; j < bits.Length; j++)
 			{
 				// Locked unnamed rows keep their value; on other rows any text other than FalseValue
 				// sets the bit.
-				if (array[j].Name == "")
+				if (bits[j].Name == "")
 				{
 					continue;
 				}
-				array[j].Value = formEditBc.grid1.Cell(j + 1, 1).Text != array[j].FalseValue;
+				bits[j].Value = formEditBc.grid1.Cell(j + 1, 1).Text != bits[j].FalseValue;
 			}
 			return true;
 		}

@@ -59,14 +59,14 @@ public class FrmEditCA : Form
 			{
 				continue;
 			}
-			// flag stays true only if no group with this name exists yet, so each group is added
-			// once.
-			var flag = true;
+			// isNewGroup stays true only if no group with this name exists yet, so each group is
+			// added once.
+			var isNewGroup = true;
 			foreach (VisCaGroup caGroup in frmEditCA.CaGroups)
 			{
-				flag = flag && caGroup.GroupName != group.Group;
+				isNewGroup = isNewGroup && caGroup.GroupName != group.Group;
 			}
-			if (!flag)
+			if (!isNewGroup)
 			{
 				continue;
 			}
@@ -80,13 +80,13 @@ public class FrmEditCA : Form
 			frmEditCA.CaGroups.Add(new VisCaGroup(group.Group));
 			frmEditCA.grid2.Rows++;
 		}
-		foreach (VisCaGroup caGroup2 in frmEditCA.CaGroups)
+		foreach (VisCaGroup caGroup in frmEditCA.CaGroups)
 		{
 			foreach (VisCaItem caItem in frmEditCA.CaItems)
 			{
-				if (!string.IsNullOrEmpty(caItem.Description) && caItem.GroupName == caGroup2.GroupName)
+				if (!string.IsNullOrEmpty(caItem.Description) && caItem.GroupName == caGroup.GroupName)
 				{
-					caGroup2.Add(caItem);
+					caGroup.Add(caItem);
 					// Rows ends as one header per named group plus one row per described item,
 					// which is exactly what Rebuild fills.
 					frmEditCA.grid2.Rows++;
@@ -121,65 +121,65 @@ public class FrmEditCA : Form
 		}
 		var app = _CA.Sdo.Mk5Src.App;
 		var caDef = app.CheckArea;
-		var list = new List<VisCaItem>();
+		var caItems = new List<VisCaItem>();
 		for (var i = 0; i < caDef.Count; i++)
 		{
-			list.Add(new VisCaItem(caDef[i], ((BitArray)_CA.Value)[i]));
+			caItems.Add(new VisCaItem(caDef[i], ((BitArray)_CA.Value)[i]));
 		}
-		var list2 = new List<VisCaGroup>();
+		var caGroups = new List<VisCaGroup>();
 		foreach (ClsCheckAreaItem group in caDef)
 		{
-			var flag = true;
-			foreach (VisCaGroup item in list2)
+			var isNewGroup = true;
+			foreach (VisCaGroup caGroup in caGroups)
 			{
-				flag = flag && item.GroupName != group.Group;
+				isNewGroup = isNewGroup && caGroup.GroupName != group.Group;
 			}
-			if (!flag)
+			if (!isNewGroup)
 			{
 				continue;
 			}
 			if (group.Group == "")
 			{
-				list2.Insert(0, new VisCaGroup(group.Group));
+				caGroups.Insert(0, new VisCaGroup(group.Group));
 			}
 			else
 			{
-				list2.Add(new VisCaGroup(group.Group));
+				caGroups.Add(new VisCaGroup(group.Group));
 			}
 		}
-		foreach (VisCaGroup item2 in list2)
+		foreach (VisCaGroup caGroup in caGroups)
 		{
-			foreach (VisCaItem item3 in list)
+			foreach (VisCaItem caItem in caItems)
 			{
-				if (item3.GroupName == item2.GroupName)
+				if (caItem.GroupName == caGroup.GroupName)
 				{
-					item2.Add(item3);
+					caGroup.Add(caItem);
 				}
 			}
 		}
 		var text = "";
-		foreach (VisCaGroup item4 in list2)
+		foreach (VisCaGroup caGroup in caGroups)
 		{
-			var flag2 = true;
-			var flag3 = false;
-			foreach (VisCaItem item5 in item4)
+			var allSet = true;
+			var anySet = false;
+			foreach (VisCaItem caItem in caGroup)
 			{
-				if (item5.Value)
+				if (caItem.Value)
 				{
-					flag3 = true;
+					anySet = true;
 				}
 				else
 				{
-					flag2 = false;
+					allSet = false;
 				}
 			}
-			if (flag2)
+			if (allSet)
 			{
-				text = text + item4.GroupName + " ";
+				text = text + caGroup.GroupName + " ";
 			}
-			else if (flag3)
+			else if (anySet)
 			{
-				text = text + "[" + item4.GroupName + "] ";
+				text = text + "[" + caGroup.GroupName + "] ";
 			}
 		}
 		return text;
@@ -193,62 +193,62 @@ public class FrmEditCA : Form
 			return;
 		}
 		grid2.AutoRedraw = false;
-		var num = 0;
+		var row = 0;
 		foreach (VisCaGroup caGroup in CaGroups)
 		{
 			if (caGroup.GroupName != "")
 			{
-				num++;
-				grid2.Range(num, 0, num, 1).BackColor = SystemColors.Control;
-				grid2.Range(num, 0, num, 1).Borders[FlexCell.EdgeEnum.Right] = LineStyleEnum.Thin;
-				grid2.Range(num, 0, num, 1).Borders[FlexCell.EdgeEnum.Left] = LineStyleEnum.Thin;
-				grid2.Range(num, 0, num, 1).Borders[FlexCell.EdgeEnum.Top] = LineStyleEnum.Thin;
-				grid2.Range(num, 0, num, 1).Borders[FlexCell.EdgeEnum.Bottom] = LineStyleEnum.Thin;
-				grid2.Cell(num, 0).Text = caGroup.GroupName;
+				row++;
+				grid2.Range(row, 0, row, 1).BackColor = SystemColors.Control;
+				grid2.Range(row, 0, row, 1).Borders[FlexCell.EdgeEnum.Right] = LineStyleEnum.Thin;
+				grid2.Range(row, 0, row, 1).Borders[FlexCell.EdgeEnum.Left] = LineStyleEnum.Thin;
+				grid2.Range(row, 0, row, 1).Borders[FlexCell.EdgeEnum.Top] = LineStyleEnum.Thin;
+				grid2.Range(row, 0, row, 1).Borders[FlexCell.EdgeEnum.Bottom] = LineStyleEnum.Thin;
+				grid2.Cell(row, 0).Text = caGroup.GroupName;
 				// A header is ticked only when every item in its group is set.
-				grid2.Cell(num, 1).Text = (caGroup.Checked ? "1" : "0");
+				grid2.Cell(row, 1).Text = (caGroup.Checked ? "1" : "0");
 				// The "Group" prefix marks header rows. Item rows carry their index into CaItems
 				// instead.
-				grid2.Cell(num, 1).Tag = "Group" + caGroup.GroupName;
+				grid2.Cell(row, 1).Tag = "Group" + caGroup.GroupName;
 			}
 			foreach (VisCaItem item in caGroup)
 			{
-				num++;
-				grid2.Cell(num, 0).Text = (caGroup.GroupName == "" ? "" : "  - ") + item.Description;
-				grid2.Cell(num, 1).Text = (item.Value ? "1" : "0");
-				grid2.Cell(num, 1).Tag = CaItems.IndexOf(item).ToString();
+				row++;
+				grid2.Cell(row, 0).Text = (caGroup.GroupName == "" ? "" : "  - ") + item.Description;
+				grid2.Cell(row, 1).Text = (item.Value ? "1" : "0");
+				grid2.Cell(row, 1).Tag = CaItems.IndexOf(item).ToString();
 				if (item.Description == "")
 				{
 					MessageBox.Show("Wasda???");
 				}
 			}
 		}
-		var num2 = 0;
-		var num3 = 0;
-		var num4 = 0;
-		var num5 = 0;
+		var word0 = 0;
+		var word1 = 0;
+		var word2 = 0;
+		var word3 = 0;
 		// Packs four 32-bit words, looping from high to low so item 0 becomes the lowest bit.
 		// Example: items 0 and 3 set gives "00000009".
-		for (var num6 = CaItems.Count - 1; num6 >= 0; num6--)
+		for (var i = CaItems.Count - 1; i >= 0; i--)
 		{
-			if (num6 < 32)
+			if (i < 32)
 			{
-				num2 = ((CaItems[num6].Value ? 1 : 0) + (num2 * 2));
+				word0 = ((CaItems[i].Value ? 1 : 0) + (word0 * 2));
 			}
-			else if (num6 < 64)
+			else if (i < 64)
 			{
-				num3 = ((CaItems[num6].Value ? 1 : 0) + (num3 * 2));
+				word1 = ((CaItems[i].Value ? 1 : 0) + (word1 * 2));
 			}
-			else if (num6 < 96)
+			else if (i < 96)
 			{
-				num4 = ((CaItems[num6].Value ? 1 : 0) + (num4 * 2));
+				word2 = ((CaItems[i].Value ? 1 : 0) + (word2 * 2));
 			}
-			else if (num6 < 128)
+			else if (i < 128)
 			{
-				num5 = ((CaItems[num6].Value ? 1 : 0) + (num5 * 2));
+				word3 = ((CaItems[i].Value ? 1 : 0) + (word3 * 2));
 			}
 		}
-		lblValue.Text = Convert.ToString(num2, 16).PadLeft(8, '0') + "\n" + Convert.ToString(num3, 16).PadLeft(8, '0') + "\n" + Convert.ToString(num4, 16).PadLeft(8, '0') + "\n" + Convert.ToString(num5, 16).PadLeft(8, '0');
+		lblValue.Text = Convert.ToString(word0, 16).PadLeft(8, '0') + "\n" + Convert.ToString(word1, 16).PadLeft(8, '0') + "\n" + Convert.ToString(word2, 16).PadLeft(8, '0') + "\n" + Convert.ToString(word3, 16).PadLeft(8, '0');
 		grid2.AutoRedraw = true;
 		grid2.Refresh();
 	}
@@ -263,10 +263,10 @@ public class FrmEditCA : Form
 		if (grid.ActiveCell.Tag.StartsWith("Group"))
 		{
 			// Strips the "Group" prefix, which is five characters, to get the group name.
-			var str = grid.ActiveCell.Tag.Substring(5);
+			var groupName = grid.ActiveCell.Tag.Substring(5);
 			foreach (VisCaGroup caGroup in CaGroups)
 			{
-				if (caGroup.GroupName == str)
+				if (caGroup.GroupName == groupName)
 				{
 					// Ticking a header sets or clears every item in that group.
 					caGroup.Checked = grid.ActiveCell.Text != "0";

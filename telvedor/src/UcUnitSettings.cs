@@ -48,18 +48,18 @@ public class UcUnitSettings : Core5Grid
 		}
 		base.AutoRedraw = false;
 		base.Rows = Dc5.UnitDefs.UnitBases.Count + 1;
-		var num = 0;
+		var row = 0;
 		foreach (telvedor.Ixnera.ClsUnitBase unitBase in Dc5.UnitDefs.UnitBases)
 		{
-			num++;
-			Cell(num, 0).Text = unitBase.TypeName;
-			Cell(num, 0).Tag = unitBase.TypeCode;
+			row++;
+			Cell(row, 0).Text = unitBase.TypeName;
+			Cell(row, 0).Tag = unitBase.TypeCode;
 			var newUnit = UnitSettings.GetNewUnit(unitBase.TypeCode);
-			Cell(num, 1).Text = telvedor.Ixnera.ClsUnitDef2.GetShortType(newUnit);
-			Cell(num, 1).Tag = newUnit;
-			Cell(num, 1).CellType = CellTypeEnum.ComboBox;
+			Cell(row, 1).Text = telvedor.Ixnera.ClsUnitDef2.GetShortType(newUnit);
+			Cell(row, 1).Tag = newUnit;
+			Cell(row, 1).CellType = CellTypeEnum.ComboBox;
 			// A type with no preferred unit is shown greyed.
-			Cell(num, 1).BackColor = ((newUnit == "") ? SystemColors.Control : SystemColors.ControlLightLight);
+			Cell(row, 1).BackColor = ((newUnit == "") ? SystemColors.Control : SystemColors.ControlLightLight);
 		}
 		base.AutoRedraw = true;
 		Refresh();

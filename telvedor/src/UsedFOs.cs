@@ -250,18 +250,18 @@ namespace telvedor
             XmlNode xmlNode = doc.CreateElement("FOs");
             foreach (string key in FOs.Keys)
             {
-                XmlNode xmlNode2 = doc.CreateElement("F");
-                XmlAttribute xmlAttribute = doc.CreateAttribute("F");
-                XmlAttribute xmlAttribute2 = doc.CreateAttribute("Type");
-                xmlAttribute.Value = key;
-                xmlAttribute2.Value = FOs[key].FType.ToString();
-                xmlNode2.Attributes.Append(xmlAttribute);
-                xmlNode2.Attributes.Append(xmlAttribute2);
+                XmlNode featureNode = doc.CreateElement("F");
+                XmlAttribute fAttribute = doc.CreateAttribute("F");
+                XmlAttribute typeAttribute = doc.CreateAttribute("Type");
+                fAttribute.Value = key;
+                typeAttribute.Value = FOs[key].FType.ToString();
+                featureNode.Attributes.Append(fAttribute);
+                featureNode.Attributes.Append(typeAttribute);
                 foreach (ClsDsetFV featureValue in FOs[key].FeatureValues)
                 {
-                    xmlNode2.AppendChild(featureValue.ToXml(doc));
+                    featureNode.AppendChild(featureValue.ToXml(doc));
                 }
-                xmlNode.AppendChild(xmlNode2);
+                xmlNode.AppendChild(featureNode);
             }
             return xmlNode;
         }

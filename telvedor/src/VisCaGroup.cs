@@ -16,12 +16,12 @@ internal class VisCaGroup : List<VisCaItem>
 	{
 		get
 		{
-			var flag = true;
+			var allSet = true;
 			foreach (VisCaItem item in this)
 			{
-				flag = flag && item.Value;
+				allSet = allSet && item.Value;
 			}
-			return flag;
+			return allSet;
 		}
 		set
 		{

@@ -136,13 +136,13 @@ namespace telvedor
         {
             // Parses the index as hexadecimal. Text that is not hex, or a value above 0xFFFF,
             // throws. When no dataset matches, null is returned.
-            ushort num = Convert.ToUInt16(index, 16);
+            ushort sdoIndex = Convert.ToUInt16(index, 16);
 
             foreach (IFunctionOrBaseFunction nodeBase in Source.GetAllFunc_BF_HFs())
             {
                 foreach (ClsSdo clsSdo in nodeBase.GetAllDatasets())
                 {
-                    if (clsSdo.IndexPlusOffset == num)
+                    if (clsSdo.IndexPlusOffset == sdoIndex)
                         return clsSdo;
                 }
             }

@@ -362,20 +362,20 @@ namespace telvedor
     public Ixnera.ClsSdoDef GetSdoDef() {
       // The definition is chosen by the concrete function type; an unknown type throws rather than
       // returning null.
-      if ( (object)this is ClsFuncGenSett )
-        return ((ClsFuncGenSett)(object)this).GenSettDef.SdoDef;
+      if ( this is ClsFuncGenSett )
+        return ((ClsFuncGenSett)this).GenSettDef.SdoDef;
 
-      if ( (object)this is ClsFuncSpecAlarm )
-        return ((ClsFuncSpecAlarm)(object)this).SADef.SdoDef;
+      if ( this is ClsFuncSpecAlarm )
+        return ((ClsFuncSpecAlarm)this).SADef.SdoDef;
 
-      if ( (object)this is ClsFuncWeekTimer )
+      if ( this is ClsFuncWeekTimer )
         return mk5Source.App.Hardware.GetWeekTimer();
 
-      if ( (object)this is aClsFuncPSS )
-          return ((aClsFuncPSS)(object)this).GetSdoDef();
+      if ( this is aClsFuncPSS )
+          return ((aClsFuncPSS)this).GetSdoDef();
 
-      if ( (object)this is PF.Functions.ClsFunctionModuleSettings) {
-        return ((PF.Functions.ClsFunctionModuleSettings)(object)this).SdoDef;
+      if ( this is PF.Functions.ClsFunctionModuleSettings) {
+        return ((PF.Functions.ClsFunctionModuleSettings)this).SdoDef;
       }
       throw new NotImplementedException( "GetSdoDef ==> type of function not implemented = " + this.GetType()?.ToString());
     }
@@ -383,17 +383,17 @@ namespace telvedor
 
     //-----------------------------------------------------------
     public int GetOffset() {
-      if ( (object)this is ClsFuncGenSett )
-        return ((ClsFuncGenSett)(object)this).GenSettDef.Offset;
+      if ( this is ClsFuncGenSett )
+        return ((ClsFuncGenSett)this).GenSettDef.Offset;
 
-      if ( (object)this is ClsFuncSpecAlarm )
-        return ((ClsFuncSpecAlarm)(object)this).SADef.Offset;
+      if ( this is ClsFuncSpecAlarm )
+        return ((ClsFuncSpecAlarm)this).SADef.Offset;
 
-      if ( (object)this is ClsFuncWeekTimer )
-        return ((ClsFuncWeekTimer)(object)this).WeekTimerNr - 1;
-      if ( ( object )this is aClsFuncPSS )
+      if ( this is ClsFuncWeekTimer )
+        return ((ClsFuncWeekTimer)this).WeekTimerNr - 1;
+      if ( this is aClsFuncPSS )
           return 0;
-      if ( (object)this is PF.Functions.ClsFunctionModuleSettings  )
+      if ( this is PF.Functions.ClsFunctionModuleSettings  )
         return 0;
  
       throw new NotImplementedException( "GetOffset ==> type of function not implemented = " + this.GetType()?.ToString() );

@@ -85,12 +85,12 @@ namespace telvedor.Fsp
 			byte actualSequenceNr = 0;
 			// Null when the field "Location n" does not exist. That case falls into the message
 			// branch below.
-			object obj = sdoOD.Sdo[string.Format("Location {0}", position), false]?.Value;
+			object locationValue = sdoOD.Sdo[string.Format("Location {0}", position), false]?.Value;
 
 			// Only a boxed byte is accepted. Any other type or a missing value leaves the sequence
 			// number unchanged.
-			if (obj is byte) {
-				actualSequenceNr = (byte)obj;
+			if (locationValue is byte) {
+				actualSequenceNr = (byte)locationValue;
 				Mk5Source.Hardware.Expansions.UpdateSequenceNumber(module, actualSequenceNr);
 			} else {
 				MessageBox.Show(string.Format("Cannot update sequence number for module: {0} with current sequence number: {1}", module.Name, module.SequenceNumber));

@@ -129,22 +129,22 @@ namespace telvedor.Fsp
                 aClsBaseFunction bf = (functionToAdd as aClsFuncPSS).BF;
                 bool Found = false;
 
-                int temp = SdoDef.ParamInfos["Input Reference"].GetDlAddress();
+                int inputReferenceAddress = SdoDef.ParamInfos["Input Reference"].GetDlAddress();
 
                 // The reference number is a little-endian UInt16 that ends at the parameter's
                 // address. Its low byte is at address - 1 and its high byte is at the address
                 // itself.
-                UInt16 SearchValue = BitConverter.ToUInt16(DataBytes, temp - 1);
+                UInt16 SearchValue = BitConverter.ToUInt16(DataBytes, inputReferenceAddress - 1);
 
-                foreach (aClsBaseFunction bf2 in Mk5Src.Hardware.GetAllBaseFunctions())
+                foreach (aClsBaseFunction baseFunction in Mk5Src.Hardware.GetAllBaseFunctions())
                 {
                     // Found is reassigned on every pass. It stays true only because the loop
                     // breaks on the match, and it ends false when no base function matches.
-                    Found = (SearchValue == bf2.ReferenceNumber);
+                    Found = (SearchValue == baseFunction.ReferenceNumber);
 
-                    if (SearchValue == bf2.ReferenceNumber)
+                    if (SearchValue == baseFunction.ReferenceNumber)
                     {
-                        bf2.Nodes.Add(functionToAdd as TreeNode);
+                        baseFunction.Nodes.Add(functionToAdd as TreeNode);
                         break;
                     }
                 }

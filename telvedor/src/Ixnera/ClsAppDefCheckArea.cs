@@ -89,20 +89,17 @@ namespace telvedor.Ixnera
         /// <summary>
         /// Switches the rows.
         /// </summary>
-        /// <param name="bit1">The bit1.</param>
-        /// <param name="bit2">The bit2.</param>
-        public void SwitchRows(int bit1, int bit2)
+        /// <param name="row1">The first row.</param>
+        /// <param name="row2">The second row.</param>
+        public void SwitchRows(int row1, int row2)
         {
             #region Kode
             // Swaps two items. Both indexes must be within range or this throws.
-            int index = bit2;
-            int index2 = bit1;
-            
-            ClsCheckAreaItem temp = this[bit1];
-            ClsCheckAreaItem temp2 = this[bit2];
+            ClsCheckAreaItem temp = this[row1];
+            ClsCheckAreaItem temp2 = this[row2];
 
-            this[index] = temp;
-            this[index2] = temp2;
+            this[row2] = temp;
+            this[row1] = temp2;
             #endregion
         }
         #endregion

@@ -893,15 +893,15 @@ namespace telvedor.Ixnera
 
         static private Dictionary<int, string> GetAllModuleTypes()
         {
-            List<string> l1 = Enum.GetNames(typeof(eMasterModule)).ToList();
-            l1.AddRange(Enum.GetNames(typeof(eExpansions)).ToList());
-            List<int> l2 = Enum.GetValues(typeof(eMasterModule)).Cast<int>().ToList();
-            l2.AddRange(Enum.GetValues(typeof(eExpansions)).Cast<int>().ToList());
+            List<string> names = Enum.GetNames(typeof(eMasterModule)).ToList();
+            names.AddRange(Enum.GetNames(typeof(eExpansions)).ToList());
+            List<int> values = Enum.GetValues(typeof(eMasterModule)).Cast<int>().ToList();
+            values.AddRange(Enum.GetValues(typeof(eExpansions)).Cast<int>().ToList());
             // The names and values of both enums are paired by position. This relies on GetNames
             // and GetValues listing an enum in the same order. ToDictionary throws
             // ArgumentException if the two enums share a numeric code, or if either enum defines
             // the same value twice.
-            return l2.Zip(l1, (k, v) => new { k, v }).ToDictionary(x => x.k, x => x.v);
+            return values.Zip(names, (k, v) => new { k, v }).ToDictionary(x => x.k, x => x.v);
         }
 
         static public string ModuleTypeCodeToDescription(int moduleCode)

@@ -265,11 +265,11 @@ namespace telvedor.Ixnera {
         }
         string order = cicRow[1].Split(new char[] { ';' })[0].Trim(new char[] { ' ', '\t' });
 
-        string[] text = cicRow[0].Split(new char[] { ':' })[0].Trim(new char[] { ' ', '\t' }).Split(new char[] { '_' });
-        if (text.Length != 2 || text[0] != "cIID") {
+        string[] nameParts = cicRow[0].Split(new char[] { ':' })[0].Trim(new char[] { ' ', '\t' }).Split(new char[] { '_' });
+        if (nameParts.Length != 2 || nameParts[0] != "cIID") {
           MessageBox.Show("Strange row in CIC: " + s);
         } else {
-          string imageId = text[1];
+          string imageId = nameParts[1];
           Add(new ClsAppDefImage(Dc5, imageId));
           // A skipped duplicate does not increase Count, so it also triggers this mismatch and
           // aborts the whole import.
@@ -482,18 +482,18 @@ namespace telvedor.Ixnera {
         }
         string order = ctcRow[1].Split(new char[] { ';' })[0].Trim(new char[] { ' ', '\t' });
 
-        string[] text = ctcRow[0].Split(new char[] { ':' })[0].Trim(new char[] { ' ', '\t' }).Split(new char[] { '_' });
-        if (text.Length != 4 || text[0] != "cTID") {
+        string[] nameParts = ctcRow[0].Split(new char[] { ':' })[0].Trim(new char[] { ' ', '\t' }).Split(new char[] { '_' });
+        if (nameParts.Length != 4 || nameParts[0] != "cTID") {
           MessageBox.Show("Strange row in CTC: " + s);
         } else {
           bool intOK = true;
-          string type = text[1];
+          string type = nameParts[1];
           int seq;
-          intOK = Int32.TryParse(text[2], out seq) && intOK;
+          intOK = Int32.TryParse(nameParts[2], out seq) && intOK;
           byte font;
           // The first character of the fourth part is a prefix that gets skipped. An empty fourth
           // part makes Substring throw.
-          intOK = Byte.TryParse(text[3].Substring(1, text[3].Length - 1), out font) && intOK;
+          intOK = Byte.TryParse(nameParts[3].Substring(1, nameParts[3].Length - 1), out font) && intOK;
           if (!intOK) {
             MessageBox.Show("Error with interpreting line:\n" + row);
             // Unparsable rows are skipped without clearing the list. Later order numbers then

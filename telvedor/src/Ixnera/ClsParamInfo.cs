@@ -867,17 +867,17 @@ namespace telvedor.Ixnera
     //change place to two rows
     public void SwitchRows(int _Row1, int _Row2)
     {
-      // A row is 4 bytes, taken from each item's byte offset. tmp1 and tmp2 are the list indexes
-      // of the first item in each row.
+      // A row is 4 bytes, taken from each item's byte offset. firstRowIndex and secondRowIndex are
+      // the list indexes of the first item in each row.
       List<ClsParamInfo> first = new List<ClsParamInfo>();
       List<ClsParamInfo> second = new List<ClsParamInfo>();
 
-      int row1, row2, tmp1, tmp2, tmp3, i;
+      int row1, row2, firstRowIndex, secondRowIndex, listIndex, i;
       row1 = Math.Min(_Row1, _Row2);
       row2 = Math.Max(_Row1, _Row2);
 
-      tmp1 = tmp2 = -1;
-      tmp3 = 0;
+      firstRowIndex = secondRowIndex = -1;
+      listIndex = 0;
       i = 0;
 
       foreach (ClsParamInfo item in this)
@@ -886,36 +886,36 @@ namespace telvedor.Ixnera
         {
           first.Add(item);
           item.SdoDef.RemoveVisAndRelInfo(i);
-          if (tmp1 == -1) tmp1 = tmp3;
+          if (firstRowIndex == -1) firstRowIndex = listIndex;
         }
 
         if (row2 == Convert.ToInt32(i / 4))
         {
           second.Add(item);
           item.SdoDef.RemoveVisAndRelInfo(i);
-          if (tmp2 == -1) tmp2 = tmp3;
+          if (secondRowIndex == -1) secondRowIndex = listIndex;
         }
-        tmp3++;
+        listIndex++;
         i += item.Width;
       }
 
-      // The later row is removed first so tmp1 still points at the right place.
-      for (int ii = 0; ii < second.Count; ii++) RemoveAt(tmp2);
-      for (int ii = 0; ii < first.Count; ii++) RemoveAt(tmp1);
+      // The later row is removed first so firstRowIndex still points at the right place.
+      for (int ii = 0; ii < second.Count; ii++) RemoveAt(secondRowIndex);
+      for (int ii = 0; ii < first.Count; ii++) RemoveAt(firstRowIndex);
 
 
       foreach (ClsParamInfo item in second)
       {
-        Insert(tmp1, item);
-        tmp1++;
+        Insert(firstRowIndex, item);
+        firstRowIndex++;
       }
 
       foreach (ClsParamInfo item in first)
       {
         // Shifts by the size difference between the rows, because the second row's items now sit
         // where the first row's were.
-        Insert(tmp2 + second.Count - first.Count, item);
-        tmp2++;
+        Insert(secondRowIndex + second.Count - first.Count, item);
+        secondRowIndex++;
       }
     }
     #endregion

@@ -40,7 +40,7 @@ namespace telvedor.Ixnera
                 {
                     if ((searchOption == eSearchSdo.Name && s.Name == nameOrIndex) || (searchOption == eSearchSdo.Index && s.IndexAsString == nameOrIndex))
                     {
-                        if (ignoreSdoDef == null || !((object)ignoreSdoDef == (object)s))
+                        if (ignoreSdoDef == null || !(ignoreSdoDef == s))
                         {
                             return s;
                         }
@@ -89,7 +89,7 @@ namespace telvedor.Ixnera
                 {
                     if (s.Index == sdoIndex)
                     {
-                        if (ignoreSdoDef == null || !((object)ignoreSdoDef == (object)s))
+                        if (ignoreSdoDef == null || !(ignoreSdoDef == s))
                         {
                             return s;
                         }

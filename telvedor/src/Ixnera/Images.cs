@@ -755,14 +755,11 @@ namespace telvedor.Ixnera
             {
                 if (this[i].Name.CompareTo(this[i + 1].Name) > 0)
                 {
-                    int tmp1 = i;
-                    int tmp2 = i + 1;
+                    ClsBitCoding next = this[i + 1];
+                    ClsBitCoding current = this[i];
 
-                    ClsBitCoding tmp3 = this[i + 1];
-                    ClsBitCoding tmp4 = this[i];
-
-                    this[tmp1] = tmp3;
-                    this[tmp2] = tmp4;
+                    this[i] = next;
+                    this[i + 1] = current;
 
                     // Stepping back by two, then the loop's i++, re-checks the pair just left of
                     // the swap; at i == 0 there is nothing to the left, so the scan simply
@@ -771,14 +768,11 @@ namespace telvedor.Ixnera
                 }
                 else if (this[i].Name == this[i + 1].Name && this[i].Version > this[i + 1].Version)
                 {
-                    int tmp1 = i;
-                    int tmp2 = i + 1;
+                    ClsBitCoding next = this[i + 1];
+                    ClsBitCoding current = this[i];
 
-                    ClsBitCoding tmp3 = this[i + 1];
-                    ClsBitCoding tmp4 = this[i];
-
-                    this[tmp1] = tmp3;
-                    this[tmp2] = tmp4;
+                    this[i] = next;
+                    this[i + 1] = current;
 
                     if (i > 0) { i -= 2; }
                 }

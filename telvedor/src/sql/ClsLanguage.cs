@@ -221,23 +221,23 @@ namespace telvedor.sql
         /// </summary>
         internal string GetTextFromRawData(Stream _ResMemStream, ClsCharset _BasicChrs, ClsCharset _ExtndChrs, ref int NChars, Mk5_Source.eTextResFormat TRF)
         {
-            var j1 = 1;
+            var charIndex = 1;
             var ResultText = new StringBuilder();
             while (true)
             {
                 NChars++;
                 if (_ExtndChrs == null)
                 {
-                    j1 = (byte)_ResMemStream.ReadByte();
+                    charIndex = (byte)_ResMemStream.ReadByte();
                     switch (TRF)
                     {
                         case Mk5_Source.eTextResFormat.TRF_00:
-                            if (j1 == 0) return ResultText.ToString();
+                            if (charIndex == 0) return ResultText.ToString();
                             // Mk4 form: a following byte of 1 to 3 is taken as a high part added
                             // as that value times 256; otherwise the byte is pushed back.
-                            var dummy = (byte)_ResMemStream.ReadByte();
-                            if (dummy >= 1 && dummy <= 3)
-                                j1 += dummy * 256;
+                            var highPart = (byte)_ResMemStream.ReadByte();
+                            if (highPart >= 1 && highPart <= 3)
+                                charIndex += highPart * 256;
                             else
                                 _ResMemStream.Position -= 1;
                             break;
@@ -245,12 +245,12 @@ namespace telvedor.sql
                         case Mk5_Source.eTextResFormat.TRF_02:
                         case Mk5_Source.eTextResFormat.TRF_03:
                         case Mk5_Source.eTextResFormat.TRF_04:
-                            if (j1 == 0) return ResultText.ToString();
+                            if (charIndex == 0) return ResultText.ToString();
                             // Other formats: a first byte of 1 to 3 is a high byte combined with
                             // the next byte; 4 and up is a single-byte index.
-                            if (j1 > 3) break;
-                            var dum = (byte)_ResMemStream.ReadByte();
-                            j1 = (ushort)(j1 * 256 + dum);
+                            if (charIndex > 3) break;
+                            var lowByte = (byte)_ResMemStream.ReadByte();
+                            charIndex = (ushort)(charIndex * 256 + lowByte);
                             break;
                         default:
                             throw new Core5Exception("Not supported text resource format: " + TRF.ToString() + "\nFunction: ClsLanguage.GetTextFromRawData");
@@ -258,15 +258,15 @@ namespace telvedor.sql
                 }
                 else
                 {
-                    j1 = Core5Funcs.ReadUInt16(_ResMemStream);
-                    if (j1 == 0) return ResultText.ToString();
+                    charIndex = Core5Funcs.ReadUInt16(_ResMemStream);
+                    if (charIndex == 0) return ResultText.ToString();
                 }
 
                 // Indices at or above the extended charset's ID decode from the extended charset.
-                if (_ExtndChrs != null && j1 >= _ExtndChrs.ID)
-                    ResultText.Append(Convert.ToChar(_ExtndChrs.GetChar(j1)));
+                if (_ExtndChrs != null && charIndex >= _ExtndChrs.ID)
+                    ResultText.Append(Convert.ToChar(_ExtndChrs.GetChar(charIndex)));
                 else
-                    ResultText.Append(Convert.ToChar(_BasicChrs.GetChar(j1)));
+                    ResultText.Append(Convert.ToChar(_BasicChrs.GetChar(charIndex)));
             }
         }
 

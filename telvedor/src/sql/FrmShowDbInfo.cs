@@ -60,13 +60,11 @@ namespace telvedor.sql
         private void btCopyToClipboard_Click(object sender, EventArgs e)
         {
             string t = "";
-            foreach (object obj in this.lvDLC.Items)
+            foreach (ListViewItem lvi in this.lvDLC.Items)
             {
-                ListViewItem lvi = (ListViewItem)obj;
                 int cnt = 0;
-                foreach (object obj2 in lvi.SubItems)
+                foreach (ListViewItem.ListViewSubItem lsi in lvi.SubItems)
                 {
-                    ListViewItem.ListViewSubItem lsi = (ListViewItem.ListViewSubItem)obj2;
                     // A tab goes before every cell but the first, and every row ends in CRLF, e.g.
                     // "App\tWin\tNo Web App\r\n".
                     t = t + ((cnt == 0) ? "" : "\t") + lsi.Text;
