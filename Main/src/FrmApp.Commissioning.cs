@@ -703,8 +703,8 @@ namespace Main
 
             // The resource and passport sectors are written only after the machine reports
             // inoperative. Any other reply aborts before anything is written.
-            eMk5MainLoop stat2 = await udpSender.SendCommandAndWaitOnAsync(eMk5Cmd.MakeInOp, eMk5MainLoop.Inoperative);
-            if (stat2 != eMk5MainLoop.Inoperative)
+            eMk5MainLoop inoperativeStatus = await udpSender.SendCommandAndWaitOnAsync(eMk5Cmd.MakeInOp, eMk5MainLoop.Inoperative);
+            if (inoperativeStatus != eMk5MainLoop.Inoperative)
             {
                 MessageBox.Show("The machine refuses to go inoperative!");
                 return;
@@ -747,9 +747,9 @@ namespace Main
                 fBusy.Close();
                 MessageBox.Show("Download of Infotext successful!", "Download Infotext", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
-            catch (Exception e2)
+            catch (Exception ex)
             {
-                MessageBox.Show("Unexpected error while changing Infotext:\n\n" + e2.Message);
+                MessageBox.Show("Unexpected error while changing Infotext:\n\n" + ex.Message);
             }
 
             // This runs after both the success path and the catch, so the tab control is

@@ -107,27 +107,27 @@ public partial class FrmApp : Form, IMainForm
 
         var MM = dc5.MemoryMaps[DlBlocks.passport.Memorymapcode];
 
-        var frm2 = new FrmBusy("Change Machine SN", "Updating passport");
+        var frmBusy = new FrmBusy("Change Machine SN", "Updating passport");
         try
         {
-            frm2.Show();
-            Mk5FtpSender.pbar = frm2.progressBar1;
-            frm2.progressBar1.Style = ProgressBarStyle.Continuous;
+            frmBusy.Show();
+            Mk5FtpSender.pbar = frmBusy.progressBar1;
+            frmBusy.progressBar1.Style = ProgressBarStyle.Continuous;
             // Each sector block write erases its target first, so stale bytes from the old
             // contents cannot remain mixed with the new ones.
             Mk5FtpSender.eraseOnwrite = true;
 
 
-            frm2.lblText.Text = "Updating passport";
+            frmBusy.lblText.Text = "Updating passport";
             // The passport goes first because it carries the changed serial number. The other
             // blocks are written back unchanged from what was just read, so they stay consistent
             // with the new passport.
             Mk5FtpSender.WriteStreamToSectorBlock(DlBlocks.passport.ToStream(), MM, eSectorBlockType.passport);
 
-            frm2.lblText.Text = "Updating website";
+            frmBusy.lblText.Text = "Updating website";
             Mk5FtpSender.WriteStreamToSectorBlock(DlBlocks.block[sectorTypes.http_source].stream, MM, eSectorBlockType.http_source);
 
-            frm2.lblText.Text = "Updating Machine Definition";
+            frmBusy.lblText.Text = "Updating Machine Definition";
             // The machine definition and static log blocks are erased explicitly before they are
             // rewritten. This restores their contents as they were read before the state change.
             Mk5FtpSender.EraseSectorBlock(MM, eSectorBlockType.od2000);
@@ -137,8 +137,8 @@ public partial class FrmApp : Form, IMainForm
             Mk5FtpSender.WriteStreamToSectorBlock(DlBlocks.block[sectorTypes.eventlog].stream,                       MM, eSectorBlockType.eventlog);
             //  renew web, base program check, log file die overschreven is door running, reset, ...
 
-            frm2.progressBar1.Style = ProgressBarStyle.Marquee;
-            frm2.lblText.Text = "Setting machine operative...";
+            frmBusy.progressBar1.Style = ProgressBarStyle.Marquee;
+            frmBusy.lblText.Text = "Setting machine operative...";
 
             // The controller stays inoperative after the writes until this call succeeds, so a
             // failure here leaves it stopped and the user is told.
@@ -147,7 +147,7 @@ public partial class FrmApp : Form, IMainForm
             if (!success)
             {
                 tabControlMain.Enabled = true;
-                frm2.Close();
+                frmBusy.Close();
                 Mk5FtpSender.pbar = null;
                 MessageBox.Show("Controller failed to go operative after changing machine serial number!", "Change Machine SN");
                 return;
@@ -155,7 +155,7 @@ public partial class FrmApp : Form, IMainForm
             else
             {
                 tabControlMain.Enabled = true;
-                frm2.Close();
+                frmBusy.Close();
 
                 // The success message appears only if the warm/cold reset after the download also
                 // succeeds.
@@ -171,7 +171,7 @@ public partial class FrmApp : Form, IMainForm
         // These lines are reached after the catch as well. The success and failure branches also
         // close the busy form early, so Close can run twice on the same form.
         tabControlMain.Enabled = true;
-        frm2.Close();
+        frmBusy.Close();
         Mk5FtpSender.pbar = null;
     }
 
@@ -248,12 +248,12 @@ public partial class FrmApp : Form, IMainForm
         }
 
         var MM = dc5.MemoryMaps[DlBlocks.passport.Memorymapcode];
-        var frm2 = new FrmBusy("Change Machine GUID", "Updating GUID");
+        var frmBusy = new FrmBusy("Change Machine GUID", "Updating GUID");
         try
         {
-            frm2.Show();
-            Mk5FtpSender.pbar = frm2.progressBar1;
-            frm2.progressBar1.Style = ProgressBarStyle.Continuous;
+            frmBusy.Show();
+            Mk5FtpSender.pbar = frmBusy.progressBar1;
+            frmBusy.progressBar1.Style = ProgressBarStyle.Continuous;
             Mk5FtpSender.eraseOnwrite = true;
 
 
@@ -268,15 +268,15 @@ public partial class FrmApp : Form, IMainForm
             //renew web, base program check, log file die overschreven is door running, reset, ...
 
             //Ervoor moet de machine naar operative
-            frm2.progressBar1.Style = ProgressBarStyle.Marquee;
-            frm2.lblText.Text = "Setting machine operative...";
+            frmBusy.progressBar1.Style = ProgressBarStyle.Marquee;
+            frmBusy.lblText.Text = "Setting machine operative...";
 
             var success = await udpSender.MakeOperativeAsync(true);
 
             if (!success)
             {
                 tabControlMain.Enabled = true;
-                frm2.Close();
+                frmBusy.Close();
                 Mk5FtpSender.pbar = null;
                 MessageBox.Show("Controller failed to go operative after changing machine GUID!", "Change Machine GUID");
                 return;
@@ -284,7 +284,7 @@ public partial class FrmApp : Form, IMainForm
             else
             {
                 tabControlMain.Enabled = true;
-                frm2.Close();
+                frmBusy.Close();
 
                 if (ResetAfterDownload(PowerResetType.PowerCycle))
                     MessageBox.Show("Machine GUID changed successfully!", "Change Machine GUID", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -296,7 +296,7 @@ public partial class FrmApp : Form, IMainForm
         }
 
         tabControlMain.Enabled = true;
-        frm2.Close();
+        frmBusy.Close();
         Mk5FtpSender.pbar = null;
     }
 

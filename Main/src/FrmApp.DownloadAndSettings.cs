@@ -201,9 +201,9 @@ namespace Main
 				// The extra lines in the message are added only when the passport's AppVersion is
 				// strictly greater than the version given. Without a passport, both extra lines
 				// stay empty.
-				if (passport.AppVersion.CompareTo(new Version("2.103.3.0")) is var comp and > 0) txtService =
+				if (passport.AppVersion.CompareTo(new Version("2.103.3.0")) > 0) txtService =
 					$"\n    - not running a {(passport.ControllerType == eControllerType.Mk5 ? "test" : "service")} function";
-				if (passport.AppVersion.CompareTo(new Version("2.111.1.0")) is var comp1 and > 0) txtES =
+				if (passport.AppVersion.CompareTo(new Version("2.111.1.0")) > 0) txtES =
 					$"\n    - not under {Main.Classes.GlobalVar.txtES}(i) control";
 			}
 			return Cte.GetDownloadNotPossibleText(txtService, txtES);

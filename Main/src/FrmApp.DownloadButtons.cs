@@ -823,15 +823,15 @@ namespace Main
                                 // The licence service answers with XML even though JSON is
                                 // requested in the Accept header.
                                 var serializer = new XmlSerializer(typeof(SdoLicenceModelBase));
-                                var result2 = new SdoLicenceModelBase();
+                                var licenceModel = new SdoLicenceModelBase();
 
                                 using (StringReader reader = new StringReader(result))
                                 {
-                                    result2 = serializer.Deserialize(reader) as SdoLicenceModelBase;
+                                    licenceModel = serializer.Deserialize(reader) as SdoLicenceModelBase;
                                 }
                                 // The licence and its checksum are written to the controller
                                 // together.
-                                await LicenseDownloadSDO.DownloadLicenseAsync(udpSender, result2.Licence, result2.CheckSum);
+                                await LicenseDownloadSDO.DownloadLicenseAsync(udpSender, licenceModel.Licence, licenceModel.CheckSum);
                             }
                             else
                             {

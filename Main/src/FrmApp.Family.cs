@@ -487,13 +487,13 @@ namespace Main
             string err = "";
             while (ie.MoveNext())
             {
-                XmlNode n1 = (XmlNode)ie.Current;
-                switch (n1.Name)
+                XmlNode node = (XmlNode)ie.Current;
+                switch (node.Name)
                 {
                     case "Feature":
                         {
-                            string f = getAttValue(n1, "F");
-                            string fv = getAttValue(n1, "FV");
+                            string f = getAttValue(node, "F");
+                            string fv = getAttValue(node, "FV");
                             if (temp.ContainsKey(f))
                             {
                                 err += "The features applied for " + txtSerialNumberAutomaticDownload.Text +
@@ -512,16 +512,16 @@ namespace Main
                     // Language and default entries use Add, so a duplicate of these names throws
                     // ArgumentException instead of being collected into err.
                     case "ElekLang1":
-                        temp.Add("ElekLang1", getAttValue(n1, "Value"));
+                        temp.Add("ElekLang1", getAttValue(node, "Value"));
                         break;
                     case "ElekLang2":
-                        temp.Add("ElekLang2", getAttValue(n1, "Value"));
+                        temp.Add("ElekLang2", getAttValue(node, "Value"));
                         break;
                     case "ElekLang3":
-                        temp.Add("ElekLang3", getAttValue(n1, "Value"));
+                        temp.Add("ElekLang3", getAttValue(node, "Value"));
                         break;
                     default:    // model, prddate, l_fab, ...
-                        temp.Add(n1.Name, getAttValue(n1, "Value"));
+                        temp.Add(node.Name, getAttValue(node, "Value"));
                         break;
                 }
             }
@@ -571,9 +571,9 @@ namespace Main
                 MessageBox.Show(ex.Message);
                 isSuccessful = false;
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                MessageBox.Show(e1.Message + "\n\n" + e1);
+                MessageBox.Show(ex.Message + "\n\n" + ex);
                 isSuccessful = false;
             }
             return isSuccessful;

@@ -183,7 +183,7 @@ namespace Main
                     return new ManualRelaisTest();
                 }
 
-                var sdo = ((TreeNode)Family.Source.GenSettings).Nodes.Cast<ClsFuncGenSett>()
+                var sdo = Family.Source.GenSettings.Nodes.Cast<ClsFuncGenSett>()
                     .ToList()
                     .SingleOrDefault(f => f.GenSettDef.SdoIndexValue == 0x2435);
 

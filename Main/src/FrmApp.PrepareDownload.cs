@@ -477,7 +477,7 @@ namespace Main
                             // A generation matching the production-connect generation or the saved
                             // default is selected immediately. A later match overrides an earlier
                             // one, and GenerationChanged runs for each match.
-                            if (gen.Gen == ProdConnGen || (!string.IsNullOrEmpty(Settings.Default.defGeneration)  && ((object)gen).ToString() == Settings.Default.defGeneration))
+                            if (gen.Gen == ProdConnGen || (!string.IsNullOrEmpty(Settings.Default.defGeneration)  && gen.ToString() == Settings.Default.defGeneration))
                             {
                                 cbGeneration.SelectedIndex = cbGeneration.Items.Count - 1;
                                 activeDb = db;
@@ -543,9 +543,9 @@ namespace Main
                     {
                         if (CurrModel.Model == ul.Model)
                         {
-                            foreach (ClsUsedGeneration g2 in ul.Generations)
+                            foreach (ClsUsedGeneration generation in ul.Generations)
                             {
-                                if (g2 == CurrModelGen)
+                                if (generation == CurrModelGen)
                                 {
                                     activeDb = db;
                                     lblStatusDbLoaded.Text = string.Format("{0} V{1}.{2}           ", activeDb.Info.Name, activeDb.Info.Edition, activeDb.Info.Revision);
@@ -995,10 +995,10 @@ namespace Main
             {
                 if (c is ComboBox)
                 {
-                    MyComboItem mci1 = (MyComboItem)((ComboBox)c).SelectedItem;
+                    MyComboItem mci = (MyComboItem)((ComboBox)c).SelectedItem;
                     // The "?????" placeholder is a selected item, so this check counts it as
                     // filled in whenever its Value is not empty.
-                    if (mci1 != null && !mci1.Value.Equals(""))
+                    if (mci != null && !mci.Value.Equals(""))
                     {
                         countFFV += 1;
                     }

@@ -332,10 +332,10 @@ namespace Main
 
                         List<string> texts = lang.WebTexts;
 
-                        MemoryStream stream4 = new MemoryStream();
+                        MemoryStream languageFileStream = new MemoryStream();
                         // Each text is zipped and appended to the web archive inside the writer's
-                        // scope, because disposing the writer also closes stream4.
-                        using (StreamWriter writer = new StreamWriter(stream4))
+                        // scope, because disposing the writer also closes languageFileStream.
+                        using (StreamWriter writer = new StreamWriter(languageFileStream))
                         {
                             foreach (string text in texts)
                             {
@@ -344,7 +344,7 @@ namespace Main
 
                             writer.Flush();
 
-                            byte[] zippedFile = HTMLsplit.ZipFile(@"\languages\" + lang.WebFile + ".txt", stream4.ToArray());
+                            byte[] zippedFile = HTMLsplit.ZipFile(@"\languages\" + lang.WebFile + ".txt", languageFileStream.ToArray());
 
                             stream.Write(zippedFile, 0, zippedFile.Length);
                         }
@@ -401,8 +401,8 @@ namespace Main
                     if (isX5)
                     {
                         stream = HTMLsplit.RemoveFile(@"\properties\Colors.txt", stream);
-                        var bytes2 = HTMLsplit.ZipFile(@"\properties\Colors.txt", dc5.Brands[brand.Name].Colors_txt);
-                        stream.Write(bytes2, 0, bytes2.Length);
+                        var propertiesBytes = HTMLsplit.ZipFile(@"\properties\Colors.txt", dc5.Brands[brand.Name].Colors_txt);
+                        stream.Write(propertiesBytes, 0, propertiesBytes.Length);
 
                         using (TextReader reader = new StreamReader(new MemoryStream(dc5.Brands[brand.Name].Colors_txt)))
                         {
@@ -431,8 +431,8 @@ namespace Main
                     if (isX5)
                     {
                         stream = HTMLsplit.RemoveFile(@"\properties\Url.txt", stream);
-                        var bytes2 = HTMLsplit.ZipFile(@"\properties\Url.txt", dc5.Brands[brand.Name].Url_txt);
-                        stream.Write(bytes2, 0, bytes2.Length);
+                        var propertiesBytes = HTMLsplit.ZipFile(@"\properties\Url.txt", dc5.Brands[brand.Name].Url_txt);
+                        stream.Write(propertiesBytes, 0, propertiesBytes.Length);
 
                         hiddenUrl = hiddenUrl.Replace("http://www.google.com", Encoding.UTF8.GetString(dc5.Brands[brand.Name].Url_txt));
                     }
@@ -476,13 +476,13 @@ namespace Main
                 string xbMachine = HTMLsplit.MakeXBMachine(cbModel.Text, CurrModelGen.Gen.ToString(),
                     txtSerialNumberManualDownload.Text, Family.DLC.Bs5, Family.DLC.As5, Family.DLC.Ws5, regType);
 
-                var bytes3 = HTMLsplit.ZipFile(@"\\machine.txt", machineStream.ToArray());
-                stream.Write(bytes3, 0, bytes3.Length);
+                var machineBytes = HTMLsplit.ZipFile(@"\\machine.txt", machineStream.ToArray());
+                stream.Write(machineBytes, 0, machineBytes.Length);
 
                 if (isX5)
                 {
-                    var bytes4 = HTMLsplit.ZipFile(@"\\properties\machine.txt", machineStream.ToArray());
-                    stream.Write(bytes4, 0, bytes4.Length);
+                    var propertiesMachineBytes = HTMLsplit.ZipFile(@"\\properties\machine.txt", machineStream.ToArray());
+                    stream.Write(propertiesMachineBytes, 0, propertiesMachineBytes.Length);
                 }
 
                 if (isX5)
@@ -527,18 +527,18 @@ namespace Main
 
                     stream = HTMLsplit.RemoveFile(@"\js\config.js", stream);
 
-                    var bytes5 = HTMLsplit.ZipFile(@"\js\config.js", Encoding.UTF8.GetBytes(jsContents));
-                    stream.Write(bytes5, 0, bytes5.Length);
+                    var configJsBytes = HTMLsplit.ZipFile(@"\js\config.js", Encoding.UTF8.GetBytes(jsContents));
+                    stream.Write(configJsBytes, 0, configJsBytes.Length);
 
-                    MemoryStream stream4 = HTMLsplit.GetFile(@"\css\style.css", stream);
+                    MemoryStream styleCssStream = HTMLsplit.GetFile(@"\css\style.css", stream);
 
-                    if (stream4 == null)
+                    if (styleCssStream == null)
                     {
                         MessageBox.Show("Error :\n\nX-browser webapp does not contain style.css !");
                     }
                     else
                     {
-                        string css = Encoding.UTF8.GetString(stream4.ToArray());
+                        string css = Encoding.UTF8.GetString(styleCssStream.ToArray());
 
                         foreach (string key in hiddenColors.Keys)
                         {
@@ -549,8 +549,8 @@ namespace Main
 
                         stream = HTMLsplit.RemoveFile(@"\css\style.css", stream);
 
-                        var bytes6 = HTMLsplit.ZipFile(@"\css\style.css", Encoding.UTF8.GetBytes(css));
-                        stream.Write(bytes6, 0, bytes6.Length);
+                        var styleCssBytes = HTMLsplit.ZipFile(@"\css\style.css", Encoding.UTF8.GetBytes(css));
+                        stream.Write(styleCssBytes, 0, styleCssBytes.Length);
                     }
                 }
 

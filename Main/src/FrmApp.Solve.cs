@@ -94,13 +94,13 @@ public partial class FrmApp : Form, IMainForm
             {
                 ushort uInt16Value = baseFunction.MPL.UInt16Value;
                 bool found = false;
-                foreach (ClsFuncGenSett node in Family.Source.GenSettings.Nodes)
+                foreach (ClsFuncGenSett genSetting in Family.Source.GenSettings.Nodes)
                 {
-                    foreach (ClsSdo node2 in node.Nodes)
+                    foreach (ClsSdo sdo in genSetting.Nodes)
                     {
-                        foreach (aClsField value in node2.GetFields().Values)
+                        foreach (aClsField field in sdo.GetFields().Values)
                         {
-                            if (value is FieldMPLink fieldMPLink && fieldMPLink.UInt16Value == uInt16Value)
+                            if (field is FieldMPLink fieldMPLink && fieldMPLink.UInt16Value == uInt16Value)
                             {
                                 found = true;
                                 break;
@@ -118,13 +118,13 @@ public partial class FrmApp : Form, IMainForm
                 }
                 // The found flag carries over from the general-settings scan. When a match was
                 // already found, this loop still walks the alarm nodes but leaves found true.
-                foreach (ClsFuncSpecAlarm node3 in Family.Source.SpecialAlarms.Nodes)
+                foreach (ClsFuncSpecAlarm specialAlarm in Family.Source.SpecialAlarms.Nodes)
                 {
-                    foreach (ClsSdo node4 in node3.Nodes)
+                    foreach (ClsSdo sdo in specialAlarm.Nodes)
                     {
-                        foreach (aClsField value2 in node4.GetFields().Values)
+                        foreach (aClsField field in sdo.GetFields().Values)
                         {
-                            if (value2 is FieldMPLink fieldMPLink2 && fieldMPLink2.UInt16Value == uInt16Value)
+                            if (field is FieldMPLink fieldMPLink && fieldMPLink.UInt16Value == uInt16Value)
                             {
                                 found = true;
                                 break;
@@ -144,7 +144,7 @@ public partial class FrmApp : Form, IMainForm
                 // all.
                 if (baseFunction.Status != (byte)telvedor.Common.Constants.Listings.Status.NotActive && !found)
                 {
-                    message = $"No reference in general settings or special alarms for active digital output [{uInt16Value}: {((TreeNode)baseFunction).Name}]";
+                    message = $"No reference in general settings or special alarms for active digital output [{uInt16Value}: {baseFunction.Name}]";
                     MessageBox.Show(message, "Solve Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     return false;
                 }
@@ -226,8 +226,7 @@ public partial class FrmApp : Form, IMainForm
             // skipped.
             if (clsModel != null && !clsModel.Master.Code.StartsWith("F"))
             {
-                string[] array = tbGuaranteedLanguages.Text.Replace("; ", ";").Split(';');
-                foreach (string key in array)
+                foreach (string key in tbGuaranteedLanguages.Text.Replace("; ", ";").Split(';'))
                 {
                     ClsLanguage clsLanguage = tc5.Languages.Find(key);
                     if (clsLanguage != null && !solution.DLangs.Contains(clsLanguage.Code))
@@ -242,19 +241,19 @@ public partial class FrmApp : Form, IMainForm
             }
             else if (Family.Source.App.Hardware.TestSettings)
             {
-                ClsLanguage clsLanguage2 = tc5.Languages.Find(cboTestLanguage.Text);
-                if (clsLanguage2 == null)
+                ClsLanguage testLanguage = tc5.Languages.Find(cboTestLanguage.Text);
+                if (testLanguage == null)
                 {
                     // When the chosen test language cannot be found, "Dutch" is used as the
                     // fallback. The method only fails if that is missing as well.
-                    clsLanguage2 = tc5.Languages.Find("Dutch");
+                    testLanguage = tc5.Languages.Find("Dutch");
                 }
-                if (clsLanguage2 == null)
+                if (testLanguage == null)
                 {
                     MessageBox.Show("Test Language not set in the program options!");
                     return false;
                 }
-                solution.SetTestLanguage(clsLanguage2);
+                solution.SetTestLanguage(testLanguage);
                 // Convert.ToUInt16 throws OverflowException when the test time is outside 0 to
                 // 65535.
                 solution.SetTestTime(Convert.ToUInt16(nmrTestTime.Value));

@@ -80,12 +80,10 @@ namespace Main
                 // reported and its IO is not compared, but the loop goes on with the rest.
                 foreach (ClsExpansion expansion in mk5.Source.Hardware.Expansions)
                 {
-                    // Local copy captured by the Find lambda below.
-                    ClsExpansion expansion2 = expansion;
-                    ClsExpansion expansion_New = this.Family.Source.Hardware.Expansions.Find(exp => (exp.Name == expansion2.Name));
+                    ClsExpansion expansion_New = this.Family.Source.Hardware.Expansions.Find(exp => (exp.Name == expansion.Name));
                     if (expansion_New != null)
                     {
-                        if (!this.Upgrade_CompareAndAddIoFunctions(expansion2.GetAllBaseFunctions(), expansion_New.GetAllBaseFunctions(), expansion_New, dlBlocks_Old))
+                        if (!this.Upgrade_CompareAndAddIoFunctions(expansion.GetAllBaseFunctions(), expansion_New.GetAllBaseFunctions(), expansion_New, dlBlocks_Old))
                         {
                             MessageBox.Show("Upgrade canceled.");
                             return false;
@@ -93,7 +91,7 @@ namespace Main
                     }
                     else
                     {
-                        MessageBox.Show("This expansion could not be found in the database: " + expansion2.Name + "\nThe IO will not be compared!", "Expansion Module", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                        MessageBox.Show("This expansion could not be found in the database: " + expansion.Name + "\nThe IO will not be compared!", "Expansion Module", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     }
                 }
                 // Protection functions are compared after all IO, because they are looked up
@@ -231,8 +229,8 @@ namespace Main
                             }
                             // The IO is looked up in the new module by the text of the old parent,
                             // so the IO names must match between both models.
-                            aClsIo controller = Module_New.GetIo(IoFunc_Old.Parent.Text);
-                            controller.AddBaseFunction(frmSelectBaseFunction.BaseFunction);
+                            aClsIo io = Module_New.GetIo(IoFunc_Old.Parent.Text);
+                            io.AddBaseFunction(frmSelectBaseFunction.BaseFunction);
                         }
                     }
                     else
@@ -297,21 +295,21 @@ namespace Main
                         {
                             message = message + "Database dataset has " + parRemoved + " new parameters.";
                         }
-                        FrmSelectBaseFunction frmSelectBaseFunction2 = new FrmSelectBaseFunction(IoFunc_Old.Path, message, IoFunc_Old, IoFunc_New)
+                        FrmSelectBaseFunction frmSelectBaseFunction = new FrmSelectBaseFunction(IoFunc_Old.Path, message, IoFunc_Old, IoFunc_New)
                         {
                             StartPosition = FormStartPosition.CenterScreen
                         };
-                        if (frmSelectBaseFunction2.ShowDialog() == DialogResult.OK)
+                        if (frmSelectBaseFunction.ShowDialog() == DialogResult.OK)
                         {
-                            if (frmSelectBaseFunction2.BaseFunction != null)
+                            if (frmSelectBaseFunction.BaseFunction != null)
                             {
                                 // The chosen function takes the features/options and FV lines of
                                 // the database function, so its feature conditions follow the new
                                 // model whichever dataset was picked.
-                                frmSelectBaseFunction2.BaseFunction.FeatAndOptions = IoFunc_New.FeatAndOptions;
-                                frmSelectBaseFunction2.BaseFunction.Dataset.FVLines = IoFunc_New.Dataset.FVLines;
-                                aClsIo controller2 = Module_New.GetIo(IoFunc_New.Parent.Text);
-                                controller2.ReplaceBaseFunction(IoFunc_New, frmSelectBaseFunction2.BaseFunction);
+                                frmSelectBaseFunction.BaseFunction.FeatAndOptions = IoFunc_New.FeatAndOptions;
+                                frmSelectBaseFunction.BaseFunction.Dataset.FVLines = IoFunc_New.Dataset.FVLines;
+                                aClsIo io = Module_New.GetIo(IoFunc_New.Parent.Text);
+                                io.ReplaceBaseFunction(IoFunc_New, frmSelectBaseFunction.BaseFunction);
                             }
                             continue;
                         }
@@ -557,16 +555,16 @@ namespace Main
                             Func_New = (aClsFuncPSS)Activator.CreateInstance(Func_Old.GetType(), Func_Old.Text, this.Family.Source.Hardware.Master.Mk5Src);
                             Func_New.Text = Func_Old.Text + " [new]";
                             Input_New.AddFunction(Func_New as aClsFunction);
-                            FrmSelectSdo frmSelectSdo2 = new FrmSelectSdo(Func_Old.Path, q, sdo_Old, Func_New, this.Family.Source.Hardware.Master.Mk5Src, this.tc5)
+                            FrmSelectSdo frmSelectSdo = new FrmSelectSdo(Func_Old.Path, q, sdo_Old, Func_New, this.Family.Source.Hardware.Master.Mk5Src, this.tc5)
                             {
                                 StartPosition = FormStartPosition.CenterScreen
                             };
-                            if (frmSelectSdo2.ShowDialog() == DialogResult.OK)
+                            if (frmSelectSdo.ShowDialog() == DialogResult.OK)
                             {
-                                if (frmSelectSdo2.Sdo != null)
+                                if (frmSelectSdo.Sdo != null)
                                 {
                                     aClsFuncPSS func = (aClsFuncPSS)Activator.CreateInstance(Func_Old.GetType(), Func_Old.Text, this.Family.Source.Hardware.Master.Mk5Src);
-                                    func.AddDataset(frmSelectSdo2.Sdo, false);
+                                    func.AddDataset(frmSelectSdo.Sdo, false);
                                     Input_New.AddFunction(func);
                                 }
                                 continue;
@@ -650,57 +648,57 @@ namespace Main
                 {
                     continue;
                 }
-                string message2 = "";
+                string compareMessage = "";
                 if (!ClsSdo.IsCompatible(dataSet_Old, dataSet_New_Local))
                 {
-                    message2 = "The dataset version is changed from v" + dataSet_Old.SdoDef.Version.ToString() + " to v" + dataSet_New_Local.SdoDef.Version.ToString() + Environment.NewLine;
+                    compareMessage = "The dataset version is changed from v" + dataSet_Old.SdoDef.Version.ToString() + " to v" + dataSet_New_Local.SdoDef.Version.ToString() + Environment.NewLine;
                 }
                 if (parChanged > 0)
                 {
-                    message2 += "The dataset content is changed." + Environment.NewLine;
+                    compareMessage += "The dataset content is changed." + Environment.NewLine;
                 }
-                message2 += Environment.NewLine;
+                compareMessage += Environment.NewLine;
                 if (parChanged == 1)
                 {
-                    message2 = message2 + parChanged + " parameter is changed." + Environment.NewLine;
+                    compareMessage = compareMessage + parChanged + " parameter is changed." + Environment.NewLine;
                 }
                 if (parChanged > 1)
                 {
-                    message2 = message2 + parChanged + " parameters are changed." + Environment.NewLine;
+                    compareMessage = compareMessage + parChanged + " parameters are changed." + Environment.NewLine;
                 }
                 if (parAdded == 1)
                 {
-                    message2 = message2 + "Controller dataset has " + parAdded + " new parameter." + Environment.NewLine;
+                    compareMessage = compareMessage + "Controller dataset has " + parAdded + " new parameter." + Environment.NewLine;
                 }
                 if (parAdded > 1)
                 {
-                    message2 = message2 + "Controller dataset has " + parAdded + " new parameters." + Environment.NewLine;
+                    compareMessage = compareMessage + "Controller dataset has " + parAdded + " new parameters." + Environment.NewLine;
                 }
                 if (parRemoved == 1)
                 {
-                    message2 = message2 + "Database dataset has " + parRemoved + " new parameter.";
+                    compareMessage = compareMessage + "Database dataset has " + parRemoved + " new parameter.";
                 }
                 if (parRemoved > 1)
                 {
-                    message2 = message2 + "Database dataset has " + parRemoved + " new parameters.";
+                    compareMessage = compareMessage + "Database dataset has " + parRemoved + " new parameters.";
                 }
-                FrmSelectSdo frmSelectSdo2 = new FrmSelectSdo(func_New.Text, message2, dataSet_Old, dataSet_New_Local, this.Family.Source.Hardware.Master.Mk5Src, this.tc5)
+                FrmSelectSdo frmCompareSdo = new FrmSelectSdo(func_New.Text, compareMessage, dataSet_Old, dataSet_New_Local, this.Family.Source.Hardware.Master.Mk5Src, this.tc5)
                 {
                     StartPosition = FormStartPosition.CenterScreen
                 };
-                if (frmSelectSdo2.ShowDialog() == DialogResult.OK)
+                if (frmCompareSdo.ShowDialog() == DialogResult.OK)
                 {
-                    if (frmSelectSdo2.Sdo != null)
+                    if (frmCompareSdo.Sdo != null)
                     {
                         if (func_New is aClsFunction)
                         {
-                            frmSelectSdo2.Sdo.FVLines = dataSet_New.FVLines;
-                            (func_New as aClsFunction).Replace(dataSet_New, frmSelectSdo2.Sdo);
+                            frmCompareSdo.Sdo.FVLines = dataSet_New.FVLines;
+                            (func_New as aClsFunction).Replace(dataSet_New, frmCompareSdo.Sdo);
                         }
                         if (func_New is aClsHeadFunction)
                         {
-                            frmSelectSdo2.Sdo.FVLines = dataSet_New.FVLines;
-                            (func_New as aClsHeadFunction).Replace(dataSet_New, frmSelectSdo2.Sdo);
+                            frmCompareSdo.Sdo.FVLines = dataSet_New.FVLines;
+                            (func_New as aClsHeadFunction).Replace(dataSet_New, frmCompareSdo.Sdo);
                         }
                     }
                     continue;

@@ -232,9 +232,9 @@ namespace Main
 
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                 {
-                    string comment2 = FrmInputbox.AskString("Please enter the comment.", "Comment");
-                    if (comment2 != null)
-                        comment = comment2;
+                    string enteredComment = FrmInputbox.AskString("Please enter the comment.", "Comment");
+                    if (enteredComment != null)
+                        comment = enteredComment;
                     // The log entry is added to the passport before the save. If SaveFileDialog
                     // fails, the entry still stays on the in-memory passport.
                     dlBlocks.passport.AddLog(new Mk5PassportLog()
@@ -608,15 +608,15 @@ namespace Main
 
                             File.Copy(ofd.FileName, Cte.TempPath + Path.GetFileName(ofd.FileName), true);
                             int codeStart = memoryMap.GetSectorBlock(eSectorBlockType.http_source).StartPos;
-                            int codeStart2 = memoryMap.GetSectorBlock(eSectorBlockType.os).StartPos;
-                            int codeLength = memoryMap.GetSectorBlock(eSectorBlockType.os).Sectors;
+                            int osStart = memoryMap.GetSectorBlock(eSectorBlockType.os).StartPos;
+                            int osLength = memoryMap.GetSectorBlock(eSectorBlockType.os).Sectors;
 
                             for (int i = codeStart; i < memoryMap.Sectors; i++)
                             {
-                                // Sectors from codeStart2 up to but not including codeStart2 +
-                                // codeLength hold the OS and are kept. For example, start 40 and
+                                // Sectors from osStart up to but not including osStart +
+                                // osLength hold the OS and are kept. For example, start 40 and
                                 // length 8 keep sectors 40 to 47.
-                                if ((i >= codeStart2) && (i < (codeStart2 + codeLength))) continue; // overslaan indien OS
+                                if ((i >= osStart) && (i < (osStart + osLength))) continue; // overslaan indien OS
 
                                 try
                                 {

@@ -2103,7 +2103,7 @@ namespace Main.Classes
 
             //machine mode
             ClsListing xCMList = null;
-            string txtES2 = string.Empty;
+            string esLabel = string.Empty;
 
             if (rtdES != null)
             {
@@ -2190,7 +2190,7 @@ namespace Main.Classes
                 var parameterESS = sdoDef.ParamInfos["ESS"];
                 if (parameterESS != null)
                 {
-                    txtES2 = GlobalVar.txtES;
+                    esLabel = GlobalVar.txtES;
                 }
                 else
                 {
@@ -2199,7 +2199,7 @@ namespace Main.Classes
                     {
                         // For the ESi variant the label gets an "i" after each part. For example,
                         // "A/B" becomes "Ai/Bi".
-                        txtES2 = GlobalVar.txtES.Replace("/", "i/") + "i";
+                        esLabel = GlobalVar.txtES.Replace("/", "i/") + "i";
                     }
                 }
                 
@@ -2214,7 +2214,7 @@ namespace Main.Classes
                     }
 
                     row = row + 3;
-                    AddHeaderSubheader(sheet, ref row, txtES2 + @" Status", new[]
+                    AddHeaderSubheader(sheet, ref row, esLabel + @" Status", new[]
                     {
                         profibus
                             ? ((canProfile == eCANProfile.Mk4 ? "B2B3 : reg 401 ==> B4" : parameterESi2.GetProfibusReg(700)) ?? string.Empty)
@@ -2230,7 +2230,7 @@ namespace Main.Classes
             {
                 row = row + 3;
 
-                AddTableEntry(sheet, ++row, new[]{txtES2 + @" Counters", string.Empty, string.Empty,(profibus?"Data Record":"Registers"),""}, eTableEntryType.header, eColumn.name,
+                AddTableEntry(sheet, ++row, new[]{esLabel + @" Counters", string.Empty, string.Empty,(profibus?"Data Record":"Registers"),""}, eTableEntryType.header, eColumn.name,
                     eColumn.value, false, true, true);
                 AddTableEntry(sheet, ++row, new[]
                 {

@@ -46,7 +46,7 @@ namespace Main
                 {
                     var answer = await udpSender.ReadSubIndexAsync(SpmIndex, (byte)(i + 1));
                     uint data = answer?.RecordsAreUsable == true ? answer.Records[0].UInt32Data : 0;
-                    values[baseFunction.MPLNumber] = new Value { Name = ((TreeNode)baseFunction).Text, InitialPeakValue = (ushort)(data >> 16), InitialCarpetValue = (ushort)data };
+                    values[baseFunction.MPLNumber] = new Value { Name = baseFunction.Text, InitialPeakValue = (ushort)(data >> 16), InitialCarpetValue = (ushort)data };
                 }
             }
             return values;

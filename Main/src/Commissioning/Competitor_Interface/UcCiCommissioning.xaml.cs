@@ -189,10 +189,10 @@ namespace Main.Commissioning.Competitor_Interface
         {
             // Both selectors are read once. A later change to Regulation Type or Scheme Name does
             // not rebuild the layout.
-            ClsSdo tmpSdo = (ClsSdo)Controller.Source.GenSettings.GetGenSettIx("2601").Nodes[0];
-            aClsField regulationType = tmpSdo["Regulation Type", true];
-            ClsSdo tmpSdo1 = (ClsSdo)Controller.Source.GenSettings.GetGenSettIx("276F").Nodes[0];
-            aClsField schemeType = tmpSdo1["Scheme Name", true];
+            ClsSdo regulationSdo = (ClsSdo)Controller.Source.GenSettings.GetGenSettIx("2601").Nodes[0];
+            aClsField regulationType = regulationSdo["Regulation Type", true];
+            ClsSdo schemeSdo = (ClsSdo)Controller.Source.GenSettings.GetGenSettIx("276F").Nodes[0];
+            aClsField schemeType = schemeSdo["Scheme Name", true];
 
             //0 - Centrifugal Compressor, 1 - Predefined Speed
             if (regulationType.Int64Value == 1)

@@ -124,8 +124,8 @@ namespace Main.Commissioning.ES
             {
                 // Indices are built as lowercase hex strings: 10017 + 0 gives "2721" and 10017 + 5
                 // gives "2726", directly after the general-settings index "2720".
-                string text = Convert.ToString((10017 + i),16);
-                fgs = Controller.Source.GenSettings.GetGenSettIx(text);
+                string genSettIndex = Convert.ToString((10017 + i),16);
+                fgs = Controller.Source.GenSettings.GetGenSettIx(genSettIndex);
                 if (fgs == null)
                     throw new CommissioningNotPossibleException(string.Format("{0} Compressor {1} Settings function not defined in controller aplication.", GlobalVar.txtES, i + 1));
                 else if (fgs.Nodes.Count == 0)
@@ -137,8 +137,8 @@ namespace Main.Commissioning.ES
             //setting pointers for the remaining compressors
             for (int i = 37; i < 47; i++)
             {
-                string text = Convert.ToString(10017 + i, 16);
-                fgs = Controller.Source.GenSettings.GetGenSettIx(text);
+                string genSettIndex = Convert.ToString(10017 + i, 16);
+                fgs = Controller.Source.GenSettings.GetGenSettIx(genSettIndex);
                 if (fgs == null || fgs.Nodes.Count != 1)
                     continue;
                 Slaves.Add((ClsSdo)fgs.Nodes[0]);

@@ -70,9 +70,9 @@ namespace Main.Commissioning.Gateway
             {
                 foreach (Visual child in ((Panel)Element).Children)
                 {
-                    foreach (UcFieldContainer child2 in GetFieldContainers(child))
+                    foreach (UcFieldContainer container in GetFieldContainers(child))
                     {
-                        yield return child2;
+                        yield return container;
                     }
                 }
             }

@@ -81,7 +81,7 @@ namespace obritia.be.Elektronikon
       {
         System.Collections.IEnumerator enumerator = nodeDef.GetEnumerator();
 
-        Dictionary<string, string> list = new Dictionary<string, string>();
+        Dictionary<string, string> ffvs = new Dictionary<string, string>();
         while (enumerator.MoveNext())
         {
           XmlNode csn = (XmlNode)enumerator.Current;
@@ -91,36 +91,36 @@ namespace obritia.be.Elektronikon
             case "Feature":
               // A Feature child is keyed by its F attribute, so a missing F gives the key "" and a
               // second such child throws.
-              list.Add(getAttValue(csn, "F"), getAttValue(csn, "FV"));
+              ffvs.Add(getAttValue(csn, "F"), getAttValue(csn, "FV"));
               break;
 
             case "ElekLang1":
-              list.Add("ElekLang1", getAttValue(csn, "Value"));
+              ffvs.Add("ElekLang1", getAttValue(csn, "Value"));
               break;
 
             case "ElekLang2":
-              list.Add("ElekLang2", getAttValue(csn, "Value"));
+              ffvs.Add("ElekLang2", getAttValue(csn, "Value"));
               break;
 
             case "ElekLang3":
-              list.Add("ElekLang3", getAttValue(csn, "Value"));
+              ffvs.Add("ElekLang3", getAttValue(csn, "Value"));
               break;
 
             // Any other child, ElekLang1 to ElekLang3 included, is keyed by its element name and
             // takes its Value attribute, or "" when that attribute is absent.
             default:
-              list.Add(csn.Name, getAttValue(csn, "Value"));
+              ffvs.Add(csn.Name, getAttValue(csn, "Value"));
               break;
           }
         }
         // Fewer than twelve entries only writes the node and the count to the console. The short
         // list is still returned.
-        if (list.Count < 12)
+        if (ffvs.Count < 12)
         {
           Console.WriteLine(nodeDef.InnerXml);
-          Console.WriteLine("ffv count : {0}", list.Count);
+          Console.WriteLine("ffv count : {0}", ffvs.Count);
         }
-        return list;
+        return ffvs;
       }
 
       public static XmlElement createFeatureElem(XmlDocument Doc, string fName, string fvalue)
