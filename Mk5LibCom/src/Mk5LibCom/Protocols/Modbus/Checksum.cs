@@ -28,8 +28,7 @@ namespace Mk5LibCom.Protocols.Modbus
 
             // The two bytes are swapped so that the high byte of the returned value holds the low
             // CRC byte, which Modbus frames send first.
-            ushort checksum = (ushort)((result >> 8) | (result << 8));
-            return checksum;
+            return (ushort)((result >> 8) | (result << 8));
         }
     }
 }

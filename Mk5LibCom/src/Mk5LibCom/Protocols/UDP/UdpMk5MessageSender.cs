@@ -323,10 +323,10 @@ namespace Mk5LibCom.Protocols.UDP
         public async Task<bool> IsControllerDownloadableAsync(IPEndPoint controllerEndPoint,
                                                               IPEndPoint networkCardEndPoint)
         {
-            var s = await GetStatusAsync(controllerEndPoint, networkCardEndPoint);
+            var status = await GetStatusAsync(controllerEndPoint, networkCardEndPoint);
             // Only an unavailable or Operative status needs the check on 0x3400 subindex 3. Every
             // other state counts as downloadable.
-            switch (s)
+            switch (status)
             {
                 case eMk5MainLoop.StatusUnavailable:
                 case eMk5MainLoop.Operative:
@@ -485,11 +485,11 @@ namespace Mk5LibCom.Protocols.UDP
             {
                 return false;
             }
-            var x = 0;
-            while (status == RetainSavingStatus.Busy && x < 10000)
+            var waitedMs = 0;
+            while (status == RetainSavingStatus.Busy && waitedMs < 10000)
             {
                 await Task.Delay(500).ConfigureAwait(false);                
-                x += 500;
+                waitedMs += 500;
                 status = await GetRetainSavingStatusAsync(controllerEndPoint, networkCardEndPoint);
             }
 

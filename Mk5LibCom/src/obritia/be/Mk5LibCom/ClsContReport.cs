@@ -478,25 +478,25 @@ namespace obritia.be.Mk5LibCom
                 // 32768, and each log is 32472 bytes long. That leaves 296 unused bytes after each
                 // log.
                 MemoryStream rtxViewStream = Mk5FtpSender.GetStreamFromSectors(memoryMap, 498);
-                byte[] byteArray1 = new byte[32472];
-                rtxViewStream.Read(byteArray1, 0, 32472);
-                RtxViewLogs.Add(new RtxViewLog(byteArray1));
+                byte[] firstLog = new byte[32472];
+                rtxViewStream.Read(firstLog, 0, 32472);
+                RtxViewLogs.Add(new RtxViewLog(firstLog));
 
-                byte[] byteArray2 = new byte[32472];
+                byte[] secondLog = new byte[32472];
                 // Skips to the second log, since the first log ends at 32472 and not at 32768.
                 rtxViewStream.Position = 32768;
-                rtxViewStream.Read(byteArray2, 0, 32472);
-                RtxViewLogs.Add(new RtxViewLog(byteArray2));
+                rtxViewStream.Read(secondLog, 0, 32472);
+                RtxViewLogs.Add(new RtxViewLog(secondLog));
 
                 MemoryStream rtxViewStream2 = Mk5FtpSender.GetStreamFromSectors(memoryMap, 499);
-                byte[] byteArray3 = new byte[32472];
-                rtxViewStream2.Read(byteArray3, 0, 32472);
-                RtxViewLogs.Add(new RtxViewLog(byteArray3));
+                byte[] thirdLog = new byte[32472];
+                rtxViewStream2.Read(thirdLog, 0, 32472);
+                RtxViewLogs.Add(new RtxViewLog(thirdLog));
 
-                byte[] byteArray4 = new byte[32472];
+                byte[] fourthLog = new byte[32472];
                 rtxViewStream2.Position = 32768;
-                rtxViewStream2.Read(byteArray4, 0, 32472);
-                RtxViewLogs.Add(new RtxViewLog(byteArray4));
+                rtxViewStream2.Read(fourthLog, 0, 32472);
+                RtxViewLogs.Add(new RtxViewLog(fourthLog));
             }
         }
 
@@ -1356,7 +1356,7 @@ namespace obritia.be.Mk5LibCom
                                 // Splits the code into four nibbles, with the lowest first. For
                                 // example, 0x4013 gives [3,1,0,4], which reads as "Func:
                                 // Operation, Type: Drive Error -> Fault". Nibble 2 is not used.
-                                RawDataacerror[i] = (byte)(((UInt16)acerror >> (i * 4)) & 0xF);
+                                RawDataacerror[i] = (byte)((acerror >> (i * 4)) & 0xF);
                             }
 
                             string sAcErrorText = "Func: ";
@@ -1553,8 +1553,7 @@ namespace obritia.be.Mk5LibCom
                 elements = new string[variableStringParts.Length];
             }
 
-            string combinedString = String.Format(fullString, elements);
-            return combinedString;
+            return String.Format(fullString, elements);
         }
 
         private void AddReportServiceHistory()

@@ -963,7 +963,7 @@ namespace obritia.be.Mk5LibCom
                         logInput.Value = response.Int16DataLeft;
                         logInput.Status = response.UInt16Data;
                         var convertedValue = logInput.BaseFunction.Dataset.SdoDef.Dc5.UnitDefs.Convert(logInput.InternalUnit, displayUnit, logInput.Value);
-                        var status = (ushort)logInput.Status;
+                        var status = logInput.Status;
                         row.Append($"{convertedValue}\t{(logStatus ? $"{status}\t" : "")}");
                     }
                     else

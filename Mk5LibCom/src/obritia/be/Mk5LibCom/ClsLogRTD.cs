@@ -61,7 +61,7 @@ namespace obritia.be.Mk5LibCom
         {
             for (byte sistIndex = 1; sistIndex <= N_SI; sistIndex++)
             {
-                q.AddQuestion((UInt16)(this.Sdo.IndexPlusOffset), (Byte)(sistIndex));
+                q.AddQuestion(this.Sdo.IndexPlusOffset, sistIndex);
             }
         }
 

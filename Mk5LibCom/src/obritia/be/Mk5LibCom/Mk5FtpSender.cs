@@ -1723,7 +1723,7 @@ namespace obritia.be.Mk5LibCom
                 List<string> paths = new List<string>();
                 string secPath = Path.Combine(Cte.TempPath, cFILE0x1000_psi);
                 paths.Add(secPath);
-                Exception ex = null;
+                Exception lastError = null;
                 for (int i = 0; i < 5; i++)
                 {
                     try
@@ -1744,11 +1744,11 @@ namespace obritia.be.Mk5LibCom
                             }
                         }
                     }
-                    catch (Exception ex2) { ex = ex2; }
+                    catch (Exception ex) { lastError = ex; }
                 }
                 // null means every attempt ended without an exception but also without a non-empty
                 // file. Otherwise the last exception is rethrown.
-                if (ex == null) { return null; } else { throw ex; }
+                if (lastError == null) { return null; } else { throw lastError; }
             }
             catch (System.Threading.ThreadAbortException)
             {

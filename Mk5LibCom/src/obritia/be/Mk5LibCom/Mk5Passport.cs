@@ -561,13 +561,13 @@ namespace obritia.be.Mk5LibCom
 
                         // MPL-OTI (TextType Mapping)
                         this.MplOtiTextTypeMap.Clear();
-                        int mplOtiCount = reader.ReadInt32();
-                        for (int i = 0; i < mplOtiCount; i++)
+                        int textTypeCount = reader.ReadInt32();
+                        for (int i = 0; i < textTypeCount; i++)
                         {
                             string textType = reader.ReadString();
                             this.MplOtiTextTypeMap.Add(textType, new List<ClsMplOti>());
-                            int mplOtiCount2 = reader.ReadInt32();
-                            for (int j = 0; j < mplOtiCount2; j++)
+                            int mplOtiCount = reader.ReadInt32();
+                            for (int j = 0; j < mplOtiCount; j++)
                             {
                                 this.MplOtiTextTypeMap[textType].Add(new ClsMplOti(reader.ReadUInt16(), reader.ReadUInt16()));
                             }
@@ -802,7 +802,7 @@ namespace obritia.be.Mk5LibCom
                 foreach (ClsFreeCSI csi in FreeCSIs)
                 {
                     writer.Write((byte)csi.Type);
-                    writer.Write((Int32)csi.Id);
+                    writer.Write(csi.Id);
                     writer.Write(csi.Description);
                 }
 

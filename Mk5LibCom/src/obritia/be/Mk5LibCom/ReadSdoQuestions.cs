@@ -67,7 +67,7 @@ namespace obritia.be.Mk5LibCom
                 lstFrame.AddRange(BitConverter.GetBytes((UInt16)0xE0F0));
 
                 // Packet number //counters are used to keep track of commands
-                lstFrame.AddRange(BitConverter.GetBytes((UInt16)wSequenceNumber++));
+                lstFrame.AddRange(BitConverter.GetBytes(wSequenceNumber++));
                 // Command pending
                 lstFrame.AddRange(BitConverter.GetBytes((UInt16)0x0001));
                 // Packet size
@@ -82,7 +82,7 @@ namespace obritia.be.Mk5LibCom
 
                 // The item count is at byte offset 8. The reply must echo it there, and the
                 // parsers use it as the loop bound.
-                lstFrame.AddRange(BitConverter.GetBytes((UInt16)wMaxQuestFrame));
+                lstFrame.AddRange(BitConverter.GetBytes(wMaxQuestFrame));
                 // Padding
                 lstFrame.AddRange(BitConverter.GetBytes((UInt16)0x0000));
 

@@ -410,7 +410,7 @@ namespace obritia.be.Mk5LibCom
                     // description is listed on its own.
                     if (Bits[0].Group != "")
                     {
-                        string[] temp = new string[] { "", Bits[0].Group, "" };
+                        string[] groupRow = new string[] { "", Bits[0].Group, "" };
                         bool? bit = null;
                         bool mixed = false;
 
@@ -452,13 +452,13 @@ namespace obritia.be.Mk5LibCom
                         // value, and each described bit gets a row of its own below it.
                         if(bit is not null)
                         {
-                            temp[2] = bit.ToString();
-                            PopulateRow(sheet, ++row, temp, col, 2 + col);
+                            groupRow[2] = bit.ToString();
+                            PopulateRow(sheet, ++row, groupRow, col, 2 + col);
                             continue;
                         }
                         else
                         {
-                            PopulateRow(sheet, ++row, temp, col, 2 + col);
+                            PopulateRow(sheet, ++row, groupRow, col, 2 + col);
                         }            
                     }
 

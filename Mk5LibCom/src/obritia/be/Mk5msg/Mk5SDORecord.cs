@@ -45,7 +45,7 @@ namespace obritia.be.Mk5msg {
       if(index < 0 || index>31) {
         throw new Exception("Mk5SDORecord : Bit : Please use the range [0,31] as bit index");
       }
-      return ((uint)(this.dwData >> index) & 1) == 1 ? true : false;
+      return ((this.dwData >> index) & 1) == 1 ? true : false;
     }
 
     /// <summary>

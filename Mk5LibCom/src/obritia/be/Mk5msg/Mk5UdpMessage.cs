@@ -47,7 +47,7 @@ namespace obritia.be.Mk5msg
             }
             // The last batch holds 1 to 100 records; its real count is written so the controller
             // reads no records past the end.
-            result.SetNrRecordsInHeader((ushort)counter);
+            result.SetNrRecordsInHeader(counter);
             yield return result;
         }
 
@@ -195,9 +195,9 @@ namespace obritia.be.Mk5msg
             mStream.Write(BitConverter.GetBytes((ushort)psiFunction), 0, 2);
             mStream.Write(BitConverter.GetBytes(sequence), 0, 2);
             mStream.Write(BitConverter.GetBytes((ushort)acFunction), 0, 2);
-            mStream.Write(BitConverter.GetBytes((ushort)acErroCode), 0, 2);
-            mStream.Write(BitConverter.GetBytes((ushort)parameter1), 0, 2);
-            mStream.Write(BitConverter.GetBytes((ushort)parameter2), 0, 2);
+            mStream.Write(BitConverter.GetBytes(acErroCode), 0, 2);
+            mStream.Write(BitConverter.GetBytes(parameter1), 0, 2);
+            mStream.Write(BitConverter.GetBytes(parameter2), 0, 2);
             wLength = 12;
             WSequenceNumber = sequence;
         }

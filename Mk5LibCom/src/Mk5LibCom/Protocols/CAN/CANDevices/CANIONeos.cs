@@ -46,7 +46,7 @@ namespace Mk5LibCom.Protocols.CAN.CANDevices
                         // Relay bits are shifted up by 14 so they sit above the digital outputs in
                         // the same combined word.
                         case SdoDigitalRelays: DigitalOutputChanged?.Invoke(((UInt32)val)<<14); break;
-                        case 0x70E4:
+                        case SdoCurrentOut:
                         // Two current-output entries are handled. The channel is the distance from
                         // the first one, so 0x70E5 is channel 1.
                         case 0x70E5: CurrentOutputChanged?.Invoke(Convert.ToInt16(val), (byte)(index - SdoCurrentOut)); break;

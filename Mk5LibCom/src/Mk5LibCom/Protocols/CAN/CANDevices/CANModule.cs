@@ -50,7 +50,7 @@ namespace Mk5LibCom.Protocols.CAN.CANDevices
                     int BITVALUE = 1 << bitPosition;
                     if (bitValue)
                     {
-                        digitalIn = (ushort)((ushort)digitalIn | BITVALUE);
+                        digitalIn = (ushort)(digitalIn | BITVALUE);
                     }
                     else
                     {

@@ -164,7 +164,7 @@ namespace obritia.be.Mk5LibCom.CanOpen
 
         protected NodeState State = NodeState.Unknown_state; /* NMT state of local node for the device*/
         protected NodeState PreviousState = NodeState.Unknown_state; /*  Previous state */
-        private NodeState[] NMTTable = new NodeState[128];
+        private NodeState[] NMTTable = new NodeState[NMT_MAX_NODE_ID];
         private CommunicationState ComState = new CommunicationState()
         {
             csBoot_Up = 0,
@@ -877,10 +877,10 @@ namespace obritia.be.Mk5LibCom.CanOpen
                     {
                         //find next index to put object in dictionary
                         ushort index = 0x2000;
-                        var val = ObjectDictionary.Keys.Where(a => a >= 0x2000 && a < 0x6000).OrderByDescending(b => b).FirstOrDefault();
-                        if (val != 0)
+                        var highestUsedIndex = ObjectDictionary.Keys.Where(a => a >= 0x2000 && a < 0x6000).OrderByDescending(b => b).FirstOrDefault();
+                        if (highestUsedIndex != 0)
                         {
-                            index = (ushort)(val + 1);
+                            index = (ushort)(highestUsedIndex + 1);
                         }
                         var objectIndex = (ushort)(Convert.ToUInt32(entry.SubEntry[i].Value) >> 16);
                         var objectEntry = source.ObjectDictionary[objectIndex];
@@ -1713,19 +1713,19 @@ namespace obritia.be.Mk5LibCom.CanOpen
                                 break;
 
                             case ODType.uint8:
-                                entry.Value = (Byte)data[0];
+                                entry.Value = data[0];
                                 break;
 
                             case ODType.uint16:
-                                entry.Value = (UInt16)BitConverter.ToUInt16(data, 0);
+                                entry.Value = BitConverter.ToUInt16(data, 0);
                                 break;
 
                             case ODType.uint32:
-                                entry.Value = (UInt32)BitConverter.ToUInt32(data, 0);
+                                entry.Value = BitConverter.ToUInt32(data, 0);
                                 break;
 
                             case ODType.real32:
-                                entry.Value = (float)BitConverter.ToSingle(data, 0);
+                                entry.Value = BitConverter.ToSingle(data, 0);
                                 break;
 
                             case ODType.visible_string:
@@ -1751,7 +1751,7 @@ namespace obritia.be.Mk5LibCom.CanOpen
                             case ODType.uint56:
                                 return AbortCodes.OD_VALUE_RANGE_EXCEEDED;
                             case ODType.uint64:
-                                entry.Value = (UInt64)BitConverter.ToUInt64(data, 0);
+                                entry.Value = BitConverter.ToUInt64(data, 0);
                                 break;
                             case ODType.pdo_communication_parameter:
                             case ODType.pdo_mapping:
@@ -2020,7 +2020,7 @@ namespace obritia.be.Mk5LibCom.CanOpen
                 var mappedObjectSubIndex = (byte)((mappedObject >> 8) & 0xff);
                 if (mappedObjectLength > 0 && (offset + mappedObjectLength) <= 64)
                 { /* copy data. */
-                    var byteLength = (uint)(1 + (((mappedObjectLength - 1) >> 3) & 0xff));
+                    var byteLength = 1 + (((mappedObjectLength - 1) >> 3) & 0xff);
                     if (GetODEntry(device, mappedObjectIndex, mappedObjectSubIndex, ref dataPayload, ref byteLength, ref dataType, 0, 0) != 0) // Copy source data and return if there was an error
                     {
                         //something went wrong
@@ -2567,7 +2567,7 @@ namespace obritia.be.Mk5LibCom.CanOpen
             data[0] = (byte)0x80;
             data[1] = (byte)(index & 0xff);
             data[2] = (byte)((index >> 8) & 0xff);
-            data[3] = (byte)subIndex;
+            data[3] = subIndex;
             data[4] = (byte)((UInt32)(abortCode) & 0xff);
             data[5] = (byte)(((UInt32)(abortCode) >> 8) & 0xff);
             data[6] = (byte)(((UInt32)(abortCode) >> 16) & 0xff);
@@ -2925,7 +2925,7 @@ namespace obritia.be.Mk5LibCom.CanOpen
                                 failedSDO(device, CliServNbr, whoami, index, subIndex, AbortCodes.SDOABT_GENERAL_ERROR);
                                 return 0xFF;
                             }
-                            for (var i = (uint)(restBytes + 1); i < 8; i++)
+                            for (var i = restBytes + 1; i < 8; i++)
                             {
                                 dataTab[i] = (byte)0x00;
                             }
@@ -2984,7 +2984,7 @@ namespace obritia.be.Mk5LibCom.CanOpen
                                 failedSDO(device, CliServNbr, whoami, index, subIndex, AbortCodes.SDOABT_GENERAL_ERROR);
                                 return 0xFF;
                             }
-                            for (var i = (uint)(4 + nbBytes); i < 8; i++)
+                            for (var i = 4 + nbBytes; i < 8; i++)
                             {
                                 dataTab[i] = (Byte)0x00;
                             }
@@ -3097,7 +3097,7 @@ namespace obritia.be.Mk5LibCom.CanOpen
                                 failedSDO(device, CliServNbr, whoami, index, subIndex, AbortCodes.SDOABT_GENERAL_ERROR);
                                 return 0xFF;
                             }
-                            for (var i = (uint)(nbBytes + 1); i < 8; i++)
+                            for (var i = nbBytes + 1; i < 8; i++)
                             {
                                 dataTab[i] = (Byte)0x00;
                             }
@@ -3154,7 +3154,7 @@ namespace obritia.be.Mk5LibCom.CanOpen
                                 failedSDO(device, CliServNbr, whoami, index, subIndex, AbortCodes.SDOABT_GENERAL_ERROR);
                                 return 0xFF;
                             }
-                            for (var i = (uint)(nbBytes + 1); i < 8; i++)
+                            for (var i = nbBytes + 1; i < 8; i++)
                             {
                                 dataTab[i] = (Byte)0x00;
                             }
@@ -3334,7 +3334,7 @@ namespace obritia.be.Mk5LibCom.CanOpen
                                         return 0xFF;
                                     }
 
-                                    for (var i = (uint)(nbBytes + 1); i < 8; i++)
+                                    for (var i = nbBytes + 1; i < 8; i++)
                                     {
                                         dataTab[i] = (Byte)0x00;
                                     }
@@ -3433,7 +3433,7 @@ namespace obritia.be.Mk5LibCom.CanOpen
                                         return 0xFF;
                                     }
 
-                                    for (var i = (uint)(nbBytes + 1); i < 8; i++)
+                                    for (var i = nbBytes + 1; i < 8; i++)
                                     {
                                         dataTab[i] = (Byte)0x00;
                                     }
@@ -3934,9 +3934,9 @@ namespace obritia.be.Mk5LibCom.CanOpen
         {
             return (byte)((val >> 4) & 0x01);
         }
-        protected ushort GetSDOindex(byte val1, byte val2)
+        protected ushort GetSDOindex(byte lowByte, byte highByte)
         {
-            return (ushort)((val2 << 8) | val1);
+            return (ushort)((highByte << 8) | lowByte);
         }
         protected byte GetSDOsubIndex(byte val)
         {
