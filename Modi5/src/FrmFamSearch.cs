@@ -133,11 +133,11 @@ namespace Modi5
             // prefix.
             if (item is aClsFuncPSS diagnosticFamily)
             {
-                var str1 = diagnosticFamily.Parent.Text + " --> ";
-                e.Graphics.DrawString(str1, e.Font, System.Drawing.Brushes.Blue, origin);
+                var prefix = diagnosticFamily.Parent.Text + " --> ";
+                e.Graphics.DrawString(prefix, e.Font, System.Drawing.Brushes.Blue, origin);
                 // The second part starts where the prefix ends. For example, with X = 0 and a
                 // prefix 60.4 px wide, it starts at 60.
-                var location = new System.Drawing.Point(System.Convert.ToInt32(e.Bounds.X + e.Graphics.MeasureString(str1, e.Font).Width), e.Bounds.Y);
+                var location = new System.Drawing.Point(System.Convert.ToInt32(e.Bounds.X + e.Graphics.MeasureString(prefix, e.Font).Width), e.Bounds.Y);
                 e.Graphics.DrawString(diagnosticFamily.Text, e.Font, System.Drawing.Brushes.BlueViolet, location);
                 return;
             }
@@ -151,9 +151,9 @@ namespace Modi5
             // Items found by the parameter searches are also ClsSdo, so they are drawn here.
             if (item is ClsSdo dataset)
             {
-                var str1 = dataset.ParentFunction.Text + " --> ";
-                e.Graphics.DrawString(str1, e.Font, System.Drawing.Brushes.Blue, origin);
-                var location = new System.Drawing.Point(System.Convert.ToInt32(e.Bounds.X + e.Graphics.MeasureString(str1, e.Font).Width), e.Bounds.Y);
+                var prefix = dataset.ParentFunction.Text + " --> ";
+                e.Graphics.DrawString(prefix, e.Font, System.Drawing.Brushes.Blue, origin);
+                var location = new System.Drawing.Point(System.Convert.ToInt32(e.Bounds.X + e.Graphics.MeasureString(prefix, e.Font).Width), e.Bounds.Y);
                 e.Graphics.DrawString(dataset.Text, e.Font, System.Drawing.Brushes.Black, location);
                 return;
             }

@@ -24,7 +24,7 @@ namespace Modi5
         {
             if (pssFunction is ClsFuncProtection)
             {
-                ClsFuncProtection newFuc = new ClsFuncProtection(pssFunction.Name, controllerEditor.Controller.Source);
+                ClsFuncProtection newFunction = new ClsFuncProtection(pssFunction.Name, controllerEditor.Controller.Source);
                 foreach (ClsSdo sdo in pssfunction.Nodes)
                 {
                     // The new dataset is allocated against the target controller's source,
@@ -37,9 +37,9 @@ namespace Modi5
                     // source dataset's values.
                     newSdo.Name = sdo.Name;
                     newSdo.DataSetNr = sdo.DataSetNr;
-                    newFuc.AddDataset(newSdo, true);
+                    newFunction.AddDataset(newSdo, true);
                 }
-                return newFuc;
+                return newFunction;
             }
             else if (pssFunction is ClsFuncService)
             {
@@ -62,11 +62,11 @@ namespace Modi5
             // Clears any result the OK button preset so the dialog stays open when the move or
             // copy returns null; only success closes it with OK.
             DialogResult = DialogResult.None;
-            var tgtPS = MoveOrCopyFunction();
-            if (tgtPS != null)
+            var targetBaseFunction = MoveOrCopyFunction();
+            if (targetBaseFunction != null)
             {
                 controllerEditor.Controller.Source.State = telvedor.eFamilyState.modified;
-                controllerEditor.TryToSelect(tgtPS.Dataset);
+                controllerEditor.TryToSelect(targetBaseFunction.Dataset);
                 DialogResult = DialogResult.OK;
             }
         }

@@ -123,12 +123,12 @@ public class FrmTextFromTc5 : Form
 		if (!grid1.AutoRedraw)
 			return;
 		grid1.AutoRedraw = false;
-		var num = 0;
+		var tickedCount = 0;
 		for (int iRow = 1; iRow < grid1.Rows; iRow++)
 		{
 			if (grid1.Cell(iRow, (int)Col.Chk).Text == "1")
 			{
-				num = num + 1;
+				tickedCount = tickedCount + 1;
 				grid1.Range(iRow, (int)Col.Chk, iRow, grid1.Cols - 1).BackColor = Color.LightGreen;
 			}
 			else
@@ -138,9 +138,9 @@ public class FrmTextFromTc5 : Form
 
 		}
 
-		if (num > 0)
+		if (tickedCount > 0)
 		{
-			btnOK.Text = "Import " + num.ToString() + " Text" + ((num > 1) ? "s" : "");
+			btnOK.Text = "Import " + tickedCount.ToString() + " Text" + ((tickedCount > 1) ? "s" : "");
 			btnOK.Enabled = true;
 			// While any row is ticked the block/type selector stays disabled, so a reload cannot
 			// wipe out the selection.
@@ -215,7 +215,7 @@ public class FrmTextFromTc5 : Form
 				// DoEvents lets typing continue. If the text has changed, this pass stops and the
 				// newer TextChanged call takes over.
 				Application.DoEvents();
-				if (findText != tbFind.Text) // ' Cancel the search
+				if (findText != tbFind.Text) // Cancel the search
 				{
 					grid1.AutoRedraw = true;
 					grid1.Refresh();
@@ -282,7 +282,7 @@ public class FrmTextFromTc5 : Form
 						// shorter languages leave empty cells.
 						grid1.Rows = Math.Max(grid1.Rows, texts.Length + 1);
 
-						for (int i = 1, loopTo = texts.Length; i <= loopTo; i++)
+						for (int i = 1; i <= texts.Length; i++)
 						{
 							cancellationToken.ThrowIfCancellationRequested();
 
@@ -324,7 +324,7 @@ public class FrmTextFromTc5 : Form
 		UseWaitCursor = false;
 		btnOK.Text = "Import Texts";
 		btnOK.Enabled = false;
-		tbFind.Text = tbFind.Text; // ' To trigger textSearchChange on options change
+		tbFind.Text = tbFind.Text; // To trigger textSearchChange on options change
 	}
 
 	private void btnCancel_Click(object sender, EventArgs e)

@@ -36,9 +36,9 @@ namespace Modi5
                 // reached.
                 MessageBox.Show(ex.Message, "Telvedor Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-            catch (Exception exXXX)
+            catch (Exception ex)
             {
-                MessageBox.Show("Something went wrong!\r\n" + exXXX.Message, "Exception Found", MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                MessageBox.Show("Something went wrong!\r\n" + ex.Message, "Exception Found", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
         }
     }

@@ -11,10 +11,10 @@ namespace Modi5
 
             // Every Tag must be a boxed int, or this cast throws; pages with equal tags keep their
             // order.
-            var arr = tabPagesCollection.Cast<TabPage>().OrderBy(p => (int)p.Tag).ToArray();
+            var sortedPages = tabPagesCollection.Cast<TabPage>().OrderBy(p => (int)p.Tag).ToArray();
 
             tabPagesCollection.Clear();
-            tabPagesCollection.AddRange(arr);
+            tabPagesCollection.AddRange(sortedPages);
         }
     }
 }

@@ -82,8 +82,9 @@ namespace Modi5
         private void ShowModule(aClsModule module)
         {
             if (module == shownModule) return;
-            // Dispose2 takes the IO nodes out of the old trees, so a module can be shown again.
-            ucModule?.Dispose2();
+            // DetachNodesAndDispose takes the IO nodes out of the old trees, so a module can be
+            // shown again.
+            ucModule?.DetachNodesAndDispose();
             shownModule = module;
             ucModule = new UcModule(module, this, Controller) { Dock = DockStyle.Fill };
             ucModule.ShowSdo += (sender, e) => ShowDataset(e.Sdo);

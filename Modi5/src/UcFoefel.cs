@@ -155,7 +155,7 @@ namespace Modi5
 			MemoryStream		ms			= new System.IO.MemoryStream();
 			BinaryWriter		bw			= new System.IO.BinaryWriter(ms);
 			bw.Write((ushort)1);
-			bw.Write((ushort)iIndex);
+			bw.Write(iIndex);
 			bw.Write((int)0);
 			bw.Flush();
 			// Rewind so the ClsOdSdo constructor reads the record from its start.

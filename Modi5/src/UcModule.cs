@@ -308,12 +308,12 @@ namespace Modi5
             // Takes every base function of this module whose dataset definition's Disp text
             // contains "2090", keeps the last one found, and reads its "Calculation Type"
             // parameter listing. With no such function the result is null.
-            var minMaxCalcFunc = Module.GetAllBaseFunctions().FindAll(x => x.Dataset.SdoDef.Disp.Contains("2090")).LastOrDefault()?.Dataset.SdoDef.ParamInfos["Calculation Type"].Listing;
+            var calculationTypeListing = Module.GetAllBaseFunctions().FindAll(x => x.Dataset.SdoDef.Disp.Contains("2090")).LastOrDefault()?.Dataset.SdoDef.ParamInfos["Calculation Type"].Listing;
             // Min/max entries stay enabled only if that listing has an entry whose text contains
             // "MIN/MAX" in any letter case, so "Min/Max" matches too. A null listing disables them
             // all. This block only ever disables; nothing in this file sets these items back to
             // enabled.
-            if (minMaxCalcFunc == null || !minMaxCalcFunc.Exists(x => x.Text.IndexOf("MIN/MAX", StringComparison.OrdinalIgnoreCase) >= 0))
+            if (calculationTypeListing == null || !calculationTypeListing.Exists(x => x.Text.IndexOf("MIN/MAX", StringComparison.OrdinalIgnoreCase) >= 0))
             {
                 mnuCalcPress_mBarMinMax.Enabled = false;
                 mnuCalcPress_cBarMinMax.Enabled = false;
@@ -405,13 +405,13 @@ namespace Modi5
                 // Only top-level items are checked. Drop-down children under an Add group, such as
                 // the current and voltage outputs, are reachable only while their parent item is
                 // enabled.
-                foreach (object obj in io.ContextMenuStrip.Items)
+                foreach (object item in io.ContextMenuStrip.Items)
                 {
                     // The direct cast unboxes Tag. Every ToolStripMenuItem in an IO menu therefore
                     // needs an IOContextMenuItems Tag: a null Tag throws NullReferenceException
                     // and a Tag of any other type throws InvalidCastException. Separators are
                     // skipped by the type test.
-                    if (obj is ToolStripMenuItem toolStripMenuItem && (IOContextMenuItems)toolStripMenuItem.Tag == IOContextMenuItems.Add)
+                    if (item is ToolStripMenuItem toolStripMenuItem && (IOContextMenuItems)toolStripMenuItem.Tag == IOContextMenuItems.Add)
                     {
                         // An IO gets at most one function through this menu: Add is enabled only
                         // with no child nodes, so 0 children enables it and 1 disables it. Both
@@ -458,18 +458,18 @@ namespace Modi5
         /// </summary>
         protected override System.Collections.Generic.List<string> GetTextTypes()
 		{
-			var list = new System.Collections.Generic.List<string>();
+			var textTypes = new System.Collections.Generic.List<string>();
             foreach (aClsTextResBlock resBlock in controller.ResMem.Texts.Values)
 			{
-                foreach (ClsTextParams it in resBlock)
+                foreach (ClsTextParams textParams in resBlock)
 				{
-					if (it != null && !list.Contains(it.TextType))
+					if (textParams != null && !textTypes.Contains(textParams.TextType))
 					{
-						list.Add(it.TextType);
+						textTypes.Add(textParams.TextType);
 					}
 				}
 			}
-			return list;
+			return textTypes;
 		}
 
         /// <summary>
@@ -518,7 +518,7 @@ namespace Modi5
             }
             // Button2 makes No the default, so pressing Enter does not delete. Anything but Yes
             // keeps the datasets.
-            DialogResult dialogResult = MessageBox.Show("Are you sure to remove all " + ((TreeNode)function).Nodes.Count.ToString() + " datasets in this function?", "remove all datasets", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+            DialogResult dialogResult = MessageBox.Show("Are you sure to remove all " + function.Nodes.Count.ToString() + " datasets in this function?", "remove all datasets", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
             if (dialogResult != DialogResult.Yes)
             {
                 return;

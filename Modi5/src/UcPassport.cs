@@ -63,14 +63,14 @@ namespace Modi5
 			this.txtControllerType.Text = _PassPort.ControllerType.ToString();
 
 			// An unknown code gives null here. That also hides the memory use group below.
-			ClsMemoryMap mempMap = _Dc5.MemoryMaps[_PassPort.Memorymapcode];
-			if(mempMap == null)
+			ClsMemoryMap memoryMap = _Dc5.MemoryMaps[_PassPort.Memorymapcode];
+			if(memoryMap == null)
 			{
 				this.txtMemMap.Text = "### Unknown: " + _PassPort.Memorymapcode + " ###";
 			}
 			else
 			{
-				this.txtMemMap.Text = mempMap.CodeAndName;
+				this.txtMemMap.Text = memoryMap.CodeAndName;
 			}
 
 			this.txtDb.Text = _PassPort.Dbname + " - " + _PassPort.DbEdition.ToString() + " - " + _PassPort.DbRevision.ToString();
@@ -201,7 +201,7 @@ namespace Modi5
 			// Memory use is shown only with a known memory map and the power user right. Otherwise
 			// the history group is stretched to the bottom of the features group, e.g. 470 + 146 -
 			// 13 = 603 with the designer sizes.
-			if(mempMap == null || !Core5Funcs.Mk5trukenDoosContains("Modi5_Power_User"))
+			if(memoryMap == null || !Core5Funcs.Mk5trukenDoosContains("Modi5_Power_User"))
 			{
 				this.groupUsedMem.Visible = false;
 				this.groupHistory.Height = this.groupFO.Height + this.groupFO.Top - this.groupHistory.Top;
@@ -213,21 +213,21 @@ namespace Modi5
 				// ArgumentOutOfRangeException.
 				this.pBarSizePassport.Maximum = 65536;
 				this.pBarSizePassport.Value = (int)_PassPort.RawDataLength;
-				this.lblSizePassport.Text = Math.Round((double)(this.pBarSizePassport.Value / (double)1024), 1).ToString() + " / 64 KB";
+				this.lblSizePassport.Text = Math.Round(this.pBarSizePassport.Value / (double)1024, 1).ToString() + " / 64 KB";
 
 				//websitemax is now system or user defined
-				this.pbarSizeWebsite.Maximum = mempMap.GetSectorBlock(eSectorBlockType.http_source).BlockLength;
+				this.pbarSizeWebsite.Maximum = memoryMap.GetSectorBlock(eSectorBlockType.http_source).BlockLength;
 				// Integer division truncates, e.g. 150000 bytes shows 146. Maximum is the block
 				// length, read as KB by the label.
 				this.pbarSizeWebsite.Value = (int)(_PassPort.WebAppDataLength / 1024);
 				this.lblSizeWebsite.Text = pbarSizeWebsite.Value.ToString() + " / " + pbarSizeWebsite.Maximum.ToString() + " KB";
 
-				this.pBarSizeOD.Maximum = mempMap.GetSectorBlock(eSectorBlockType.od2000).BlockLength;
-				this.pBarSizeResources.Maximum = mempMap.GetSectorBlock(eSectorBlockType.resources).BlockLength;
+				this.pBarSizeOD.Maximum = memoryMap.GetSectorBlock(eSectorBlockType.od2000).BlockLength;
+				this.pBarSizeResources.Maximum = memoryMap.GetSectorBlock(eSectorBlockType.resources).BlockLength;
 
 				// Rebuild checks pBarSizeResources.Visible, so hiding the bar here also stops the
 				// resource size from being filled in later.
-				if(!mempMap.GetSectorBlock(eSectorBlockType.resources).Download)
+				if(!memoryMap.GetSectorBlock(eSectorBlockType.resources).Download)
 				{
 					this.pBarSizeResources.Visible = false;
 					this.lblSizeResources.Visible = false;
@@ -246,18 +246,18 @@ namespace Modi5
 				if((controller != null) && (this.dlBlocks != null))
 				{
 					//OD
-					double n = (this.dlBlocks.block[(sectorTypes)eSectorBlockType.od2000].stream.Length / 1024d);
+					double sizeKb = (this.dlBlocks.block[(sectorTypes)eSectorBlockType.od2000].stream.Length / 1024d);
 					// Convert.ToInt32 rounds to the nearest even number, e.g. 3584 bytes gives 3.5
 					// on the label and 4 on the bar.
-					this.pBarSizeOD.Value = Convert.ToInt32(n);
-					this.lblSizeOD.Text = Math.Round(n, 1).ToString() + " / " + (this.pBarSizeOD.Maximum / 3).ToString() + " KB";
+					this.pBarSizeOD.Value = Convert.ToInt32(sizeKb);
+					this.lblSizeOD.Text = Math.Round(sizeKb, 1).ToString() + " / " + (this.pBarSizeOD.Maximum / 3).ToString() + " KB";
 
 					if(pBarSizeResources.Visible)
 					{
 						//resources
-						n = (controller.ResMem.RawDataLength / 1024d);
-						this.pBarSizeResources.Value = Convert.ToInt32(n);
-						this.lblSizeResources.Text = Math.Round(n, 1).ToString() + " / " + (this.pBarSizeResources.Maximum).ToString() + " KB";
+						sizeKb = (controller.ResMem.RawDataLength / 1024d);
+						this.pBarSizeResources.Value = Convert.ToInt32(sizeKb);
+						this.lblSizeResources.Text = Math.Round(sizeKb, 1).ToString() + " / " + (this.pBarSizeResources.Maximum).ToString() + " KB";
 					}
 				}
 			}
@@ -277,9 +277,9 @@ namespace Modi5
 				MemoryStream msSpecialSettings = (MemoryStream)this.dlBlocks.block[sectorTypes.od2000_specials].stream;
 				long fPos = this.dlBlocks.block[sectorTypes.od2000_specials].stream.Position;
 				msSpecialSettings.Position = 0;
-				int i = msSpecialSettings.ReadByte();
+				int firstByte = msSpecialSettings.ReadByte();
 				msSpecialSettings.Position = fPos;
-				this.mnuCompareToCustDl.Visible = (i == 255) ? false : true;
+				this.mnuCompareToCustDl.Visible = (firstByte == 255) ? false : true;
 			}
 
 			Rebuild();
@@ -518,9 +518,9 @@ namespace Modi5
 						originalSpecialSettingsStream = ((MemoryStream)this.dlBlocks.block[sectorTypes.od2000_specials].stream);
 						long fPos = this.dlBlocks.block[sectorTypes.od2000_specials].stream.Position;
 						originalSpecialSettingsStream.Position = 0;
-						int i = originalSpecialSettingsStream.ReadByte();
+						int firstByte = originalSpecialSettingsStream.ReadByte();
 						originalSpecialSettingsStream.Position = fPos;
-						bHasSpecialSettings = (i == 255) ? false : true;
+						bHasSpecialSettings = (firstByte == 255) ? false : true;
 					}
 
 					if(!bHasSpecialSettings)

@@ -101,11 +101,11 @@ namespace Modi5
             rebuilding = true;
             this.flowTextType.Controls.Clear();
             textTypesRadioButtons = new List<RadioButton>();
-            foreach (eTextTypes s in textTypes)
+            foreach (eTextTypes textType in textTypes)
             {
                 RadioButton rb = new RadioButton()
                 {
-                    Text = s.ToString(),
+                    Text = textType.ToString(),
                     Padding = new Padding(0),
                     Margin = new Padding(10, 0, 10, 0)
                 };
@@ -125,7 +125,7 @@ namespace Modi5
                          || (controllerType == eControllerType.Mk5s && textResourceFormat >= eTextResFormat.TRF_00);
         }
 
-        private void RadioButtonCicked(string text)
+        private void RadioButtonClicked(string text)
         {
             if (Sel_Changed != null)
                 this.Sel_Changed(CurrentTextResourceBlock, text);
@@ -134,7 +134,7 @@ namespace Modi5
         private void rbTextType_Click(object sender, EventArgs e)
         {
             if (sender is RadioButton rb && rb.Checked)
-                RadioButtonCicked(rb.Text);
+                RadioButtonClicked(rb.Text);
         }
 
         private void rb_Click(object sender, EventArgs e)
@@ -146,7 +146,7 @@ namespace Modi5
                 Rebuild();
                 // The rebuilt list starts with nothing checked, so the host gets an empty text
                 // type until one is picked.
-                RadioButtonCicked(string.Empty);
+                RadioButtonClicked(string.Empty);
             }
         }
 

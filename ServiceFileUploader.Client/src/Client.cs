@@ -37,12 +37,12 @@ namespace ServiceFileUploader.Client
         {
             TrayInstaller.EnsureInstalled();
             var installInfo = ConfigHelper.TryGetInstallInfo();
-            var installDir = installInfo?.Item1 ?? "";
-            // With no install directory, the start step is skipped but the readiness wait still
+            var exePath = installInfo?.ServiceFileUploaderPath ?? "";
+            // With no installed executable, the start step is skipped but the readiness wait still
             // runs.
-            if (!string.IsNullOrEmpty(installDir))
+            if (!string.IsNullOrEmpty(exePath))
             {
-                TrayRuntimeHelper.StartIfNotRunning(installDir);
+                TrayRuntimeHelper.StartIfNotRunning(exePath);
             }
             var url = ConfigHelper.GetServiceFileUploaderUrl();
             TrayRuntimeHelper.WaitForReady(url, 5000);

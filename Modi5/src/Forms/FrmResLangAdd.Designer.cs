@@ -113,7 +113,7 @@ namespace Modi5.Forms
             this.btnAddLanguagues.Text = "Add languague(s)";
             this.btnAddLanguagues.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
             this.btnAddLanguagues.UseVisualStyleBackColor = true;
-            this.btnAddLanguagues.Click += new System.EventHandler(this.cblLanguage_SelectedIndexChanged);
+            this.btnAddLanguagues.Click += new System.EventHandler(this.btnAddLanguagues_Click);
             // 
             // clbLanguage
             // 

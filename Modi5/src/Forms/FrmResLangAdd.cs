@@ -141,7 +141,7 @@ namespace Modi5.Forms
         /// This is the Add button's Click handler. The button's DialogResult of OK closes the
         /// dialog once this returns.
         /// </summary>
-        private void cblLanguage_SelectedIndexChanged(object sender, EventArgs e)
+        private void btnAddLanguagues_Click(object sender, EventArgs e)
         {
             // The form stays disabled behind a busy window while texts are built, so checks and
             // edits cannot change the grid meanwhile.

@@ -204,7 +204,7 @@ namespace Mk5Common.Logic.Extensions
                 fieldParameters.Add(new FieldParameters
                 {
                     ParameterName = field.Key,
-                    DisplayName = ((aClsVis)field.Value.Visual)?.Name ?? string.Empty,
+                    DisplayName = field.Value.Visual?.Name ?? string.Empty,
                     Value = field.Value.ToString(),
                     SubIndex = subIndex,
                     BitPosition = bitPosition * 8,
@@ -312,7 +312,7 @@ namespace Mk5Common.Logic.Extensions
                     fields.Add(new FieldParameters
                     {
                         ParameterName = field.Key,
-                        DisplayName = ((aClsVis)field.Value.Visual)?.Name ?? string.Empty,
+                        DisplayName = field.Value.Visual?.Name ?? string.Empty,
                         Value = field.Value.ToString(),
                         SubIndex = subIndex,
                         BitPosition = bitPosition * 8,
@@ -383,7 +383,7 @@ namespace Mk5Common.Logic.Extensions
                     childFields.Add(new FieldParameters
                     {
                         ParameterName = field.Key,
-                        DisplayName = ((aClsVis)field.Value.Visual)?.Name ?? string.Empty,
+                        DisplayName = field.Value.Visual?.Name ?? string.Empty,
                         Value = field.Value.ToString(),
                         SubIndex = subIndex,
                         BitPosition = bitPosition * 8,

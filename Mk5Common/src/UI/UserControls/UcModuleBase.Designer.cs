@@ -447,7 +447,7 @@ namespace Mk5Common.UI.UserControls
             treeKavlico.Size = new System.Drawing.Size(279, 496);
             treeKavlico.TabIndex = 0;
             treeKavlico.BeforeSelect += treeXXX_BeforeSelect;
-            treeKavlico.MouseDown += aClsModule_MouseDown;
+            treeKavlico.MouseDown += tree_MouseDown;
             // 
             // tabPT1000
             // 
@@ -477,7 +477,7 @@ namespace Mk5Common.UI.UserControls
             treePT1000.Size = new System.Drawing.Size(279, 496);
             treePT1000.TabIndex = 1;
             treePT1000.BeforeSelect += treeXXX_BeforeSelect;
-            treePT1000.MouseDown += aClsModule_MouseDown;
+            treePT1000.MouseDown += tree_MouseDown;
             // 
             // tabCANInputs
             // 
@@ -507,7 +507,7 @@ namespace Mk5Common.UI.UserControls
             treeCANInputs.Size = new System.Drawing.Size(279, 496);
             treeCANInputs.TabIndex = 3;
             treeCANInputs.BeforeSelect += treeXXX_BeforeSelect;
-            treeCANInputs.MouseDown += aClsModule_MouseDown;
+            treeCANInputs.MouseDown += tree_MouseDown;
             // 
             // tabDI
             // 
@@ -537,7 +537,7 @@ namespace Mk5Common.UI.UserControls
             treeDI.Size = new System.Drawing.Size(279, 496);
             treeDI.TabIndex = 1;
             treeDI.BeforeSelect += treeXXX_BeforeSelect;
-            treeDI.MouseDown += aClsModule_MouseDown;
+            treeDI.MouseDown += tree_MouseDown;
             // 
             // tabDO
             // 
@@ -582,7 +582,7 @@ namespace Mk5Common.UI.UserControls
             treeDO.Size = new System.Drawing.Size(402, 427);
             treeDO.TabIndex = 1;
             treeDO.BeforeSelect += treeXXX_BeforeSelect;
-            treeDO.MouseDown += aClsModule_MouseDown;
+            treeDO.MouseDown += tree_MouseDown;
             // 
             // tabCalcIn
             // 
@@ -612,7 +612,7 @@ namespace Mk5Common.UI.UserControls
             treeCalcInput.Size = new System.Drawing.Size(279, 496);
             treeCalcInput.TabIndex = 1;
             treeCalcInput.BeforeSelect += treeXXX_BeforeSelect;
-            treeCalcInput.MouseDown += aClsModule_MouseDown;
+            treeCalcInput.MouseDown += tree_MouseDown;
             // 
             // tabTransmitterIn
             // 
@@ -642,7 +642,7 @@ namespace Mk5Common.UI.UserControls
             treeTransmitterInputs.Size = new System.Drawing.Size(279, 496);
             treeTransmitterInputs.TabIndex = 2;
             treeTransmitterInputs.BeforeSelect += treeXXX_BeforeSelect;
-            treeTransmitterInputs.MouseDown += aClsModule_MouseDown;
+            treeTransmitterInputs.MouseDown += tree_MouseDown;
             // 
             // tabTransmitterOutput
             // 
@@ -699,7 +699,7 @@ namespace Mk5Common.UI.UserControls
             treeTransmitterOutput.Size = new System.Drawing.Size(402, 399);
             treeTransmitterOutput.TabIndex = 3;
             treeTransmitterOutput.BeforeSelect += treeXXX_BeforeSelect;
-            treeTransmitterOutput.MouseDown += aClsModule_MouseDown;
+            treeTransmitterOutput.MouseDown += tree_MouseDown;
             // 
             // tabSPM
             // 
@@ -729,7 +729,7 @@ namespace Mk5Common.UI.UserControls
             treeSPM.Size = new System.Drawing.Size(279, 496);
             treeSPM.TabIndex = 1;
             treeSPM.BeforeSelect += treeXXX_BeforeSelect;
-            treeSPM.MouseDown += aClsModule_MouseDown;
+            treeSPM.MouseDown += tree_MouseDown;
             // 
             // tabFITChannel
             // 
@@ -759,7 +759,7 @@ namespace Mk5Common.UI.UserControls
             tvFITChannel.Size = new System.Drawing.Size(279, 496);
             tvFITChannel.TabIndex = 0;
             tvFITChannel.BeforeSelect += treeXXX_BeforeSelect;
-            tvFITChannel.MouseDown += aClsModule_MouseDown;
+            tvFITChannel.MouseDown += tree_MouseDown;
             // 
             // tabStepperMotor
             // 
@@ -788,7 +788,7 @@ namespace Mk5Common.UI.UserControls
             treeStepperMotor.Size = new System.Drawing.Size(279, 496);
             treeStepperMotor.TabIndex = 0;
             treeStepperMotor.BeforeSelect += treeXXX_BeforeSelect;
-            treeStepperMotor.MouseDown += aClsModule_MouseDown;
+            treeStepperMotor.MouseDown += tree_MouseDown;
             // 
             // tabCANSettings
             // 
@@ -818,7 +818,7 @@ namespace Mk5Common.UI.UserControls
             treeModuleSettings.Size = new System.Drawing.Size(279, 496);
             treeModuleSettings.TabIndex = 0;
             treeModuleSettings.BeforeSelect += treeXXX_BeforeSelect;
-            treeModuleSettings.MouseDown += aClsModule_MouseDown;
+            treeModuleSettings.MouseDown += tree_MouseDown;
             // 
             // tabIO2PlusSettings
             // 
@@ -847,7 +847,7 @@ namespace Mk5Common.UI.UserControls
             tvIO2PlusSettings.Size = new System.Drawing.Size(285, 502);
             tvIO2PlusSettings.TabIndex = 1;
             tvIO2PlusSettings.BeforeSelect += treeXXX_BeforeSelect;
-            tvIO2PlusSettings.MouseDown += aClsModule_MouseDown;
+            tvIO2PlusSettings.MouseDown += tree_MouseDown;
             // 
             // mnuBaseFunction
             // 

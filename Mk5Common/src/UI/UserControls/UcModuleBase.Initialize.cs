@@ -24,33 +24,33 @@ public partial class UcModuleBase : UserControl
     {
         this.Module = module;
         this.Mk5Src = mk5Source;
-        foreach (aClsIo aClsIo in this.Module.IOs)
+        foreach (aClsIo io in this.Module.IOs)
         {
             // Each I/O goes to exactly one tab, chosen by its NodeName. A name not listed here
             // lands on the Kavlico tab.
-            switch (aClsIo.NodeName)
+            switch (io.NodeName)
             {
                 case "Kavlico Input":
-                    this.treeKavlico.Nodes.Add(aClsIo);
+                    this.treeKavlico.Nodes.Add(io);
                     break;
                 case "PT1000 Input":
                 case "Internal NTC":
                 case "PT100/1000 Input":
-                    this.treePT1000.Nodes.Add(aClsIo);
+                    this.treePT1000.Nodes.Add(io);
                     break;
                 case "Transmitter Input":
-                    this.treeTransmitterInputs.Nodes.Add(aClsIo);
+                    this.treeTransmitterInputs.Nodes.Add(io);
                     break;
                 case "Transmitter Output":
-                    this.treeTransmitterOutput.Nodes.Add(aClsIo);
+                    this.treeTransmitterOutput.Nodes.Add(io);
                     break;
                 case "Calculated Input":
-                    this.treeCalcInput.Nodes.Add(aClsIo);
+                    this.treeCalcInput.Nodes.Add(io);
                     break;
                 case "Digital Input":
                 case "Digital Input STO":
                 case "Digital CAN Input":
-                    this.treeDI.Nodes.Add(aClsIo);
+                    this.treeDI.Nodes.Add(io);
                     break;
                 case "0.7A Digital Output":
                 case "10A Digital Output":
@@ -59,32 +59,32 @@ public partial class UcModuleBase : UserControl
                 case "1A Digital Output":
                 case "2A Digital Output":
                 case "10A/SSR Digital Output":
-                    this.treeDO.Nodes.Add(aClsIo);
+                    this.treeDO.Nodes.Add(io);
                     break;
                 case "SPM":
-                    this.treeSPM.Nodes.Add(aClsIo);
+                    this.treeSPM.Nodes.Add(io);
                     break;
                 case "FIT Channel":
-                    this.tvFITChannel.Nodes.Add(aClsIo);
+                    this.tvFITChannel.Nodes.Add(io);
                     break;
                 case "Stepper Motor":
-                    this.treeStepperMotor.Nodes.Add(aClsIo);
+                    this.treeStepperMotor.Nodes.Add(io);
                     break;
                 case "CAN Input":
-                    this.treeCANInputs.Nodes.Add(aClsIo);
+                    this.treeCANInputs.Nodes.Add(io);
                     break;
                 case "IO2Plus Settings":
-                    this.tvIO2PlusSettings.Nodes.Add(aClsIo);
+                    this.tvIO2PlusSettings.Nodes.Add(io);
                     break;
                 default:
-                    this.treeKavlico.Nodes.Add(aClsIo);
+                    this.treeKavlico.Nodes.Add(io);
                     break;
             }
             // Every base function under the I/O is expanded, so its children are already open when
             // the tab is shown.
-            foreach (aClsBaseFunction aClsBasefunction in aClsIo.Nodes)
+            foreach (aClsBaseFunction baseFunction in io.Nodes)
             {
-                aClsBasefunction.ExpandAll();
+                baseFunction.ExpandAll();
             }
         }
         // Only the five settings types listed go to the module-settings tab. Any other function
@@ -104,14 +104,14 @@ public partial class UcModuleBase : UserControl
                     break;
             }
         }
-        foreach (TabPage uiControl in this.tabOverviewIO.TabPages.Cast<TabPage>().ToList())
+        foreach (TabPage tabPage in this.tabOverviewIO.TabPages.Cast<TabPage>().ToList())
         {
             // A tab page whose tree stayed empty is removed, so only occupied I/O groups show. A
             // page without such a tree is kept and reported in a message box.
-            if (GetTree(uiControl) is UcTreeViewWithCollapsAllExpandAll tree)
+            if (GetTree(tabPage) is UcTreeViewWithCollapsAllExpandAll tree)
             {
                 if (tree.Nodes.Count == 0)
-                    this.tabOverviewIO.TabPages.Remove(uiControl);
+                    this.tabOverviewIO.TabPages.Remove(tabPage);
                 else if (this.Module is ClsExpansion expansion)
                 {
                     // IO5 expansions get image 28 on the transmitter-output tab and its nodes,
@@ -138,7 +138,7 @@ public partial class UcModuleBase : UserControl
                 }
             }
             else
-                MessageBox.Show("No treeview on tabpage: " + uiControl.Name);
+                MessageBox.Show("No treeview on tabpage: " + tabPage.Name);
         }
         // If every tab was removed, the tab control is hidden and a red label takes its place,
         // inset 10 pixels on each side of the control's current width.
@@ -161,7 +161,7 @@ public partial class UcModuleBase : UserControl
     /// Tears the control down in a fixed order: hide it, drop selections, detach nodes, dispose the
     /// trees, then dispose the control itself. Nothing on it may be used afterwards.
     /// </summary>
-    public void Dispose2()
+    public void DetachNodesAndDispose()
     {
         // Hiding first keeps the trees from repainting while their nodes are cleared.
         this.Visible = false;

@@ -17,12 +17,12 @@ namespace Mk5Common.UI.UserControls
             // rename Basefunction
             if (MnuDropDownNode is aClsBaseFunction)
             {
-                string str = FrmInputbox.AskString("Please enter the new name for this base function", "rename basefunction", MnuDropDownNode.Name);
+                string newName = FrmInputbox.AskString("Please enter the new name for this base function", "rename basefunction", MnuDropDownNode.Name);
                 // Empty or cancelled input leaves the name unchanged. The dataset updates its text
                 // after the base function's name changes.
-                if (str != null && str != "")
+                if (newName != null && newName != "")
                 {
-                    MnuDropDownNode.Name = str; 
+                    MnuDropDownNode.Name = newName; 
                     ((aClsBaseFunction)MnuDropDownNode).Dataset.UpdateText();
                     Mk5Src.State = eFamilyState.modified;
                 }
@@ -130,12 +130,12 @@ namespace Mk5Common.UI.UserControls
             // rename dataset
             if (MnuDropDownNode is ClsSdo)
             {
-                string str = FrmInputbox.AskString("Please enter a new name for the dataset", "rename dataset", ((ClsSdo)MnuDropDownNode).Name);
+                string newName = FrmInputbox.AskString("Please enter a new name for the dataset", "rename dataset", ((ClsSdo)MnuDropDownNode).Name);
                 // Only a cancelled dialog (null) leaves the name unchanged; an empty string is
                 // applied.
-                if (str != null)
+                if (newName != null)
                 {
-                    MnuDropDownNode.Text = MnuDropDownNode.Name = str;
+                    MnuDropDownNode.Text = MnuDropDownNode.Name = newName;
                     Mk5Src.State = eFamilyState.modified;
                 }
             }
@@ -513,7 +513,7 @@ namespace Mk5Common.UI.UserControls
                 }
             }
         }
-        private void aClsModule_MouseDown(object sender, MouseEventArgs e)
+        private void tree_MouseDown(object sender, MouseEventArgs e)
         {
             if (sender is TreeView && ((TreeView)sender).GetNodeAt(e.X, e.Y) != null)
             {
