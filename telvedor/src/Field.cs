@@ -300,5 +300,16 @@ namespace telvedor
 
 
         protected string Language => Sdo.Mk5Src.AppSettings.EditLanguage;
+
+        /// <summary>
+        /// True when the entry's text starts with "[" and this field's number, not followed by
+        /// another digit: "[1] …" for 1, and not "[12] …".
+        /// </summary>
+        protected bool IsEntryOfValue(object entry)
+        {
+            string prefix = "[" + m_Value;
+            string text = entry.ToString();
+            return text.StartsWith(prefix) && (text.Length == prefix.Length || !char.IsDigit(text[prefix.Length]));
+        }
     }
 }

@@ -87,12 +87,7 @@ namespace telvedor
                 // Matches on the prefix "[" plus the index, e.g. index 7 looks for a text starting
                 // "[7" not followed by another digit. The first entry in list order wins, and that order differs between the two
                 // sources.
-                string prefix = string.Format("[{0}", m_Value);
-                object val = vals.FirstOrDefault(v =>
-                {
-                    string text = v.ToString();
-                    return text.StartsWith(prefix) && (text.Length == prefix.Length || !char.IsDigit(text[prefix.Length]));
-                });
+                object val = vals.FirstOrDefault(IsEntryOfValue);
                 if (val != null)
                 {
                     return val;

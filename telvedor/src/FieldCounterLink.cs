@@ -81,8 +81,7 @@ namespace telvedor
                     // Device-file entries are matched by the text prefix "[" plus the index, e.g.
                     // index 12 looks for a text starting "[12" not followed by another digit. The
                     // first entry in list order that matches wins.
-                    string prefix = string.Format("[{0}", m_Value);
-                    object res = this.PossibleValues(ResMem).FirstOrDefault(v => { string s = v.ToString(); return s.StartsWith(prefix) && (s.Length == prefix.Length || !char.IsDigit(s[prefix.Length])); });
+                    object res = this.PossibleValues(ResMem).FirstOrDefault(IsEntryOfValue);
                     if (res != null)
                     {
                         return res;

@@ -78,12 +78,7 @@ namespace telvedor
                 {// with devices files (MK5 UI)
                     // Matched by the prefix "[" plus the index, e.g. index 5 looks for a text
                     // starting "[5" not followed by another digit. The first entry in list order wins.
-                    string prefix = string.Format("[{0}", m_Value);
-                    object retValue = PossibleValues(this.ResMem).FirstOrDefault(v =>
-                    {
-                        string text = v.ToString();
-                        return text.StartsWith(prefix) && (text.Length == prefix.Length || !char.IsDigit(text[prefix.Length]));
-                    });
+                    object retValue = PossibleValues(this.ResMem).FirstOrDefault(IsEntryOfValue);
                     if (retValue != null)
                     {
                         return retValue;

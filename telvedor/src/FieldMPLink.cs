@@ -146,8 +146,7 @@ namespace telvedor
                         var res = ResMem.GetTextsFromResLang(LinkType, Language, false, true);
                         var set = new HashSet<string>(res);
                         // Res entries are matched by a leading "[" followed by the stored number and no further digit.
-                        var prefix = $"[{m_Value}";
-                        var item = set.FirstOrDefault(v => v.StartsWith(prefix, StringComparison.Ordinal) && (v.Length == prefix.Length || !char.IsDigit(v[prefix.Length])));
+                        var item = set.FirstOrDefault(IsEntryOfValue);
                         if (item != null) return item;
                     }
                     
