@@ -11,35 +11,45 @@ namespace Mk5LibCom.Protocols.Modbus
     public class SerialPortSettings : ISerialPortSettings
     {
         [DataMember(Name = "EnableCommunication", IsRequired = false)]
-        public bool EnableCommunication { get; set; } = true;
+        public bool EnableCommunication { get; set; }
 
         [DataMember(Name = "PortName", IsRequired = false)]
-        public string PortName { get; set; } = "COM1";
+        public string PortName { get; set; }
 
         [DataMember(Name = "BaudRate", IsRequired = false)]
-        public int BaudRate { get; set; } = 9600;
+        public int BaudRate { get; set; }
 
         [DataMember(Name = "Parity", IsRequired = false)]
-        public Parity Parity { get; set; } = Parity.Even;
+        public Parity Parity { get; set; }
 
         [DataMember(Name = "StopBits", IsRequired = false)]
-        public StopBits StopBits { get; set; } = StopBits.One;
+        public StopBits StopBits { get; set; }
 
         [DataMember(Name = "WriteTimeout", IsRequired = false)]
-        public int WriteTimeout { get; set; } = 500;
+        public int WriteTimeout { get; set; }
 
         [DataMember(Name = "ReadTimeout", IsRequired = false)]
-        public int ReadTimeout { get; set; } = 1000;
+        public int ReadTimeout { get; set; }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="SerialPortSettings"/> class.
         /// </summary>
         public SerialPortSettings()
         {
+            SetDefaults();
         }
 
+        /// <summary>
+        /// The data contract serializer creates no instance through the constructor, so the defaults
+        /// are also set before each read, for the members that the data leaves out.
+        /// </summary>
         [OnDeserializing]
         private void OnDeserializing(StreamingContext context)
+        {
+            SetDefaults();
+        }
+
+        private void SetDefaults()
         {
             EnableCommunication = true;
             PortName = "COM1";
