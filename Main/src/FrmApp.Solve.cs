@@ -266,13 +266,7 @@ public partial class FrmApp : Form, IMainForm
                 }
             }
             datasetUnits.FromString(tbUnits.Text);
-            // The test units, when enabled, replace datasetUnits for this solution, so the units
-            // just parsed from tbUnits are not used here.
-            var solveUnits = datasetUnits;
-            if (cbUseTestUnits.Checked && datasetTestUnits != null)
-            {
-                solveUnits = datasetTestUnits;
-            }
+            var solveUnits = SolveUnits;
             if (solveUnits != null)
             {
                 solution.SetAnalUnits(solveUnits);
@@ -312,6 +306,12 @@ public partial class FrmApp : Form, IMainForm
         }
         return true;
     }
+
+    /// <summary>
+    /// The units a solve uses and the service record names: the test units when they are enabled,
+    /// so that the units just parsed from tbUnits are not used; else datasetUnits.
+    /// </summary>
+    private ClsSdoAnaInputUnit SolveUnits => cbUseTestUnits.Checked && datasetTestUnits != null ? datasetTestUnits : datasetUnits;
 
     /// <summary>
     /// Fills the service-record data from the current solution and form state. Any exception shows
@@ -363,8 +363,7 @@ public partial class FrmApp : Form, IMainForm
                         ServiceConnectXml.languages.Add(dLang);
                     }
                 }
-                // The units recorded are those the solve used: the test units when enabled.
-                ServiceConnectXml.selectedUnitCodes = (cbUseTestUnits.Checked && datasetTestUnits != null ? datasetTestUnits : datasetUnits).ToProdConnString();
+                ServiceConnectXml.selectedUnitCodes = SolveUnits.ToProdConnString();
                 // The MAC address is read from the controller only for a real download; otherwise
                 // "N/A" is recorded.
                 ServiceConnectXml.MacAddress = (download ? Mk5FtpSender.GetSector0().MAC_address : "N/A");
