@@ -20,6 +20,8 @@ namespace Modi5.Forms
             grid1.Cols = ResMem.UniqueLanguages.Count + 1;
             // Hidden, so the pre-increment below puts the first language in column 1.
             grid1.Column(0).Visible = false;
+            // Row 0 holds the names, so the row count is the longest text list plus one; it is set
+            // before any language is filled, so each one's missing rows below run to the end.
             foreach (aClsResLang U in ResMem.UniqueLanguages.Values)
                 grid1.Rows = Math.Max(grid1.Rows, U.Texts.Count + 1);
             int CntLanguage = 0;
@@ -27,8 +29,6 @@ namespace Modi5.Forms
             {
                 grid1.Cell(0, ++CntLanguage).Text = U.Language.Name;
                 grid1.Column(CntLanguage).Width = 200;
-                // Row 0 holds the names, so the row count is the longest text list plus one.
-                grid1.Rows = Math.Max(grid1.Rows, U.Texts.Count + 1);
                 for (int T = 0; T < U.Texts.Count; T++)
                 {
                     if (U.Texts[T] == null) { grid1.Cell(T + 1, CntLanguage).BackColor = Color.DarkRed; continue; }
