@@ -274,39 +274,37 @@ public class FrmTextFromTc5 : Form
 			}
 			else
 			{
+				try
 				{
-					try
-					{
-						var texts = await Task.Run(() => resMem.Tc5.Texts(this.textType).SoftGetItems(textType, resLang.Language), cancellationToken);
-						// The row count grows to the longest language list plus the header, so
-						// shorter languages leave empty cells.
-						grid1.Rows = Math.Max(grid1.Rows, texts.Length + 1);
+					var texts = await Task.Run(() => resMem.Tc5.Texts(this.textType).SoftGetItems(textType, resLang.Language), cancellationToken);
+					// The row count grows to the longest language list plus the header, so
+					// shorter languages leave empty cells.
+					grid1.Rows = Math.Max(grid1.Rows, texts.Length + 1);
 
-						for (int i = 1; i <= texts.Length; i++)
+					for (int i = 1; i <= texts.Length; i++)
+					{
+						cancellationToken.ThrowIfCancellationRequested();
+
+						grid1.Cell(i, col).Text = texts[i - 1].Text;
+						grid1.Cell(i, (int)Col.Chk).Text = "0";
+						grid1.Cell(i, (int)Col.Seq).Text = texts[i - 1].Seq.ToString();
+						// Hiding is decided only while filling the first language column, for
+						// rows whose sequence already exists.
+						if (col == (int)Col.Lang && resMem.TextSeqExistsInVarResources((ushort)(texts[i - 1].Seq)))
 						{
-							cancellationToken.ThrowIfCancellationRequested();
-
-							grid1.Cell(i, col).Text = texts[i - 1].Text;
-							grid1.Cell(i, (int)Col.Chk).Text = "0";
-							grid1.Cell(i, (int)Col.Seq).Text = texts[i - 1].Seq.ToString();
-							// Hiding is decided only while filling the first language column, for
-							// rows whose sequence already exists.
-							if (col == (int)Col.Lang && resMem.TextSeqExistsInVarResources((ushort)(texts[i - 1].Seq)))
-							{
-								grid1.Row(i).Visible = false;
-							}
+							grid1.Row(i).Visible = false;
 						}
-						grid1.Column(col).Width = 250;
-						grid1.Cell(0, col).Text = resLang.Language.Name;
-						col++;
 					}
-					catch (OperationCanceledException)
-					{
-					}
-					catch (Exception ex)
-					{
-						MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-					}
+					grid1.Column(col).Width = 250;
+					grid1.Cell(0, col).Text = resLang.Language.Name;
+					col++;
+				}
+				catch (OperationCanceledException)
+				{
+				}
+				catch (Exception ex)
+				{
+					MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				}
 			}
 		}
