@@ -204,8 +204,7 @@ namespace telvedor
                 }
                 else
                 {
-                    // -1 means at least one character is in neither charset; the caller's Math.Max
-                    // hides it if another line has a real width.
+                    // -1 means at least one character is in neither charset.
                     return -1;
                 }
             }
@@ -290,10 +289,16 @@ namespace telvedor
 
             int width = 0;
             // Empty lines are dropped and the widest line wins, so "ab\ncde" measures as the width
-            // of "cde" and an empty string gives 0.
+            // of "cde" and an empty string gives 0. A line with a character in neither charset
+            // makes the whole text -1.
             string[] lines = text.Split(new string[] { "\n", "\r", "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string str in lines)
-                width = Math.Max(width, CalcWidth(str, charSetBasic, charSetExt, fontSize, fonts));
+            {
+                int lineWidth = CalcWidth(str, charSetBasic, charSetExt, fontSize, fonts);
+                if (lineWidth < 0)
+                    return -1;
+                width = Math.Max(width, lineWidth);
+            }
 
             return width;
         }

@@ -23,6 +23,26 @@ namespace Telvedor.Tests.Model
                 basic.Unicodes = new List<ushort> { 'A', 'i' };
 
                 Assert.Equal(16, ClsMk5Unicode.GetTextSize("Ai\nAAi", basic, null, 1, model.Tc5.FontFiles));
+                // A character in neither charset makes the text -1, whatever the other lines measure.
+                Assert.Equal(-1, ClsMk5Unicode.GetTextSize("B\nAAi", basic, null, 1, model.Tc5.FontFiles));
+            }
+        }
+
+        [Fact]
+        public void Charset_TakesUnicodesAndCopiesItsSettings()
+        {
+            using (var model = new ModelFixture())
+            {
+                ClsCharset basic = model.Tc5.CharSets.Add(new ClsCharset { ID = 1, Name = "Basic" });
+                basic.FontSize[0] = 3;
+                // A basic set pads its first four places.
+                Assert.True(basic.AddUniCode('A'));
+                Assert.Equal(new List<ushort> { 0, 0, 0, 0, 'A' }, basic.Unicodes);
+
+                var copy = (ClsCharset)basic.Copy();
+
+                Assert.Equal("Basic", copy.Name);
+                Assert.Equal(new byte[] { 3, 0, 0, 0 }, copy.FontSize);
             }
         }
 

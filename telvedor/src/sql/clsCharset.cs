@@ -69,9 +69,10 @@ namespace telvedor.sql
                 {
                     FontSize[fontnr] = Convert.ToByte(value[3 + fontnr]);
                     BytesPerLine[fontnr] = Convert.ToUInt16(value[7 + fontnr]);
-                    // Slots with size zero keep the 1024-entry offset table from the constructor
-                    // and leave BitmapData null.
-                    if (FontSize[fontnr] != 0)
+                    // Slots with size zero, and every slot of a row without a table (a copy),
+                    // keep the 1024-entry offset table from the constructor and leave BitmapData
+                    // null.
+                    if (FontSize[fontnr] != 0 && Parent != null)
                     {
                         OffsetTable[fontnr] = Convert2.ToUshortArray(TryToReadBinParam("bin_OTSize" + (fontnr + 1).ToString()));
 
@@ -150,9 +151,7 @@ namespace telvedor.sql
                 }
             }
             Unicodes.Add(unicode);
-            // Returns false even when the code was added, so callers cannot use the result to tell
-            // whether the add succeeded.
-            return false;
+            return true;
         }
 
         public List<UInt16> Unicodes
