@@ -91,6 +91,10 @@ namespace telvedor.Ixnera {
           return new List<eCtrDispUnit>() {
             eCtrDispUnit.PerHour
           };
+        case eCtrInternUnit.Percent_Day:
+          return new List<eCtrDispUnit>() {
+            eCtrDispUnit.Percent_Day
+          };
         default:
           throw new Core5Exception("Unknown counter internal unit " + this.InternalUnit.ToString());
       }
