@@ -9,8 +9,8 @@ using System.Xml;
 namespace telvedor
 {
     /// <summary>
-    /// Percentage output driven as a voltage. Besides the output type, it forces the output range
-    /// to 0 to 10000 in steps of 0.001 V, which is 0 to 10 V.
+    /// Percentage output driven as a voltage. Besides the output type, a new block sets the output
+    /// range to 0 to 10000 in steps of 0.001 V, which is 0 to 10 V; a loaded block keeps its own.
     /// </summary>
     public class ClsBFPercentageOutVoltage : aClsBFAO
     {
@@ -34,15 +34,11 @@ namespace telvedor
             // Percentage_0_01_Voltage is what separates this from the plain percentage output,
             // which has the same unit text and icon.
             Dataset["Type"].Value = AnalogOutputTypes.Percentage_0_01_Voltage;
-            // The range is reset to its defaults in every constructor, including those loading
-            // from an XML node. Any stored min and max are therefore overwritten on load.
-            Dataset["Range Output Value - min"].Value = 0;
+            // A loaded block keeps its stored min and max; only their units are set here.
             // The unit-or-type text is cleared so the special unit set next is the one shown for
             // this field.
             Dataset["Range Output Value - min"].Visual.VisInfoPar.UnitOrType = string.Empty;
             Dataset["Range Output Value - min"].SpecialUnit = "Voltage - 0.001 V";
-            // At 0.001 V per step, 10000 is the 10 V full-scale end of the range.
-            Dataset["Range Output Value - max"].Value = 10000;
             Dataset["Range Output Value - max"].Visual.VisInfoPar.UnitOrType = string.Empty;
             Dataset["Range Output Value - max"].SpecialUnit = "Voltage - 0.001 V";
         }
@@ -51,12 +47,9 @@ namespace telvedor
         {
             ImageKey = SelectedImageKey = "Percentage Out";
             Dataset["Type"].Value = AnalogOutputTypes.Percentage_0_01_Voltage;
-            // The same range defaults as the first constructor. Keep all four overloads identical
-            // if the range changes.
-            Dataset["Range Output Value - min"].Value = 0;
+            // The same range units as the first constructor.
             Dataset["Range Output Value - min"].Visual.VisInfoPar.UnitOrType = string.Empty;
             Dataset["Range Output Value - min"].SpecialUnit = "Voltage - 0.001 V";
-            Dataset["Range Output Value - max"].Value = 10000;
             Dataset["Range Output Value - max"].Visual.VisInfoPar.UnitOrType = string.Empty;
             Dataset["Range Output Value - max"].SpecialUnit = "Voltage - 0.001 V";
         }
@@ -65,6 +58,8 @@ namespace telvedor
         {
             ImageKey = SelectedImageKey = "Percentage Out";
             Dataset["Type"].Value = AnalogOutputTypes.Percentage_0_01_Voltage;
+            // New blocks start at 0 to 10 V: at 0.001 V per step, 10000 is the 10 V full-scale end.
+            // Keep both new-block overloads identical if the range changes.
             Dataset["Range Output Value - min"].Value = 0;
             Dataset["Range Output Value - min"].Visual.VisInfoPar.UnitOrType = string.Empty;
             Dataset["Range Output Value - min"].SpecialUnit = "Voltage - 0.001 V";

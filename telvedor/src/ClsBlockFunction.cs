@@ -172,8 +172,8 @@ namespace telvedor {
     }
 
     /// <summary>
-    /// Analog output block for a voltage. On top of "Type", each constructor presets the output
-    /// range.
+    /// Analog output block for a voltage. On top of "Type", each new block presets the output
+    /// range; a loaded block keeps its own.
     /// </summary>
     public class ClsBFVoltageOut : aClsBFAO {
 
@@ -194,24 +194,20 @@ namespace telvedor {
             // do.
             ImageKey = SelectedImageKey = "Current";
             Dataset["Type", true].Value = AnalogOutputTypes.Voltage;
-            // The range is stored in steps of 0.001 V. Min 0 and max 10000 give 0 V to 10 V, since
-            // 10000 × 0.001 V = 10 V.
-            Dataset["Range Output Value - min", true].Value = 0;
+            // The range is stored in steps of 0.001 V; the loaded min and max are kept. New blocks
+            // start at min 0 and max 10000, which give 0 V to 10 V, since 10000 × 0.001 V = 10 V.
             // UnitOrType is cleared so that the SpecialUnit set next is the only unit source for
-            // this entry. Keep these three lines together for both min and max.
+            // this entry. Keep these lines together for both min and max.
             Dataset["Range Output Value - min", true].Visual.VisInfoPar.UnitOrType = string.Empty;
             Dataset["Range Output Value - min", true].SpecialUnit = "Voltage - 0.001 V";
-            // The max must use the same 0.001 V step as the min. Writing 10 here would mean 0.01
-            // V.
-            Dataset["Range Output Value - max", true].Value = 10000;
             Dataset["Range Output Value - max", true].Visual.VisInfoPar.UnitOrType = string.Empty;
             Dataset["Range Output Value - max", true].SpecialUnit = "Voltage - 0.001 V";
 
         }
 
         /// <summary>
-        /// Loading constructor. The range preset runs after the base constructor, so any min and
-        /// max the base held are replaced by 0 and 10000.
+        /// Loading constructor. The min and max loaded by the base constructor are kept; only
+        /// their units are set here.
         /// </summary>
         internal ClsBFVoltageOut(
             XmlNode node,
@@ -222,10 +218,8 @@ namespace telvedor {
             : base(node, mk5Src, ioName, resMem, freeCSIs) {
             ImageKey = SelectedImageKey = "Current";
             Dataset["Type", true].Value = AnalogOutputTypes.Voltage;
-            Dataset["Range Output Value - min", true].Value = 0;
             Dataset["Range Output Value - min", true].Visual.VisInfoPar.UnitOrType = string.Empty;
             Dataset["Range Output Value - min", true].SpecialUnit = "Voltage - 0.001 V";
-            Dataset["Range Output Value - max", true].Value = 10000;
             Dataset["Range Output Value - max", true].Visual.VisInfoPar.UnitOrType = string.Empty;
             Dataset["Range Output Value - max", true].SpecialUnit = "Voltage - 0.001 V";
         }

@@ -106,6 +106,9 @@ namespace telvedor
                 case Flow_0_1_m3h:
                     Type = AnalogInputTypes.Flow_0_1_m3h;
                     return new ClsBFFlow_m3h(Child, Mk5Src, Text, ResMem, FreeCSIs);
+                case Flow_0_0001_m3h:
+                    Type = AnalogInputTypes.Flow_0_0001_m3h;
+                    return new ClsBFFlow_0_0001m3h(Child, Mk5Src, Text, ResMem, FreeCSIs);
                 case NoUnit:
                     Type = AnalogInputTypes.NoUnit;
                     return new ClsBFCANNoUnit(Child, Mk5Src, Text, ResMem, FreeCSIs);

@@ -21,8 +21,8 @@ public abstract class aClsBFAO : aClsBaseFunction
 
     /// <summary>
     /// All four constructors apply the same field setup and require every range field to exist,
-    /// since a missing field is not guarded here. The output maximum is always reset to 20000,
-    /// which is 20 mA in 0.001 mA steps, even when loading from XML.
+    /// since a missing field is not guarded here. A new block's output maximum is 20000, which is
+    /// 20 mA in 0.001 mA steps; a block loaded from XML keeps its own.
     /// </summary>
     internal aClsBFAO(aClsMk5Source mk5Src, ClsTexts<ClsText> texts)
     :base (mk5Src, texts)
@@ -55,7 +55,6 @@ public abstract class aClsBFAO : aClsBaseFunction
         Dataset["Range Display Value - max"].SpecialUnit = SpecialUnit;
         Dataset["Range Output Value - min"].Visual.VisInfoPar.UnitOrType = String.Empty;
         Dataset["Range Output Value - min"].SpecialUnit = "Current - 0.001 mA";
-        Dataset["Range Output Value - max"].Value = Convert.ToInt32(20000);
         Dataset["Range Output Value - max"].Visual.VisInfoPar.UnitOrType = String.Empty;
         Dataset["Range Output Value - max"].SpecialUnit = "Current - 0.001 mA";
     }
@@ -67,7 +66,6 @@ public abstract class aClsBFAO : aClsBaseFunction
         Dataset["Range Display Value - max"].SpecialUnit = SpecialUnit;
         Dataset["Range Output Value - min"].Visual.VisInfoPar.UnitOrType = String.Empty;
         Dataset["Range Output Value - min"].SpecialUnit = "Current - 0.001 mA";
-        Dataset["Range Output Value - max"].Value = Convert.ToInt32(20000);
         Dataset["Range Output Value - max"].Visual.VisInfoPar.UnitOrType = String.Empty;
         Dataset["Range Output Value - max"].SpecialUnit = "Current - 0.001 mA";
     }
