@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Threading;
 using telvedor;
 using telvedor.sql;
 using Xunit;
@@ -65,6 +67,21 @@ namespace Telvedor.Tests.Storage
                     Assert.True(upgraded.ModelSources["GA30"].ProductConnect);
                 }
                 finally { upgraded.Close(); }
+            }
+        }
+
+        [Fact]
+        public void Ds5_CancelledExport_WritesNothingAndLeavesUpgradePromptsOn()
+        {
+            using (var temp = new TempFolder())
+            {
+                var ds5 = new ClsDs5((ClsTc5)null, "Export");
+                ds5.Families.Add(new ClsFamilyLoader { FamName = "GA30 family", Xml = "<Family />" });
+                ds5.Export(temp.File("export.xml"), "1900", string.Empty, null, new CancellationToken(true));
+                ds5.Close();
+
+                Assert.False(File.Exists(temp.File("export.xml")));
+                Assert.False(Cte.SkipDatasetUpgradeForm);
             }
         }
 

@@ -676,8 +676,9 @@ namespace telvedor.sql
                     FrmReport.Show("Database errors", error);
                 }
 
-                // Uses cores, so this throws when the instance was not created from cores.
-                SaveToSql(saveFileDialog.FileName, cores.Dc5.History.Version, format);
+                // Without cores (or before the data core is loaded) the build is -1, which leaves
+                // the stored build as it is.
+                SaveToSql(saveFileDialog.FileName, cores?.Dc5Build ?? -1, format);
             }
         }
 
@@ -702,21 +703,27 @@ namespace telvedor.sql
             Core5Funcs.AppendAtt(nodeElektronikonDatabase, doc, "Catalog", catalog);
 
             XmlNode nodeFamilies = doc.CreateElement("Families");
-            // The flag is reset only on normal completion. Cancelling returns early with it still
-            // set and without writing any file.
+            // The flag is reset however the loop ends; cancelling returns early without writing
+            // any file.
             Cte.SkipDatasetUpgradeForm = true;
-            foreach (ClsFamilyLoader family in Families)
+            try
             {
-                if (cancellationToken.IsCancellationRequested)
-                    return;     //exit function
+                foreach (ClsFamilyLoader family in Families)
+                {
+                    if (cancellationToken.IsCancellationRequested)
+                        return;     //exit function
 
-                string appNr = family.GetAppNr();
-                cores.Dc5.LoadApplication(appNr);
-                aClsFamily cFamily = family.CreateFamily(cores.Dc5.Apps, appSettings);
-                XmlNode nodeFamilyNew = cFamily.ToXml(doc, eXmlExcludes.None);
-                nodeFamilies.AppendChild(nodeFamilyNew);
+                    string appNr = family.GetAppNr();
+                    cores.Dc5.LoadApplication(appNr);
+                    aClsFamily cFamily = family.CreateFamily(cores.Dc5.Apps, appSettings);
+                    XmlNode nodeFamilyNew = cFamily.ToXml(doc, eXmlExcludes.None);
+                    nodeFamilies.AppendChild(nodeFamilyNew);
+                }
             }
-            Cte.SkipDatasetUpgradeForm = false;
+            finally
+            {
+                Cte.SkipDatasetUpgradeForm = false;
+            }
             nodeElektronikonDatabase.AppendChild(nodeFamilies);
 
 
