@@ -74,13 +74,13 @@ namespace telvedor
             try
             {
                 MemoryStream mem = new MemoryStream();
-                zos = new ZipOutputStream(mem);
+                // The zip stream does not own mem, so Close in the finally block leaves the
+                // returned stream open, positioned at its end.
+                zos = new ZipOutputStream(mem) { IsStreamOwner = false };
                 zos.SetLevel(9);
                 zos.Password = password;
                 StartPath = inputFolderPath + @"\";
                 RecursiveZip(StartPath);
-                // Close in the finally block also closes mem, so the returned stream's data must
-                // be read with ToArray or GetBuffer.
                 return mem;
             }
             catch (Exception ex)

@@ -66,6 +66,13 @@ namespace Telvedor.Tests.Storage
                 ZipFolder.UnZipToFolder(zip.ToArray(), temp.Path);
 
                 Assert.Equal(content, File.ReadAllBytes(Path.Combine(temp.Path, "App", "data.bin")));
+
+                // Zipped again to a stream, the stream is handed back open.
+                using (MemoryStream again = ZipFolder.Zip(Path.Combine(temp.Path, "App"), null))
+                {
+                    again.Position = 0;
+                    Assert.NotNull(new ZipInputStream(again).GetNextEntry());
+                }
             }
         }
     }
