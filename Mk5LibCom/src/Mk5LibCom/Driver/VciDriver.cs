@@ -160,9 +160,10 @@ namespace Mk5LibCom.Driver
             }
             finally
             {
-                // The token is cancelled before the reader is disposed; the loop still only
-                // notices cancellation after receiveEvent next fires.
+                // The token is cancelled before the reader is disposed, and receiveEvent is set so
+                // the waiting loop notices the cancellation and ends.
                 cancellationTokenSource?.Cancel();
+                receiveEvent?.Set();
                 IsOpen = false;
                 DisposeVciObject(Reader);
                 DisposeVciObject(Writer);
