@@ -78,6 +78,10 @@ namespace Modi5
         private ToolStripMenuItem tsmiAddFITChannel;
         private ToolStripMenuItem tsmiFITChannelRemoveAll;
         /// <summary>
+        /// The add items Initialize disabled because the controller's texts lack their text type.
+        /// </summary>
+        private ToolStripMenuItem[] addItemsWithoutTextType;
+        /// <summary>
         /// controller is dereferenced in the base call, so a null controller throws before the body
         /// runs.
         /// </summary>
@@ -305,6 +309,7 @@ namespace Modi5
             mnuAnOutSpeed.Enabled = textTypes.Contains(eTextTypes.OUTSPEED.ToString());
             mnuAddSPM.Enabled = textTypes.Contains(eTextTypes.SPM.ToString());
             mnuAddStepperMotor.Enabled = textTypes.Contains(eTextTypes.STEPPEROUTPUT.ToString());
+            addItemsWithoutTextType = new[] { mnuDiginAdd, mnuDigoutAdd, mnuAddSPM, mnuAddStepperMotor, tsmiTemperatureAdd, tsmiTemperatureIns }.Where(item => !item.Enabled).ToArray();
             // Takes every base function of this module whose dataset definition's Disp text
             // contains "2090", keeps the last one found, and reads its "Calculation Type"
             // parameter listing. With no such function the result is null.
@@ -415,8 +420,9 @@ namespace Modi5
                     {
                         // An IO gets at most one function through this menu: Add is enabled only
                         // with no child nodes, so 0 children enables it and 1 disables it. Both
-                        // stepper motor add items carry Add and are gated together.
-                        toolStripMenuItem.Enabled = (node.Nodes.Count == 0);
+                        // stepper motor add items carry Add and are gated together. A locked IO,
+                        // or an item whose text type the controller lacks, stays disabled.
+                        toolStripMenuItem.Enabled = (node.Nodes.Count == 0) && !io.IsBlocked && !addItemsWithoutTextType.Contains(toolStripMenuItem);
                     }
                 }
                 return;

@@ -107,6 +107,16 @@ namespace Telvedor.Tests.Modi5
             User.Answer("Yes");
             io.Nodes[0].ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text.Contains("Remove")).PerformClick();
             Assert.Empty(io.Nodes);
+
+            // A locked input, and an output whose text type the controller lacks, offer no Add.
+            User.RightClick(io);
+            io.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Lock").PerformClick();
+            User.RightClick(io);
+            Assert.False(io.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => IOContextMenuItems.Add.Equals(i.Tag)).Enabled);
+            aClsIo output = Controller.Source.Hardware.Master.IOs.OfType<aClsIoDO>().First();
+            Assert.True(Editor().TryToSelect(output));
+            User.RightClick(output);
+            Assert.False(output.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => IOContextMenuItems.Add.Equals(i.Tag)).Enabled);
         }
 
         [Fact]
