@@ -86,7 +86,7 @@ namespace Mk5LibCom.Protocols.CAN.CANDevices
         public void UpdateAddress(byte slaveAddress)
         {
             initAddress = slaveAddress;
-            Init(slaveAddress);
+            SetNodeId(this, slaveAddress);
         }
 
         protected override byte ProceedPDO(CanOpenDev device, CanMsg canMsg)

@@ -4678,7 +4678,7 @@ namespace obritia.be.Mk5LibCom.CanOpen
         public static readonly uint[] transmitCobIds = { 0x180, 0x280, 0x380, 0x480 };
         public static readonly uint[] receiveCobIds = { 0x200, 0x300, 0x400, 0x500 };
 
-        private void SetNodeId(CanOpenDev device, byte nodeId)
+        protected void SetNodeId(CanOpenDev device, byte nodeId)
         {
             ushort SDO_Entry = device.quickIndexFirst.SDO_SVR;
             if ((nodeId <= 0) || (nodeId > 127))
