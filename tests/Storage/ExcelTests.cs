@@ -1,8 +1,13 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using Main.Classes;
+using NPOI.XSSF.UserModel;
+using telvedor;
 using telvedor.Common;
 using telvedor.Helpers;
 using telvedor.Ixnera;
+using telvedor.sql;
 using Xunit;
 
 namespace Telvedor.Tests.Storage
@@ -70,6 +75,47 @@ namespace Telvedor.Tests.Storage
                     Assert.True(rows[1].SizeIsValid);
                     Assert.False(rows[2].OpenIdSubIndexIsValid);
                     Assert.False(rows[2].SizeIsValid);
+                }
+            }
+        }
+
+        [Fact]
+        public void AddressMap_InternalDatas_OnlyForTheirRegulationAndMachineTypePairs()
+        {
+            using (var temp = new TempFolder())
+            {
+                // one active internal data (MPL 5) on a Mk5 controller
+                var dc5 = new ClsDc5(new UcListings(), "tester", true);
+                foreach (string name in new[] { "Counter Status", "IData Type" })
+                {
+                    var listing = new ClsListing(name);
+                    listing.Add(0, "Off", "");
+                    listing.Add(1, "On", "");
+                    dc5.Listings.Add(listing);
+                }
+                dc5.IDatas.Add(new ClsIDataDef(dc5) { Mpl = 5 });
+                var app = new ClsApp(dc5, "tester", "1900071234", "", eControllerType.Mk5);
+                app.IDatas.Add(new ClsAppIData(dc5) { Mpl = 5 });
+                var settings = new ClsAppSettings(new ClsCores(dc5, ClsTc5.FromSql(temp.CreateTc5("Text_Core.tc5"))));
+                var source = new aClsMk5Source(app, settings, "Controller", eControllerType.Mk5, eFamilyType.Unknown, eTextType.Mk5);
+                var idata = new ClsSdoIData(new ClsSdoDef(dc5, "IData", "2619", eSdoType.Normal, "tester"), source, source.IDatas);
+                idata.Init();
+                idata["Status_pfmobject_1", true].Value = 1;
+                source.IDatas.Add(idata);
+                MethodInfo addIData = typeof(ExcelHandler).GetMethod("AddIData", BindingFlags.Instance | BindingFlags.NonPublic);
+
+                foreach (var (regulation, machine, written) in new[] { (78, 22, true), (78, 1, false), (1, 22, false) })
+                {
+                    using var excel = new ExcelHandler();
+                    var workbook = new XSSFWorkbook();
+                    typeof(ExcelHandler).GetField("workbook", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(excel, workbook);
+                    var sheet = workbook.CreateSheet();
+                    aClsField rt = new FieldU8(), mt = new FieldU8();
+                    rt.Value = regulation;
+                    mt.Value = machine;
+                    addIData.Invoke(excel, new object[] { sheet, 0, source, ExcelHandler.eCANProfile.Mk5, false, settings, settings.Cores.Tc5, dc5, rt, mt });
+
+                    Assert.Equal(written, sheet.GetRow(1)?.GetCell(0)?.StringCellValue == "Internal Datas");
                 }
             }
         }

@@ -1623,7 +1623,7 @@ namespace Main.Classes
         {
             if (canProfile == eCANProfile.Mk5 && rt != null && mt != null)
             {
-                if (((rt.Int64Value == 75) && ((mt.Int64Value == 28) || (mt.Int64Value == 29))) || ((rt.Int64Value == 78) || (mt.Int64Value == 22)))
+                if (((rt.Int64Value == 75) && ((mt.Int64Value == 28) || (mt.Int64Value == 29))) || ((rt.Int64Value == 78) && (mt.Int64Value == 22)))
                 {
                     var backupRow = row;
                     var result = 0;
