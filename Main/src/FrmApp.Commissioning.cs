@@ -750,6 +750,7 @@ namespace Main
             catch (Exception ex)
             {
                 MessageBox.Show("Unexpected error while changing Infotext:\n\n" + ex.Message);
+                await udpSender.MakeOperativeAsync(true);
             }
 
             // This runs after both the success path and the catch, so the tab control is

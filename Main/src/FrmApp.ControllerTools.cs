@@ -166,6 +166,7 @@ public partial class FrmApp : Form, IMainForm
         catch (Exception ex)
         {
             MessageBox.Show("Unexpected error while changing machine serial number:\n\n" + ex.Message, "Changing Serial Number", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            await udpSender.MakeOperativeAsync(true);
         }
 
         // These lines are reached after the catch as well. The success and failure branches also
@@ -293,6 +294,7 @@ public partial class FrmApp : Form, IMainForm
         catch (Exception ex)
         {
             MessageBox.Show("Unexpected error while changing machine GUID:\n\n" + ex.Message, "Changing GUID", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            await udpSender.MakeOperativeAsync(true);
         }
 
         tabControlMain.Enabled = true;

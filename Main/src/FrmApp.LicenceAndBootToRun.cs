@@ -909,6 +909,7 @@ public partial class FrmApp : Form, Main.Forms.IMainForm
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "Remote Control", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                await udpSender.MakeOperativeAsync(true);
             }
             finally
             {

@@ -46,6 +46,13 @@ namespace Telvedor.Tests.MainTools
                 var read = downloadBlocks.FromController(f.Get<ClsCores>("Cores"), true, true); // passport, then resources of the length it gives
                 Assert.Equal("Acme Hire", read.CreateController(f.Call<ClsAppSettings>("GetAppSettings"), false, eControllerType.Mk5).ResMem.GetTextFromResLang("HELP", "EN", 1, true, false));
 
+                // a passport write that fails after the machine went inoperative: the machine is made operative again
+                f.MemoryMap.GetSectorBlock(eSectorBlockType.passport).ReadWriteAccess = ClsSectorBlock.eReadWriteAccess.Read;
+                choice = 1;
+                f.Await(f.Call<Task>("ChangeInfoTextAsync"));
+                Assert.Contains("Unexpected error while changing Infotext", f.Messages.Last());
+                Assert.Equal(eMk5MainLoop.Operative, f.Await(f.Get<Mk5UdpSender>("udpSender").GetStatusAsync()));
+
                 f.App.Hardware.MasterModule = eMasterModule.Mk5_Standard;
                 f.Await(f.Call<Task>("ChangeInfoTextAsync"));
                 Assert.Contains("The info text can't be set on a Standard controller application!", f.Messages.Last());
