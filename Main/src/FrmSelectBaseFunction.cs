@@ -206,14 +206,14 @@ namespace Main
 
             Cursor.Current = Cursors.WaitCursor;
 
+            // The active cell goes through SetValue before the relations are checked and the
+            // parent function is taken as the result.
+            var row = oldUcSdo.ActiveCell.Row;
+            var col = oldUcSdo.ActiveCell.Col;
+            oldUcSdo.SetValue(row, col);
             switch (CheckSdoRelations(oldUcSdo))
             {
                 case DialogResult.OK:
-                    // The active cell goes through SetValue before the parent function is taken as
-                    // the result.
-                    var row = oldUcSdo.ActiveCell.Row;
-                    var col = oldUcSdo.ActiveCell.Col;
-                    oldUcSdo.SetValue(row, col);
                     splitContainer1.Panel1.Refresh();
 
                     BaseFunction = (aClsBaseFunction)oldUcSdo.Sdo.ParentFunction;
@@ -240,12 +240,12 @@ namespace Main
 
             Cursor.Current = Cursors.WaitCursor;
 
+            var row = newUcSdo.ActiveCell.Row;
+            var col = newUcSdo.ActiveCell.Col;
+            newUcSdo.SetValue(row, col);
             switch (CheckSdoRelations(newUcSdo))
             {
                 case DialogResult.OK:
-                    var row = newUcSdo.ActiveCell.Row;
-                    var col = newUcSdo.ActiveCell.Col;
-                    newUcSdo.SetValue(row, col);
                     splitContainer1.Panel2.Refresh();
 
                     BaseFunction = (aClsBaseFunction)newUcSdo.Sdo.ParentFunction;

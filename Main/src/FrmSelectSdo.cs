@@ -225,17 +225,17 @@ namespace Main
                 }
                 else
                 {
+                    // SetValue runs on the active cell before the relations are checked, so the
+                    // checked and accepted dataset reflects the cell being edited.
+                    var _Row = OldUcSdo.ActiveCell.Row;
+                    var _Col = OldUcSdo.ActiveCell.Col;
+                    ((UcSdoObj)OldUcSdo).SetValue(_Row, _Col);
                     // None keeps the dialog open, OK accepts, and Cancel means the user chose to
                     // abort in factory mode.
                     switch(CheckSdoRelations((UcSdoObj)OldUcSdo))
                     {
                         case DialogResult.None: { break; }
                         case DialogResult.OK:
-                            // SetValue runs on the active cell before Sdo is read, so the accepted
-                            // dataset reflects the cell being edited.
-                            var _Row = OldUcSdo.ActiveCell.Row;
-                            var _Col = OldUcSdo.ActiveCell.Col;
-                            ((UcSdoObj)OldUcSdo).SetValue(_Row, _Col);
                             splitContainer1.Panel1.Refresh();
                             Sdo = ((UcSdoObj)OldUcSdo).Sdo;
                             this.DialogResult = DialogResult.OK;
@@ -270,13 +270,13 @@ namespace Main
                 }
                 else
                 {
+                    var _Row = NewUcSdo.ActiveCell.Row;
+                    var _Col = NewUcSdo.ActiveCell.Col;
+                    ((UcSdoObj)NewUcSdo).SetValue(_Row, _Col);
                     switch(CheckSdoRelations((UcSdoObj)NewUcSdo))
                     {
                         case DialogResult.None: { break; }
                         case DialogResult.OK:
-                            var _Row = NewUcSdo.ActiveCell.Row;
-                            var _Col = NewUcSdo.ActiveCell.Col;
-                            ((UcSdoObj)NewUcSdo).SetValue(_Row, _Col);
                             splitContainer1.Panel2.Refresh();
                             Sdo = ((UcSdoObj)NewUcSdo).Sdo;
                             this.DialogResult = DialogResult.OK;
