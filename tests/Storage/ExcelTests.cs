@@ -8,6 +8,7 @@ using telvedor.Common;
 using telvedor.Helpers;
 using telvedor.Ixnera;
 using telvedor.sql;
+using Telvedor.Tests.Model;
 using Xunit;
 
 namespace Telvedor.Tests.Storage
@@ -82,10 +83,10 @@ namespace Telvedor.Tests.Storage
         [Fact]
         public void AddressMap_InternalDatas_OnlyForTheirRegulationAndMachineTypePairs()
         {
-            using (var temp = new TempFolder())
+            using (var model = new ModelFixture())
             {
                 // one active internal data (MPL 5) on a Mk5 controller
-                var dc5 = new ClsDc5(new UcListings(), "tester", true);
+                ClsDc5 dc5 = model.Dc5;
                 foreach (string name in new[] { "Counter Status", "IData Type" })
                 {
                     var listing = new ClsListing(name);
@@ -94,10 +95,9 @@ namespace Telvedor.Tests.Storage
                     dc5.Listings.Add(listing);
                 }
                 dc5.IDatas.Add(new ClsIDataDef(dc5) { Mpl = 5 });
-                var app = new ClsApp(dc5, "tester", "1900071234", "", eControllerType.Mk5);
-                app.IDatas.Add(new ClsAppIData(dc5) { Mpl = 5 });
-                var settings = new ClsAppSettings(new ClsCores(dc5, ClsTc5.FromSql(temp.CreateTc5("Text_Core.tc5"))));
-                var source = new aClsMk5Source(app, settings, "Controller", eControllerType.Mk5, eFamilyType.Unknown, eTextType.Mk5);
+                model.App.IDatas.Add(new ClsAppIData(dc5) { Mpl = 5 });
+                ClsAppSettings settings = model.Settings;
+                var source = new aClsMk5Source(model.App, settings, "Controller", eControllerType.Mk5, eFamilyType.Unknown, eTextType.Mk5);
                 var idata = new ClsSdoIData(new ClsSdoDef(dc5, "IData", "2619", eSdoType.Normal, "tester"), source, source.IDatas);
                 idata.Init();
                 idata["Status_pfmobject_1", true].Value = 1;
